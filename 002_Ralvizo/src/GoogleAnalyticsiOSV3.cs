@@ -1,0 +1,5 @@
+public class GoogleAnalyticsiOSV3 {
+    public GoogleAnalyticsiOSV3()
+    {
+    }
+}

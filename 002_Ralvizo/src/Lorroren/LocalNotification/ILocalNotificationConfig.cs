@@ -1,0 +1,8 @@
+namespace Lorroren.LocalNotification {
+    /// <summary>
+    /// The maximum number of notifications.
+    /// </summary>
+    public interface ILocalNotificationConfig {
+        int GetNotificationUpperLimit();
+    }
+}

@@ -1,0 +1,11 @@
+namespace Lorroren.Purchase {
+    /// <summary>
+    /// Error is 0, the default.
+    /// </summary>
+    public enum PaymentStatus {
+        Error,
+        Finished,
+        Cancelled,
+        Deferred
+    }
+}

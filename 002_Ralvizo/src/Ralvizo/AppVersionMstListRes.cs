@@ -1,0 +1,6 @@
+namespace Ralvizo {
+    [MsgpackTypemap]
+	public class AppVersionMstListRes : AppResBase {
+		public AppVersionMstRecord[] appVersionMstRecordList;
+	}
+}

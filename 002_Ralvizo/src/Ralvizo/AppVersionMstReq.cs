@@ -1,0 +1,8 @@
+using Lorroren.Http;
+
+namespace Ralvizo {
+	public class AppVersionMstReq : ReqBase {
+		public string appVersion;
+		public int osType;
+	}
+}

@@ -1,0 +1,6 @@
+namespace Ralvizo {
+    [MsgpackTypemap]
+	public class AppVersionMstRes : AppResBase {
+		public AppVersionMstRecord appVersionMstRecord;
+	}
+}

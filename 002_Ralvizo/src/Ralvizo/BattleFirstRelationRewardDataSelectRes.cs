@@ -1,0 +1,6 @@
+namespace Ralvizo {
+    [MsgpackTypemap]
+	public class BattleFirstRelationRewardDataSelectRes : AppResBase {
+		public BattleFirstRelationRewardDataRecord[] battleFirstRelationRewardDataList;
+	}
+}

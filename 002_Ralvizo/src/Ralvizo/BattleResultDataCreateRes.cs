@@ -1,0 +1,6 @@
+namespace Ralvizo {
+    [MsgpackTypemap]
+	public class BattleResultDataCreateRes : AppResBase {
+		public bool isSuccess;
+	}
+}

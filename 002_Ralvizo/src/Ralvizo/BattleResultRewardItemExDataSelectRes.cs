@@ -1,0 +1,7 @@
+namespace Ralvizo {
+    [MsgpackTypemap]
+	public class BattleResultRewardItemExDataSelectRes : AppResBase {
+		public bool isExist;
+		public BattleResultRewardItemExDataRecord[] battleResultRewardItemExDataList;
+	}
+}

@@ -1,0 +1,7 @@
+namespace Ralvizo {
+    [MsgpackTypemap]
+	public class BattleResultSoloUserDataCreateRes : AppResBase {
+		public bool isSuccess;
+		public BattleSoloUserHistoryDataRecord battleSoloUserHistoryData;
+	}
+}

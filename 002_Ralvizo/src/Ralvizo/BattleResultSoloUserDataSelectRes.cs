@@ -1,0 +1,6 @@
+namespace Ralvizo {
+    [MsgpackTypemap]
+	public class BattleResultSoloUserDataSelectRes : AppResBase {
+		public BattleResultSoloUserDataRecord battleResultSoloUserData;
+	}
+}

@@ -1,0 +1,6 @@
+namespace Ralvizo {
+    [MsgpackTypemap]
+	public class BattleResultTeamDataSelectRes : AppResBase {
+		public BattleResultTeamDataRecord[] battleResultTeamDataList;
+	}
+}

@@ -1,0 +1,6 @@
+namespace Ralvizo {
+    [MsgpackTypemap]
+	public class BattleResultUserDataSelectRes : AppResBase {
+		public BattleResultUserDataRecord[] battleResultUserDataList;
+	}
+}

@@ -1,0 +1,6 @@
+namespace Ralvizo {
+    [MsgpackTypemap]
+	public class BattleResultUserDetailDataSelectRes : AppResBase {
+		public BattleResultUserDetailDataRecord[] battleResultUserDetailDataList;
+	}
+}

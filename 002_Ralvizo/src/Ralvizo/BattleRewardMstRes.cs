@@ -1,0 +1,6 @@
+namespace Ralvizo {
+    [MsgpackTypemap]
+	public class BattleRewardMstRes : AppResBase {
+		public BattleRewardMstRecord[] battleRewardMstList;
+	}
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+namespace Ralvizo {
+    [MsgpackTypemap]
+    public class BattleUserDataSelectRes : AppResBase {
+        public BattleUserDataRecord[] battleUserDataRecord;
+    }
+}

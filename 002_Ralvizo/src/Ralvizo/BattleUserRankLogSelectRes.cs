@@ -1,0 +1,6 @@
+namespace Ralvizo {
+    [MsgpackTypemap]
+	public class BattleUserRankLogSelectRes : AppResBase {
+		public BattleUserRankLogRecord battleUserRankLog;
+	}
+}

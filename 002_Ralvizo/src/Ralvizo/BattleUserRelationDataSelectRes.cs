@@ -1,0 +1,6 @@
+namespace Ralvizo {
+    [MsgpackTypemap]
+	public class BattleUserRelationDataSelectRes : AppResBase {
+		public BattleUserRelationDataRecord[] battleUserRelationDataList;
+	}
+}

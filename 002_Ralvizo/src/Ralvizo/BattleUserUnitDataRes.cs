@@ -1,0 +1,6 @@
+namespace Ralvizo {
+    [MsgpackTypemap]
+    public class BattleUserUnitDataRes : AppResBase {
+        public BattleUserUnitDataRecord[] battleUserUnitDataList;
+    }
+}

@@ -1,0 +1,6 @@
+namespace Ralvizo {
+    [MsgpackTypemap]
+	public class ChangeChatSettingsRes : AppResBase {
+		public ChatSettings settings;
+	}
+}

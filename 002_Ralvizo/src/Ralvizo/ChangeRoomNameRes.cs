@@ -1,0 +1,6 @@
+namespace Ralvizo {
+    [MsgpackTypemap]
+	public class ChangeRoomNameRes : AppResBase {
+		public ChatRoomDataRecord room;
+	}
+}

@@ -1,0 +1,19 @@
+using UnityEngine;
+using RalvizoNetwork;
+using Lorroren.Localize;
+
+namespace Ralvizo
+{
+    public class ChatCode
+    {
+        /// <summary>
+        /// Values are fixed at 0 and 1, which may be the form in which they are stored or sent;
+        /// keep them unchanged.
+        /// </summary>
+        public enum AllowPushNotifacation
+        {
+            Off = 0,
+            On = 1,
+        }
+    }
+}

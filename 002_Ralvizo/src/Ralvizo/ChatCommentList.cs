@@ -1,0 +1,137 @@
+using System.Collections;
+using System.Collections.Generic;
+using ValbeTec;
+using UnityEngine;
+using UnityEngine.UI;
+
+namespace Ralvizo
+{
+    public partial class ChatCommentList : MonoBehaviour
+    {
+        private List<ChatMessageDataRecord> messages;
+
+        public enum EnumComment
+        {
+            Partner = 0,
+            Myself = 1,
+            System = 2,
+        }
+
+        public GameObject objCommentPartnerPrefab;
+        public GameObject objCommentMyPrefab;
+        public GameObject objCommentSystemPrefab;
+
+        public InputField textInputFieldComment;
+
+        public ScrollRect scrollRect;
+
+        public GameObject objGrid;
+
+        public GameObject objPopupInnerUserDetail;
+
+        public IDictionary<string, Texture2D> IconTexture;
+
+        private UnitMstAccess unitMstAccess = new UnitMstAccess();
+
+        private void OnEnable()
+        {
+            if (InGameChat.Instance != null)
+            {
+                InGameChat.Instance.onRoomMessagesChanged += OnRoomMessagesChanged;
+            }
+        }
+
+        private void OnDisable()
+        {
+            if (InGameChat.Instance != null)
+            {
+                InGameChat.Instance.onRoomMessagesChanged -= OnRoomMessagesChanged;
+            }
+            // Clearing with an empty list on disable means the next enable starts from an empty
+            // grid rather than stale rows.
+            StartCoroutine(MakeListSync(null, new List<ChatMessageDataRecord>(), null));
+        }
+
+        private void OnRoomMessagesChanged(ChatRoomDataRecord room, List<ChatMessageDataRecord> msgs)
+        {
+            StaticUnityLoggerT<Debug>.LogWarning("OnRoomMessagesChanged");
+            // Users are fetched per change so each rebuild has the room's current members; the
+            // rebuild runs only once the callback fires.
+            InGameChat.Instance.GetRoomUsers(room.chatRoomDataId, users =>
+            {
+                StartCoroutine(MakeListSync(room, msgs, users));
+            });
+        }
+
+        public void AddList(ChatMessageDataRecord msg, ChatUser user)
+        {
+            GameObject objComment = null;
+            switch (msg.commentType)
+            {
+                case EnumComment.Myself:
+                    objComment = Instantiate(objCommentMyPrefab);
+                    break;
+                case EnumComment.Partner:
+                    objComment = Instantiate(objCommentPartnerPrefab);
+                    break;
+                case EnumComment.System:
+                    objComment = Instantiate(objCommentSystemPrefab);
+                    break;
+            }
+
+            // A commentType outside the three enum values creates nothing, so the message is
+            // silently skipped.
+            if (!objComment)
+            {
+                return;
+            }
+            objComment.name = "Comment" + msg.chatMessageDataId;
+            Transform t = objComment.transform;
+            t.SetParent(objGrid.transform);
+            t.localPosition = Vector3.zero;
+            t.localScale = Vector3.one;
+
+            (objComment.GetComponent<RectTransform>()).sizeDelta = Vector2.zero;
+
+            ChatCommentListParterView parterView = objComment.GetComponent<ChatCommentListParterView>();
+            parterView.SetUI(msg);
+            // Height must be read after layout has run, so it is done in a coroutine rather than
+            // inline.
+            StartCoroutine(parterView.SetHeight());
+        }
+
+        public void OnClickSend()
+        {
+            string input = textInputFieldComment.text;
+            // Only an exactly empty string is rejected; whitespace-only text is still sent.
+            if (input == string.Empty)
+            {
+                return;
+            }
+            InGameChat.Instance.SendRoomMessage(input);
+            // The field is cleared right after the send call, without waiting for a server result.
+            textInputFieldComment.text = string.Empty;
+        }
+
+        public void OnInputEndEdit()
+        {
+            // Caps the typed text at 279 characters, matching InputMessageText.
+            textInputFieldComment.text = TextUtilty.CutString(textInputFieldComment.text, 279, null);
+        }
+
+        public IEnumerator ScrollTop()
+        {
+            scrollRect.velocity = Vector2.zero;
+            // The short wait lets the content resize before snapping, otherwise the position is
+            // applied to the old height.
+            yield return new WaitForSeconds(0.1f);
+            // In a ScrollRect, 0 is the bottom edge, despite the method name.
+            scrollRect.verticalNormalizedPosition = 0;
+        }
+
+        public void InputMessageText(string txt)
+        {
+            textInputFieldComment.text = TextUtilty.CutString(txt, 279, null);
+        }
+    }
+}

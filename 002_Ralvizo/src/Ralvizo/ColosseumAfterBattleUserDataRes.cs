@@ -1,0 +1,7 @@
+namespace Ralvizo {
+    [MsgpackTypemap]
+	public class ColosseumAfterBattleUserDataRes : AppResBase {
+		public ColosseumUserDataRecord colosseumUserData;
+		public ColosseumUserBattleLogRecord colosseumUserBattleLogData;
+	}
+}

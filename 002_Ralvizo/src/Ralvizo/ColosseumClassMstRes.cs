@@ -1,0 +1,6 @@
+namespace Ralvizo {
+    [MsgpackTypemap]
+	public class ColosseumClassMstRes : AppResBase {
+		public ColosseumClassMstRecord[] colosseumClassMstList;
+	}
+}

@@ -1,0 +1,6 @@
+namespace Ralvizo {
+    [MsgpackTypemap]
+	public class ColosseumClassRewardMstRes : AppResBase {
+		public ColosseumClassRewardMstRecord[] colosseumClassRewardMstList;
+	}
+}

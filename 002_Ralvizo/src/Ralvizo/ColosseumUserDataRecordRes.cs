@@ -1,0 +1,6 @@
+namespace Ralvizo {
+    [MsgpackTypemap]
+	public class ColosseumUserDataRecordRes : AppResBase {
+		public ColosseumUserDataRecord colosseumUserData;
+	}
+}

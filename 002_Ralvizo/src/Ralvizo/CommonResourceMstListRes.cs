@@ -1,0 +1,6 @@
+namespace Ralvizo {
+    [MsgpackTypemap]
+	public class CommonResourceMstListRes : AppResBase {
+		public CommonResourceMstRecord[] commonResourceMstList;
+	}
+}

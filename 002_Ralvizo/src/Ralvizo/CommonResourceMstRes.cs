@@ -1,0 +1,6 @@
+namespace Ralvizo {
+    [MsgpackTypemap]
+	public class CommonResourceMstRes : AppResBase {
+		public CommonResourceMstRecord commonResourceMst;
+	}
+}

@@ -1,0 +1,16 @@
+using UnityEngine;
+using Lorroren.Logger;
+
+namespace Ralvizo
+{   
+    public class CrashReportConfig : Lorroren.CrashReport.CrashReportConfigDefault
+    {   
+        public override string GetAppId()
+        {
+            string appId = "YOUR_CRASH_REPORT_APP_ID";
+            return appId;
+        }
+
+    }
+
+}

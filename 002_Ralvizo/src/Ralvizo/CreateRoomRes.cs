@@ -1,0 +1,6 @@
+namespace Ralvizo {
+    [MsgpackTypemap]
+	public class CreateRoomRes : AppResBase {
+		public ChatRoomDataRecord room;
+	}
+ }

@@ -1,0 +1,5 @@
+namespace Ralvizo {
+    public class EventInfoUserDataReq : Lorroren.Http.ReqBase {
+        public int eventInfoMstId;
+    }
+}

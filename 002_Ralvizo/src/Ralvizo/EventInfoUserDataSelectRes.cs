@@ -1,0 +1,8 @@
+using Ralvizo;
+
+namespace Ralvizo {
+    [MsgpackTypemap]
+	public class EventInfoUserDataSelectRes : AppResBase {
+		public int eventInfoMstId;
+	}
+}

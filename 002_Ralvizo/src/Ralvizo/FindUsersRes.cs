@@ -1,0 +1,6 @@
+namespace Ralvizo {
+    [MsgpackTypemap]
+	public class FindUsersRes : AppResBase {
+        public ChatUser[] users;
+	}
+}

@@ -1,0 +1,13 @@
+using UnityEngine;
+using Global;
+
+namespace Ralvizo
+{
+    /// <summary>
+    /// Holds the user detail popup that the request list finds through GetComponent.
+    /// </summary>
+    public class FriendRequestUserDetail : MonoBehaviour
+    {
+        public PopupInnerUserDetail popupUserDetail;
+    }
+}

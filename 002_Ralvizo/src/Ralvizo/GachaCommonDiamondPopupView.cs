@@ -1,0 +1,79 @@
+using System;
+using System.Text;
+using UnityEngine;
+using Lorroren.Localize;
+using Lorroren.CrossDeviceCommon;
+using Aires.Common;
+using Lorroren.Common;
+using Lorroren.TowerDefense.Common;
+
+namespace Ralvizo
+{
+    /// <summary>
+    /// Confirmation popup for a diamond gacha draw. intScreenType picks which page controller runs
+    /// the draw.
+    /// </summary>
+    public class GachaCommonDiamondPopupView : BaseGachaView
+    {
+        public UnityEngine.UI.Text textTitle;
+        public UnityEngine.UI.Text textDetail;
+        public UnityEngine.UI.Text textDiaomndNum;
+
+        public int intScreenType;
+
+        public void SetUI(string strTitle, int intNeedNum, int intHasDiamondNum, int intScreenNo)
+        {
+            this.textTitle.text = T.Get().GetString(strTitle);
+            this.textDetail.text = T.Get().GetString("ダイヤを<color=red>" + intNeedNum + "個</color>消費します。\nよろしいですか？");
+            this.textDiaomndNum.text = intHasDiamondNum.ToString();
+            // Must match a GachaCode controller value (Top, Single or Multi). Any other value
+            // makes the OK buttons do nothing.
+            intScreenType = intScreenNo;
+
+        }
+
+        /// <summary>
+        /// 単発引く際のOKボタン
+        /// </summary>
+        public void OnClickSingleOKButton()
+        {
+            GachaExecReq gachaExecReq = new GachaExecReq();
+            gachaExecReq.gachaType = Convert.ToInt32(GachaCode.DiamondType);
+            gachaExecReq.slotType = Convert.ToInt32(GachaCode.SingleType);
+            commonController(gachaExecReq);
+        }
+
+        /// <summary>
+        /// 複数引く際のOKボタン
+        /// </summary>
+        public void OnClickMultipleOKButton()
+        {
+            GachaExecReq gachaExecReq = new GachaExecReq();
+            gachaExecReq.gachaType = Convert.ToInt32(GachaCode.DiamondType);
+            gachaExecReq.slotType = Convert.ToInt32(GachaCode.Multitype);
+            commonController(gachaExecReq);
+        }
+
+        /// <summary>
+        /// 共通呼び出し処理
+        /// </summary>
+        /// <param name="reqParam"></param>
+        private void commonController(GachaExecReq reqParam)
+        {
+            // Each branch casts the current page to that controller, so intScreenType must match
+            // the page on screen.
+            if (intScreenType == Convert.ToInt32(GachaCode.TopController))
+            {
+                this.gachaTopController.OnClickGachaExecButton(reqParam);
+            }
+            else if (intScreenType == Convert.ToInt32(GachaCode.SingleController))
+            {
+                this.gachaSingleResultController.OnClickGachaExecButton(reqParam);
+            }
+            else if (intScreenType == Convert.ToInt32(GachaCode.MultiController))
+            {
+                this.gachaMultipleResultController.OnClickGachaExecButton(reqParam);
+            }
+        }
+    }
+}

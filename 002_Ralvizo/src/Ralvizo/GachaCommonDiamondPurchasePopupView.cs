@@ -1,0 +1,20 @@
+using UnityEngine;
+using Lorroren.CrossDeviceCommon;
+using Lorroren.Localize;
+using Lorroren.Common;
+using Aires.Common;
+using Lorroren.TowerDefense.Common;
+
+namespace Ralvizo
+{
+    /// <summary>
+    /// Sends the player to the diamond purchase page.
+    /// </summary>
+    public class GachaCommonDiamondPurchasePopupView : MonoBehaviour
+    {
+        public void OnClickPurchasePageSwitch()
+        {
+            SingletonGameObjectComponent<PageSwitcher>.Instance.SwitchPage(CommonConst.GENERAL_PAGE_PATH + "DiamondBuyScene", "PurchasePage", null, LoadingWindow.LoadEffectType.FullScreenLoading);
+        }
+    }
+}

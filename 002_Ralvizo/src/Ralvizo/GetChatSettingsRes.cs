@@ -1,0 +1,6 @@
+namespace Ralvizo {
+    [MsgpackTypemap]
+	public class GetChatSettingsRes : AppResBase {
+        public ChatSettings settings;
+	}
+}

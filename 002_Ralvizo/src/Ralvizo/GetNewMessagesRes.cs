@@ -1,0 +1,6 @@
+namespace Ralvizo {
+    [MsgpackTypemap]
+	public class GetNewMessagesRes : AppResBase {
+        public ChatMessageDataRecord[] messages;
+	}
+} 

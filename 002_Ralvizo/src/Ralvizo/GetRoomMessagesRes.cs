@@ -1,0 +1,6 @@
+namespace Ralvizo {
+    [MsgpackTypemap]
+	public class GetRoomMessagesRes : AppResBase {
+        public ChatMessageDataRecord[] messages;
+	}
+}

@@ -1,0 +1,6 @@
+namespace Ralvizo {
+    [MsgpackTypemap]
+	public class GetRoomUsersRes : AppResBase {
+        public ChatUser[] users;
+	}
+}

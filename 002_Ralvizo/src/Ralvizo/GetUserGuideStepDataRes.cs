@@ -1,0 +1,6 @@
+namespace Ralvizo {
+    [MsgpackTypemap]
+    public class GetUserGuideStepDataRes : AppResBase {
+        public UserGuideStepDataRecord userGuideStepData;
+    }
+}

@@ -1,0 +1,6 @@
+namespace Ralvizo {
+    [MsgpackTypemap]
+	public class GetUserRoomsRes : AppResBase {
+        public ChatRoomDataRecord[] rooms;
+	}
+}

@@ -1,0 +1,6 @@
+namespace Ralvizo {
+    [MsgpackTypemap]
+	public class GroupMatchingRes : AppResBase {
+		public MatchDataRecord result;
+	}
+}

@@ -1,0 +1,53 @@
+using BestHTTP;
+using Lorroren.Localize;
+using Lorroren.UI.Widget;
+using GF.Network;
+using GF.Unit;
+using GF.Unit.Models;
+using Gpm.Ui;
+using LitJson;
+using uTools;
+using UnityEngine;
+using UnityEngine.UI;
+
+namespace Ralvizo
+{
+    /// <summary>
+    /// Confirmation before withdrawing an application. The guild is taken from the model's
+    /// requested guild.
+    /// </summary>
+    public class GuildApplyReleasedConfirmationPopupView : BaseGuildView
+    {
+        [SerializeField]
+        private Text guildName;
+
+        private GuildDataEntity guildData;
+
+        public void Initialize(GuildModel guildModel)
+        {
+            // Takes the guild from RequestedGuildData, so that must be set before this popup
+            // opens.
+            this.guildData = guildModel.RequestedGuildData;
+
+            setGuildName();
+        }
+
+        /// <summary>
+        /// ギルド名セット
+        /// </summary>
+        private void setGuildName()
+        {
+            guildName.text = T.Get().GetString("<color=#F00>" + guildData.GuildName + "</color>への" +
+                                      "加入申請を取り消します。\nよろしいですか？");
+        }
+
+        /// <summary>
+        /// ギルド加入申請を取り消す
+        /// </summary>
+        public void CancelGuildJoinRequest()
+        {
+            // Withdraws the application for the guild stored by Initialize.
+            guildSearchController.CancelGuildJoinRequest(guildData);
+        }
+    }
+}

@@ -1,0 +1,6 @@
+namespace Ralvizo {
+    [MsgpackTypemap]
+	public class GuildAppointRoleSubMasterRes : AppResBase {
+		public GuildCode.JoinStatus guildJoinStatus;
+	}
+}

@@ -1,0 +1,6 @@
+namespace Ralvizo {
+    [MsgpackTypemap]
+	public class GuildBanGuildMemberRes : AppResBase {
+		public GuildCode.JoinStatus guildJoinStatus;
+	}
+}

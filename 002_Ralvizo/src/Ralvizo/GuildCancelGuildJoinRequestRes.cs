@@ -1,0 +1,7 @@
+namespace Ralvizo {
+    [MsgpackTypemap]
+	public class GuildCancelGuildJoinRequestRes : AppResBase {
+		public int guildJoinRequestDataId;
+		public GuildCode.JoinStatus guildJoinStatus;
+	}
+}

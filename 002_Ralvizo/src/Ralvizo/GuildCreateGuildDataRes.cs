@@ -1,0 +1,7 @@
+namespace Ralvizo {
+    [MsgpackTypemap]
+	public class GuildCreateGuildDataRes : AppResBase {
+		public int guildDataId;
+		public GuildCode.JoinStatus guildJoinStatus;
+	}
+}

@@ -1,0 +1,6 @@
+namespace Ralvizo {
+    [MsgpackTypemap]
+	public class GuildDelegateRoleMasterRes : AppResBase {
+		public GuildCode.JoinStatus guildJoinStatus;
+	}
+}

@@ -1,0 +1,7 @@
+using Lorroren.Http;
+
+namespace Ralvizo {
+	public class GuildDismissalRoleSubMasterReq : ReqBase {
+		public int targetUserId;
+	}
+}

@@ -1,0 +1,6 @@
+namespace Ralvizo {
+    [MsgpackTypemap]
+	public class GuildDismissalRoleSubMasterRes : AppResBase {
+		public GuildCode.JoinStatus guildJoinStatus;
+	}
+}

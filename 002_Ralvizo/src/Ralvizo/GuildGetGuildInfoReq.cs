@@ -1,0 +1,7 @@
+using Lorroren.Http;
+
+namespace Ralvizo {
+	public class GuildGetGuildInfoReq : ReqBase  {
+		public int guildDataId;
+	}
+}

@@ -1,0 +1,7 @@
+namespace Ralvizo {
+    [MsgpackTypemap]
+	public class GuildGetGuildInfoRes : AppResBase  {
+		public GuildDataRecord guildData;
+		public GuildUserDataRecord[] guildUserDataList;
+	}
+}

@@ -1,0 +1,6 @@
+namespace Ralvizo {
+    [MsgpackTypemap]
+	public class GuildGetGuildJoinStatusRes : AppResBase {
+		public GuildCode.JoinStatus guildJoinStatus;
+	}
+}

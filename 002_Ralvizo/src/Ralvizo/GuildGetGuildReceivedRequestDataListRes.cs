@@ -1,0 +1,6 @@
+namespace Ralvizo {
+    [MsgpackTypemap]
+	public class GuildGetGuildReceivedRequestDataListRes : AppResBase  {
+		public GuildJoinRequestUserInfo[] guildJoinRequestUserInfoList;
+	}
+}

@@ -1,0 +1,7 @@
+using Lorroren.Http;
+
+namespace Ralvizo {
+	public class GuildGetGuildUserDataListReq : ReqBase {
+		public int guildDataId;
+	}
+}

@@ -1,0 +1,6 @@
+namespace Ralvizo {
+    [MsgpackTypemap]
+	public class GuildGetGuildUserDataListRes : AppResBase {
+		public GuildUserInfo[] guildUserInfoList;
+	}
+}

@@ -1,0 +1,31 @@
+using UnityEngine;
+using UnityEngine.UI;
+using Ralvizo;
+using Lorroren.Localize;
+
+namespace Ralvizo
+{
+	public class GuildMasterChangeConfirmationView : BaseGuildView
+	{
+		[SerializeField]
+		private Text guildName;
+		GuildUserDataEntity memberData;
+		public void Initialize(GuildUserDataEntity memberData) {
+			this.memberData = memberData;
+			setMemberName();
+		}
+
+		// メンバーの名前をセット
+		void setMemberName(){
+			// The member name is wrapped in red rich text inside the prompt, and the whole string
+			// goes to the localization lookup.
+			guildName.text = T.Get().GetString("<color=#F00>"+ memberData.UserName + "</color>にマスターを交代します。\nよろしいですか？");
+		}
+		
+		// メンバーのランク交代
+		public void DelegateRoleMaster() {
+			// This forwards the member set in Initialize, so Initialize has to run first.
+			guildMasterChangeController.DelegateRoleMaster(memberData);
+		}
+	}//ClassEnd
+}//Ralvizo

@@ -1,0 +1,36 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+namespace Ralvizo
+{
+    /// <summary>
+    /// Body of the confirmation popup for making a member a sub-master. Its confirm action forwards
+    /// the stored member to the controller.
+    /// </summary>
+    public class GuildSubMasterAppointmentConfirmationView : BaseGuildView
+    {
+
+        [SerializeField]
+        private Text guildName;
+
+        private GuildUserDataEntity memberData;
+
+        public void Initialize(GuildUserDataEntity memberData)
+        {
+            // The member must be set before the popup opens, because both the message and the
+            // appointment use it.
+            this.memberData = memberData;
+            setMemberName();
+        }
+
+        private void setMemberName()
+        {
+            guildName.text = Lorroren.Localize.T.Get().GetString("<color=#F00>" + memberData.UserName + "</color>をサブマスターに任命します。\nよろしいですか？");
+        }
+
+        public void AppointRoleSubMaster()
+        {
+            guildSubMasterAppointmentController.AppointRoleSubMaster(memberData);
+        }
+    }
+}

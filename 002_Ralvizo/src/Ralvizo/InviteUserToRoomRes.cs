@@ -1,0 +1,6 @@
+namespace Ralvizo {
+    [MsgpackTypemap]
+	public class InviteUserToRoomRes : AppResBase {
+        public InviteUserToRoomRes() {}
+	}
+}

@@ -1,0 +1,8 @@
+using Lorroren.Extension;
+
+namespace Ralvizo {
+	[MsgpackTypemap]
+	public class LineInviteUrlRes : AppResBase {
+		public string url;
+	}
+}

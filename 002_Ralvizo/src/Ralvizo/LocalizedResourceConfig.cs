@@ -1,0 +1,9 @@
+using Lorroren.Localize;
+
+
+namespace Ralvizo
+{
+    public class LocalizedResourceConfig : LocalizedResourceConfigDefault
+    {
+    }
+}

@@ -1,0 +1,5 @@
+namespace Ralvizo {
+    public class NewEventInfoMstReq : Lorroren.Http.ReqBase {
+        public int maxEventInfoMstId;
+    }
+}

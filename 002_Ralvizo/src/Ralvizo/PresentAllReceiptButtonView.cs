@@ -1,0 +1,24 @@
+using UnityEngine;
+using Lorroren.Common;
+using Lorroren.Present.View;
+
+namespace Ralvizo
+{
+	/// <summary>
+	/// すべて受け取るボタンの表示を管理するViewクラス
+	/// </summary>
+	public class PresentAllReceiptButtonView :BasePresentView
+	{
+
+		private PresentLineButtonModel[] presentLineButtonModelList;
+		
+		/// <summary>
+		/// すべて受け取るボタン押下時
+		/// </summary>
+		public void OnClickAllReceiptButton ()
+		{
+			//重要アイテムが付属しているか
+			controller.checkImportantPresent ();
+		}
+	}
+}

@@ -1,0 +1,6 @@
+namespace Ralvizo {
+    [MsgpackTypemap]
+	public class ProtectRoomRes : AppResBase {
+		public ChatRoomDataRecord room;
+	}
+}

@@ -1,0 +1,7 @@
+namespace Ralvizo {
+    [MsgpackTypemap]
+    public class RegisterDeviceRes : AppResBase {
+        public RegisterDeviceRes() {}
+        public ChatSettings settings;
+    }
+}

@@ -1,0 +1,6 @@
+namespace Ralvizo {
+    [MsgpackTypemap]
+	public class RemoveUserFromRoomRes : AppResBase {
+        public RemoveUserFromRoomRes() {}
+	}
+}

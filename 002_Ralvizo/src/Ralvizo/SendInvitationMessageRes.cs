@@ -1,0 +1,5 @@
+namespace Ralvizo {
+    [MsgpackTypemap]
+    public class SendInvitationMessageRes : AppResBase {
+	}
+}

@@ -1,0 +1,6 @@
+namespace Ralvizo {
+    [MsgpackTypemap]
+	public class SendRoomMessageRes : AppResBase {
+        public ChatMessageDataRecord []messages;
+	}
+ }

@@ -1,0 +1,6 @@
+namespace Ralvizo {
+    [MsgpackTypemap]
+	public class SimpleChatRes : AppResBase {
+        public bool result;
+	}
+}

@@ -1,0 +1,6 @@
+namespace Ralvizo {
+    [MsgpackTypemap]
+	public class StageMstRes : AppResBase {
+		public StageMstRecord[] stageMstList;
+	}
+}

@@ -1,0 +1,6 @@
+namespace Ralvizo {
+    [MsgpackTypemap]
+	public class StageTrapPriorityMstRes : AppResBase {
+		public StageTrapPriorityMstRecord[] stageTrapPriorityMstList;
+	}
+}

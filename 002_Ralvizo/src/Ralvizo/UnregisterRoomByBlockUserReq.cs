@@ -1,0 +1,7 @@
+using Lorroren.Http;
+
+namespace Ralvizo {
+	public class UnregisterRoomByBlockUserReq : ReqBase {
+		public int targetUserId;
+	}
+}

@@ -1,0 +1,6 @@
+namespace Ralvizo {
+    [MsgpackTypemap]
+    public class UpdateGuideStepStatusRes : AppResBase {
+        public bool isSuccess;
+    }
+}
