@@ -1,6 +1,7 @@
 using System;
 using UnityEngine;
 using SQLite4Unity3d;
+using Ralvizo;
 
 /// <summary>
 /// バナーマスタのレコード

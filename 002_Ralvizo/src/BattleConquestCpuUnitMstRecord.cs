@@ -1,4 +1,5 @@
 using SQLite4Unity3d;
+using Ralvizo;
 
 /// <summary>
 /// CPU opponents for conquest battles, keyed to a battle master through battleMstId.

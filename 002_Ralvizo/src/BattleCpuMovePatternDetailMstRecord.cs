@@ -1,4 +1,5 @@
 using SQLite4Unity3d;
+using Ralvizo;
 
 /// <summary>
 /// Aim weights for one CPU situation; several rows share a movePatternId, one for each situationId.

@@ -1,4 +1,5 @@
 using SQLite4Unity3d;
+using Ralvizo;
 
 /// <summary>
 /// Jump timing for a CPU move pattern; details by situation are kept in the detail table.

@@ -1,5 +1,6 @@
 using System;
 using SQLite4Unity3d;
+using Ralvizo;
 
 /// <summary>
 /// 初絆報酬情報テーブル

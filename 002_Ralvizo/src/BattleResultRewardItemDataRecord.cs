@@ -1,5 +1,6 @@
 using System;
 using SQLite4Unity3d;
+using Ralvizo;
 
 /// <summary>
 /// バトル結果報酬情報（アイテム、タイトル、称号、勇者証ID）テーブル

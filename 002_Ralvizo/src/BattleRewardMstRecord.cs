@@ -1,4 +1,5 @@
 using SQLite4Unity3d;
+using Ralvizo;
 
 /// <summary>
 /// A named reward table; its items and odds live in the probability master.

@@ -1,4 +1,5 @@
 using SQLite4Unity3d;
+using Ralvizo;
 
 /// <summary>
 /// Fixed rewards for a solo stage; one stage may have several rows.

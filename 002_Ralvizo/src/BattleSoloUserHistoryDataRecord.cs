@@ -1,5 +1,6 @@
 using System;
 using SQLite4Unity3d;
+using Ralvizo;
 
 /// <summary>
 /// ユーザソロバトル履歴テーブルのレコード

@@ -1,5 +1,6 @@
 using System;
 using SQLite4Unity3d;
+using Ralvizo;
 
 /// <summary>
 /// Loading tips, filtered by format and by the time window.

@@ -1,4 +1,5 @@
 using SQLite4Unity3d;
+using Ralvizo;
 
 /// <summary>
 /// One participant in a battle, human or CPU.

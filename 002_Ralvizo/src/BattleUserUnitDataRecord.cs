@@ -1,4 +1,5 @@
 using SQLite4Unity3d;
+using Ralvizo;
 
 /// <summary>
 /// Unit snapshot for one battle, copied so later upgrades do not alter replays or results.

@@ -1,6 +1,7 @@
 using System;
 using UnityEngine;
 using Ralvizo;
+using Debug = UnityEngine.Debug;
 
 /// <summary>
 /// マッチング処理

@@ -1,3 +1,5 @@
+using Ralvizo;
+
 /// <summary>
 /// Matchmaking state held in memory; it is not a database table.
 /// </summary>

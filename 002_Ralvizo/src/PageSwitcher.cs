@@ -6,6 +6,8 @@ using System.IO;
 using Lorroren;
 using Lorroren.Common;
 using Lorroren.ResourceManager;
+using Ralvizo;
+using Debug = UnityEngine.Debug;
 
 public class PageSwitcher : SingletonGameObjectComponent<PageSwitcher>, ISingletonGameObjectComponent
 {
@@ -110,7 +112,7 @@ public class PageSwitcher : SingletonGameObjectComponent<PageSwitcher>, ISinglet
         }
     }
 
-    public UrlSchemeData urlSchemeGolobalData;
+    public UrlSchemeData urlSchemeGolobalData = new UrlSchemeData();
 
     private void Awake()
     {

@@ -1,5 +1,4 @@
 using UnityEngine;
-using Lorroren.Declare.Unit;
 using Lorroren.Common;
 using UnityEngine.UI;
 using Lorroren.Localize;

@@ -97,7 +97,7 @@ namespace Ralvizo
         public bool ConfirmEscapeLine(EscapeLine.EnumLineSide enumLine)
         {
             // Only the left side returns false; every other side counts as true.
-            if (enumLine == EscapeLine.EnumLineSide.左)
+            if (enumLine == EscapeLine.EnumLineSide.Left)
                 return false;
             return true;
         }

@@ -1,16 +1,10 @@
 using System;
-using Ralvizo.Libs;
-using Ralvizo.ProductPurchaser;
 using Lorroren.Common;
 using Lorroren.Crypto;
 using Lorroren.FileManager;
-using Lorroren.GoogleAnalyticsPlugin;
 using Lorroren.Http;
-using Lorroren.Http.Connection;
 using Lorroren.Localize;
 using Lorroren.Login;
-using Lorroren.MetaData;
-using Lorroren.MsgPack;
 using Lorroren.NativeInterfaces;
 using Lorroren.Purchase;
 using Lorroren.ResourceManager;

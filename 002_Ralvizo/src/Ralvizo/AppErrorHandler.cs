@@ -25,7 +25,8 @@ namespace Ralvizo
         {
             OK,
             Cancel,
-            Resume
+            Resume,
+            Once    // 一つだけ置くボタン (OK と同じプレハブ)
         }
 
         /// <summary>
@@ -157,6 +158,7 @@ namespace Ralvizo
             switch (style)
             {
                 case PopupButtonStyle.OK:
+                case PopupButtonStyle.Once:
                     buttonPrefab = Resources.Load<GameObject>(Path.Combine(appErrorPrefabRoot, "ErrorButtonOK"));
                     break;
                 case PopupButtonStyle.Cancel:

@@ -27,10 +27,10 @@ namespace Ralvizo
             string url,
             Req req,
             Action<Res> onSuccess,
-            Action<AppResErrorContainer> onError,
+            Action<AppResErrorContainer> onError = null,
             AppErrorHandler.ErrorPopupMode errorPopupMode = AppErrorHandler.ErrorPopupMode.Auto,
-            bool setLocalDB = true)
-            where Req : AppReqBase
+            bool setLocalDB = true, bool cachable = false, bool enableIndicator = false)
+            where Req : TelvonexReqBase
             where Res : AppResBase
         {
             // Forwards unchanged; the reflective Post<Req> overload looks up the private post by
@@ -49,7 +49,7 @@ namespace Ralvizo
             Action<AppResErrorContainer> onError,
             AppErrorHandler.ErrorPopupMode popupMode,
             bool setLocalDB)
-            where Req : AppReqBase
+            where Req : TelvonexReqBase
             where Res : AppResBase
         {
             // The relative url is expanded by GlobalDefine.GetApiUrl, so callers pass only the
@@ -84,9 +84,9 @@ namespace Ralvizo
         public static Connection Post<Res>(
             string url,
             Action<Res> onSuccess,
-            Action<AppResErrorContainer> onError,
+            Action<AppResErrorContainer> onError = null,
             AppErrorHandler.ErrorPopupMode errorPopupMode = AppErrorHandler.ErrorPopupMode.Auto,
-            bool setLocalDB = true)
+            bool setLocalDB = true, bool cachable = false, bool enableIndicator = false)
             where Res : AppResBase
         {
             return post(url, onSuccess, onError, errorPopupMode, setLocalDB);
@@ -217,7 +217,7 @@ namespace Ralvizo
             Action<AppResErrorContainer> onError,
             AppErrorHandler.ErrorPopupMode errorPopupMode = AppErrorHandler.ErrorPopupMode.Auto,
             bool setLocalDB = true)
-            where Req : AppReqBase
+            where Req : TelvonexReqBase
         {
             // Reflection lets the response type be chosen at run time while still reusing the
             // generic success and error path.
@@ -240,9 +240,7 @@ namespace Ralvizo
             if (onSuccess != null)
             {
                 Type actionTypeConvert = typeof(Action<>).MakeGenericType(new Type[] { resType });
-                // Only onSuccess.Method is used and no target object is passed, so this conversion
-                // suits static methods.
-                onSucessConvert = Delegate.CreateDelegate(actionTypeConvert, onSuccess.Method);
+                onSucessConvert = Delegate.CreateDelegate(actionTypeConvert, onSuccess.Target, onSuccess.Method);
             }
 
             // 引数の作成
@@ -290,9 +288,7 @@ namespace Ralvizo
             if (onSuccess != null)
             {
                 Type actionTypeConvert = typeof(Action<>).MakeGenericType(new Type[] { resType });
-                // Only onSuccess.Method is used and no target object is passed, so this conversion
-                // suits static methods.
-                onSucessConvert = Delegate.CreateDelegate(actionTypeConvert, onSuccess.Method);
+                onSucessConvert = Delegate.CreateDelegate(actionTypeConvert, onSuccess.Target, onSuccess.Method);
             }
 
             // 引数の作成

@@ -4,7 +4,6 @@ namespace Ralvizo
     using System.Linq;
     using Lorroren.Http;
     using Lorroren;
-    using Lorroren.Utility;
     using Lorroren.Common;
     using Lorroren.NativeInterfaces;
     using Lorroren.ResourceManager;

@@ -1,6 +1,5 @@
 namespace Ralvizo
 {
-    using AppError;
     using Lorroren;
     using Lorroren.Common;
     using Lorroren.Http;

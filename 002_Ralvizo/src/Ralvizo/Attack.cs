@@ -758,7 +758,7 @@ public class Attack : PhotonSingletonMonoBehaviour<Attack>
 
                 // ユニットを落下させる
 
-                PhotonSingletonMonoBehaviour<StageTrapIceCommon>.Instance.SetFallTrap(defensePlayer);
+                PhotonSingletonMonoBehaviour<StageTrapIceCommon>.Instance.SetFallTrap(defensePlayer, false);
 
             }
         }

@@ -1,6 +1,5 @@
 using Lorroren.Localize;
 using Lorroren.Common;
-using Aires.Common;
 using UnityEngine;
 
 namespace Ralvizo

@@ -4,7 +4,7 @@ using System.Collections.Generic;
 
 using Constants;
 
-using UnityLoggerT = ValbeTec.StaticUnityLoggerT<UnityEngine.Debug>;
+using UnityLoggerT = ValbeTec.StaticUnityLoggerT<Ralvizo.Debug>;
 
 namespace Ralvizo
 {
@@ -313,42 +313,34 @@ namespace Ralvizo
         }
 
         /// <summary>
-        /// Caches an icon once per unit number. A duplicate number in the list is skipped if the
-        /// first copy is already in the dictionary, and the set-up is done each time if it is not.
+        /// Caches the icon once per unit master id in UnitIconLoader, where the guild views read
+        /// it. Icons already in the cache are not loaded again.
         /// </summary>
         private IEnumerator addUnitIconDataDic( List<UserUnitDataRecord> userUnitDataList )
         {
             foreach ( UserUnitDataRecord userUnitData in userUnitDataList )
             {
-                if ( !UnitIconBridge.Instance.UnitNumberIconObjectDic.ContainsKey( userUnitData.unit.baseId.number ) )
+                if ( UnitIconLoader.Instance.GetUnitSprite( userUnitData.unitMstId ) == null )
                 {
-                    var unitIconData = UnitIconBridge.Instance.SetUnitIconData( userUnitData.unit );
-
-                    // Copies each job id into the same index of the icon's job array. That array
-                    // must be at least as long as jobList.
-                    for ( int i = 0 ; i < userUnitData.jobList.Length ; i++ )
-                    {
-                        unitIconData.job[i] = userUnitData.jobList[ i ].jobId;
-                    }
-
-                    yield return UnitIconBridge.Instance.SetCache( unitIconData );
+                    yield return StartCoroutine( UnitIconLoader.Instance.LoadUnitSpriteFromServer( userUnitData.unitMstId ) );
                 }
             }
         }
         /// <summary>
-        /// Entries without titleData are skipped. Icons already in the cache are not loaded again.
+        /// Null entries are skipped. Class icons already in the ColosseumIconLoader cache are not
+        /// loaded again.
         /// </summary>
         private IEnumerator loadColosseumIcon( List<ColosseumUserDataRecord> colosseumUserDataList )
         {
             foreach ( ColosseumUserDataRecord colosseumUserData in colosseumUserDataList )
             {
-                if ( colosseumUserData.titleData != null )
+                if ( colosseumUserData != null )
                 {
-                    var cache = ColosseumIconBridge.Instance.getCache( colosseumUserData.titleData.iconId );
+                    var cache = ColosseumIconLoader.Instance.GetColosseumClassSprite( colosseumUserData.colosseumClassMstId );
 
                     if ( cache == null )
                     {
-                        yield return ColosseumIconBridge.Instance.SetCache( colosseumUserData.titleData.iconId );
+                        yield return StartCoroutine( ColosseumIconLoader.Instance.LoadColosseumClassSpriteFromServer( colosseumUserData.colosseumClassMstId ) );
                     }
                 }
             }

@@ -1,5 +1,5 @@
-using CassetteBook;
 using UnityEngine;
+using Lorroren.Common;
 
 namespace Ralvizo {
     public class BaseItemView : MonoBehaviour

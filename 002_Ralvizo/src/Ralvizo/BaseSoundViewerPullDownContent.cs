@@ -1,6 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
-using Sound;
+using static Ralvizo.Sound;
 
 namespace Ralvizo
 {

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using Lorroren;
-using Ralvizo.UnityCommon;
 using System.Text.RegularExpressions;
 using System;
 
@@ -51,7 +50,7 @@ public class BattleBootstrap : PageRoot
 
     public override void Show(object[] parameters = null)
     {
-        Debug.LogFormat("############### LoginInfo.Uuid: {0} #################", Login.LoginInfo.Uuid);
+        Debug.LogFormat("############### LoginInfo.Uuid: {0} #################", Lorroren.Login.LoginInfo.Uuid);
         base.Show();
         SetActiveUnityMainThreadDispatcher(false);
 

@@ -1,4 +1,3 @@
-using Lorroren.Common.Logger;
 
 namespace Ralvizo
 {

@@ -221,11 +221,11 @@ namespace Ralvizo
 
 		IEnumerator updateBattleResult()
 		{
-			// The server copy is fetched first. If its status is already Assigned, the results
+			// The server copy is fetched first. If its status is already BattleEnd, the results
 			// went out earlier, so the room is marked AllData and nothing is sent again.
 			yield return StartCoroutine(BattleResultLogic.GetBattleDataForResultCheck(BattleDataEntity.BattleDataId));
 			// 既に送られてたらしない
-			if (BattleResultDataEntity.BattleData.status == (int)BattleProto.BattleStatus.Assigned)
+			if (BattleResultDataEntity.BattleData.status == (int)BattleStatus.BattleEnd)
 			{
 				PhotonRoomContext.SetHasUpdatedBattleResult(BattleResultUpdateState.AllData);
 				yield break;

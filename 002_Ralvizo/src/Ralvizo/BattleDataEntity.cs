@@ -7,8 +7,6 @@ using UnityEngine;
 
 using LRUCache;
 using ValbeTec;
-using MEWUnity.Object;
-using MEWUnity.UI.NGUIToSupportNGUICompatiblePage;
 
 namespace Ralvizo
 {
@@ -53,6 +51,7 @@ namespace Ralvizo
     public static List<UnitSkillMstRecord> UnitSkillMstList { get; private set; }
     public static List<BattleCpuMovePatternMstRecord> BattleCpuMovePatternMstList { get; private set; }
     public static List<BattleCpuMovePatternDetailMstRecord> BattleCpuMovePatternDetailMstList { get; private set; }
+    public static List<BattleConquestCpuUnitMstRecord> BattleConquestCpuUnitMstList { get; private set; }
     public static AbilityMstEntity AbilityMstEntity { get; private set; }
 
     private static float cacheStagePrefabVersion;
@@ -82,6 +81,7 @@ namespace Ralvizo
     {
       stagePrefabLRUCache = new LRUCache<string, GameObject>(BattleCommonConst.STAGE_PREFAB_LRU_CACHE_NUM);
       AbilityMstEntity = new AbilityMstEntity();
+      BattleConquestCpuUnitMstList = new List<BattleConquestCpuUnitMstRecord>();
       Unit3dModel = new Dictionary<string, GameObject>();
       UnitIcon = new Dictionary<string, Sprite>();
       UnitCutIn = new Dictionary<string, Sprite>();

@@ -1,4 +1,3 @@
-using Ralvizo.Sound;
 using Lorroren.Common;
 using UnityEngine;
 

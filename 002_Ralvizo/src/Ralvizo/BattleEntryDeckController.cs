@@ -408,13 +408,10 @@ namespace Ralvizo
         /// <returns></returns>
         IEnumerator generateTrapViewSync()
         {
-            if ((MatchingDataEntity.battleTopBattleMstDataEntity != null) && (MatchingDataEntity.battleTopBattleMstDataEntity.stageMstRecord != null))
+            if (battleTopOnlineDataEntity.stageTrapPriorityDataEntityList != null)
             {
                 var accessModel = new BattleDataAccess();
-                // This reads the stage id through MatchingDataEntity.battleTopOnlineDataEntity,
-                // while the guard above checks MatchingDataEntity.battleTopBattleMstDataEntity.
-                // Both must be set for this path to work.
-                var stageTrapMstRecords = accessModel.GetStageTrapMst(MatchingDataEntity.battleTopOnlineDataEntity.battleTopBattleMstDataEntity.stageId);
+                var stageTrapMstRecords = accessModel.GetStageTrapPriorityMst(battleTopOnlineDataEntity.battleTopBattleMstDataEntity.stageMstId);
                 foreach (var stageTrapMstRecord in stageTrapMstRecords)
                 {
                     // A priority of 0 means the trap has no display slot. Skipping it here also
@@ -429,7 +426,7 @@ namespace Ralvizo
                             // A trap counts as released if it matches the single release record or
                             // any entry in the release dictionary. The dictionary scan is skipped
                             // once the single record has already matched.
-                            if (SessionService.session.extendDataSet.contentsReleaseTimings.cmmStageTrapReleaseTimingMstRecord.cmmStageTrapMstId == stageTrapMstRecord.cmmStageTrapId)
+                            if (SessionService.session.extendDataSet.contentsReleaseTimings.cmmStageTrapReleaseTimingMstRecord.cmmStageTrapMstId == stageTrapMstRecord.trapId)
                             {
                                 isRelease = true;
                             }
@@ -438,7 +435,7 @@ namespace Ralvizo
                         {
                             foreach (var cmmStageTrapReleaseTimingMstRecord in SessionService.session.extendDataSet.contentsReleaseTimings.cmmStageTrapReleaseTimingMstDic.Values)
                             {
-                                if (cmmStageTrapReleaseTimingMstRecord.cmmStageTrapMstId == stageTrapMstRecord.cmmStageTrapId)
+                                if (cmmStageTrapReleaseTimingMstRecord.cmmStageTrapMstId == stageTrapMstRecord.trapId)
                                 {
                                     isRelease = true;
                                     break;
@@ -451,7 +448,7 @@ namespace Ralvizo
                     // 消防車アイコンの設定
                     var deckItem = deckStatusUI.UnitContainer[0].transform.parent.GetChild(stageTrapMstRecord.priority - 1);
                     bool res = false;
-                    yield return StartCoroutine(deckItem.GetComponent<BattleEntryDeckStatusItem>().Initialize(SessionService.session.GetCmmStageTrapMstRecord(stageTrapMstRecord.cmmStageTrapId), (x) => res = x));
+                    yield return StartCoroutine(deckItem.GetComponent<BattleEntryDeckStatusItem>().Initialize(SessionService.session.GetCmmStageTrapMstRecord(stageTrapMstRecord.trapId), (x) => res = x));
                     // A false result from the status item stops the loop, so any traps with later
                     // entries are not shown.
                     if (!res)
@@ -468,20 +465,15 @@ namespace Ralvizo
         /// <returns></returns>
         IEnumerator generateTrapViewSyncPrivate()
         {
-            if (battleTopOnlineDataEntity.battleTopBattleMstDataEntity != null &&
-                battleTopOnlineDataEntity.battleTopBattleMstDataEntity.stageMstRecord != null)
+            if (MatchingDataEntity.battlePrivateSelectStageEntity.stageEntity.stageTrapPriorityDataEntity != null)
             {
-                // The guard above checks this controller's battleTopOnlineDataEntity, but the
-                // traps are read from MatchingDataEntity.battlePrivateSelectStageEntity. The
-                // Private format never assigns battleTopOnlineDataEntity in
-                // initializeBattleTopData, so it still holds whatever value it had before.
-                foreach (var stageTrapMstRecord in MatchingDataEntity.battlePrivateSelectStageEntity.stageMstRecord.stageTrapMstRecords)
+                foreach (var stageTrapMstRecord in MatchingDataEntity.battlePrivateSelectStageEntity.stageEntity.stageTrapPriorityDataEntity)
                 {
                     if (stageTrapMstRecord.priority == 0) continue;
                     // 消防車アイコンの設定
                     var deckItem = deckStatusUI.UnitContainer[0].transform.parent.GetChild(stageTrapMstRecord.priority - 1);
                     bool res = false;
-                    yield return StartCoroutine(deckItem.GetComponent<BattleEntryDeckStatusItem>().Initialize(SessionService.session.GetCmmStageTrapMstRecord(stageTrapMstRecord.cmmStageTrapId), (x) => res = x));
+                    yield return StartCoroutine(deckItem.GetComponent<BattleEntryDeckStatusItem>().Initialize(SessionService.session.GetCmmStageTrapMstRecord(stageTrapMstRecord.trapId), (x) => res = x));
                     if (!res)
                     {
                         break;
@@ -497,9 +489,9 @@ namespace Ralvizo
         IEnumerator generateTrapViewSyncSub(Action<List<BattleTopEntity.StageTrapPriorityDataEntity>> callback)
         {
             var accessModel = new BattleDataAccess();
-            var stageTrapMstRecords = accessModel.GetStageTrapMst(MatchingDataEntity.stageId);
+            var stageTrapMstRecords = accessModel.GetStageTrapPriorityMst(MatchingDataEntity.stageId);
             List<BattleTopEntity.StageTrapPriorityDataEntity> stageTrapPriorityDataEntity = new List<BattleTopEntity.StageTrapPriorityDataEntity>();
-            BattleTopEntity.StageTrapPriorityDataEntity stageTrapPriorityEntity = null;
+            BattleTopEntity.StageTrapPriorityDataEntity stageTrapPriorityEntity;
 
             foreach (var stageTrapMstRecord in stageTrapMstRecords)
             {
@@ -510,7 +502,7 @@ namespace Ralvizo
                     bool isRelease = false;
                     if (SessionService.session.extendDataSet.contentsReleaseTimings.cmmStageTrapReleaseTimingMstRecord != null)
                     {
-                        if (SessionService.session.extendDataSet.contentsReleaseTimings.cmmStageTrapReleaseTimingMstRecord.cmmStageTrapMstId == stageTrapMstRecord.cmmStageTrapId)
+                        if (SessionService.session.extendDataSet.contentsReleaseTimings.cmmStageTrapReleaseTimingMstRecord.cmmStageTrapMstId == stageTrapMstRecord.trapId)
                         {
                             isRelease = true;
                         }
@@ -519,7 +511,7 @@ namespace Ralvizo
                     {
                         foreach (var cmmStageTrapReleaseTimingMstRecord in SessionService.session.extendDataSet.contentsReleaseTimings.cmmStageTrapReleaseTimingMstDic.Values)
                         {
-                            if (cmmStageTrapReleaseTimingMstRecord.cmmStageTrapMstId == stageTrapMstRecord.cmmStageTrapId)
+                            if (cmmStageTrapReleaseTimingMstRecord.cmmStageTrapMstId == stageTrapMstRecord.trapId)
                             {
                                 isRelease = true;
                                 break;
@@ -533,12 +525,12 @@ namespace Ralvizo
                 var deckItem = deckStatusUI.UnitContainer[0].transform.parent.GetChild(stageTrapMstRecord.priority - 1);
                 bool res = false;
                 var deckComp = deckItem.GetComponent<BattleEntryDeckStatusItem>();
-                yield return StartCoroutine(deckComp.Initialize(SessionService.session.GetCmmStageTrapMstRecord(stageTrapMstRecord.cmmStageTrapId), (x) => res = x));
+                yield return StartCoroutine(deckComp.Initialize(SessionService.session.GetCmmStageTrapMstRecord(stageTrapMstRecord.trapId), (x) => res = x));
 
                 // An entry is added for each trap that passes the release check, including the one
                 // whose initialize returned false. That means the list may hold one more entry
                 // than the traps successfully set up.
-                stageTrapPriorityEntity = new BattleTopEntity.StageTrapPriorityDataEntity();
+                stageTrapPriorityEntity = new BattleTopEntity.StageTrapPriorityDataEntity(stageTrapMstRecord);
                 stageTrapPriorityDataEntity.Add(stageTrapPriorityEntity);
 
                 if (!res)
@@ -561,7 +553,7 @@ namespace Ralvizo
         {
             foreach (var cpu in BattleDataEntity.BattleConquestCpuUnitMstList.Distinct (new BattleUtil.BattleConquestCpuUnitMstRecordComparer()))
             {
-                string imgFileName = string.Format("unit_{0}", cpu.cpuUnitSymbol);
+                string imgFileName = string.Format("unit_{0}", cpu.unitMstId);
                 yield return RsResourceManager.LoadAssetFromResourcesAsync<GameObject>(SmallUnitConst.SMALL_UNIT_PREFAB_DIR_PATH + imgFileName + ".prefab");
             }
         }

@@ -1,6 +1,4 @@
 using UnityEngine;
-using Ralvizo.DataAccess;
-using Ralvizo.Utility;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Lorroren.Common;
@@ -36,6 +34,11 @@ namespace Ralvizo
 
 		[SerializeField]
 		GameObject objSkillStatusMini;
+
+		/// <summary>
+		/// Unit slot objects; their parent also holds the trap status items, one per trap priority.
+		/// </summary>
+		public GameObject[] UnitContainer;
 
 		[SerializeField]
 		Transform[] transIconCover;

@@ -1,8 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
 using UnityEngine.UI;
-using Ralvizo.DataAccess;
-using Ralvizo.Utility;
 
 namespace Ralvizo
 {
@@ -84,7 +82,7 @@ namespace Ralvizo
         {
             string stageName = battlePrivateSelectStage.stageEntity.stageName;
             string ruleName = battlePrivateSelectStage.battleRuleEntity.ruleId.DisplayName();
-            int battleFormat = BattleFormatExt.StageCustom;
+            int battleFormat = (int)BattleFormat.Private;
             // The random stage id shows the random mark in place of trap icons.
             bool isRandom = ((battlePrivateSelectStage.stageEntity.stageId == BattleCommonConst.RANDOM_STAGE_ID) ? true : false);
 
@@ -104,7 +102,7 @@ namespace Ralvizo
 			string stageName = stageMstRecord.stageName;
 			// The rule comes from MatchingDataEntity, not from the stage record passed in.
 			string ruleName = MatchingDataEntity.ruleId.DisplayName();
-			int battleFormat = BattleFormatExt.StageCustom;
+			int battleFormat = (int)BattleFormat.Private;
 			bool isRandom = ((stageMstRecord.stageMstId == BattleCommonConst.RANDOM_STAGE_ID) ? true : false);
 
 			// ギミックアイコンの取得
@@ -178,19 +176,19 @@ namespace Ralvizo
 	        objTitlePrivate.SetActive(false);
 	        objTitleSolo.SetActive(false);
 
-	        if( battleFormat == BattleFormatExt.Free )
+	        if( battleFormat == (int)BattleFormat.Free )
 	        {
 	            objTitleFree.SetActive(true);
 	        }
-	        else if( battleFormat == BattleFormatExt.Collosseum )
+	        else if( battleFormat == (int)BattleFormat.Colosseum )
 	        {
 	            objTitleCollosseum.SetActive(true);
 	        }
-	        else if( battleFormat == BattleFormatExt.StageCustom )
+	        else if( battleFormat == (int)BattleFormat.Private )
 	        {
 	            objTitlePrivate.SetActive(true);
 	        }
-	        else if( battleFormat == BattleFormatExt.CpuSolo )
+	        else if( battleFormat == (int)BattleFormat.Solo )
 	        {
 	            objTitleSolo.SetActive(true);
 	        }

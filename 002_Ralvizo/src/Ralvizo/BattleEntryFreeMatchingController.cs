@@ -1,11 +1,5 @@
 #define ENABLE_VALBETEC
 using Lorroren.Common;
-using ConquestPlayingPartyEntity;
-using DeviceKit;
-using MasterDataParamEnumType;
-using GameWebAPI.Request.BattleService;
-using GameWebAPI.Response.BattleService;
-using GameWebAPI.Service;
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -191,7 +185,7 @@ namespace Ralvizo
             stageTrapPriorityDataEntity = BattleEntryTopLogic.GetStageTrapPriorityDataEntity(PhotonRoomContext.StageMstId, BattleEntryTopLogic.UserTotalMedal, PhotonRoomContext.RuleType);
             foreach (var info in stageTrapPriorityDataEntity)
             {
-                if (info.trapImagePath.IsNullOrWhiteSpace())
+                if (string.IsNullOrWhiteSpace(info.trapImagePath))
                     continue;
 
                 new TrapImageLoader().LoadTrapIcon(info.trapImagePath);
@@ -384,7 +378,7 @@ namespace Ralvizo
             myPhotonPlayerContext.SetPlayerSkill(BattleEntryLogic.GetPlayerSkill(unitDeck));
 
             // 3分制にする。
-            if ((BattleRuleType)MatchingDataEntity.ruleId == BattleRuleType.ConquestBattle)
+            if ((BattleRuleType)MatchingDataEntity.ruleId == BattleRuleType.Conquest)
             {
                 MatchingDataEntity.timeLimit = 3;
             }

@@ -1,8 +1,5 @@
 using System.Collections.Generic;
 using Lorroren.Common;
-using MewItame;
-using UI;
-using UI.Parts;
 using UnityEngine;
 using UnityEngine.UI;
 

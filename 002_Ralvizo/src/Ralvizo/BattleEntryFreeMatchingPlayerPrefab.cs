@@ -1,6 +1,4 @@
 using Lorroren.Common;
-using MewItame;
-using UI;
 using UnityEngine;
 using UnityEngine.UI;
 

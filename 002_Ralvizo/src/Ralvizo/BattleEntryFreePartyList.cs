@@ -1,7 +1,5 @@
 using System.Collections.Generic;
 using Lorroren.Common;
-using MewItame;
-using UI.Parts;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using MewItame;
 using UnityEngine;
 
 namespace Ralvizo {

@@ -12,7 +12,6 @@ namespace Ralvizo
 	using System.Collections.Generic;
 	using System;
 	using System.Linq;
-	using Core.Battle.Element;
     using System.IO;
 
 	public static class BattleEntryLogic
@@ -729,7 +728,7 @@ ValbeTec.StaticUnityLoggerT<Debug>.Log("CreateLoadAssetBundleOperation stageFull
 				newData.userId = oldData.UserId;
 				newData.teamId = oldData.TeamId;
 				newData.positionId = oldData.PositionId;
-				newData.userRole = ( int )UserRoleType.Pawn;
+				newData.userRole = ( int )BattleUserRole.Ai;
 				newData.deckNo = oldData.DeckNo;
 				newData.isCpu = true;
 				newData.inflowChannel = 0;
@@ -740,7 +739,7 @@ ValbeTec.StaticUnityLoggerT<Debug>.Log("CreateLoadAssetBundleOperation stageFull
 			// チーム設定
 			var teamIds = new int[] { 1, 1, 2, 2, 1, 2 };
 			var positionIds = new int[] { 1, 2, 4, 5, 3, 6 };
-			if ( ruleType == ( int )BattleRuleType.FreeForAll )
+			if ( ruleType == ( int )BattleRuleType.BattleRoyal )
 			{
 				teamIds = new int[] { 1, 1, 1, 2, 2, 2 };
 				positionIds = new int[] { 1, 2, 3, 4, 5, 6 };
@@ -750,7 +749,7 @@ ValbeTec.StaticUnityLoggerT<Debug>.Log("CreateLoadAssetBundleOperation stageFull
 			{
 				row.positionId = positionIds[index - 1];
 
-				if ( ruleType == ( int )BattleRuleType.KingOfKing )
+				if ( ruleType == ( int )BattleRuleType.BattleRoyal )
 				{
 					row.teamId = index;
 				}
@@ -816,7 +815,7 @@ ValbeTec.StaticUnityLoggerT<Debug>.Log("CreateLoadAssetBundleOperation stageFull
 					newData.userId = 0;
 					newData.teamId = positionId > 3 ? 2 : 1;
 					newData.positionId = positionId;
-					newData.userRole = ( int )UserRoleType.Pawn;
+					newData.userRole = ( int )BattleUserRole.Ai;
 					newData.deckNo = 1;
 					newData.isCpu = true;
 					newData.inflowChannel = 0;
@@ -882,7 +881,7 @@ ValbeTec.StaticUnityLoggerT<Debug>.Log("CreateLoadAssetBundleOperation stageFull
 					newCpuData.userId = playerData.UserId;
 					newCpuData.teamId = playerData.TeamId;
 					newCpuData.positionId = playerData.PositionId;
-					newCpuData.userRole = ( int )UserRoleType.Pawn;
+					newCpuData.userRole = ( int )BattleUserRole.Ai;
 					newCpuData.deckNo = playerData.DeckNo;
 					newCpuData.isCpu = true;
 					newCpuData.inflowChannel = 0;               
@@ -898,7 +897,7 @@ ValbeTec.StaticUnityLoggerT<Debug>.Log("CreateLoadAssetBundleOperation stageFull
                 var newData = new BattleUserDataRecord();
 				newData.userId = masterPlayerData.UserId;
 				newData.positionId = masterPlayerData.PositionId;
-				newData.userRole = ( int )UserRoleType.Pawn;
+				newData.userRole = ( int )BattleUserRole.Ai;
 				newData.deckNo = masterPlayerData.DeckNo;
 				newData.isCpu = true;
 				newData.inflowChannel = 0;

@@ -1,5 +1,4 @@
 using Lorroren.Common;
-using Lorroren.Range;
 using System.Collections;
 using System.Collections.Generic;
 using ValbeTec;
@@ -374,7 +373,7 @@ namespace Ralvizo
 			object[] sceneData = { battleDataId, true };
 			// The result screen is a separate scene and is opened with a full-screen loading
 			// effect.
-			SingletonGameObjectComponent<PageSwitcher>.Instance.SwitchPage(scene: BattleResult.SCENE, page: BattleResult.TOP_PAGE, parameters: sceneData, loadType: LoadingWindow.LoadEffectType.FullScreenLoading);
+			SingletonGameObjectComponent<PageSwitcher>.Instance.SwitchPage(BattleResult.SCENE, BattleResult.TOP_PAGE, sceneData, LoadingWindow.LoadEffectType.FullScreenLoading);
 		}
 
 

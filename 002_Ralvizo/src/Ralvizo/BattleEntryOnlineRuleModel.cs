@@ -1,4 +1,3 @@
-using Lorroren.Range;
 using System.Collections.Generic;
 
 
@@ -136,9 +135,9 @@ namespace Ralvizo
 			var stageTrapPriorityMstRecordList = RalvizoSingletonMonoBehaviour<BattleEntryCommonModel>.Instance.GetStageTrapPriorityMstList(battleMstRecord.stageMstId);
 			//! 支配バトルCPUユニットマスタ情報
 			var battleConquestCpuUnitMstRecordList = new List<BattleConquestCpuUnitMstRecord>();
-			// CPU unit data is read only for terminal occupation rules; other rules get an empty
+			// CPU unit data is read only for Conquest rules; other rules get an empty
 			// list, not null.
-			if (battleMstRecord.ruleType == (int)BattleRuleType.TerminalOccupation)
+			if (battleMstRecord.ruleType == (int)BattleRuleType.Conquest)
 			{
 				battleConquestCpuUnitMstRecordList = RalvizoSingletonMonoBehaviour<BattleEntryCommonModel>.Instance.GetBattleConquestCpuUnitMstRecordList(battleMstRecord.battleMstId);
 			}

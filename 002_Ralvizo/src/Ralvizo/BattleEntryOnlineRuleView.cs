@@ -1,8 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
 using System.Collections.Generic;
-using Lorroren.Range;
-using Lorroren.Extension.System;
 
 namespace Ralvizo
 {

@@ -160,12 +160,8 @@ namespace Ralvizo
                 // 戦利品の確率
                 foreach (BattleTopEntity.BattleRewardProbabilityEntity battleReward in battleScheduleEntity.battleRewardProbabilityEntityList)
                 {
-                    //アイテムクラスアイコンロード
-                    yield return StartCoroutine(RalvizoSingletonMonoBehaviour<ItemIconLoader>.Instance.LoadItemSpriteClassIconFromServer((int)battleReward.itemMstRecord.type));
-                    //アイテム属性アイコンロード
-                    yield return StartCoroutine(RalvizoSingletonMonoBehaviour<ItemIconLoader>.Instance.LoadItemSpriteElementIconFromServer((int)battleReward.itemMstRecord.element));
-                    //アイテムレアリティアイコンロード
-                    yield return StartCoroutine(RalvizoSingletonMonoBehaviour<ItemIconLoader>.Instance.LoadItemSpriteRarityIconFromServer((int)battleReward.itemMstRecord.rarity));
+                    //アイテムアイコンロード
+                    yield return StartCoroutine(RalvizoSingletonMonoBehaviour<ItemIconLoader>.Instance.LoadItemSpriteFromServer(battleReward.itemId));
                 }
             }
         }

@@ -649,12 +649,12 @@ namespace Ralvizo
 			// Home parties take slots starting at 1 and Away parties slots starting at 4, so a
 			// party of 3 fills 1 to 3 or 4 to 6.
 			int index = 1;
-			int team = (int)BattleTeam.Home;
+			int team = (int)BattleTeam.LeftTeam;
 
 			if(!homeOrAway)
 			{
 				index = 4;
-				team  = (int)BattleTeam.Away;
+				team  = (int)BattleTeam.RightTeam;
 			}
 
 			foreach(PhotonPlayer player in PhotonNetwork.playerList)

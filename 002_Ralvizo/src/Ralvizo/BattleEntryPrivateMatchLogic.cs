@@ -37,7 +37,7 @@ namespace Ralvizo
         {
             // The server issues the room number; the Photon room is created only inside the
             // callback, so nothing is created if no response arrives.
-            GroupMatchingService.PublishRoomNo (BattleFormat.PrivateBattle,
+            GroupMatchingService.PublishRoomNo (BattleFormat.Private,
                 MatchingDataEntity.battlePrivateSelectStageEntity.stageEntity.stageId,
                 MatchingDataEntity.battlePrivateSelectStageEntity.battleRuleEntity.ruleId,
                 (res) => {

@@ -196,7 +196,7 @@ namespace Ralvizo
             if (this.unitDeck.UnitDeckList == null ||
                 this.unitDeck.UnitDeckList.Count == 0)
             {
-                throw new BattleMasterNotFoundException("デッキ情報がありません。");
+                throw BattleMasterNotFoundException.New("デッキ情報がありません。");
             }
         }
 
@@ -234,7 +234,7 @@ namespace Ralvizo
         private void CbOnFailedToConnectToPhoton(DisconnectCause cause)
         {
             // 不明なエラー
-            ValbeTec.LogError("[OnFailedToConnectToPhoton] サーバーへ接続できません。");
+            Debug.LogError("[OnFailedToConnectToPhoton] サーバーへ接続できません。");
         }
 
         private void CbOnJoinedLobby()
@@ -250,18 +250,18 @@ namespace Ralvizo
             // and any other mode falls back to the master path.
             if (this.battleDeckDisplayMode == BattleDeckDisplayMode.PrivateMatchMaster)
             {
-                this.myPhotonPlayerContext.SetUserRole((int)RoomUserRole.MASTER);
+                this.myPhotonPlayerContext.SetUserRole((int)BattleUserRole.Master);
                 BattleEntryPrivateMatchLogic.Instance.CreateRoom();
             }
             else if (this.battleDeckDisplayMode == BattleDeckDisplayMode.PrivateMatchSub)
             {
-                this.myPhotonPlayerContext.SetUserRole((int)RoomUserRole.SUB);
+                this.myPhotonPlayerContext.SetUserRole((int)BattleUserRole.Normal);
                 BattleEntryPrivateMatchLogic.Instance.JoinOrCreateRoom(MatchingDataEntity.roomName);
             }
             else
             {
                 // とりあえずマスターの処理通しておく。
-                this.myPhotonPlayerContext.SetUserRole((int)RoomUserRole.MASTER);
+                this.myPhotonPlayerContext.SetUserRole((int)BattleUserRole.Master);
                 BattleEntryPrivateMatchLogic.Instance.CreateRoom();
             }
 
@@ -419,7 +419,7 @@ namespace Ralvizo
             PopupManager.Instance.SetActiveLoading(false);
             // An unexpected connection failure is raised as an exception to hand it to the
             // app-level error handling.
-            throw new MatchingFailedException("通信が切断されました。");
+            throw MatchingFailedException.New("通信が切断されました。");
         }
 
         public void CbOnDisconnectedFromPhoton()
@@ -441,7 +441,7 @@ namespace Ralvizo
             // 意図しない切断の場合はエラー発生→エラーダイアログでアプリ終了
             if (!this.leaveRoom)
             {
-                throw new MatchingFailedException("通信が切断されました。");
+                throw MatchingFailedException.New("通信が切断されました。");
             }
         }
 
@@ -494,7 +494,7 @@ namespace Ralvizo
                 StartCoroutine(this.WaitOtherPlayers());
             }
 
-            ValbeTec.LogError("CbOnMasterClientSwitched > PhotonRoomContext.Status: " + PhotonRoomContext.Status);
+            Debug.LogError("CbOnMasterClientSwitched > PhotonRoomContext.Status: " + PhotonRoomContext.Status);
 
         }
 
@@ -722,7 +722,7 @@ namespace Ralvizo
             this.myPhotonPlayerContext.SetTeamSelectReady(true);
             if (PhotonNetwork.isMasterClient)
             {
-                this.myPhotonPlayerContext.SetUserRole((int)RoomUserRole.MASTER);
+                this.myPhotonPlayerContext.SetUserRole((int)BattleUserRole.Master);
                 this.isRunning = true;
                 this.coroutineWork = this.WaitOtherPlayers();
                 StartCoroutine(this.coroutineWork);
@@ -986,12 +986,12 @@ namespace Ralvizo
                 }
                 else
                 {
-                    throw new BattleMasterNotFoundException("ステージ情報がありません。");
+                    throw BattleMasterNotFoundException.New("ステージ情報がありません。");
                 }
             }
             else
             {
-                throw new BattleMasterNotFoundException("StageMstId取得失敗しました。PhotonNetwork.connected: " + PhotonNetwork.connected);
+                throw BattleMasterNotFoundException.New("StageMstId取得失敗しました。PhotonNetwork.connected: " + PhotonNetwork.connected);
             }
         }
 

@@ -312,7 +312,7 @@ namespace Ralvizo
       /// <summary>
       /// バトルコメントのテキスト更新
       /// </summary>
-      public void SetUIBattleComment(bool isSelectTeam, bool isSelectParty, bool isReady)
+      public void SetUIBattleComment(bool isSelectTeam, bool isSelectParty = false, bool isReady = false)
       {
         // The flags are checked in order and only the first true one counts. If all are false, the
         // current text is kept.
@@ -360,7 +360,7 @@ namespace Ralvizo
       /// <summary>
       /// ボタン表示更新
       /// </summary>
-      public void SetActiveBottomButtons(bool isReady, bool isReset)
+      public void SetActiveBottomButtons(bool isReady, bool isReset = false)
       {
         objButtonReady .SetActive(isReady);
         objButtonReset .SetActive(isReset);

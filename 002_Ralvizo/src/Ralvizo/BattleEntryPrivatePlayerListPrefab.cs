@@ -173,7 +173,7 @@ longtap.OnTapFinish += OnClick;
           else
           {
             var data      = new UnitIcon.UnitIconData();
-            data.iElement = (int) BattleElementType.Unknown;
+            data.iElement = (int)ElementType.None;
 
             unitIcon.SetUI(data);
 
@@ -185,7 +185,7 @@ longtap.OnTapFinish += OnClick;
         else
         {
           var data = new UnitIcon.UnitIconData();
-          data.iElement = (int)BattleElementType.Unknown;
+          data.iElement = (int)ElementType.None;
 
           unitIcon.SetUI(data);
 

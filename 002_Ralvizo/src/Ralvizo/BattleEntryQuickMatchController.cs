@@ -144,26 +144,7 @@ namespace Ralvizo
         /// <returns></returns>
 		IEnumerator generateTrapViewSync()
         {
-            var trapList = MatchingDataEntity.battleScheduleDataEntity.stageTrapPriorityDataEntityList;
-            var prefabRes = PathDefine.Prefab.Battle.BattleTop.StageTrapIcon;
-            // An empty trap list only waits one frame and then falls through to a loop that does
-            // nothing.
-            if (trapList.Count == 0) yield return null;
-
-            foreach (var trap in trapList)
-            {
-                // セットアップは同じ動きをするのでここにはnullを返す
-                var setupResultTask
-                    = trap.TaskSetupTrapViewSync<TrapIconBattleTopEntry>(prefabRes);
-                // Icons are set up one at a time, and the first failure stops the coroutine with
-                // the task's inner exception.
-                yield return setupResultTask;
-                if (setupResultTask.IsFaulted)
-                {
-                    Debug.LogError("トラップビュー：一つのトラップアイコンのセットアップ失敗");
-                    throw setupResultTask.Exception.InnerException;
-                }
-            }
+            yield return StartCoroutine(BattleEntryTopLogic.AllDownloadBattleTrap(MatchingDataEntity.battleScheduleDataEntity.stageTrapPriorityDataEntityList));
         }
 
         /// <summary>
@@ -172,50 +153,7 @@ namespace Ralvizo
         /// <returns></returns>
         IEnumerator generateConquestUnitViewSync()
         {
-            if(MatchingDataEntity.battleScheduleDataEntity.battleConquestCpuUnitMstEntityList == null)
-            {
-                yield break;
-            }
-
-            var conquestUnitList = MatchingDataEntity.battleScheduleDataEntity.battleConquestCpuUnitMstEntityList;
-
-            //スプライトリストを取得。
-            var Sprite
-             = BattleEntryTopLogic.GetVictoryGimmickIconSprite(MatchingDataEntity.battleScheduleDataEntity.battleVictoryGimmickMstEntityList);
-
-
-            // The four victory gimmick sprites go into fixed argument positions, so the sprite
-            // list must hold at least four entries.
-            UnitAddBattleParamData BuffDebuffData = new UnitAddBattleParamData(
-                                                                 AddElement.None,
-                                                                 null,
-                                                                 Sprite[0],
-                                                                 null,
-                                                                 Sprite[1],
-                                                                 null,
-                                                                 Sprite[2],
-                                                                 Sprite[3]);
-
-
-
-
-            foreach (var conquestUnit in conquestUnitList)
-            {
-                // セットアップは同じ動きをするのでここにはnullを返す
-                var unitDataIconData = new UnitIcon.UnitIconData();
-                unitDataIconData.buildWithConquestUnitRecord(
-                    conquestUnit: conquestUnit,
-                    iconSize: UnitIcon.IconSize.Middle,
-                     BuffDebuffData);
-                var setupResultTask
-                    = UnitIcon.TaskSetupUnitIconViewSync(unitDataIconData);
-                yield return setupResultTask;
-                if (setupResultTask.IsFaulted)
-                {
-                    Debug.LogError("トラップビュー：一つのトラップアイコンのセットアップ失敗");
-                    throw setupResultTask.Exception.InnerException;
-                }
-            }
+            yield return StartCoroutine(BattleEntryTopLogic.AllDownloadUnitChip(MatchingDataEntity.battleScheduleDataEntity.battleConquestCpuUnitMstEntityList));
         }
         /// <summary>
         /// CbOnConnectedToMaster
@@ -246,10 +184,10 @@ namespace Ralvizo
             (
                 userId: BattleDataEntity.UserId,
                 userName: BattleDataEntity.UserName,
-                deckKind: MatchingDataEntity.unitDeckActiveRecord.deckNo,
-                unitId: MatchingDataEntity.UnitMstId,
-                element: (ElementType)MatchingDataEntity.unitMstRecord.element,
-                quickMatchRoomKind: (int)(PhotonNetwork.isMasterClient ? QuickMatchRoomKind.NoticeMatchingStatus : QuickMatchRoomKind.NoticeMatchingStatusWithDelayStart)
+                deckNo: MatchingDataEntity.unitDeckActiveRecord.deckNo,
+                unitMstId: MatchingDataEntity.UnitMstId,
+                element: MatchingDataEntity.unitMstRecord.element,
+                userRoleId: PhotonNetwork.isMasterClient ? (int)BattleUserRole.Master : (int)BattleUserRole.Normal
             );
             JoinRoomOnStart();
         }
@@ -548,10 +486,10 @@ namespace Ralvizo
                 PhotonRoomContext.SetStatus(MatchingStatus.CreateBattleData);
                 BattleEntryLogic.CreateBattleDataQuickMatch
                 (
-                    battleDataFunc: actionGetBattleDataID,
-                    ruleType: (BattleRuleType)MatchingDataEntity.battleScheduleDataEntity.battleTopBattleMstDataEntity.ruleType,
+                    callback: actionGetBattleDataID,
+                    ruleType: MatchingDataEntity.battleScheduleDataEntity.battleTopBattleMstDataEntity.ruleType,
                     matchType: MatchingDataEntity.matchType,
-                    battleTopOnlineDataEntity: MatchingDataEntity.battleScheduleDataEntity
+                    battleScheduleDataEntity: MatchingDataEntity.battleScheduleDataEntity
                 );
             }
         }

@@ -95,7 +95,7 @@ namespace Ralvizo{
 
 		public override void BackPage()
 		{
-			SingletonMonoBehaviour<SoundManager>.Instance.Play(Lorroren.Common.Sound.Main.Se_Ui_Decide);
+			SingletonMonoBehaviour<SoundManager>.Instance.Play(Sound.Main.Se_Ui_Decide);
 
 			BattleEntryLogic.TransitToHomePage();
 		}
@@ -175,10 +175,8 @@ namespace Ralvizo{
 		{
 			foreach(var data in list) {
 				foreach(var data2 in data.battleSoloMstEntityList) {
-					// Loads the icons for the first, clear and failure rewards of each stage.
-					yield return StartCoroutine(generateItemViewSync(data2.firstRewardMst.resource_id));
-					yield return StartCoroutine(generateItemViewSync(data2.cleaveRewardMst.resource_id));
-					yield return StartCoroutine(generateItemViewSync(data2.failureRewardMst.resource_id));
+					// Loads the icon of each stage's reward item.
+					yield return StartCoroutine(generateItemViewSync(data2.battleSoloRewardEntity.itemId));
 				}
 			}
 		}

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using UniRx;
 using UnityEngine;
-using BestHTTP;
 
 namespace Ralvizo
 {

@@ -1,9 +1,7 @@
 using System.Collections.Generic;
-using Lorroren.MemoryManagement;
 using UnityEngine;
 using UnityEngine.UI;
 using UniRx;
-using TutorialIngame;
 
 namespace Ralvizo
 {

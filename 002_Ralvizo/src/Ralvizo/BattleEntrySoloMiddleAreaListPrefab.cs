@@ -4,7 +4,6 @@ using Lorroren.Common;
 using UnityEngine;
 using UnityEngine.UI;
 using UniRx;
-using TutorialIngame;
 
 namespace Ralvizo
 {

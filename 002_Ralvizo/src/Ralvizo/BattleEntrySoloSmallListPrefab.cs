@@ -2,7 +2,6 @@ using Lorroren.Common;
 using UnityEngine;
 using UnityEngine.UI;
 using UniRx;
-using TutorialIngame;
 
 namespace Ralvizo
 {

@@ -1,8 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
-using Lorroren.MemoryManagement;
 using UniRx;
-using BestHTTP;
 
 namespace Ralvizo
 {

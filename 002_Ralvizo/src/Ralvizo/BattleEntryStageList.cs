@@ -2,13 +2,10 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
-using MainEnum = Sound.Main;
-using Sound;
+using MainEnum = Ralvizo.Sound.Main;
 using Lorroren.Common;
-using MiniJSON;
 
 #if LORROREN_DEBUG
-using Debug = Lorroren.Common.LorrorenDebug;
 #endif
 
 namespace Ralvizo
@@ -26,8 +23,8 @@ namespace Ralvizo
         [SerializeField] private CenterOnChild centerOnRule = null;
         [SerializeField] private BattleEntryStagePopupRuleSelect battleEntryStagePopupRuleSelect = null;
 
-        private BattleTopEntity.StageEntity stageEntity = null;
-        private BattleTopEntity.BattleRuleEntity ruleEntity = null;
+        private BattleTopEntity.StageEntity stageEntity;
+        private BattleTopEntity.BattleRuleEntity ruleEntity;
         private int selectedRuleId = 0;
         public delegate void OnSelected();
         public OnSelected onSelected;
@@ -94,19 +91,19 @@ namespace Ralvizo
         {
             foreach (var ruleEntity in battleRuleList)
             {
-                if (ruleEntity.ruleId == BattleRuleTypeExt.TEAM)
+                if (ruleEntity.ruleId == (int)BattleRuleType.TeamBattle)
                 {
                     BattleEntryRuleListPrefab rule = ruleTeam.GetComponent<BattleEntryRuleListPrefab>();
                     rule.SetBattleEntryStageList(this);
                     rule.SetData(ruleEntity);
                 }
-                else if (ruleEntity.ruleId == BattleRuleTypeExt.PRIVATE)
+                else if (ruleEntity.ruleId == (int)BattleRuleType.BattleRoyal)
                 {
                     BattleEntryRuleListPrefab rule = rulePrivate.GetComponent<BattleEntryRuleListPrefab>();
                     rule.SetBattleEntryStageList(this);
                     rule.SetData(ruleEntity);
                 }
-                else if (ruleEntity.ruleId == BattleRuleTypeExt.STOCK)
+                else if (ruleEntity.ruleId == (int)BattleRuleType.TeamStock)
                 {
                     BattleEntryRuleListPrefab rule = ruleStock.GetComponent<BattleEntryRuleListPrefab>();
                     rule.SetBattleEntryStageList(this);

@@ -3,7 +3,6 @@ using UnityEngine.UI;
 using uTools;
 
 #if LORROREN_DEBUG
-using Debug = Lorroren.Common.LorrorenDebug;
 #endif
 
 namespace Ralvizo

@@ -2,7 +2,6 @@ using UnityEngine;
 using UnityEngine.UI;
 
 #if LORROREN_DEBUG
-using Debug = Lorroren.Common.LorrorenDebug;
 #endif
 
 namespace Ralvizo

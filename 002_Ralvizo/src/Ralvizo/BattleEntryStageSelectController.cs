@@ -188,9 +188,9 @@ namespace Ralvizo
         {
             foreach (TrapIconLoader.BattleTrapType battleTrapType in TrapIconLoader.BattleTrapType.GetValues(typeof(TrapIconLoader.BattleTrapType)))
             {
-                // Every trap type except Invalid is loaded, one at a time, whether or not the
+                // Every trap type except None is loaded, one at a time, whether or not the
                 // current stages use it.
-                if (battleTrapType != TrapIconLoader.BattleTrapType.Invalid)
+                if (battleTrapType != TrapIconLoader.BattleTrapType.None)
                 {
                     yield return StartCoroutine(RalvizoSingletonMonoBehaviour<TrapIconLoader>.Instance.LoadTrapSpriteFromServer((int)battleTrapType));
                 }

@@ -1,5 +1,6 @@
 using System.Collections;
 using UnityEngine;
+using Lorroren.Common;
 using UnityEngine.EventSystems;
 using uTools;
 

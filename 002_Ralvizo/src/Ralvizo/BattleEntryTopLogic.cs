@@ -309,7 +309,7 @@ namespace Ralvizo
                 return true;
             }
 
-            if ((int)battleDataRecord.status == (int)BattleDataAccess.BattleStatus.End)
+            if ((int)battleDataRecord.status == (int)BattleStatus.BattleEnd)
             {
                 return true;
             }
@@ -370,6 +370,69 @@ namespace Ralvizo
             unitIconData.iElement = element;
 
             return unitIconData;
+        }
+
+        /// <summary>
+        /// Medals the user holds, from the local user data (0 when there is none).
+        /// </summary>
+        public static int UserTotalMedal
+        {
+            get
+            {
+                var userData = new UserDataAccess().GetUserData();
+                return userData != null ? userData.medal : 0;
+            }
+        }
+
+        /// <summary>
+        /// The stage's trap list from the trap priority master. The medal count and the rule do
+        /// not change which traps a stage has.
+        /// </summary>
+        public static List<BattleTopEntity.StageTrapPriorityDataEntity> GetStageTrapPriorityDataEntity(int stageMstId, int userTotalMedal, BattleRuleType ruleType)
+        {
+            return RalvizoSingletonMonoBehaviour<BattleEntryCommonModel>.Instance.GetStageTrapPriorityDataEntityList(stageMstId);
+        }
+
+        /// <summary>
+        /// Reads the stage's trap list (stage id as text), loads the trap icons, then hands the list
+        /// to the callback.
+        /// </summary>
+        public static IEnumerator GetTrapPriorityData(string stageMstId, System.Action<List<BattleTopEntity.StageTrapPriorityDataEntity>> callback)
+        {
+            var trapList = RalvizoSingletonMonoBehaviour<BattleEntryCommonModel>.Instance.GetStageTrapPriorityDataEntityList(int.Parse(stageMstId));
+            yield return AllDownloadBattleTrap(trapList);
+            callback(trapList);
+        }
+
+        /// <summary>
+        /// Loads the icon of every trap in the list into the trap icon cache; a null list loads
+        /// nothing.
+        /// </summary>
+        public static IEnumerator AllDownloadBattleTrap(List<BattleTopEntity.StageTrapPriorityDataEntity> stageTrapPriorityDataEntityList)
+        {
+            if (stageTrapPriorityDataEntityList == null) yield break;
+            foreach (var trap in stageTrapPriorityDataEntityList)
+            {
+                yield return TrapIconLoader.Instance.LoadTrapSpriteFromServer(trap.trapId);
+            }
+        }
+
+        /// <summary>
+        /// Loads the unit icon of every conquest CPU unit; a null list loads nothing.
+        /// </summary>
+        public static IEnumerator AllDownloadUnitChip(List<BattleConquestCpuUnitMstRecord> battleConquestCpuUnitMstRecordList)
+        {
+            if (battleConquestCpuUnitMstRecordList == null) yield break;
+            foreach (var cpuUnit in battleConquestCpuUnitMstRecordList)
+            {
+                if (cpuUnit.unitMstId <= 0) continue;
+                yield return UnitIconLoader.Instance.LoadUnitSpriteFromServer(cpuUnit.unitMstId);
+            }
+        }
+
+        public static List<BattleConquestCpuUnitMstRecord> GetBattleConquestCpuUnitDataEntity(int battleMstId)
+        {
+            return RalvizoSingletonMonoBehaviour<BattleEntryCommonModel>.Instance.GetBattleConquestCpuUnitMstRecordList(battleMstId);
         }
     }
 }

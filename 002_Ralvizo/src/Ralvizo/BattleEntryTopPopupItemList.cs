@@ -56,6 +56,20 @@ namespace Ralvizo
 			}
 		}
 		
+		private IEnumerator generateItemViewSync()
+		{
+			// Loads the icons of the held items listed in the last stamina check, so setItemData
+			// finds them in the icon cache.
+			if(BattleEntryTopLogic.userDataStaminaUpdateRes == null || BattleEntryTopLogic.userDataStaminaUpdateRes.userItemDataList == null)
+			{
+				yield break;
+			}
+			foreach(UserItemDataRecord record in BattleEntryTopLogic.userDataStaminaUpdateRes.userItemDataList)
+			{
+				yield return StartCoroutine(RalvizoSingletonMonoBehaviour<ItemIconLoader>.Instance.LoadItemSpriteFromServer(record.itemMstId));
+			}
+		}
+		
 		private void makeList(List<UserItemDataRecord> userItemDataList, int coinNum,int needCoinNum)
 		{
 			// Item rows are ordered by itemMstId, and the diamond row is always added last, below

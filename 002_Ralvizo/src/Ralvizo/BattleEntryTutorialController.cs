@@ -6,7 +6,6 @@ using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
-using MewLib;
 
 using Ralvizo;
 using Lorroren.Common;
@@ -125,7 +124,7 @@ public class BattleEntryTutorialController : PageRoot, IEventSystemHandler , IAp
 		{
 			// Without the first-battle master, the loading and the room are skipped and the
 			// tutorial advances straight away.
-			Logger.LogWarning ( "初回チュートリアル用マスタが存在しません" );
+			ValbeTec.Logger.LogWarning ( "初回チュートリアル用マスタが存在しません" );
 
 			//管理クラスに戦闘準備が終わった事を伝える
 			TutorialManager.Instance.NextStep();

@@ -2,7 +2,6 @@ using System;
 
 using UnityEngine;
 
-using MEWUnity.UI.NGUIToSupportNGUICompatiblePage;
 
 namespace Ralvizo
 {

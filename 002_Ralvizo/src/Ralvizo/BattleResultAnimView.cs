@@ -1,18 +1,6 @@
 using UnityEngine;
 using Lorroren.Common;
 using Ralvizo;
-using Lorroren.Unit;
-using Lorroren.Area;
-using Lorroren.PlayerStatus;
-using Lorroren.Map;
-using Lorroren.Friend;
-using Lorroren.Item;
-using Lorroren.Gacha;
-using Lorroren.CommonResource;
-using Lorroren.Net.Logic;
-using Lorroren.Colosseum;
-using Lorroren.Battle;
-using Lorroren.Collabo;
 
 namespace Ralvizo {
 /// <summary>

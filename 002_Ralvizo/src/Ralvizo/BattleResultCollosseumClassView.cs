@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections;
 using Lorroren.Common;
-using Lorroren.Colosseum;
 using uTools;
 using Ralvizo;
 

@@ -242,6 +242,14 @@ namespace Ralvizo
         }
 
         /// <summary>
+        /// 報酬の種類を判定する (アイテムIDのある報酬はアイテム)
+        /// </summary>
+        public static BattleResultRewardType CheckRewardType(int itemId)
+        {
+            return itemId > 0 ? BattleResultRewardType.Item : BattleResultRewardType.None;
+        }
+
+        /// <summary>
         /// typeをもとにrewardListを取得する
         /// </summary>
         /// <param name="type">リワードタイプ</param>

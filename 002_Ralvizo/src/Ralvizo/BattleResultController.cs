@@ -243,14 +243,14 @@ namespace Ralvizo
             if (TutorialManager.Instance.Step == TutorialConfig.Step.BattleResult && 
                 !BattleEntryLogic.ExistsFirstBattleSoloMst())
             {
-                ValbeTec.Debug.LogWarning("初回チュートリアル用マスタが存在しません");
+                Debug.LogWarning("初回チュートリアル用マスタが存在しません");
                 this.hasTutorialError = true;
                 return true;
             }
 
             if (this.battleDataId == 0)
             {
-                ValbeTec.Debug.LogWarning("マルチバトル履歴なし");
+                Debug.LogWarning("マルチバトル履歴なし");
                 this.hasError = true;
                 return true;
             }
@@ -298,6 +298,18 @@ namespace Ralvizo
         private IEnumerator getIsLastMultiBattleValid()
         {
             yield return StartCoroutine(BattleResultLogic.GetLastMultiBattleValid(this.battleDataId));
+        }
+
+        /// <summary>
+        /// Loads the unit icon of every unit in the battle, so the result views find them cached.
+        /// </summary>
+        private IEnumerator generateUnitViewSync()
+        {
+            if (BattleResultDataEntity.BattleUserUnitDataRecordList == null) yield break;
+            foreach (BattleUserUnitDataRecord record in BattleResultDataEntity.BattleUserUnitDataRecordList)
+            {
+                yield return StartCoroutine(RalvizoSingletonMonoBehaviour<UnitIconLoader>.Instance.LoadUnitSpriteFromServer(record.unitMstId));
+            }
         }
 
         private IEnumerator initializeGetBattleResultData()

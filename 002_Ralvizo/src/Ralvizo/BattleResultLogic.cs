@@ -631,9 +631,9 @@ namespace Ralvizo
 		/// <param name="battleDataId">バトルID</param>
 		public static IEnumerator GetBattleResultFriendInfo(int battleDataId, MonoBehaviour monoBehaviour)
 		{
-			foreach (BattleUserDataRecord user in BattleResultDataEntity.BattleResultUserDataList.FindAll(user => user.userId == AppUtilty.UserId))
+			foreach (BattleUserDataRecord user in BattleResultDataEntity.BattleUserDataRecordList.FindAll(user => user.userId != AppUtilty.UserId))
 			{
-				yield return monoBehaviour.StartCoroutine(getBattleResultFriendInfo(battleDataId, user.userId, BattleResultDataEntity.BattleResultUserUnitDataList.First(u => u.userId == user.userId).userUnitId));
+				yield return monoBehaviour.StartCoroutine(getBattleResultFriendInfo(battleDataId, user.userId, BattleResultDataEntity.BattleUserUnitDataRecordList.First(u => u.userId == user.userId).userUnitDataId));
 			}
 		}
 
@@ -1027,7 +1027,7 @@ namespace Ralvizo
 			}
 			else
 			{
-				if (BattleResultDataEntity.BattleData.format == MatchFormat.Free)
+				if (BattleResultDataEntity.BattleData.format == (int)BattleFormat.Free)
 				{// フリーマッチ
 					if (BattleRuleTypeExt.IsTeamBattleRule((BattleRuleType)BattleResultDataEntity.BattleData.ruleType) == true)
 					{// チームバトル

@@ -2,9 +2,6 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 using Lorroren.Common;
-using Lorroren.Colosseum;
-using Lorroren.Unit;
-using Lorroren.CommonResource;
 
 namespace Ralvizo {
 /// <summary>

@@ -1,5 +1,4 @@
 using UnityEngine;
-using Lorroren.Area;
 using Lorroren.Common;
 using Ralvizo;
 

@@ -1,9 +1,6 @@
 using UnityEngine;
 using Lorroren.Common;
 using Ralvizo;
-using Lorroren.PlayerStatus;
-using Lorroren.Unit;
-using Lorroren.Friend;
 
 namespace Ralvizo {
 public class BattleResultPopupFriendInfo : MonoBehaviour {

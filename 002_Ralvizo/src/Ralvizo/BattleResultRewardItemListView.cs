@@ -2,6 +2,7 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine.UI;
+using Lorroren;
 
 namespace Ralvizo
 {
@@ -116,7 +117,7 @@ namespace Ralvizo
 				//生成
 				GameObject objTemp=MakeTemplate(rewardType);
 				//Item報酬か
-				if (BattleResultCommonModel.CheckRewardType (dtSet.type) == BattleResultRewardType.Item) {
+				if (BattleResultCommonModel.CheckRewardType (dtSet.itemId) == BattleResultRewardType.Item) {
 					//ItemMst検索
 					ItemMstRecord dtTemp=RalvizoSingletonMonoBehaviour<BattleResultCommonModel> .Instance.GetItemMst(itemMst,dtSet.itemId);
 					setPrefab(objTemp,dtSet.itemId, dtTemp.rarity, dtTemp.element);

@@ -2,6 +2,7 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine.UI;
+using Lorroren;
 
 namespace Ralvizo
 {
@@ -80,12 +81,12 @@ namespace Ralvizo
 
 		IEnumerator setUIClear()
 		{
-			List<BattleResultRewardDataModel.BattleResultRewardDataEntity> dtArrarySet = RalvizoSingletonMonoBehaviour<BattleResultCommonModel> .Instance.GetRewardListByType (BatleResultRewardType.Clear);
+			List<BattleResultRewardDataModel.BattleResultRewardDataEntity> dtArrarySet = RalvizoSingletonMonoBehaviour<BattleResultCommonModel> .Instance.GetRewardListByType (BatleResultRewardType.SoloItem);
 			foreach (BattleResultRewardDataModel.BattleResultRewardDataEntity dtSet in dtArrarySet) {
 				//生成
 				GameObject objTemp=makeTemplate();
 				//Item報酬か
-				if (BattleResultCommonModel.CheckRewardType (dtSet.type) == BattleResultRewardType.Item) {
+				if (BattleResultCommonModel.CheckRewardType (dtSet.itemId) == BattleResultRewardType.Item) {
 					//ItemMst検索
 					ItemMstRecord dtTemp=RalvizoSingletonMonoBehaviour<BattleResultCommonModel> .Instance.GetItemMst(itemMst,dtSet.itemId);
 					setPrefab(objTemp,dtSet.itemId, dtTemp.rarity, dtTemp.element);

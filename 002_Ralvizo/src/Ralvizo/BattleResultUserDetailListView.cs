@@ -175,7 +175,7 @@ namespace Ralvizo
             {
                 // Only a solo match maps to the Soro mode; every other match type counts as
                 // Online.
-                int rankMode = (RalvizoSingletonMonoBehaviour<BattleResultCommonModel>.Instance.BattleResultBattleData.matchType == (int)Lorroren.Strings.Protocols.SmartPhone.Api.Param.BattleInfo.Constant.Division.frameWorkSolo)
+                int rankMode = (RalvizoSingletonMonoBehaviour<BattleResultCommonModel>.Instance.BattleResultBattleData.matchType == (int)BattleMatchType.Solo)
                     ? (int)Lorroren.Const.BattleResultRank.Mode.Soro
                     : (int)Lorroren.Const.BattleResultRank.Mode.Online;
                 // Grade icons show only in online matches. In solo they are hidden, while the

@@ -199,9 +199,9 @@ namespace Ralvizo
             // ユーザー情報設定
             setUserListToView(BatleResultUserSubject.Point, rankingLogic.getRankingList(BatleResultUserSubject.Point));
 
-            // Only the frameWorkSolo match type counts as solo. All others take the online path,
+            // Only the Solo match type counts as solo. All others take the online path,
             // which alone creates and plays a voice.
-            bool isSolo = (RalvizoSingletonMonoBehaviour<BattleResultCommonModel>.Instance.BattleResultBattleData.matchType == (int)Lorroren.Strings.Protocols.SmartPhone.Api.Param.BattleInfo.Constant.Division.frameWorkSolo);
+            bool isSolo = (RalvizoSingletonMonoBehaviour<BattleResultCommonModel>.Instance.BattleResultBattleData.matchType == (int)BattleMatchType.Solo);
 
             // Solo or Online
             if (isSolo == true)
@@ -236,7 +236,7 @@ namespace Ralvizo
                     // In solo the own team is always placed on the left.
                     setUITeamPoint(result, true, RalvizoSingletonMonoBehaviour<BattleResultCommonModel>.Instance.GetMyTeamData().point, RalvizoSingletonMonoBehaviour<BattleResultCommonModel>.Instance.GetEnemyTeamData().point);
                 }
-                else if (RalvizoSingletonMonoBehaviour<BattleResultCommonModel>.Instance.BattleResultBattleData.ruleType == (int)BattleRuleType.Subjigation)
+                else if (RalvizoSingletonMonoBehaviour<BattleResultCommonModel>.Instance.BattleResultBattleData.ruleType == (int)BattleRuleType.TeamStock)
                 {
                     // 自チームと敵チームの設定
                     setUIStock(
@@ -272,7 +272,7 @@ namespace Ralvizo
                     setUITeamResult(result);
                     setUITeamPoint(result, RalvizoSingletonMonoBehaviour<BattleResultCommonModel>.Instance.IsMyTeamLeft(), RalvizoSingletonMonoBehaviour<BattleResultCommonModel>.Instance.GetMyTeamData().point, RalvizoSingletonMonoBehaviour<BattleResultCommonModel>.Instance.GetEnemyTeamData().point);
                 }
-                else if (RalvizoSingletonMonoBehaviour<BattleResultCommonModel>.Instance.BattleResultBattleData.ruleType == (int)BattleRuleType.Subjigation)
+                else if (RalvizoSingletonMonoBehaviour<BattleResultCommonModel>.Instance.BattleResultBattleData.ruleType == (int)BattleRuleType.TeamStock)
                 {
                     // 自チームと敵チームの設定
                     setUITeamResult(result);
@@ -282,7 +282,7 @@ namespace Ralvizo
                                false,
                                false);
                 }
-                else if (RalvizoSingletonMonoBehaviour<BattleResultCommonModel>.Instance.BattleResultBattleData.ruleType == (int)BattleRuleType.SubjigationSolo)
+                else if (RalvizoSingletonMonoBehaviour<BattleResultCommonModel>.Instance.BattleResultBattleData.ruleType == (int)BattleRuleType.Conquest)
                 {
                     // 自チームと敵チームの設定
                     setUITeamResult(result);

@@ -1,5 +1,4 @@
 using UnityEngine;
-using Lorroren.Page;
 using System.Collections.Generic;
 
 namespace Ralvizo

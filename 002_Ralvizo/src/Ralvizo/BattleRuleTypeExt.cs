@@ -1,6 +1,10 @@
 namespace Ralvizo {
 public static class BattleRuleTypeExt {
-    public static string DisplayName(int battleRuleType){
+    public static string DisplayName(this BattleRuleType ruleType){
+        return DisplayName((int)ruleType);
+    }
+
+    public static string DisplayName(this int battleRuleType){
         // Values above 4 return an empty name; a negative value would throw an index exception.
         if(battleRuleType > 4){
             return string.Empty;

@@ -203,10 +203,7 @@ namespace Ralvizo
         {
             foreach (BattleTopEntity.StageTrapPriorityDataEntity trapData in this.battleSoloStageModel.BattleSoloDataEntity.stageTrapPriorityDataEntity)
             {
-                // The sprite callback is empty; the call is made only for its loading side effect.
-                yield return StartCoroutine(BattleEntryLogic.GetUnitIconSprite(trapData.ToTrapUnitEntity(), (sprite) =>
-                {
-               }));
+                yield return StartCoroutine(RalvizoSingletonMonoBehaviour<TrapIconLoader>.Instance.LoadTrapSpriteFromServer(trapData.trapId));
             }
         }
 
@@ -218,9 +215,7 @@ namespace Ralvizo
         {
             foreach (BattleTopEntity.BattleSoloCpuUnitEntity unitEntity in this.battleSoloStageModel.BattleSoloDataEntity.battleSoloCpuUnitEntity)
             {
-                yield return StartCoroutine(BattleEntryLogic.GetUnitIconSprite(unitEntity, (sprite) =>
-                {
-               }));
+                yield return StartCoroutine(RalvizoSingletonMonoBehaviour<UnitIconLoader>.Instance.LoadUnitSpriteFromServer(unitEntity.unitMstId));
             }
         }
 
@@ -236,9 +231,8 @@ namespace Ralvizo
 
             foreach (var unitEntity in this.battleSoloStageModel.BattleSoloDataEntity.battleSoloCpuUnitEntity)
             {
-                var unitRecord = RalvizoSingletonMonoBehaviour<UnitMstAccess>.Instance.GetDataByUnitMstId(unitEntity.unitMstId);
-                // count is never incremented, so it can only go down from zero, and the wait below
-                // does not hold for these preloads.
+                var unitRecord = new UnitMstAccess().GetDataByUnitMstId(unitEntity.unitMstId);
+                ++count;
                 StartCoroutine(BattleEntryLogic.PreLoadUnitResource(this,
                         unitRecord.unitMstId,
                         unitRecord.unitUniqueId,

@@ -1,9 +1,6 @@
 using UnityEngine;
 using ExitGames.Client.Photon;
 using UnityEngine.SceneManagement;
-using ExitGames.Client.Photon.LoadBalancing;
-using BestHTTP;
-using MiniJSON;
 
 namespace Ralvizo
 {

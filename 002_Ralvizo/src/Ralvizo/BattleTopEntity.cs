@@ -189,6 +189,14 @@ namespace Ralvizo
             public int priority;
 
             /// <summary>
+            /// Icon file of the trap, the same path TrapIconLoader downloads.
+            /// </summary>
+            public string trapImagePath
+            {
+                get { return RalvizoSingletonMonoBehaviour<ViewElementEintity>.Instance.strTrapIconImagePath + trapId + ".png"; }
+            }
+
+            /// <summary>
             /// One trap entry per stage and trap pair. The priority is copied as is, with no
             /// filtering or sorting here.
             /// </summary>

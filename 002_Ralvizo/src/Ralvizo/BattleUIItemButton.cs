@@ -123,12 +123,12 @@ namespace Ralvizo
 		{
 			// The skill slot's icon is replaced in the shared list, which the roll also draws
 			// from.
-			spriteListItemIcon[(int)WeaponKind.Skill] = spriteSkill;
+			spriteListItemIcon[(int)BattleItemType.Skill] = spriteSkill;
 		}
 
 		public void SetSkillFrame(int iItemId)
 		{
-			if (iItemId == (int)WeaponKind.Skill)
+			if (iItemId == (int)BattleItemType.Skill)
 			{
 				imageFrame.sprite = spriteFrameSkill;
 			}
@@ -166,7 +166,7 @@ namespace Ralvizo
 				PlayerModel player = PlayerController.Instance.MyPlayer;
 				// The tween plays in any case, but the effects and interactivity turn on only when
 				// the player holds an item.
-				if (player.Item.HeldItem != WeaponKind.None)
+				if (player.Item.HeldItem != BattleItemType.None)
 				{
 					objEffCover.SetActive(isActive);
 					objEffCover2.SetActive(isActive);

@@ -1,5 +1,4 @@
 using System;
-using Ralvizo.Sound;
 using Lorroren.Common;
 using uTools;
 using UnityEngine;

@@ -69,13 +69,11 @@ namespace Ralvizo
             this.enemyPlayerList = allPlayerList.Where(player => player.IsEnemy).ToList();
 
             // ソロとマルチで処理をかける
-            switch (battleData.ruleType)
+            switch (battleData.matchType)
             {
-                // This switch reads battleData.ruleType as an int, while the multi path and
-                // setNormalSoloBattle switch again on BattleDataEntity.Rule; the rule parameter is
-                // not read. The two sources have to agree for the chosen layout to match the match
-                // type.
-                case (int)BattleRuleType.Solo:
+                // The layout follows the match type; the multi path and setNormalSoloBattle switch
+                // again on BattleDataEntity.Rule, and the rule parameter is not read.
+                case (int)BattleMatchType.Solo:
                     initializeAsSoloBattle(myPlayer, missionModel);
                     break;
                 default:

@@ -37,7 +37,8 @@ namespace Ralvizo
             [ EnumLabel ( "塔2" ) ] iTower3,
             [ EnumLabel ( "カジノ" ) ] iCasino,
             [ EnumLabel ( "森" ) ] iForest,
-            [ EnumLabel ( "コロシアム" ) ] iColosseum
+            [ EnumLabel ( "コロシアム" ) ] iColosseum,
+            None = -1
 
         }
 

@@ -1,5 +1,4 @@
 using UnityEngine;
-using RalvizoNetwork;
 using Lorroren.Localize;
 
 namespace Ralvizo
@@ -11,6 +10,27 @@ namespace Ralvizo
         /// keep them unchanged.
         /// </summary>
         public enum AllowPushNotifacation
+        {
+            Off = 0,
+            On = 1,
+        }
+
+        /// <summary>
+        /// ChatSettings flags, with the same 0/1 values.
+        /// </summary>
+        public enum AllowChat
+        {
+            Off = 0,
+            On = 1,
+        }
+
+        public enum AcceptGroup
+        {
+            Off = 0,
+            On = 1,
+        }
+
+        public enum AcceptDirect
         {
             Off = 0,
             On = 1,

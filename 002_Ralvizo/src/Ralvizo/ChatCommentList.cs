@@ -63,6 +63,41 @@ namespace Ralvizo
             });
         }
 
+        /// <summary>
+        /// Appends the messages after the last one shown and destroys the rows whose message is no
+        /// longer in msgs, so an empty list clears the grid.
+        /// </summary>
+        private IEnumerator MakeListSync(ChatRoomDataRecord room, List<ChatMessageDataRecord> msgs, List<ChatUser> users)
+        {
+            if (msgs == null)
+            {
+                yield break;
+            }
+            int lastIndex = -1;
+            if (messages != null && messages.Count > 0)
+            {
+                int lastId = messages[messages.Count - 1].chatMessageDataId;
+                lastIndex = msgs.FindIndex(msg => msg.chatMessageDataId == lastId);
+                foreach (ChatCommentListParterView view in objGrid.transform.GetComponentsInChildren<ChatCommentListParterView>(true))
+                {
+                    if (!msgs.Exists(msg => msg.chatMessageDataId == view.MessageData.chatMessageDataId))
+                    {
+                        Destroy(view.gameObject);
+                    }
+                }
+            }
+            for (int i = lastIndex + 1; i < msgs.Count; i++)
+            {
+                AddList(msgs[i], users != null ? users.Find(user => user.userId == msgs[i].userId) : null);
+            }
+            messages = msgs;
+            if (gameObject.activeInHierarchy)
+            {
+                StartCoroutine(ScrollTop());
+            }
+            yield return null;
+        }
+
         public void AddList(ChatMessageDataRecord msg, ChatUser user)
         {
             GameObject objComment = null;

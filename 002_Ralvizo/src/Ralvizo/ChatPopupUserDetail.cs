@@ -163,7 +163,7 @@ namespace Ralvizo
         {
             // Opens a direct chat named after the player, with the relationship converted into the
             // single member.
-            InGameChat.Instance.CreateRoom(userData.name, 0, EnumChatCategory.DIRECT, new List<ChatUser>(){
+            InGameChat.Instance.CreateRoom(userData.name, 0, EnumChatCategory.Private, new List<ChatUser>(){
             ChatUser.FromRelation(relation)
             },
             roomdata =>

@@ -26,7 +26,10 @@ namespace Ralvizo
 
         public ChatUser ChatUser { get; set; }
 
-        UnitIcon.UnitIconData data;
+        public int MstId { get { return ChatUser.unitMstId; } }
+        public string Guid { get { return ChatUser.leaderGuid; } }
+
+        protected UnitIcon.UnitIconData data;
 
         public void InitData(ChatUser user, UnitIcon.UnitIconData data)
         {

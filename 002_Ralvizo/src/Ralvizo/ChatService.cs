@@ -15,7 +15,6 @@ namespace Ralvizo
 
 	using System.Linq;
 
-	using msgpack;
 
 
 
@@ -514,7 +513,7 @@ namespace Ralvizo
 
 			bool finished = false;
 
-			FriendService.SetRelationshipDataRequest(tuid);
+			FriendService.SetRelationshipDataRequest(tuid, null, res => { onFinish(); finished = true; }, res => { finished = true; });
 
 			OnOutput( "RequestFriend Settings!" );
 

@@ -18,6 +18,14 @@ public class ChatUser {
 	public int acceptDirect { get; set; }
 	public int statusType { get; set; }
     public int colosseumClassMstId { get; set; }
+	/// <summary>
+	/// Icon image of the user's unit; null when not sent, then the unit master image is used.
+	/// </summary>
+	public string unit_icon_image { get; set; }
+	/// <summary>
+	/// Id of the user's leader unit, looked up in DataMng.
+	/// </summary>
+	public string leaderGuid { get; set; }
 
 	/// <summary>
 	/// Copies only the profile fields. acceptGroup, acceptDirect and statusType stay 0, and rec

@@ -3,6 +3,7 @@ namespace Ralvizo
     using Lorroren.Common;
     using Lorroren.ResourceManager;
     using UnityEngine;
+    using System.Linq;
 
     public static class CommonConst
     {
@@ -118,6 +119,31 @@ namespace Ralvizo
         public static readonly int USER_GUIDE_STEP_UNIT_MERGE = 5;
         public static readonly int USER_GUIDE_STEP_MISSION = 6;
         public static readonly int USER_GUIDE_STEP_BACK_TO_HOME = 7;//チュートリアル終了
+
+#endregion
+
+#region リソース
+
+        /// <summary>アセットバンドルを取得するURLの先頭 (リソースサーバ)</summary>
+        public static readonly string ASSET_BUNDLE_URL_PREFIX = GlobalDefine.ResourceServerUrl;
+
+        /// <summary>ユニット3Dモデルのアセットバンドル名 ({0}: unitUniqueId)</summary>
+        public static readonly string ASSETBUNDLE_UNITDESIGN_MODEL_PATH = "unitdesign/{0}";
+
+        /// <summary>ユニットアイコン画像のディレクトリ</summary>
+        public static readonly string UNIT_ICON_PATH = "unit/icon/";
+
+        /// <summary>コロシアムクラスマスタの最小ID</summary>
+        public static int COLOSSEUM_CLASS_MST_ID_MIN
+        {
+            get { return AppUtilty.GetData<ColosseumClassMstRecord>(null).Min(o => o.colosseumClassMstId); }
+        }
+
+        /// <summary>コロシアムクラスマスタの最大ID</summary>
+        public static int COLOSSEUM_CLASS_MST_ID_MAX
+        {
+            get { return AppUtilty.GetData<ColosseumClassMstRecord>(null).Max(o => o.colosseumClassMstId); }
+        }
 
 #endregion
     }

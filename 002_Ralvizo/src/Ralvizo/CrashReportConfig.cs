@@ -1,5 +1,4 @@
 using UnityEngine;
-using Lorroren.Logger;
 
 namespace Ralvizo
 {   

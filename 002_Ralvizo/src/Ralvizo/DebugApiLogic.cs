@@ -239,7 +239,7 @@ namespace Ralvizo
 		/// </summary>
 		private static void executeApiPlayer()
 		{
-			ValbeTec.StaticUnityLoggerT<global::Debug>.Log("ExecuteApi: Player");
+			ValbeTec.StaticUnityLoggerT<Debug>.Log("ExecuteApi: Player");
 		}
 
 		/// <summary>
@@ -641,7 +641,7 @@ namespace Ralvizo
 				onStatsCreateRes = (res) =>
 				{
 					// Only the success flag is logged; nothing goes to the on-screen text.
-					ValbeTec.StaticUnityLoggerT<global::Debug>.Log(res.isSuccess);
+					ValbeTec.StaticUnityLoggerT<Debug>.Log(res.isSuccess);
 				};
 			}
 

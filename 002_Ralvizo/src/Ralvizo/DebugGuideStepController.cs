@@ -1,4 +1,3 @@
-using Ralvizo.GuideStep;
 using UnityEngine;
 using UnityEngine.UI;
 

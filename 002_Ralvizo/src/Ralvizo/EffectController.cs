@@ -83,7 +83,7 @@ namespace Ralvizo
         /// エフェクト発生
         /// </summary>
         /// <param name="v3Pos"></param>
-        public GameObject PlaySetPosition(Vector3 v3Pos, bool isOutView, bool useRpc = false)
+        public GameObject PlaySetPosition(Vector3 v3Pos, bool isOutView = false, bool useRpc = false)
         {
             // This overrides the caller's value, so the on-screen check never applies through this
             // method.

@@ -1,7 +1,6 @@
 using System.Text;
 using Lorroren.Localize;
 using Lorroren.Common;
-using Aires.Common;
 using UnityEngine;
 
 namespace Ralvizo

@@ -1,7 +1,6 @@
 namespace Ralvizo
 {
     using Lorroren.Common;
-    using Sound;
     using System.Linq;
     using UnityEngine;
     using UnityEngine.UI;

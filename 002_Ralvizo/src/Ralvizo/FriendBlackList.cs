@@ -3,7 +3,6 @@ using System.Collections;
 using System;
 using System.Collections.Generic;
 using Lorroren.ResourceManager;
-using MewLib.Bootstrap;
 using UnityEngine.UI;
 
 namespace Ralvizo
@@ -93,7 +92,7 @@ namespace Ralvizo
             SetUI(blockCount.ToString(), CommonConst.FRIEND_BLACK_MAX_NUM.ToString());
 
             pagerUtility.SetCurrentPage(1);
-            pagerUtility.Initialize(blockCount);
+            pagerUtility.Initialize(blockCount, true);
 
             // These handlers are added on each call, so calling MakeList twice would run page
             // loads twice.
@@ -103,6 +102,52 @@ namespace Ralvizo
             StartCoroutine(GenerateViewSync(relationShipDataRecordList));
 
             yield return null;
+        }
+
+        /// <summary>
+        /// Loads the unit icons of the page first (setBlackUI reads them), then reuses the kept
+        /// cells in order, creates cells for the rest and hides the surplus.
+        /// </summary>
+        private IEnumerator GenerateViewSync(IEnumerable<RelationshipDataRecord> relationshipDataRecordList)
+        {
+            List<RelationshipDataRecord> records = new List<RelationshipDataRecord>();
+            if (relationshipDataRecordList != null)
+            {
+                records.AddRange(relationshipDataRecordList);
+            }
+
+            List<string> imageFilePaths = new List<string>();
+            foreach (RelationshipDataRecord record in records)
+            {
+                string path = RalvizoSingletonMonoBehaviour<ViewElementEintity>.Instance.strUnitIconImagePath + this.unitMstAccess.GetDataByUnitMstId(record.unitMstId).image + ".png";
+                if (!imageFilePaths.Contains(path))
+                {
+                    imageFilePaths.Add(path);
+                }
+            }
+            using (var loader = new TextureLoader(imageFilePaths))
+            {
+                yield return StartCoroutine(loader);
+                UnitIconTexture = loader.DetachContents();
+            }
+
+            for (int i = 0; i < records.Count; i++)
+            {
+                if (i < blackCellList.Count)
+                {
+                    update(blackCellList[i], records[i], i);
+                }
+                else
+                {
+                    create(records[i], i);
+                }
+            }
+            for (int i = records.Count; i < blackCellList.Count; i++)
+            {
+                blackCellList[i].gameObject.SetActive(false);
+            }
+
+            RalvizoSingletonMonoBehaviour<PopupManager>.Instance.SetActiveLoading(false);
         }
 
         /// <summary>

@@ -1,4 +1,3 @@
-using Lorroren.DB;
 namespace Ralvizo
 {
     /// <summary>

@@ -4,15 +4,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine.UI;
-using Lorroren.Network;
 using UnityEngine.EventSystems;
-
-namespace Ralvizo
-{
-	public interface IFriendPopUpEventHandler : IEventSystemHandler
-	{
-	}
-}
 
 namespace Ralvizo
 {

@@ -80,20 +80,20 @@ namespace Ralvizo
             // Local friend data is deleted before the request, so it stays empty if the server
             // call fails.
             friendDataAccess.DeleteAllFriendData();
-            ValbeTec.ValbeTec.StaticUnityLoggerT<Debug>.Log("DeleteAllFriendData");
+            ValbeTec.StaticUnityLoggerT<Debug>.Log("DeleteAllFriendData");
 
             #region サーバーからフレンドデータ再取得
             System.Action<RelationshipDataSelectRes> onSuccess = (res) =>
             {
-                ValbeTec.ValbeTec.StaticUnityLoggerT<Debug>.Log("GetRelationshipData onSuccess");
+                ValbeTec.StaticUnityLoggerT<Debug>.Log("GetRelationshipData onSuccess");
             };
             System.Action<AppResErrorContainer> onError = (error) =>
             {
-                ValbeTec.ValbeTec.StaticUnityLoggerT<Debug>.Log("GetRelationshipData onError");
+                ValbeTec.StaticUnityLoggerT<Debug>.Log("GetRelationshipData onError");
 
             };
             FriendService.GetRelationshipData(onSuccess, onError);
-            ValbeTec.ValbeTec.StaticUnityLoggerT<Debug>.Log("GetRelationshipData Start");
+            ValbeTec.StaticUnityLoggerT<Debug>.Log("GetRelationshipData Start");
             #endregion
         }
     }

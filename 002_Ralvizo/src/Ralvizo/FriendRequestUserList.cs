@@ -67,7 +67,7 @@ namespace Ralvizo
             }
             catch (System.Exception e)
             {
-                ValbeTec.ValbeTec.StaticUnityLoggerT<Debug>.LogError("フレンド承認待ちリストデータ取得エラー = " + e.Message);
+                ValbeTec.StaticUnityLoggerT<Debug>.LogError("フレンド承認待ちリストデータ取得エラー = " + e.Message);
                 requestCount = 0;
             }
             SetUI(requestCount.ToString(), CommonConst.FRIEND_APPROVAL_REQUEST_MAX_NUM.ToString());

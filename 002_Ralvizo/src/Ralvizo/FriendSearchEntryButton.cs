@@ -11,7 +11,7 @@ public class FriendSearchEntryButton : MonoBehaviour {
     /// エンター
     /// </summary>
     public void OnClickEntry () {
-        ValbeTec.StaticUnityLogger.Log ("ポップアップ 出し分け");
+        ValbeTec.StaticUnityLoggerT<Debug>.Log ("ポップアップ 出し分け");
         popupSuccess.PopupOpen();
 	}
 }

@@ -118,6 +118,34 @@ public partial class FriendSearchPopupResult : MonoBehaviour {
 		yield return null;
 	}
 
+	/// <summary>
+	/// Loads the unit icons of the page (setUserUI reads them), then reuses the kept rows in order,
+	/// creates rows for the rest and hides the surplus.
+	/// </summary>
+	private IEnumerator GenerateSearchResultViewSync(IEnumerable<SearchUserDataRecord> searchUserDataList) {
+		var records = searchUserDataList.ToList();
+		var imageFilePaths = records
+			.Select(model => RalvizoSingletonMonoBehaviour<ViewElementEintity>.Instance.strUnitIconImagePath + this.unitMstAccess.GetDataByUnitMstId(model.unitMstId).image + ".png")
+			.Distinct().ToList();
+		using (var loader = new Lorroren.ResourceManager.TextureLoader(imageFilePaths)) {
+			yield return StartCoroutine(loader);
+			this.UnitIconTexture = loader.DetachContents();
+		}
+
+		for (var i = 0; i < records.Count; i++) {
+			if (i < friendSearchList.Count) {
+				update(friendSearchList[i], records[i], i);
+			} else {
+				create(records[i], i);
+			}
+		}
+		for (var i = records.Count; i < friendSearchList.Count; i++) {
+			friendSearchList[i].gameObject.SetActive(false);
+		}
+
+		SearchLoading.SetActive(false);
+	}
+
 	// 生成
 	private void create(SearchUserDataRecord model, int iNum) {
 		GameObject listObj = GameObject.Instantiate(objListPrefab) as GameObject;

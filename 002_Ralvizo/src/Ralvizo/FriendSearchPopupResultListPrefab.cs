@@ -1,5 +1,4 @@
 using UnityEngine;
-using Lorroren.CrossDeviceCommon;
 using Lorroren.Localize;
 using uTools;
 

@@ -2,8 +2,6 @@ using UnityEngine;
 using System;
 using uTools;
 using Random = UnityEngine.Random;
-using Lorroren.TowerDefense.Common;
-using Lorroren.CrossDeviceCommon;
 
 namespace Ralvizo
 {

@@ -218,7 +218,7 @@ namespace Ralvizo
         /// <summary>
         /// フレンドリレーション情報取得
         /// </summary>
-        public static void RelationshipClear(Action<ClearViewFlagRes> res, Action<AppResErrorContainer> error)
+        public static void RelationshipClear(Action<ClearViewFlagRes> res, Action<AppResErrorContainer> error = null)
         {
             // This call returns a ClearViewFlagRes even though no request body is sent.
             AppMsgPackDataApi.Post<ClearViewFlagRes>(RELATIONSHIP_CLEAR, res, error, AppErrorHandler.ErrorPopupMode.Auto, true);
@@ -227,7 +227,7 @@ namespace Ralvizo
         /// <summary>
         /// フレンドリレーションMAX情報取得
         /// </summary>
-        public static void RelationshipMax(Action<ClearViewFlagRes> res, Action<AppResErrorContainer> error)
+        public static void RelationshipMax(Action<ClearViewFlagRes> res, Action<AppResErrorContainer> error = null)
         {
             // This call shares the response type of RelationshipClear.
             AppMsgPackDataApi.Post<ClearViewFlagRes>(RELATIONSHIP_MAX, res, error, AppErrorHandler.ErrorPopupMode.Auto, true);

@@ -1,13 +1,9 @@
 using UnityEngine;
 using System.Collections;
-using Lorroren.CrossDeviceCommon;
 using System;
 using System.Collections.Generic;
-using MiniJSON;
 using Lorroren.Localize;
 using Lorroren.Common;
-using Aires.Common;
-using Lorroren.TowerDefense.Common;
 
 namespace Ralvizo
 {

@@ -1,5 +1,4 @@
 using UnityEngine;
-using Aires.Common;
 using uTools;
 
 namespace Ralvizo

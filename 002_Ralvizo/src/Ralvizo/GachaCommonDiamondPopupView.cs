@@ -2,10 +2,7 @@ using System;
 using System.Text;
 using UnityEngine;
 using Lorroren.Localize;
-using Lorroren.CrossDeviceCommon;
-using Aires.Common;
 using Lorroren.Common;
-using Lorroren.TowerDefense.Common;
 
 namespace Ralvizo
 {

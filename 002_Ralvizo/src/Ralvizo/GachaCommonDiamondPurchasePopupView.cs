@@ -1,9 +1,6 @@
 using UnityEngine;
-using Lorroren.CrossDeviceCommon;
 using Lorroren.Localize;
 using Lorroren.Common;
-using Aires.Common;
-using Lorroren.TowerDefense.Common;
 
 namespace Ralvizo
 {

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System.Text;
 using UnityEngine;
 using Lorroren.Localize;
-using Aires.Common;
 
 namespace Ralvizo
 {

@@ -1,10 +1,7 @@
 using System;
 using System.Text;
 using Lorroren.Localize;
-using Aires.Common;
-using Lorroren.CrossDeviceCommon;
 using Lorroren.Common;
-using Lorroren.TowerDefense.Common;
 
 namespace Ralvizo
 {

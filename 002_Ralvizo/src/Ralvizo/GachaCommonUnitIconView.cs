@@ -1,6 +1,5 @@
 using UnityEngine;
 using Lorroren.Localize;
-using Aires.Common;
 
 namespace Ralvizo
 {

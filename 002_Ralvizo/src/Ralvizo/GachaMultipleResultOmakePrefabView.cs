@@ -1,5 +1,4 @@
 using Lorroren.Common;
-using DG.Tweening;
 using UnityEngine;
 
 namespace Ralvizo

@@ -7,7 +7,6 @@ using Lorroren.Localize;
 using UnityEngine;
 using UnityEngine.UI;
 using Lorroren.ResourceManager;
-using Sound;
 
 namespace Ralvizo
 {
@@ -432,9 +431,9 @@ namespace Ralvizo
         /// </summary>
         private IEnumerator LoadUniItemIcontSync( GachaExecRes resData ) {
             List<string> iconPathList = new List<string>();
-            for( int i = 0 ; i < resData.objectRecord.Length ; i++ ) {
-                ObjectRecord objectInfo = resData.objectRecord[i];
-                if( resData.objectRecord[i].objectType == 1 ) {
+            for( int i = 0 ; i < resData.objectInfo.Length ; i++ ) {
+                ObjectRecord objectInfo = resData.objectInfo[i];
+                if( resData.objectInfo[i].objectType == 1 ) {
                     iconPathList.Add( RalvizoSingletonMonoBehaviour<ViewElementEintity>.Instance.strItemIconImagePath + objectInfo.img + ".png" );
                 } else {
                     iconPathList.Add( RalvizoSingletonMonoBehaviour<ViewElementEintity>.Instance.strUnitIconImagePath + objectInfo.img + ".png" );
@@ -450,7 +449,7 @@ namespace Ralvizo
 
             // The index i sets each icon's tween delay, so icons appear one after another in
             // record order.
-            foreach( var v in resData.objectRecord.Select( ( v , i ) => new { v, i } ) ) {
+            foreach( var v in resData.objectInfo.Select( ( v , i ) => new { v, i } ) ) {
                 GameObject obj = (GameObject)Instantiate( objResultUnitBasePrefab );
                 Transform btnTrans = obj.transform;
                 btnTrans.SetParent( objGrid.transform, false );

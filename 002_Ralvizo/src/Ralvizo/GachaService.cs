@@ -2,8 +2,6 @@ using System;
 using System.Linq;
 using UnityEngine;
 using Lorroren;
-using Lorroren.Network;
-using Lorroren.Network.Service;
 using Lorroren.Http;
 
 namespace Ralvizo

@@ -1,7 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
-using Ralvizo.View.Popup;
 using Lorroren.Common;
 using Lorroren.Localize;
 using Lorroren.ResourceManager;
@@ -259,9 +258,9 @@ namespace Ralvizo
             ItemIcon itemIcon = itemIconObj.GetComponent<ItemIcon>();
 
             itemIcon.SetUI(
-                rarity: objInfo.rarity,
-                element: objInfo.element,
-                sprite: iconSprite);
+                iStar: objInfo.rarity,
+                iElement: objInfo.element,
+                spriteItem: iconSprite);
         }
 
         /// <summary>

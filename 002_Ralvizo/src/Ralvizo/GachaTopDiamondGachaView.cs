@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using Lorroren.Localize;
-using Lorroren.Page;
 using Lorroren.Common;
 
 namespace Ralvizo

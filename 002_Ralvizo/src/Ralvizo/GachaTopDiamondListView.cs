@@ -1,6 +1,5 @@
 using UnityEngine;
 using Lorroren.Localize;
-using Lorroren.Page;
 using Lorroren.Common;
 
 namespace Ralvizo

@@ -3,9 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using Lorroren.Common;
-using Lorroren.Enum;
 using Lorroren.Localize;
-using Lorroren.Page;
 using UnityEngine.UI;
 using UnityEngine;
 

@@ -110,7 +110,7 @@ namespace Ralvizo
         {
             List<string> byteList = new List<string>();
             var conf = DefaultContainer.Resolve<IResourceConfig>() as IAppExtensionResourceConfig;
-            string tipsMst = conf.GetServerDBFilePath(typeof(TipsMstRecord));
+            string tipsMst = conf.GetServerDBFilePath(typeof(TipsMstRecord), false);
             byteList.Add(tipsMst);
             using (var loader = new ByteLoader(byteList.ToArray()))
             {

@@ -17,7 +17,7 @@ namespace Ralvizo
         /// <summary>
         /// ガイドステップ更新
         /// </summary>
-        public static void setUserGuideStepData(int stepId, Action<GetUserGuideStepDataRes> callback)
+        public static void setUserGuideStepData(int stepId, Action<GetUserGuideStepDataRes> callback = null)
         {
             var req = new SetUserGuideStepDataReq();
             req.stepId = stepId;

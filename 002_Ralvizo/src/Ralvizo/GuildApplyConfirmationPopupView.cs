@@ -1,10 +1,4 @@
-using BestHTTP;
 using Lorroren.Localize;
-using Lorroren.UI.Widget;
-using GF.Network;
-using GF.Unit;
-using GF.Unit.Models;
-using Gpm.Ui;
 using LitJson;
 using uTools;
 using UnityEngine;

@@ -1,12 +1,9 @@
-using Lorroren.Custom;
-using Renverex.AlphaBlend.MaterialUI;
 using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
-using Photon;
 
 namespace Ralvizo
 {

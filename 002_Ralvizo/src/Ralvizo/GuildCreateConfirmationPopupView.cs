@@ -35,8 +35,8 @@ namespace Ralvizo
 			this.guildName.text = guildName;
 			this.guildDescription.text = guildDescription;
 
-			// Any type other than Auto is shown as requiring approval.
-			if (guildApprovalType == GuildCode.ApprovalType.Auto) {
+			// Any type other than NotApproval is shown as requiring approval.
+			if (guildApprovalType == GuildCode.ApprovalType.NotApproval) {
 				this.guildApprovalType.text = "誰でも参加";
 			} else {
 				this.guildApprovalType.text = "承認が必要";

@@ -2,7 +2,7 @@ namespace Ralvizo
 {
     using Lorroren.Common;
     using Lorroren.Localize;
-    using Sound;
+    using static Ralvizo.Sound;
     using System.Collections.Generic;
     using System.Linq;
     using UnityEngine;

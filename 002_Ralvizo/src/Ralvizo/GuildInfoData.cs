@@ -268,7 +268,7 @@ namespace Ralvizo
 			// Requires colosseumUserData to be present; a missing record throws here and aborts
 			// construction.
 			ColosseumIcon = ColosseumIconLoader.Instance.GetColosseumClassSprite(info.colosseumUserData.colosseumClassMstId);
-			ValbeTec.ValbeTec.StaticUnityLoggerT<UnityEngine.Debug>.LogWarning(GuildJoinRequestDataId);
+			ValbeTec.StaticUnityLoggerT<Debug>.LogWarning(GuildJoinRequestDataId);
 		}
 	}
 }

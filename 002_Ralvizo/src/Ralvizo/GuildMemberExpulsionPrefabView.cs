@@ -99,14 +99,17 @@ namespace Ralvizo
 		//ギルドランク情報をセット
 		void setRoleType(GuildCode.RoleType myRoleType){
 			// Master and SubMaster each turn on their own icon, and any other role turns both
-			// icons off.
+			// icons off. A master row never shows the expel button.
 			if (myRoleType == GuildCode.RoleType.Master) {
 				guildMasterIcon.SetActive(true);
+				banButton.SetActive(false);
 			} else if (myRoleType == GuildCode.RoleType.SubMaster) {
 				guildSubMasterIcon.SetActive(true);
+				banButton.SetActive(true);
 			} else {
 				guildMasterIcon.SetActive(false);
 				guildSubMasterIcon.SetActive(false);
+				banButton.SetActive(true);
 			}
 		}
 

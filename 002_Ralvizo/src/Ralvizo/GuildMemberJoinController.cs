@@ -1,12 +1,6 @@
 using System;
 using System.Linq;
 using Lorroren.Common;
-using BestHTTP;
-using Lorroren.UI.Widget;
-using GF.Network;
-using GF.Unit;
-using GF.Unit.Models;
-using Gpm.Ui;
 using LitJson;
 using uTools;
 using UnityEngine;

@@ -1,19 +1,11 @@
 using System;
 using System.Collections.Generic;
 using Lorroren.Common;
-using Lorroren.Data;
-using Lorroren.UI.Widget;
-using GF.Audio;
 using UnityEngine;
-using GF.Unit;
-using GF.Unit.Models;
-using Gpm.Ui;
 using Lorroren.Localize;
 using uTools;
 using UnityEngine.UI;
 using System.Linq;
-using BestHTTP;
-using GF.Network;
 using LitJson;
 
 namespace Ralvizo

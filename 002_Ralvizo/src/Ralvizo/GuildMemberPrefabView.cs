@@ -1,7 +1,6 @@
 namespace Ralvizo
 {
     using Lorroren.Localize;
-    using Sound;
     using System;
     using UnityEngine;
     using UnityEngine.UI;

@@ -1,3 +1,4 @@
+using Lorroren.Common;
 using Lorroren.Localize;
 using System.Collections.Generic;
 using System.Linq;

@@ -6,15 +6,12 @@ using ValbeTec;
 using Lorroren;
 using Lorroren.Common;
 using System;
-using Lorroren.Combat;
 using Lorroren.ResourceManager;
-using Lorroren.Debugger;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using UnityEngine.UI.Extensions;
-using CassetteBook;
 using MessagePack;
 
 namespace Ralvizo
@@ -63,7 +60,7 @@ namespace Ralvizo
 		void initialize()
         {
             //サウンド
-            Lorroren.Common.SoundManager.Instance.Play(Sound.Main.Bgm_Main);
+            Lorroren.Common.SingletonMonoBehaviour<SoundManager>.Instance.Play(Sound.Main.Bgm_Main);
             //ポップアップdepth管理用
             PopupManager.Instance.SetObjInner(PopupInner);
             //noticeList
@@ -322,7 +319,7 @@ namespace Ralvizo
             // still running.
             string roomName = objPasswordInput.GetComponent<FriendSerachPopupPassInput>().strNum;
 
-            Lorroren.Common.SoundManager.Instance.Play(Sound.Main.Se_Ui_Decide);
+            Lorroren.Common.SingletonMonoBehaviour<SoundManager>.Instance.Play(Sound.Main.Se_Ui_Decide);
             StartCoroutine(getRoomNo(roomName));
             objPasswordInput.GetComponent<FriendSerachPopupPassInput>().ClearNum(false);
         }

@@ -7,7 +7,6 @@ using Lorroren.Common;
 using Lorroren.Localize;
 using Lorroren.Http;
 using Ralvizo;
-using Lorroren.Feature;
 using ValbeTec;
 
 namespace Ralvizo {

@@ -2,7 +2,6 @@ using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Lorroren.Localize;
-using Lorroren.Tool;
 
 namespace Ralvizo {
     public class ItemSortButtonView : MonoBehaviour {

@@ -1,11 +1,9 @@
-using Lorroren.Item;
 using System.Linq;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 
 using Lorroren.Localize;
-using Lorroren.Tool;
 
 namespace Ralvizo {
     public class ItemSortMenuModel : MonoBehaviour {

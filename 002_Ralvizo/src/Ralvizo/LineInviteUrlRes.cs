@@ -1,4 +1,3 @@
-using Lorroren.Extension;
 
 namespace Ralvizo {
 	[MsgpackTypemap]

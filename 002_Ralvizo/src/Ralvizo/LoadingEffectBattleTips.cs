@@ -69,7 +69,7 @@ namespace Ralvizo
             {
                 var resourceConf = DefaultContainer.Resolve<IResourceConfig>() as IAppExtensionResourceConfig;
 
-                string serverFilePath = resourceConf.GetServerDBFilePath(typeof(BattleTipsMstRecord));
+                string serverFilePath = resourceConf.GetServerDBFilePath(typeof(BattleTipsMstRecord), false);
 
                 using (ByteLoader byteLoader = new ByteLoader())
                 {

@@ -2,7 +2,7 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine.UI;
-using Lorroren;
+using ResourceManager = Lorroren.ResourceManager;
 using System;
 
 namespace Ralvizo

@@ -3,7 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine.UI;
-using Lorroren;
+using ResourceManager = Lorroren.ResourceManager;
 using Lorroren.Common;
 using System;
 

@@ -475,7 +475,7 @@ namespace Ralvizo
                             // SQLite.Netのテーブル作成処理を使用するだけです
                             connection.CreateTable(t);
                         }
-                    });
+                    }, (e) => { this.registrationFailed(t, e); });
                 }
                 else
                 {

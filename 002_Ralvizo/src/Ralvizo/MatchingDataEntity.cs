@@ -1,7 +1,6 @@
 using UnityEngine;
 using Ralvizo;
 using Lorroren;
-using Gs2.Util.LitJson;
 
 namespace Ralvizo
 {

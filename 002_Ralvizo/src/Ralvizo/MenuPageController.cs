@@ -1,5 +1,5 @@
 using Lorroren.Common;
-using Sound;
+using static Ralvizo.Sound;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;

@@ -732,6 +732,29 @@ namespace Ralvizo
 		}
 
 		/// <summary>
+		/// ページャーなしのリストRefresh: CreateList と同じ並びで既存の行にレコードを当て直す
+		/// </summary>
+		private void RefreshMissionListOnDoNotUsePager(bool isReceviedPage, GameObject Content, Dictionary<int, MissionMstRecord> missionMstRecordList)
+		{
+			var sortedList = missionMstRecordList.OrderBy(elem => elem.Value.category).ThenByDescending(elem => elem.Value.missionStatus).ThenBy(elem => elem.Value.clearedMissionStartTime).ThenByDescending(elem => elem.Value.sortOrder).ToList();
+			int index = 0;
+			foreach (Transform child in Content.transform) {
+				if(index < sortedList.Count){
+					MissionListController listController = child.GetComponent<MissionListController>();
+					child.GetComponent<MissionListView>().SetAnim(index);
+					listController.missionMstRecord = sortedList[index].Value;
+					listController.listKey = sortedList[index].Key;
+					bool reciveFlg = isReceviedPage == (sortedList[index].Value.missionStatus == (int)eMissionStatus.isRewardReceived);
+					listController.SetUI(reciveFlg, ItemIconTextureList);
+					child.gameObject.SetActive(true);
+				}else{
+					child.gameObject.SetActive(false);
+				}
+				index++;
+			}
+		}
+
+		/// <summary>
 		/// Daily
 		/// </summary>
 		/// <param name="missionMstRecordList">missionレコードList.</param>

@@ -65,13 +65,13 @@ namespace Ralvizo
 			this.TitleText.text = record.title.Trim();
 			string achieveDegeeValue = string.Empty;
 			switch (record.missionStatus) {
-				case (int)MissionController.MissionStatus.NotYetCleared:
+				case (int)MissionController.eMissionStatus.notYetCleared:
 					IconAchievement.sprite = NotYetClearedIcon;
 					break;
-				case (int)MissionController.MissionStatus.Cleared:
+				case (int)MissionController.eMissionStatus.cleared:
 					IconAchievement.sprite = ClearedIcon;
 					break;
-				case (int)MissionController.MissionStatus.IsRewardReceived:
+				case (int)MissionController.eMissionStatus.isRewardReceived:
 					IconAchievement.sprite = IsRewardReceivedIcon;
 					break;
 			}

@@ -2,16 +2,10 @@ using System.Collections;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
-using CassetteBook;
 using Lorroren;
 using Lorroren.Common;
 using Lorroren.NativeInterfaces;
-using Lorroren.Debugger;
-using Lorroren.MeltDown;
-using MasterDataTest;
-using NOAH;
 using NoahUnity;
-using Ramen;
 
 
 

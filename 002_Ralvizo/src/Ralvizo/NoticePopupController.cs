@@ -170,9 +170,9 @@ namespace Ralvizo
             {
                 staticNoticeButton.GetComponent<Button>().enabled = true;
                 NoticeButtonController noticeButton = staticNoticeButton.GetComponent<NoticeButtonController>();
-                // For a Normal button, the new-id state is cleared and the list is reloaded so the
+                // For the home button, the new-id state is cleared and the list is reloaded so the
                 // button can show fresh new-notice state.
-                if (noticeButton.buttonType == NoticeButtonController.ButtonType.Normal)
+                if (noticeButton.buttonType == NoticeButtonController.ButtonType.homeButton)
                 {
                     this.Clear();
                     noticeButton.LoadNewNoticeMstList();

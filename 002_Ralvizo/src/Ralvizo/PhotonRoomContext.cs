@@ -3,7 +3,6 @@ using UnityEngine;
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using Lorroren.Battle.Define;
 
 namespace Ralvizo {
 
@@ -88,6 +87,14 @@ public static class PhotonRoomContext  {
 			}
 			return BattleRuleType.TeamBattle;
 		}
+	}
+	/// <summary>ルームに入っているか。</summary>
+	public static bool IsInRoom {
+		get { return PhotonNetwork.inRoom; }
+	}
+	/// <summary>ステージ情報(StageMstId)がルームに入っているか。</summary>
+	public static bool HasStageInfo {
+		get { return ContainsKey(IndexRoom.StageMstId); }
 	}
 	/// <summary>今から出るルール名</summary>
 	public static string RuleName {
@@ -503,7 +510,7 @@ public static class PhotonRoomContext  {
 		foreach (PhotonPlayer player in PhotonNetwork.playerList) {
 			PhotonPlayerContext photonPlayerContext = new PhotonPlayerContext(player);
 			if (!player.isMasterClient && !photonPlayerContext.BattleDataReady) {
-				ValbeTec.Debug.Log("Kick Player " + photonPlayerContext.UserId);
+				Debug.Log("Kick Player " + photonPlayerContext.UserId);
 				PhotonNetwork.CloseConnection(player);
 			}
 		}

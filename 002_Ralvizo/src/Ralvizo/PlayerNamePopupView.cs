@@ -1,11 +1,7 @@
 using UnityEngine;
 using UnityEngine.UI;
 using Lorroren.Common;
-using Lorroren.Present.View;
-using Lorroren.Player.Collection;
 using ValbeTec;
-using Lorroren.ModelView;
-using NewResources.Item;
 
 namespace Ralvizo
 {

@@ -1,14 +1,8 @@
 using UnityEngine;
 using UnityEngine.UI;
 using System.Collections;
-using Lorroren.ModelView;
-using Lorroren.Player.Collection;
-using NewResources.Unit;
-using UnitOldIcon;
 using System.Collections.Generic;
-using Lorroren.Unit.Detail.View;
 using Lorroren.Common;
-using Lorroren.Unit.Detail.Controller;
 using Lorroren.ResourceManager;
 
 namespace Ralvizo

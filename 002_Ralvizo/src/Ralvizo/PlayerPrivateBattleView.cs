@@ -1,8 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using Lorroren.Present.View;
-using Lorroren.ModelView;
-using Lorroren.Player.Collection;
 
 
 namespace Ralvizo

@@ -2,14 +2,7 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine.UI;
-using Lorroren.ModelView;
-using Lorroren.Player.Collection;
-using NewResources.Unit;
-using NOWA;
 using Lorroren.Common;
-using Lorroren.Unit.Unique.Presenter;
-using Lorroren.Unit.Detail.Controller;
-using Lorroren.Unit.Detail.View;
 using Lorroren;
 
 namespace Ralvizo

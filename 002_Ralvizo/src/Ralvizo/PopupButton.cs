@@ -18,7 +18,7 @@ namespace Ralvizo
 		}
 		
 
-		public void ErrorPopupOpen(string strComment,string strTitle, PopupError.EnumButtonPatern enumPatern,PopupError.OnClickOK onOk,PopupError.OnClickNO onNo)
+		public void ErrorPopupOpen(string strComment,string strTitle, PopupError.EnumButtonPatern enumPatern = PopupError.EnumButtonPatern.OK,PopupError.OnClickOK onOk = null,PopupError.OnClickNO onNo = null)
 		{
             RalvizoSingletonMonoBehaviour<PopupManager>.Instance.OpenError(strComment, strTitle, enumPatern, onOk, onNo);
 		}

@@ -65,8 +65,8 @@ namespace Ralvizo
 		// ポップアップウインドウの作成＆描画
 		// title				ポップアップウインドウのタイトル
 		// objInner				ポップアップウインドウの内部描画オブジェクト
-		// closeButtonAction	ポップアップウインドウを閉じるまでに実行するもの
-		public void MakePopup(string title, GameObject objInner, EnumTitle enumTitle, System.Action closeButtonAction = null)
+		// callback			ポップアップウインドウを閉じるまでに実行するもの
+		public void MakePopup(string title, GameObject objInner, EnumTitle enumTitle, System.Action callback = null)
 		{
 			SingletonMonoBehaviour<SoundManager>.Instance.Play(Sound.Main.Se_Ui_Open);
 			// 指定した場所に描画重複防止のための同一オブジェクトチェック
@@ -111,10 +111,16 @@ namespace Ralvizo
 			pf.SetInnerObj(title,objInner);
 
 			// 閉じるボタンを押した後実行する処理
-			if(closeButtonAction != null)
+			if(callback != null)
 			{
-				pf.closeButtonOnClick = closeButtonAction;
+				pf.closeButtonOnClick = callback;
 			}
+		}
+
+		// タイトル指定なし: タイトルがあればタイトル付きの枠で開く
+		public void MakePopup(string title, GameObject objInner, System.Action callback = null)
+		{
+			MakePopup(title, objInner, string.IsNullOrEmpty(title) ? EnumTitle.Off : EnumTitle.On, callback);
 		}
 
 		// ポップアップウインドウの内部コンテンツを元の場所に移動

@@ -1,8 +1,6 @@
 using Lorroren;
 using Lorroren.Common;
-using Lorroren.Common.Service.Api;
 using ValbeTec;
-using Lorroren.Common.Logger;
 
 namespace Ralvizo
 {

@@ -1,5 +1,4 @@
 using Lorroren.Common;
-using Lorroren.Common.Service.Api;
 using ValbeTec;
 using System;
 using System.Collections;

@@ -4,9 +4,7 @@ using System;        // Action
 using System.Collections.Generic;
 using Lorroren;         // ID(リソースファイル')
 using Lorroren.Common;  // UIWindowManager: ポップアップ管理用
-using Lorroren.Common.Service.Api;
 using ValbeTec;
-using Lorroren.Common.Logger;
 
 namespace Ralvizo
 {

@@ -301,9 +301,9 @@ namespace Ralvizo {
 				// The role depends on this client being master, not on each player, so every
 				// player receives the same role.
 				if (PhotonNetwork.isMasterClient) {
-					userContext.SetUserRole ((int)UserRole.MASTER);
+					userContext.SetUserRole ((int)BattleUserRole.Master);
 				} else {
-					userContext.SetUserRole ((int)UserRole.VISITOR);
+					userContext.SetUserRole ((int)BattleUserRole.Normal);
 				}
 			}
 		}

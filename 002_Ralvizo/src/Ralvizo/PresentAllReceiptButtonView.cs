@@ -1,6 +1,5 @@
 using UnityEngine;
 using Lorroren.Common;
-using Lorroren.Present.View;
 
 namespace Ralvizo
 {

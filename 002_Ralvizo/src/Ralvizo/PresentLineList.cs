@@ -194,6 +194,45 @@ namespace Ralvizo
 		}
 
 		/// <summary>
+		/// プレゼントのアイテム・ユニットのアイコンを読み込んでから、プレゼントデータをインスタンス化させる
+		/// </summary>
+		/// <param name="presentDataRecordList">プレゼントのテーブルレコードリスト</param>
+		/// <param name="isInit">初回フラグ</param>
+		private IEnumerator loadPresentIcon(IEnumerable<PresentDataRecord> presentDataRecordList, bool isInit)
+		{
+			ItemMstAccess itemMstAccess = new ItemMstAccess();
+			UnitMstAccess unitMstAccess = new UnitMstAccess();
+			List<string> itemIconPaths = new List<string>();
+			List<string> unitIconPaths = new List<string>();
+			foreach (var record in presentDataRecordList)
+			{
+				if (record.presentType == PRESENT_TYPE_ITEM)
+				{
+					ItemMstRecord itemMst = itemMstAccess.GetDataByMstId(record.objectId);
+					if (itemMst != null) itemIconPaths.Add(ViewElementEintity.Instance.strItemIconImagePath + itemMst.img + ".png");
+				}
+				else if (record.presentType == PRESENT_TYPE_UNIT)
+				{
+					UnitMstRecord unitMst = unitMstAccess.GetDataByUnitMstId(record.objectId);
+					if (unitMst != null) unitIconPaths.Add(ViewElementEintity.Instance.strUnitIconImagePath + unitMst.image + ".png");
+				}
+			}
+
+			using (var loader = new TextureLoader(itemIconPaths.Distinct().ToList()))
+			{
+				yield return StartCoroutine(loader);
+				itemIconTexture = loader.DetachContents();
+			}
+			using (var loader = new TextureLoader(unitIconPaths.Distinct().ToList()))
+			{
+				yield return StartCoroutine(loader);
+				unitIconTexture = loader.DetachContents();
+			}
+
+			yield return StartCoroutine(setPresentDataList(presentDataRecordList, isInit));
+		}
+
+		/// <summary>
 		/// プレゼントデータをインスタンス化させる処理
 		/// </summary>
 		/// <param name="presentDataRecordList">プレゼントのテーブルレコードリスト</param>

@@ -1,6 +1,5 @@
 using System;
 using Ralvizo;
-using Extensions;
 using ValbeTec;
 using SQLite4Unity3d;
 using UnityEngine;

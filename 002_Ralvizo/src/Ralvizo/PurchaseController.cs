@@ -5,10 +5,6 @@ using System;
 using Lorroren.Purchase.Server;
 using Lorroren.Http;
 using Lorroren.Localize;
-using Lorroren.Touch;
-using Lorroren.Utilities;
-using Lorroren.Iapc.Common;
-using Lorroren.Iapc.Service;
 
 
 namespace Ralvizo
@@ -478,7 +474,7 @@ namespace Ralvizo
         {
             // Failed crediting shows nothing. The header is refreshed from the server so the coin
             // count matches.
-            if (result.status == ResultStatus.Success)
+            if (result.status == PurchaseResultStatus.Purchased)
             {
                 PopupManager.Instance.MakePopup(null, this.Popup.CoinFinished, PopupManager.EnumTitle.Off);
                 HeaderManager.Instance.SetHeaderDataFromServer();

@@ -2,7 +2,6 @@ using System;
 using Lorroren.Common;
 using Lorroren.Http;
 using Lorroren.Localize;
-using Lorroren.Messages;
 using Lorroren.Purchase;
 using UnityEngine;
 using UnityEngine.UI;

@@ -1,6 +1,5 @@
 using UnityEngine;
 using Ralvizo;
-using Lorroren.Net.PhotonBridge;
 using Lorroren.Common;
 
 namespace Ralvizo
@@ -24,7 +23,7 @@ namespace Ralvizo
 				keyMarge = "BK";
 			}
 
-			if(MatchingDataEntity.matchType == MatchingType.GuidePlayer)
+			if(MatchingDataEntity.matchType == (int)BattleMatchType.Guide)
 			{
 				idMarge = "GUIDE_"+AppUtilty.UserId + "_";
 			}
@@ -38,7 +37,7 @@ namespace Ralvizo
 		}
 
 		/// <summary>
-		/// In Versus_4 the room holds half of maxPlayers, so 4 players makes a room of 2.
+		/// In Conquest the room holds half of maxPlayers (CPUs fill the rest), so 4 players makes a room of 2.
 		/// </summary>
 		protected override RoomOptions getRoomOptions()
 		{
@@ -46,7 +45,7 @@ namespace Ralvizo
 
 			a.isOpen = true;
 			a.isVisible = true;
-			if(MatchingDataEntity.ruleId == Rule.Versus_4){
+			if(MatchingDataEntity.ruleId == (int)BattleRuleType.Conquest){
 				a.maxPlayers = (byte)(MatchingDataEntity.maxPlayers / 2);
 			}else{
 				a.maxPlayers = (byte)MatchingDataEntity.maxPlayers;

@@ -1,7 +1,7 @@
 using UnityEngine;
+using Lorroren.Common;
 using System;
 using System.Collections;
-using Lorroren.Success;
 
 namespace Ralvizo{
 	public class QuickTrialController : PageRoot {

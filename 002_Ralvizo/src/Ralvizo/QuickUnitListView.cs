@@ -1,4 +1,3 @@
-using Lorroren.Common.Logger;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;

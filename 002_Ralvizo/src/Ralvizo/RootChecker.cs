@@ -32,7 +32,7 @@ namespace Ralvizo
             }
             else
             {
-                ValbeTec.LogError("Parse Error, Root checker result value is unparseable, value is '" + message + "'");
+                ValbeTec.StaticUnityLoggerT<Debug>.LogError("Parse Error, Root checker result value is unparseable, value is '" + message + "'");
                 isRooted = 0;
             }
             // Persisted so later sessions can answer before the native check returns.

@@ -136,7 +136,6 @@ namespace Ralvizo
 								var user = users.Where(val => val.leaderGuid == v);
 								var data = new UnitIcon.UnitIconData
 								{
-									iClass = rec.role,
 									iElement = rec.element,
 									iLv = user.First().unitLevel,
 									iStar = rec.rarity,

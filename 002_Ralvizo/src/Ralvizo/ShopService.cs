@@ -4,7 +4,6 @@ using System.Linq;
 using Lorroren.Http;
 using Lorroren.Localize;
 using UnityEngine;
-using Lorroren.Button;
 
 namespace Ralvizo
 {

@@ -115,7 +115,7 @@ namespace Ralvizo {
 			// The lookup key is the enum member's name, so enum names must match cue names
 			// exactly.
 			if (!atomSourceDictionary.ContainsKey (soundType.ToString())) {
-				ValbeTec.Debug.LogWarningFormat ("キュー名: {0}に対応するAtomSourceが存在しません。", soundType.ToString());
+				ValbeTec.StaticUnityLoggerT<Debug>.LogWarningFormat ("キュー名: {0}に対応するAtomSourceが存在しません。", soundType.ToString());
 				return;
 			}
 			atomSourceDictionary[soundType.ToString()].Play();
@@ -132,7 +132,7 @@ namespace Ralvizo {
 		/// <summary>SoundTypeに宣言された再生名キーをもとにSoundの再生を停止する。</summary>
 		public void Stop(Enum soundType) {
 			if (!atomSourceDictionary.ContainsKey (soundType.ToString())) {
-				ValbeTec.Debug.LogWarningFormat ("キュー名: {0}に対応するAtomSourceが存在しません。", soundType.ToString());
+				ValbeTec.StaticUnityLoggerT<Debug>.LogWarningFormat ("キュー名: {0}に対応するAtomSourceが存在しません。", soundType.ToString());
 				return;
 			}
 			atomSourceDictionary[soundType.ToString()].Stop();

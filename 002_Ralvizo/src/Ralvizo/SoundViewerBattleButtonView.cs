@@ -1,5 +1,4 @@
 using Lorroren.Common;
-using Sound;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -1,7 +1,6 @@
 using UnityEngine;
 
 using Ralvizo;
-using Lorroren.Battle;
 
 namespace Ralvizo
 {

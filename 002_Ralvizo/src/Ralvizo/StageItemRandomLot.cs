@@ -4,7 +4,6 @@ using UnityEngine.UI;
 
 using Ralvizo;
 
-using Lorroren.Battle;
 
 namespace Ralvizo
 {

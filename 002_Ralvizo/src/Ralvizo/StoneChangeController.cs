@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using Lorroren.Common;
 using Lorroren.ResourceManager;
-using Lorroren.Shop.Server;
 using UnityEngine;
 
 namespace Ralvizo
@@ -72,7 +71,7 @@ namespace Ralvizo
                     text = current.PrizeExchangeMst.prizeExchangeMstId.ToString();
                     if (current.SourceMst != null)
                     {
-                        prefabNames.Add(current.SourceMst.iconPrefabName);
+                        prefabNames.Add(current.SourceMst.img);
                         continue;
                     }
                     Debug.LogWarning(text);
@@ -84,7 +83,7 @@ namespace Ralvizo
                 yield return StartCoroutine(textureLoader.LoadMultipleData(CommonConst.UNIT_ICON_PATH, prefabNames));
                 foreach (StoneChangeListModel current2 in tempList)
                 {
-                    Texture2D texture2D = textureLoader.texture2Ds[current2.SourceMst.iconPrefabName];
+                    Texture2D texture2D = textureLoader.texture2Ds[current2.SourceMst.img];
                     // The pivot is placed at the sprite's centre and the sprite covers the whole
                     // texture.
                     Sprite unitIconSprite = Sprite.Create(texture2D, new Rect(0f, 0f, texture2D.width, texture2D.height), new Vector2(0.5f, 0.5f));
@@ -176,7 +175,7 @@ namespace Ralvizo
             if (popupUnitDetail != null && popupUnitDetail.isOpen)
             {
                 popupUnitDetail.CloseTweenScale();
-                popupUnitDetail.SetActiveUnitBackEffCover(isset: false);
+                popupUnitDetail.SetActiveUnitBackEffCover(false);
                 return;
             }
             // The loop walks from the newest popup backward and closes only the first active one.

@@ -2,7 +2,6 @@
 using ValbeTec;
 #endif
 using Lorroren.Common;
-using Lorroren.Filer;
 using Lorroren.ResourceManager;
 using UnityEngine;
 using UnityEngine.SceneManagement;

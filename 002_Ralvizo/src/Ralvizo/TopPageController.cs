@@ -8,7 +8,6 @@ using UniRx;
 using Lorroren.Common;
 using Lorroren.ResourceManager;
 using Lorroren.Login;
-using Lorroren.Serialize;
 using Lorroren.Http;
 using Lorroren.NativeInterfaces;
 
@@ -518,7 +517,7 @@ namespace Ralvizo
         /// </summary>
         public void OnClickAppQuitButton()
         {
-            ValbeTec.StaticUnityLoggerT<UnityEngine.Debug>.Log("UNITY_ANDROID");
+            ValbeTec.StaticUnityLoggerT<Debug>.Log("UNITY_ANDROID");
             RalvizoSingletonMonoBehaviour<PopupManager>.Instance.SetActiveLoading(false);
         }
 

@@ -2,7 +2,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using Lorroren.Common;
 using Lorroren.Localize;
-using Lorroren.Serialize;
 
 namespace Ralvizo
 {

@@ -2,7 +2,6 @@ using UnityEngine;
 using System.Linq;
 using UnityEngine.UI;
 using Lorroren.Common;
-using Lorroren.Common.Extension;
 using Lorroren.Http;
 using Ralvizo;
 using Lorroren.NativeInterfaces;

@@ -3,7 +3,6 @@ using System.Collections;
 using System.Linq;
 using UnityEngine.UI;
 using Lorroren.Common;
-using Lorroren.Common.Extension;
 using Lorroren.Http;
 using System.Text.RegularExpressions;
 using System.IO;

@@ -1,6 +1,5 @@
 using UnityEngine;
 using Lorroren.Common;
-using Lorroren.Common.Extension;
 using Lorroren.Http;
 
 namespace Ralvizo

@@ -112,7 +112,7 @@ namespace Ralvizo
         //
         //フォロー設定して、ターゲットを設定する
         //
-        public void SetCoverTarget(RectTransform target, bool isFollowTarget)
+        public void SetCoverTarget(RectTransform target, bool isFollowTarget = true)
         {
             // Cleared first so Update cannot follow a stale target partway through this call.
             isTargetSet = false;

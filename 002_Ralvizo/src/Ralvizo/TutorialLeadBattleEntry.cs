@@ -2,7 +2,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.SceneManagement;
 using Lorroren.Common;
-using Lorroren.Common.Extension;
 using Lorroren.Http;
 using Lorroren.NativeInterfaces;
 

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using MainData;
 using UnityEngine;
 
 namespace Ralvizo

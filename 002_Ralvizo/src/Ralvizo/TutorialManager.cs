@@ -1,7 +1,5 @@
 using System.Collections;
 using Lorroren.Common;
-using needle.ib.saveload;
-using needle.rn.service.api;
 using UnityEngine;
 using UnityEngine.EventSystems;
 

@@ -1,4 +1,3 @@
-using MewLib.Log;
 using UnityEngine;
 using UnityEngine.UI;
 

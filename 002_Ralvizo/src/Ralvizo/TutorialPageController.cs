@@ -4,7 +4,6 @@ using System.Linq;
 using Lorroren;
 using Lorroren.Common;
 using Lorroren.ResourceManager;
-using MewLib.Log;
 using UniRx;
 using UnityEngine;
 using UnityEngine.SceneManagement;

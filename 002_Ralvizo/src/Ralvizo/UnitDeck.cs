@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using Lorroren;
 using System.Linq;
 using UnityEngine;
 

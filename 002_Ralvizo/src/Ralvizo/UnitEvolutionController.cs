@@ -112,7 +112,7 @@ namespace Ralvizo {
             // EVOLUTION_TYPE_EVO is set up.
             if(evolutionModel.Count() == 0) {
                 this.unitEvolutionStatusList.NonDisplayStatus();
-                this.unitEvolutionStatusList.SetActiveEvolutionButton(EVOLUTION_TYPE_EVO);
+                this.unitEvolutionStatusList.SetActiveEvolutionButton(EVOLUTION_TYPE_EVO, false);
             }
         }
 

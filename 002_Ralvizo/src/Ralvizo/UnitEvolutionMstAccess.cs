@@ -27,6 +27,15 @@ namespace Ralvizo
 			return AppUtilty.GetData (this, ex);
 		}
 
+		/// <summary>
+		/// Rebirth evolution rows whose evolutionMaterialListId is one of the given materials'.
+		/// </summary>
+		public List<UnitEvolutionMstRecord> GetDataByUnitEvolutionMst(List<UnitEvolutionMaterialMstRecord> materialList){
+			HashSet<int> listIds = new HashSet<int> ();
+			materialList.ForEach (m => listIds.Add (m.evolutionMaterialListId));
+			return GetAllList ().FindAll (w => listIds.Contains (w.evolutionMaterialListId) && w.evolutionType == EVOLUTION_TYPE_REBIRTH_EVOLUTION);
+		}
+
 		public void asyncGetAllList(Action<List<UnitEvolutionMstRecord>> callback) {
 			Action<List<UnitEvolutionMstRecord>> sysCallBack = (recs) =>
 			{

@@ -90,7 +90,7 @@ namespace Ralvizo
 			record.userId = AppUtilty.UserId;
 			record.isRegist = 1;
 
-			LocalDBManager.Instance.LocalInsertData (record);
+			LocalDBManager.Instance.LocalInsertData<UnitFavoriteDataRecord> (record);
 			return;
 		}
 

@@ -191,7 +191,7 @@ namespace Ralvizo
 		{
 			
 			if( isTestPlay == false ) {
-				ValbeTec.StaticUnityLoggerT<UnityEngine.Debug>.Log ("Skip_キャラ獲得画面へ");
+				ValbeTec.StaticUnityLoggerT<Debug>.Log ("Skip_キャラ獲得画面へ");
 				object[] parameters = null;
 				parameters = new object[]{ MyController.gachaExecRes };
 				if ( networkCheck () ) {
@@ -459,7 +459,7 @@ namespace Ralvizo
 				object[] parameters = null;
 				parameters = new object[]{ MyController.gachaExecRes };
 				if (networkCheck ()) {
-					ValbeTec.StaticUnityLoggerT<UnityEngine.Debug>.Log ("シーン遷移_ユニット獲得結果へ");
+					ValbeTec.StaticUnityLoggerT<Debug>.Log ("シーン遷移_ユニット獲得結果へ");
 
 					SingletonGameObjectComponent<PageSwitcher>.Instance.SwitchPage(CommonConst.GENERAL_PAGE_PATH + "UnitGet/UnitGetAnimeScene", "GetAnimePage", parameters, LoadingWindow.LoadEffectType.FullScreenWhiteMask);
 				} else {

@@ -96,6 +96,36 @@ namespace Ralvizo {
 			SetUnitStatus(SortColumnTypeForUnit.None);
 		}
 
+		public void SetupUnitIcon(UnitIconData iconData)
+		{
+			SetUI(iconData);
+		}
+
+		public void ShowUnitLevel(bool isShow)
+		{
+			SetActiveLv(isShow);
+		}
+
+		public void ShowUnitStar(bool isShow)
+		{
+			SetActiveStar(isShow);
+		}
+
+		/// <summary>
+		/// Icon data of a user unit from its record and its unit master; no sprite is set.
+		/// </summary>
+		public static UnitIconData CreateUnitIconData(UserUnitDataRecord unitData)
+		{
+			UnitMstRecord unitMst = new UnitMstAccess().GetDataByUnitMstId(unitData.unitMstId);
+			UnitIconData iconData = new UnitIconData();
+			iconData.iLv = unitData.unitLevel;
+			iconData.iLvMax = unitMst.maxLevel;
+			iconData.iStar = unitMst.rarity;
+			iconData.iStarMax = unitMst.maxRarity;
+			iconData.iElement = unitMst.element;
+			return iconData;
+		}
+
 		/// <summary>
 		/// Sort状態でUnitIconの状態を変える
 		/// </summary>

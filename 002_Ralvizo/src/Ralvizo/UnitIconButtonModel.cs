@@ -34,6 +34,18 @@ namespace Ralvizo
         public int maxRarity;
         public int skillId;
 
+        /// <summary>
+        /// Set to Const.EmptyValueIcon for the deck slots before a unit is put in them.
+        /// </summary>
+        public int rarity;
+        public bool buttonClickFlg;
+        public bool friendClickFlg;
+
+        public int unitID
+        {
+            get { return unitMstRecord.unitMstId; }
+        }
+
         public UserUnitDataRecord UserUnitData
         {
             get { return userUnitDataRecord; }
@@ -102,6 +114,14 @@ namespace Ralvizo
         public void SetTrapData(int num, int trapType)
         {
             this.trapType[num] = trapType;
+        }
+
+        /// <summary>
+        /// Adds the unit icon path (icon folder + image + ".png") to paths.
+        /// </summary>
+        public void LoadImagePathTo(List<string> paths)
+        {
+            paths.Add(RalvizoSingletonMonoBehaviour<ViewElementEintity>.Instance.strUnitIconImagePath + unitMstRecord.image + ".png");
         }
 
     }

@@ -6,9 +6,7 @@ using UnityEngine.EventSystems;
 using UnityEngine.UI;
 
 using System;
-using Lorroren.Item;
 using Lorroren.ResourceManager;
-using Lorroren.Tool;
 
 namespace Ralvizo {
     public class UnitInfoView : BaseItemView {

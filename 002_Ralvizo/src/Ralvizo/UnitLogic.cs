@@ -573,7 +573,7 @@ namespace Ralvizo
 
 		/// <summary>
 		/// Fills the level, stat and skill strings for the display mode. Init and Mix show the
-		/// minimum stats, Synthesis shows the current stats, and Max shows the maximums. The bonus
+		/// minimum stats, Current shows the current stats, and Max shows the maximums. The bonus
 		/// caps always come from the master. Any other mode leaves these fields untouched. The same
 		/// object is returned, so callers may ignore the result.
 		/// </summary>
@@ -604,7 +604,7 @@ namespace Ralvizo
                 unitData.strSkillCoolTime   = unitStatusData.skillCoolTime.ToString();
                 //<-
 			}
-			else if (unitDetailDesplay == UnitDetailDesplay.Synthesis)
+			else if (unitDetailDesplay == UnitDetailDesplay.Current)
             {
 
                 //ステータスメインデータ

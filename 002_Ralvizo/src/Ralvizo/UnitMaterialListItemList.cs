@@ -109,7 +109,7 @@ namespace Ralvizo
 			{
 				foreach (var tempItem in tempCategoryItemList.Value)
 				{
-					string fileName = tempItem.ItemMst.fileName;
+					string fileName = RalvizoSingletonMonoBehaviour<ViewElementEintity>.Instance.strItemIconImagePath + tempItem.ItemMst.img + ".png";
 					fileNames.Add(fileName);
 				}
 			}
@@ -126,7 +126,7 @@ namespace Ralvizo
 			{
 				foreach (var tempItem in tempCategoryItemList.Value)
 				{
-					string fileName = tempItem.ItemMst.fileName;
+					string fileName = RalvizoSingletonMonoBehaviour<ViewElementEintity>.Instance.strItemIconImagePath + tempItem.ItemMst.img + ".png";
 					// 画像生成
 					texture2d = IconTexture[fileName] as Texture2D;
 					// Pivot is the centre and 100 pixels make one unit.

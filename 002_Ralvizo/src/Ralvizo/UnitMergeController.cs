@@ -98,6 +98,7 @@ namespace Ralvizo
         IEnumerator GenerateUnitViewSync(List<UnitIconButtonModel> unitIconModelList)
         {
             var imageFilePaths = new List<string>();
+            IDictionary<string, Texture2D> unitIconTexture = new Dictionary<string, Texture2D>();
             using (TextureLoader loader = new TextureLoader(imageFilePaths)){
                 foreach (UnitIconButtonModel unitIconModel in unitIconModelList) {
                     // Each model appends its own paths, so duplicates are possible when the same
@@ -109,12 +110,16 @@ namespace Ralvizo
                 string[] loadedImageFilePaths = imageFilePaths.Where(p => !TextureContainer.Instance.Contains(p)).ToArray();
                 if( loadedImageFilePaths.Length > 0 ) {
                     UnityEngine.Debug.Log("UnitContainerController_043");
-                    // The loader was built over the original list, so reassigning imageFilePaths
-                    // above does not change what it loads.
+                    // The loader copied the list while it was still empty, so the paths to load
+                    // are added to it here.
+                    foreach (string path in loadedImageFilePaths) {
+                        loader.Add(path);
+                    }
                     yield return StartCoroutine(loader);
+                    unitIconTexture = loader.DetachContents();
                 }
             }
-            unitMergeMaterialUnitList.Init(unitIconModelList);
+            unitMergeMaterialUnitList.Init(unitIconTexture);
         }
 
         /// <summary>
@@ -383,7 +388,7 @@ namespace Ralvizo
             base.Hide();
             // Stops the gauge sound, which may still be playing if the page is left during the
             // effect.
-            SoundManager.Instance.Stop(Lorroren.Common.Sound.Main.Se_Eff_Merge_Gauge);
+            SoundManager.Instance.Stop(Sound.Main.Se_Eff_Merge_Gauge);
         }
     }
 }

@@ -520,7 +520,7 @@ namespace Ralvizo
                 this.unitMergeDataItemRes = res;
 
                 // 合成アチーブメントの回数を送る 0/2回
-                UnitLogic.SetUnitMergeAchievement((long)res.mergeCount);
+                UnitLogic.SetUnitMergeAchievement(res.mergeCount);
 
                 RalvizoSingletonMonoBehaviour<HeaderManager>.Instance.SetHeaderDataFromStorage();
 

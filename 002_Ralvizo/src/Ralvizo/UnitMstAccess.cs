@@ -10,9 +10,6 @@ namespace Ralvizo
 	/// </summary>
 	public class UnitMstAccess
 	{
-		/// <summary>
-		/// Not read by any method of this class.
-		/// </summary>
 		private const int RARITY5 = 50;
 
 		//====================================================
@@ -51,6 +48,33 @@ namespace Ralvizo
 
 			Expression<Func<UnitMstRecord, bool>> filter = (w) => w.unitUniqueId == unitUniqueId;
 			return AppUtilty.GetData<UnitMstRecord> (this, filter);
+		}
+
+		/// <summary>
+		/// The ★5 (rarity 50) unit masters of the given evolution rows' unitMstId.
+		/// </summary>
+		public List<UnitMstRecord> GetDataByUnitMstId(List<UnitEvolutionMstRecord> unitEvolutionList) {
+			HashSet<int> ids = new HashSet<int> (unitEvolutionList.Select (e => e.unitMstId));
+			return GetAllList ().Where (w => ids.Contains (w.unitMstId) && w.rarity == RARITY5).ToList ();
+		}
+
+		/// <summary>
+		/// Same as GetDataByUnitMstId.
+		/// </summary>
+		public UnitMstRecord GetUnitId(int unitMstId) {
+			return GetDataByUnitMstId (unitMstId);
+		}
+
+		public List<UnitMstRecord> GetUnitData(int[] unitMstIds) {
+			return GetDataByUnitMstIds (unitMstIds);
+		}
+
+		/// <summary>
+		/// One record per known id, in table order; unknown ids are skipped.
+		/// </summary>
+		public List<UnitMstRecord> GetDataByUnitMstIds(IEnumerable<int> unitMstIds) {
+			HashSet<int> ids = new HashSet<int> (unitMstIds);
+			return GetAllList ().Where (w => ids.Contains (w.unitMstId)).ToList ();
 		}
 
         public Dictionary<int, UnitMstRecord> GetAllDataKeyUnitMstId() {

@@ -37,6 +37,11 @@ public class UnitMstRecord : AppRecordBase {
 	public string story { get; set; }
 
 	/// <summary>
+	/// The master id (get-only, so it is no table column).
+	/// </summary>
+	public int id { get { return unitMstId; } }
+
+	/// <summary>
 	/// Maps jumpType to its display text. Any value that is neither MEDIUM nor LARGE, including
 	/// unknown ones, returns the SMALL text.
 	/// </summary>

@@ -17,7 +17,7 @@ public class UnitOverCommonPopupView : MonoBehaviour {
 		SingletonGameObjectComponent<PageSwitcher>.Instance.SwitchPage(
 			CommonConst.GENERAL_PAGE_PATH + "UnitScene",
 			"UnitTopPage",
-			UnitPageCategory.UnitBox,
+			new object[] { UnitPageCategory.UnitBox },
 			LoadingWindow.LoadEffectType.FullScreenLoading
 		);
 	}
@@ -29,7 +29,7 @@ public class UnitOverCommonPopupView : MonoBehaviour {
 		SingletonGameObjectComponent<PageSwitcher>.Instance.SwitchPage(
 			CommonConst.GENERAL_PAGE_PATH + "UnitScene",
 			"UnitListPage",
-			UnitPageCategory.MergePage,
+			new object[] { UnitPageCategory.MergePage },
 			LoadingWindow.LoadEffectType.FullScreenLoading
 		);
 	}

@@ -6,19 +6,6 @@ using UnityEngine.UI;
 namespace Ralvizo
 {
     /// <summary>
-    /// ユニットの表示タイプ
-    /// </summary>
-    public enum UnitPageCategory
-    {
-        ListPage,
-        SellPage,
-        MergePage,
-        TrainingPage,
-        EvolutionPage,
-        PartyEditPage,
-    }
-
-    /// <summary>
     /// ユニット一覧のページの管理を行うマネージャー
     /// </summary>
     public class UnitPageManager : RalvizoSingletonMonoBehaviour<UnitPageManager>

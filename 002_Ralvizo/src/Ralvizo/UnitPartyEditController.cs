@@ -5,12 +5,9 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using Lorroren;
-using Lorroren.MasterAccess;
-using Lorroren.Model;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
-using Sound;
 
 namespace Ralvizo
 {

@@ -3,8 +3,6 @@ using UnityEngine.UI;
 using System.Collections.Generic;
 using UnityEngine.EventSystems;
 using Lorroren.Common;
-using Lorroren.MasterAccess;
-using Lorroren.Model;
 
 namespace Ralvizo
 {

@@ -1,7 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using Lorroren.MasterAccess;
-using Lorroren.Model;
 using Lorroren.Common;
 
 namespace Ralvizo

@@ -3,7 +3,6 @@ namespace Ralvizo
     using UnityEngine;
     using UnityEngine.UI;
     using Lorroren;
-    using AppError;
 
     /// <summary>
     /// ユニットパーティ編集ユニット一覧画面Controller

@@ -138,7 +138,7 @@ namespace Ralvizo
         }
         public bool GetActiveMain()
         {
-            return this.objMainIcon.GetActive();
+            return this.objMainIcon.activeSelf;
         }
 
         /// <summary>
@@ -164,7 +164,7 @@ namespace Ralvizo
         /// </summary>
         public void OnClick()
         {
-            ValbeTec.Log("click unit icon: " + this.gameObject.name);
+            ValbeTec.StaticUnityLoggerT<Debug>.Log("click unit icon: " + this.gameObject.name);
             // Taps do nothing until SetData has supplied the list.
             if (this.unitList == null) return;
             this.unitList.OnClickUnit(this.gameObject);

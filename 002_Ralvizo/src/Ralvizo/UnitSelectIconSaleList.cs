@@ -1,5 +1,4 @@
 using Lorroren;
-using Lorroren.Model;
 using System;
 using System.Collections;
 using System.Collections.Generic;

@@ -5,8 +5,6 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using Lorroren;
-using Lorroren.Lib;
-using Lorroren.Masternal;
 using Lorroren.Common;
 using Lorroren.Localize;
 using Lorroren.ResourceManager;
@@ -152,11 +150,13 @@ namespace Ralvizo
 			List<string> monsaterGameList = new List<string>();
 			foreach (var p in unitIconModelList)
 			{
-				monsaterGameList.Add(p.UnitMst.image1);
+				monsaterGameList.Add(p.UnitMst.image);
 			}
 
-			// Loads icon textures one at a time over several frames. setUnitIconSprite uses only
-			// textures found in iconTexture, so icons that failed to load keep no sprite.
+			// Loads icon textures one at a time over several frames into iconTexture.
+			// setUnitIconSprite uses only textures found there, so icons that failed to load keep
+			// no sprite.
+			iconTexture = new Dictionary<string, Texture2D>();
 			foreach (var p in unitIconModelList)
 			{
 				using(var txLoader = new TextureLoader(RalvizoSingletonMonoBehaviour<ViewElementEintity>.Instance.strUnitIconImagePath + p.UnitMst.image + ".png"))
@@ -164,6 +164,10 @@ namespace Ralvizo
 					while(txLoader.HasNext())
 					{
 						yield return txLoader.LoadNext();
+					}
+					foreach (var loaded in txLoader.DetachContents())
+					{
+						iconTexture[loaded.Key] = loaded.Value;
 					}
 				}
 			}
@@ -336,7 +340,7 @@ namespace Ralvizo
 			var v = icon.GetComponent<UnitIconButtonView>();
 			// A unit that is now a favourite can no longer be picked, so a visible badge causes
 			// SelectUnit to remove it from the selection before the rebuild.
-			if(v.objBadge.GetActive())
+			if(v.objBadge.activeSelf)
 			{
 				SelectUnit(icon);
 			}
@@ -353,7 +357,7 @@ namespace Ralvizo
 		private List<UnitIconButtonModel> getMyUnitModelList(List<UnitIconButtonModel> tempOriginalUnitModelList)
 		{
 			// ユニットの取得の取得
-			List<UserUnitDataRecord> unitDataList = userUnitDataAccess.GetUserUnitDataListByUnitStatus(UserUnitDataRecord.UnitStatus.NONE);
+			List<UserUnitDataRecord> unitDataList = userUnitDataAccess.GetUserUnitDataListByUnitStatus((int)UnitStatus.None);
 
 			// Newest units come first; units whose master record is missing are dropped.
 			foreach(var item in unitDataList.OrderByDescending(o => o.createdTime))

@@ -231,7 +231,7 @@ namespace Ralvizo
 			};
 			Action<AppResErrorContainer> errorCallback  = (AppResErrorContainer error) =>
 			{
-				Action okAction = () => { ValbeTec.Log("Ok Action" ); };
+				Action okAction = () => { ValbeTec.StaticUnityLoggerT<Debug>.Log("Ok Action" ); };
 				AppUtilty.ShowErrorPopupWithOkCancel(okAction, error);
 			};
 			AppMsgPackDataApi.Post(SET_SOLO_UNIT_PARTY, req, successCallback, errorCallback);
@@ -253,7 +253,7 @@ namespace Ralvizo
 			Action<AppResErrorContainer> errorAction  = (AppResErrorContainer error) =>
 			{
 				errorCallback(error);
-				Action okAction = () => { ValbeTec.Log("Ok Action" ); };
+				Action okAction = () => { ValbeTec.StaticUnityLoggerT<Debug>.Log("Ok Action" ); };
 				AppUtilty.ShowErrorPopupWithOkCancel(okAction, error);
 			};
 			AppMsgPackDataApi.Post(SET_UNIT_SALE, req, successCallback, errorAction);
@@ -294,7 +294,7 @@ namespace Ralvizo
 			};
 			Action<AppResErrorContainer> errorCallback  = (AppResErrorContainer error) =>
 			{
-				Action okAction = () => { ValbeTec.Log("Ok Action" ); };
+				Action okAction = () => { ValbeTec.StaticUnityLoggerT<Debug>.Log("Ok Action" ); };
 				AppUtilty.ShowErrorPopupWithOkCancel(okAction, error);
 			};
 			AppMsgPackDataApi.Post(SET_MERGE_ITEM, req, successCallback, errorCallback);
@@ -314,7 +314,7 @@ namespace Ralvizo
 			};
 			Action<AppResErrorContainer> errorAction  = (AppResErrorContainer error) =>
 			{
-				Action okAction = () => { ValbeTec.Log("Ok Action" ); };
+				Action okAction = () => { ValbeTec.StaticUnityLoggerT<Debug>.Log("Ok Action" ); };
 				AppUtilty.ShowErrorPopupWithOkCancel(okAction, error);
 			};
 			AppMsgPackDataApi.Post(SET_UNIT_DECK_MAIN, req, successCallback, errorAction);
@@ -335,7 +335,7 @@ namespace Ralvizo
 			};
 			Action<AppResErrorContainer> errorAction  = (AppResErrorContainer error) =>
 			{
-				Action okAction = () => { ValbeTec.Log("Ok Action" ); };
+				Action okAction = () => { ValbeTec.StaticUnityLoggerT<Debug>.Log("Ok Action" ); };
 				AppUtilty.ShowErrorPopupWithOkCancel(okAction, error);
 			};
 			AppMsgPackDataApi.Post(SET_UNIT_DECK_SUB, req, successCallback, errorAction);
@@ -354,7 +354,7 @@ namespace Ralvizo
 			};
 			Action<AppResErrorContainer> errorAction  = (AppResErrorContainer error) =>
 			{
-				Action okAction = () => { ValbeTec.Log("Ok Action" ); };
+				Action okAction = () => { ValbeTec.StaticUnityLoggerT<Debug>.Log("Ok Action" ); };
 				AppUtilty.ShowErrorPopupWithOkCancel(okAction, error);
 			};
 			AppMsgPackDataApi.Post(RESET_UNIT_DECK, req, successCallback, errorAction);
@@ -379,7 +379,7 @@ namespace Ralvizo
 			};
 			Action<AppResErrorContainer> errorAction  = (AppResErrorContainer error) =>
 			{
-				Action okAction = () => { ValbeTec.Log("Ok Action" ); };
+				Action okAction = () => { ValbeTec.StaticUnityLoggerT<Debug>.Log("Ok Action" ); };
 				AppUtilty.ShowErrorPopupWithOkCancel(okAction, error);
 			};
 			// Passes ErrorPopupMode.Auto and false in addition to the local popup; both popup

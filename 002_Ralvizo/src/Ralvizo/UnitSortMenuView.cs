@@ -3,7 +3,6 @@ namespace Ralvizo
 	using UnityEngine;
 	using UnityEngine.UI;
 	using UnityEngine.EventSystems;
-	using Common;
 
 	public class UnitSortMenuView : BaseUnitView
 	{

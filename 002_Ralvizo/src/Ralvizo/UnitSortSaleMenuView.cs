@@ -2,7 +2,6 @@ namespace Ralvizo
 {
 	using UnityEngine;
 	using UnityEngine.UI;
-	using Common;
 
 	public class UnitSortSaleMenuView : BaseUnitView
 	{

@@ -2,7 +2,6 @@ namespace Ralvizo
 {
 	using System.Collections;
 	using UnityEngine;
-	using Common;
 	using Lorroren.Common;
 	using uTools;
 

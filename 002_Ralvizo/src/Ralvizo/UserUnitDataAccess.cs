@@ -4,7 +4,6 @@ namespace Ralvizo
     using System.Collections.Generic;
     using System.Linq;
     using Lorroren.Common;
-    using Lorroren.Util;
     using Lorroren;
     using System.Linq.Expressions;
     using System;

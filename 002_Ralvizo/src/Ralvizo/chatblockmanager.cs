@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using Lorroren.Strings.Protocols.Api.Response;
 using uTools;
 namespace Ralvizo
 {

@@ -109,7 +109,7 @@ public class FriendSearch : MonoBehaviour {
 
 	// 検索
 	public void OnClickSearchUserName() {
-		ValbeTec.StaticUnityLogger.Log ("search:  " + strSearchUserName);
+		ValbeTec.StaticUnityLoggerT<Debug>.Log ("search:  " + strSearchUserName);
 	}
 }
 }

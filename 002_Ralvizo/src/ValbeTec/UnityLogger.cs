@@ -5,8 +5,8 @@ namespace ValbeTec
 {
     /// <summary>
     /// Tagged logger. Every call checks the manager's Active flag, then this instance's enabled
-    /// flag, then the severity filter, and only then builds an entry. Active is switched by the
-    /// collector service, so nothing is logged until a collector is activated.
+    /// flag, then the severity filter, and only then builds an entry. Active is on from the start
+    /// and switched by the collector service.
     /// </summary>
     public class UnityLogger
     {

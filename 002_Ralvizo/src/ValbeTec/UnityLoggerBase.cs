@@ -37,6 +37,20 @@ namespace ValbeTec
     }
 
     /// <summary>
+    /// Static logger whose calls go to one UnityLogger tagged with the name of T.
+    /// </summary>
+    public class UnityLoggerBase<T> where T : UnityLoggerBase<T>
+    {
+        private static readonly UnityLogger unityLogger = new UnityLogger(typeof(T).Name, 3);
+
+        [Conditional("ENABLE_VALBETEC")]
+        public static void LogWarning(object message)
+        {
+            unityLogger.LogWarning(message);
+        }
+    }
+
+    /// <summary>
     /// Logger whose calls do nothing. It does not derive from IUnityLoggerInterface, and its log
     /// methods are static.
     /// </summary>

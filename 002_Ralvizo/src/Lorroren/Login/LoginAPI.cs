@@ -257,7 +257,7 @@ namespace Lorroren.Login
 				// UserStatus comes from banType, not from the server status: NONE gives
 				// NormalUserStatus and any other value gives BannedUserStatus, so after login it
 				// is never NewUserStatus.
-				LoginInfo.UserStatus =  responseData.banType == BanType.NONE ? EUserStatus.NormalUserStatus : EUserStatus.BannedUserStatus;
+				LoginInfo.UserStatus =  responseData.banType == BanType.None ? EUserStatus.NormalUserStatus : EUserStatus.BannedUserStatus;
 				LoginInfo.IsMigratedByOtherGadget = responseData.migrated;
 				//
 				LoginLogger.LogFormat("[login] userId={0}, banType={1}, sessinId={2}", responseData.userId, responseData.banType, responseData.sessionId);
@@ -272,7 +272,7 @@ namespace Lorroren.Login
 				// from it, and SessionId and UserId keep their old values.
 				if (res != null) {
 					LoginInfo.BanType   = res.banType;
-					LoginInfo.UserStatus =  res.banType == BanType.NONE ? EUserStatus.NormalUserStatus : EUserStatus.BannedUserStatus;
+					LoginInfo.UserStatus =  res.banType == BanType.None ? EUserStatus.NormalUserStatus : EUserStatus.BannedUserStatus;
 				}
 				//
 				if(onLogicalError != null) {

@@ -2,7 +2,7 @@ using System.Linq;
 
 namespace Lorroren.Purchase
 {
-	using Http.Util.EncodingUtility;
+	using static Lorroren.Http.Util.EncodingUtility;
 	using FileManager;
 	
 	/// <summary>

@@ -114,6 +114,16 @@ namespace Lorroren.ResourceManager
 			operation.Dependencies.ForEach(Start);
 		}
 
+		/// <summary>
+		/// Loads a bundle straight from baseUrl + assetBundlePath, outside the resource entries.
+		/// </summary>
+		public static LoadAssetBundleOperation LoadAssetBundleFromWebAPI(string baseUrl, string assetBundlePath)
+		{
+			LoadAssetBundleOperation operation = new LoadWebAssetBundleOperation(assetBundlePath, Lorroren.Http.Util.EncodingUtility.UrlString.Join(baseUrl, assetBundlePath));
+			OperationScheduler<LoadAssetOperationScheduler>.Enqueue(operation);
+			return operation;
+		}
+
 		internal static void UnloadAssetBundle(LoadAssetBundleOperation operation)
 		{
 			unloadAssetBundle(operation);

@@ -67,7 +67,7 @@ namespace Lorroren.ResourceManager
 
         private void prepare()
         {
-            var entry = ResourceEntryRepository.Find(ResourceCategory.AssetBundle, variantAssetBundleName);
+            var entry = ResourceEntryRepository.Find((int)ResourceCategory.AssetBundle, variantAssetBundleName);
             // Synced before the entry's Url and Location are read by the download.
             entry.SyncResourceLocation();
             var config = DefaultContainer.Resolve<IResourceConfig>();

@@ -2,7 +2,6 @@ using System.Security.Cryptography;
 using System.Text;
 using Lorroren.FileManager;
 using UnityEngine;
-using Assert=UnityEngine.Assertions.Assert;
 
 namespace Lorroren.ResourceManager
 {

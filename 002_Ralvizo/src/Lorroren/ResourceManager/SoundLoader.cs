@@ -1,4 +1,3 @@
-using Ralvizo;
 using UnityEngine;
 using System;
 using System.Collections;

@@ -1,7 +1,6 @@
 using System;
 using System.Text;
 using UnityEngine;
-using Lorroren.Container;
 using Lorroren.Common;
 using Lorroren.Crypto;
 using SQLite4Unity3d;

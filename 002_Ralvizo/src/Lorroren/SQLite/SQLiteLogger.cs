@@ -11,7 +11,7 @@ namespace Lorroren.SQLite
         [RuntimeInitializeOnLoadMethod]
         public static void SetUp()
         {
-            createLogger("SQLite", eMewLogLevel.BeforeBoot);
+            createLogger("SQLite", 3);
         }
     }
 }

@@ -4,12 +4,13 @@ using UnityEngine;
 namespace ValbeTec.Service.Fluentd
 {
     /// <summary>
-    /// Connects log sources to one gateway. Each Activate/Deactivate pair is guarded by the
-    /// manager's Active flag, so the handler is never added or removed twice.
+    /// Connects log sources to one gateway. Each Activate/Deactivate pair is guarded by a flag of
+    /// its own, so the handler is never added or removed twice.
     /// </summary>
     public class FluentdLogService
     {
         private readonly FluentdLogGateway gateway;
+        private bool unityCollectorActive;
 
         public FluentdLogGateway Gateway { get { return gateway; } }
 
@@ -24,7 +25,8 @@ namespace ValbeTec.Service.Fluentd
 
         [Conditional("ENABLE_VALBETEC")]
         public void ActivateUnityLogCollector() {
-            if (UnityLogManager.Active) return;
+            if (unityCollectorActive) return;
+            unityCollectorActive = true;
             var builder = new FluentdLogBuilder();
             gateway.RegisterConverter(typeof(UnityLogEntry), builder);
             UnityLogManager.OnLog += gateway.SendAsync;
@@ -34,7 +36,8 @@ namespace ValbeTec.Service.Fluentd
 
         [Conditional("ENABLE_VALBETEC")]
         public void DeactivateUnityLogCollector() {
-            if (!UnityLogManager.Active) return;
+            if (!unityCollectorActive) return;
+            unityCollectorActive = false;
             UnityLogManager.OnLog -= gateway.SendAsync;
             UnityLogManager.Active = false;
         }

@@ -1,0 +1,9 @@
+namespace Lorroren.Http
+{
+	/// <summary>
+	/// Base of response bodies.
+	/// </summary>
+	public class ResBase
+	{
+	}
+}

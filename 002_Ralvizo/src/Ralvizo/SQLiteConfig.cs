@@ -1,0 +1,6 @@
+namespace Ralvizo
+{
+    public class SQLiteConfig : Lorroren.SQLite.SQLiteConfigDefault
+    {
+    }
+}
