@@ -62,6 +62,14 @@ namespace Ralvizo
       }
     }
     
+    /// <summary>
+    /// 全ての状態を解除する
+    /// </summary>
+    public void ClearAll ()
+    {
+      stateList = stateList.Select( entity => new StateEntity( entity.itemType ) ).ToList();
+    }
+
     private void enable (BattleItemType type)
     {
       stateList = setState( stateList, type, true );

@@ -62,6 +62,14 @@ namespace Ralvizo
       }
     }
 
+    /// <summary>
+    /// 全ての状態を解除する
+    /// </summary>
+    public void ClearAll ()
+    {
+      stateList = stateList.Select( entity => new StateEntity( entity.trapType ) ).ToList();
+    }
+
     private void enable (BattleTrapType type)
     {
       // The UI add call goes out whenever the state is enabled, even if it was already on, so
