@@ -66,6 +66,13 @@ public class FriendRequestUserListPrefab : MonoBehaviour {
 		unitIcon.SetActiveNew(isNew);
 	}
 	
+	// The row's GameObject name is the user id (set by FriendRequestUserList).
+	public int UserId { get { return int.Parse(gameObject.name); } }
+
+	public void DestroySelf(){
+		Destroy(gameObject);
+	}
+
 	// ユーザー詳細へ飛ぶ
 	public void OpenUserDetail(){
 		// The row's GameObject name is parsed back as the user id, so it must hold a plain integer
