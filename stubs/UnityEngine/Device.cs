@@ -1,6 +1,7 @@
 // Stand-in for Unity's device and engine-info classes (no Unity here): a fixed 1280x720 screen, no
 // input ever, system information from the machine where .NET knows it, and an empty GUI.
 using System;
+using System.Collections.Generic;
 
 namespace UnityEngine
 {
@@ -53,6 +54,7 @@ namespace UnityEngine
         public static bool supportsRenderTextures { get { return false; } }
         public static bool supportsRenderToCubemap { get { return false; } }
         public static bool supportsShadows { get { return false; } }
+        public static bool supportsSparseTextures { get { return false; } }
         public static bool supportsVibration { get { return false; } }
     }
 
@@ -87,16 +89,33 @@ namespace UnityEngine
         public UnityException(string message) : base(message) { }
     }
 
-    // There is no Java here: the calls are logged and return the default value.
+    // There is no Java here: calls on a class that a stand-in registered (RegisterStandIn) reach it;
+    // other calls are logged and return the default value.
     public class AndroidJavaObject : IDisposable
     {
+        static readonly Dictionary<string, Func<string, object[], object>> standIns = new Dictionary<string, Func<string, object[], object>>();
         readonly string className;
-        public AndroidJavaObject(string className, params object[] args) { this.className = className; Debug.Log("AndroidJavaObject: new " + className); }
-        T Logged<T>(string what, string methodName) { Debug.Log("AndroidJava " + what + " " + className + "." + methodName + " (no Java here)"); return default(T); }
-        public void Call(string methodName, params object[] args) { Logged<object>("Call", methodName); }
-        public T Call<T>(string methodName, params object[] args) { return Logged<T>("Call", methodName); }
-        public void CallStatic(string methodName, params object[] args) { Logged<object>("CallStatic", methodName); }
-        public T CallStatic<T>(string methodName, params object[] args) { return Logged<T>("CallStatic", methodName); }
+        public AndroidJavaObject(string className, params object[] args)
+        {
+            this.className = className;
+            lock (standIns) if (!standIns.ContainsKey(className)) Debug.Log("AndroidJavaObject: new " + className);
+        }
+
+        /// <summary>Not a Unity API: a stand-in of a Java class answers calls (method or field name, arguments) on it.</summary>
+        public static void RegisterStandIn(string className, Func<string, object[], object> answer) { lock (standIns) standIns[className] = answer; }
+
+        T Logged<T>(string what, string methodName, object[] args = null)
+        {
+            Func<string, object[], object> answer;
+            lock (standIns) standIns.TryGetValue(className, out answer);
+            if (answer == null) { Debug.Log("AndroidJava " + what + " " + className + "." + methodName + " (no Java here)"); return default(T); }
+            var result = answer(methodName, args ?? new object[0]);
+            return result is T t ? t : result == null ? default(T) : (T)Convert.ChangeType(result, typeof(T));
+        }
+        public void Call(string methodName, params object[] args) { Logged<object>("Call", methodName, args); }
+        public T Call<T>(string methodName, params object[] args) { return Logged<T>("Call", methodName, args); }
+        public void CallStatic(string methodName, params object[] args) { Logged<object>("CallStatic", methodName, args); }
+        public T CallStatic<T>(string methodName, params object[] args) { return Logged<T>("CallStatic", methodName, args); }
         public T Get<T>(string fieldName) { return Logged<T>("Get", fieldName); }
         public T GetStatic<T>(string fieldName) { return Logged<T>("GetStatic", fieldName); }
         public void Dispose() { }

@@ -81,7 +81,7 @@ namespace Ralvizo
         /// </summary>
         public static bool ValidateTimeZone()
         {
-            return TimeZone.CurrentTimeZone.GetUtcOffset(DateTime.Now) == TimeSpan.FromHours(9);
+            return TimeZoneInfo.Local.GetUtcOffset(DateTime.Now) == TimeSpan.FromHours(9);
         }
 
         /// <summary>

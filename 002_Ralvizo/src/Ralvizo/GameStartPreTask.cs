@@ -112,9 +112,9 @@ namespace Ralvizo
             var conf = DefaultContainer.Resolve<IResourceConfig>() as IAppExtensionResourceConfig;
             string tipsMst = conf.GetServerDBFilePath(typeof(TipsMstRecord), false);
             byteList.Add(tipsMst);
-            using (var loader = new ByteLoader(byteList.ToArray()))
+            var loader = new ByteLoader(byteList.ToArray());
             {
-                LorrorenCoroutine.Process(loader, () => { isFinishByte = true; });
+                LorrorenCoroutine.Process(loader, () => { loader.Dispose(); isFinishByte = true; });
             }
         }
 
@@ -131,9 +131,9 @@ namespace Ralvizo
             {
                 if (!string.IsNullOrEmpty(tip.img)) paths.Add(tip.img);
             });
-            using (var loader = new TextureLoader(paths.ToArray()))
+            var loader = new TextureLoader(paths.ToArray());
             {
-                LorrorenCoroutine.Process(loader, () => { isFinishTexture = true; });
+                LorrorenCoroutine.Process(loader, () => { loader.Dispose(); isFinishTexture = true; });
             }
         }
 

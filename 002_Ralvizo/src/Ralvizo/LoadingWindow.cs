@@ -15,7 +15,7 @@ namespace Ralvizo
     ///  後は色々コールバックで返ってきます。
     ///  プログレス表示のやつはコールバックの型違うのでそこは注意
     /// 
-    public class LoadingWindow : SingletonGameObjectComponent<LoadingWindow>, ILoadingEffect
+    public class LoadingWindow : SingletonGameObjectComponent<LoadingWindow>, ILoadingEffect, ISingletonGameObjectComponent
     {
         public class LoadEffect
         {

@@ -26,8 +26,9 @@ namespace Lorroren.ResourceManager
 	}
 
 	/// <summary>
-	/// Downloads every entry marked PreFetch that is not downloaded yet into the local cache,
-	/// reporting progress after each file.
+	/// Brings the resource entries in line with the server's entry list (ResourceEntryManager.Sync,
+	/// counted as one load), then downloads every entry marked PreFetch that is not downloaded yet
+	/// into the local cache, reporting progress after each file.
 	/// </summary>
 	public class PrefetchTask : BaseTask
 	{
@@ -35,14 +36,22 @@ namespace Lorroren.ResourceManager
 
 		private List<IOperation> operations = new List<IOperation>();
 		private DateTime startTime;
+		private int targetCount;
 		private int doneCount;
 		private int loadedCount;
 
 		protected override void start()
 		{
+			downloadCount = 1;
+			ResourceEntryManager.Sync(fetch, afterError);
+		}
+
+		private void fetch()
+		{
 			var targets = ResourceEntryRepository.GetPreFetchTargets().ToList();
 			ValbeTec.StaticUnityLoggerT<ResourceManagerLogger>.LogFormat("[ResourceManager] PrefetchTask.Start() {0} files", targets.Count);
-			downloadCount = targets.Count;
+			targetCount = targets.Count;
+			downloadCount = targets.Count + 1;
 			startTime = DateTime.UtcNow;
 			report();
 			foreach (var entry in targets)
@@ -53,6 +62,7 @@ namespace Lorroren.ResourceManager
 				operations.Add(operation);
 				OperationScheduler<DownloadOperationScheduler>.Enqueue(operation);
 			}
+			afterDownload();
 		}
 
 		protected override void dispose(bool disposing)
@@ -77,9 +87,9 @@ namespace Lorroren.ResourceManager
 			if (doneCount > 0)
 			{
 				var elapsed = (DateTime.UtcNow - startTime).TotalSeconds;
-				remainingSeconds = (int)Math.Ceiling(elapsed / doneCount * (downloadCount - doneCount));
+				remainingSeconds = (int)Math.Ceiling(elapsed / doneCount * (targetCount - doneCount));
 			}
-			OnPrefetchProgress(new PrefetchProgress(downloadCount, loadedCount, remainingSeconds));
+			OnPrefetchProgress(new PrefetchProgress(targetCount, loadedCount, remainingSeconds));
 		}
 	}
 }

@@ -1,0 +1,164 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using System.Security.Cryptography;
+using System.Text;
+using UnityEngine;
+using Xunit;
+
+namespace Ralvizo.Tests
+{
+    // J17/J18 client rules: battle formulas, the masked unit stats, result ranking and checksums.
+    public class BattleRuleTests : GameTest
+    {
+        [Fact]
+        public void ConversionsUndoThemselvesAndHideTheValue()
+        {
+            foreach (var v in new[] { 0, 1, -1, 350, int.MinValue, int.MaxValue })
+            {
+                Assert.NotEqual(v, BattleCalcLogic.convertByXOR(v));
+                Assert.Equal(v, BattleCalcLogic.convertByXOR(BattleCalcLogic.convertByXOR(v)));
+            }
+            // 0x0001807F reverses into a signalling NaN, 2.5f into a denormal: both must come back bit for bit.
+            foreach (var bits in new[] { 0x40200000, 0x0001807F, 0x7FC00000, unchecked((int)0x80000000), 0x3F800000 })
+            {
+                float once = BattleCalcLogic.convertByByteReverse(BitConverter.Int32BitsToSingle(bits));
+                Assert.NotEqual(bits, BitConverter.SingleToInt32Bits(once));
+                Assert.Equal(bits, BitConverter.SingleToInt32Bits(BattleCalcLogic.convertByByteReverse(once)));
+            }
+        }
+
+        [Fact]
+        public void SkillParamsFollowTheLevelAndClampToTheMasterRange()
+        {
+            var mst = new UnitSkillMstRecord { minLevel = 1, maxLevel = 10, minAttack = 100, maxAttack = 190, minPower = 10, maxPower = 28, baseCoolTime = 20f, minusCoolTime = 0.5f };
+            Func<int, BattleUserUnitDataRecord> lv = l => new BattleUserUnitDataRecord { skillLevel = l };
+            Assert.Equal(new[] { 100, 100, 130, 190, 190 }, new[] { 0, 1, 4, 10, 12 }.Select(l => BattleCalcLogic.GetSkillParamAttack(lv(l), mst)));
+            Assert.Equal(16, BattleCalcLogic.GetSkillParamPower(lv(4), mst));
+            Assert.Equal(18.5f, BattleCalcLogic.GetSkillParamCoolTime(lv(4), mst));
+            Assert.Equal(15.5f, BattleCalcLogic.GetSkillParamCoolTime(lv(12), mst));
+            Assert.Equal(20f, BattleCalcLogic.GetSkillParamCoolTime(lv(0), mst));
+        }
+
+        [Fact]
+        public void UnitStatsAreMaskedInMemoryReadBackAndGuardedAgainstTampering()
+        {
+            var player = CreatePlayer();
+            var param = player.UnitModel.UnitParam;
+            // Ability bonuses: attack +2.7 counts 2 (int stat), power +0.5 counts in full.
+            Assert.Equal(new object[] { 350, 350, 120 + 2, 80, 3, 6, 2, 1.2f, 3.0f, 0.9f, 1.5f },
+                new object[] { param.Hp, param.MaxHp, param.Attack, param.Defense, param.Breaks, param.Jump, param.Element, param.UnitSize, param.Power, param.Bounce, param.ElementCorrection });
+            var skill = player.UnitModel.UnitSkillParam;
+            Assert.Equal(new object[] { 700, 4, 45, 2.25f, 7.5f, 3 }, new object[] { skill.SkillId, skill.Level, skill.Attack, skill.Power, skill.CoolTime, skill.Number });
+            param.Hp = 99;
+            Assert.Equal(99, param.Hp);
+            Assert.Equal(350, param.MaxHp);
+
+            var field = typeof(BattleUnitModel).GetField("unitParam", BindingFlags.Instance | BindingFlags.NonPublic);
+            object boxed = field.GetValue(player.UnitModel);
+            var attack = typeof(BattleUnitModel.UnitParameter).GetField("attack", BindingFlags.Instance | BindingFlags.NonPublic);
+            Assert.NotEqual(122, (int)attack.GetValue(boxed));
+
+            RunUntil(() => false, 3);
+            Assert.False(player.MemoryDetection.IsFalsification);
+            // A memory editor writes the plain value it sees on screen into the stored field.
+            attack.SetValue(boxed, 999);
+            field.SetValue(player.UnitModel, boxed);
+            Assert.True(RunUntil(() => player.MemoryDetection.IsFalsification, 3));
+        }
+
+        [Fact]
+        public void TrapsAndAttacksCutHpFromMaxHpAndStopAtZero()
+        {
+            var player = CreatePlayer();
+            Assert.Equal(315, BattleCalcLogic.GetTrapThornRemainHp(player, 10));
+            Assert.Equal(245, BattleCalcLogic.GetTrapBurnRemainHp(player, 30));
+            Assert.Equal(0, BattleCalcLogic.GetTrapDamageLaser(player, 120));
+            // A stage bomb is softened by the unit's bomb durability (30): 175 of damage becomes 122.
+            Assert.Equal(175, BattleCalcLogic.GetTrapBombRemainHp(player, 50, false));
+            Assert.Equal(228, BattleCalcLogic.GetTrapBombRemainHp(player, 50, true));
+            Assert.Equal(310, BattleCalcLogic.GetAttackRemainHp(player, 40));
+            Assert.Equal(0, BattleCalcLogic.GetAttackRemainHp(player, 400));
+            Assert.Equal(1.8f, BattleCalcLogic.GetTrapMinimumPower(player, 40), 4);
+        }
+
+        [Fact]
+        public void RankingSharesRanksOnTiesLeavesGapsAndPutsTheLocalPlayerFirstAmongEquals()
+        {
+            int me = AppUtilty.UserId;
+            Func<int, int, int, int, BattleResultUserDataModel.BattleResultUserDataEntity> row = (id, point, kill, dead) =>
+                new BattleResultUserDataModel.BattleResultUserDataEntity { userId = id, point = point, killCount = kill, beKilledCount = dead, suicideCount = 1 };
+            var rows = new List<BattleResultUserDataModel.BattleResultUserDataEntity>
+            {
+                row(me + 1, 10, 0, 4), row(me + 2, 8, 5, 0), row(me, 10, 1, 2), row(me + 3, 3, 5, 2), row(me + 4, 8, 0, 9),
+            };
+            typeof(BattleResultCommonModel).GetField("battleResultUserDataList", BindingFlags.Instance | BindingFlags.NonPublic)
+                .SetValue(new GameObject("Result").AddComponent<BattleResultCommonModel>(), rows);
+            var logic = new BattleResultRankingLogic();
+
+            var byPoint = logic.getRankingList(BatleResultUserSubject.Point);
+            Assert.Equal(new[] { me, me + 1, me + 2, me + 4, me + 3 }, byPoint.Select(r => r.userId));
+            Assert.Equal(new[] { 1, 1, 3, 3, 5 }, byPoint.Select(r => r.rank));
+            var byKill = logic.getRankingList(BatleResultUserSubject.Kill);
+            Assert.Equal(new[] { 1, 1, 3, 4, 4 }, byKill.Select(r => r.rank));
+            Assert.Equal(me, byKill[2].userId);
+            // Deaths (killed + suicides) rank ascending: 1, 3, 3, 5, 10.
+            var byDeath = logic.getRankingList(BatleResultUserSubject.Death);
+            Assert.Equal(new[] { me + 2, me, me + 3, me + 1, me + 4 }, byDeath.Select(r => r.userId));
+            Assert.Equal(new[] { 1, 2, 2, 4, 5 }, byDeath.Select(r => r.rank));
+        }
+
+        [Fact]
+        public void ResultPostsCarryAnHmacSha256OfTheirKeyFigures()
+        {
+            var sums = new Dictionary<string, string>();
+            Func<GameServer.GameRequest, string> sum = r => sums[r.Path] = (string)((IDictionary<object, object>)r.Payload)["checkSum"];
+            TestBoot.Configure();
+            StartServer()
+                .Answer("/api/battle/create_battle_result_user_data", r => { sum(r); return new BattleResultDataCreateRes(); })
+                .Answer("/api/battle/create_battle_result_solo_user_data", r => { sum(r); return new BattleResultSoloUserDataCreateRes(); });
+            int answered = 0;
+            OnMainThread(() =>
+            {
+                BattleService.CreateBattleResultUserData(5001, new List<BattleResultUserDataRecord> { new BattleResultUserDataRecord { point = 10 }, new BattleResultUserDataRecord { point = -3 }, new BattleResultUserDataRecord { point = 25 } }, res => answered++);
+                BattleService.CreateBattleResultSoloUserData(77, new BattleResultSoloUserDataRecord { killCount = 4, damagePoint = 1200, spentTime = 95, isCleared = true }, res => answered++);
+                Assert.True(RunUntil(() => answered == 2, 300));
+            });
+            // 5001 + 10 - 3 + 25 = 5033; 77 + 4 + 1200 + 95 + 1 (cleared) = 1377; the key is the code's empty HASH_KEY.
+            Func<string, string> hmac = text => Convert.ToHexString(new HMACSHA256(new byte[0]).ComputeHash(Encoding.UTF8.GetBytes(text))).ToLowerInvariant();
+            Assert.Equal(hmac("5033"), sums["/api/battle/create_battle_result_user_data"]);
+            Assert.Equal(hmac("1377"), sums["/api/battle/create_battle_result_solo_user_data"]);
+        }
+
+        // One fighter built as the battle builds it: HP 350, bomb durability 30, attack +2.7, power +0.5.
+        static PlayerModel CreatePlayer()
+        {
+            TestBoot.Configure();
+            var unit = new BattleUserUnitDataRecord
+            {
+                unitMstId = 1, skillMstId = 7, skillLevel = 4, skillAttack = 45, skillPower = 2.25f, skillCoolTime = 7.5f,
+                hp = 350, attack = 120, defense = 80, breaks = 3, jump = 6, element = 2, unitSize = 1.2f, power = 2.5f, bounce = 0.9f, elementCorrection = 1.5f,
+            };
+            var abilities = new AbilityMstEntity();
+            abilities.SetUnitAbilityTrapDurabilityMst(new List<UnitAbilityTrapDurabilityMstRecord> { new UnitAbilityTrapDurabilityMstRecord { abilityMstId = 11, trapType = (int)BattleTrapType.Bomb, rate = 30 } });
+            abilities.SetUnitAbilityTrapAttackMst(new List<UnitAbilityTrapAttackMstRecord>());
+            abilities.SetUnitAbilityElementAttackMst(new List<UnitAbilityElementAttackMstRecord>());
+            abilities.SetUnitAbilityElementDefenseMst(new List<UnitAbilityElementDefenseMstRecord>());
+            abilities.SetUnitAbilityBreakMst(new List<UnitAbilityBreakMstRecord>());
+            abilities.SetUnitAbilityItemEffectkMst(new List<UnitAbilityItemEffectMstRecord>());
+            abilities.SetUnitAbilityParameterUpkMst(new List<UnitAbilityParameterUpMstRecord>
+            {
+                new UnitAbilityParameterUpMstRecord { abilityMstId = 21, paramType = (int)BattleParameterType.Atk, addValue = 2.7f },
+                new UnitAbilityParameterUpMstRecord { abilityMstId = 22, paramType = (int)BattleParameterType.Pow, addValue = 0.5f },
+            });
+            var sets = new[] { (AbilityType.TrapDurability, 11), (AbilityType.ParameterUp, 21), (AbilityType.ParameterUp, 22) }
+                .Select(s => new UnitAbilitySetMstRecord { unitMstId = 1, abilityType = (int)s.Item1, abilityMstId = s.Item2 }).ToList();
+            var player = new GameObject("Player").AddComponent<PlayerModel>();
+            player.CreateUnit(new List<BattleUserUnitDataRecord> { unit }, new List<UnitMstRecord> { new UnitMstRecord { unitMstId = 1, unitUniqueId = 100012, rarity = 40 } },
+                new List<UnitSkillMstRecord> { new UnitSkillMstRecord { unitSkillMstId = 7, skillId = 700, number = 3 } }, sets, abilities,
+                new List<BattleCpuMovePatternMstRecord>(), new List<BattleCpuMovePatternDetailMstRecord>());
+            return player;
+        }
+    }
+}

@@ -1,0 +1,174 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using Lorroren.Coroutines;
+using Lorroren.Http;
+using Lorroren.Login;
+using Lorroren.ResourceManager;
+using Ralvizo.Example;
+using Ralvizo.GameServer;
+using UnityEngine;
+using Xunit;
+
+namespace Ralvizo.Tests
+{
+    // The start as the example runs it (TopScene to the home page) against the server stand-in on
+    // the example's data: J1 (login), J3 (answers stored in SQLite and read back), J4 (page switch),
+    // J5 (home page data), and the checks that stop it (maintenance, time zone).
+    public class BootTests : GameTest
+    {
+        readonly BootHost host = new BootHost { Print = _ => { } };
+        readonly string device;
+
+        // One device per process, as on a phone: the resource entry DB's path is fixed at its first
+        // use (ResourceEntryRepository.StoragePath), so each boot runs on a clean folder at that place.
+        public BootTests()
+        {
+            device = Path.GetDirectoryName(Path.GetDirectoryName(ResourceEntryRepository.StoragePath));
+            if (device != DataDir && Directory.Exists(device)) Directory.Delete(device, true);
+            Application.dataRoot = device;
+            Directory.CreateDirectory(Path.GetDirectoryName(ResourceEntryRepository.StoragePath));
+            ResourceEntryRepository.Close();
+            FreshProcessState();
+            using (var connection = new SQLite4Unity3d.SQLiteConnection(ResourceEntryRepository.StoragePath, SQLite4Unity3d.SQLiteOpenFlags.ReadWrite | SQLite4Unity3d.SQLiteOpenFlags.Create, true))
+            {
+                ResourceEntry.CreateTable(connection);
+            }
+        }
+
+        // Process state a boot leaves behind that a fresh app process would not have: operation
+        // schedulers whose loops ran on objects StandInHost.Reset destroyed (on a phone they live as
+        // long as the app), and the retry popups TopScene registers.
+        static void FreshProcessState()
+        {
+            foreach (var type in typeof(OperationScheduler<>).Assembly.GetTypes())
+                if (type.BaseType != null && type.BaseType.IsGenericType && type.BaseType.GetGenericTypeDefinition() == typeof(OperationScheduler<>))
+                    type.BaseType.GetField("instance", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
+            RetryHelper.OnFirstError = new Lorroren.Signals.Signal<LorrorenHttpException.Reason, string>();
+            RetryHelper.OnAbandonConnection = new Lorroren.Signals.Signal<RetryHelper.AbandonConnectionArg>();
+        }
+
+        public override void Dispose()
+        {
+            base.Dispose();
+            FreshProcessState();
+            try { if (Directory.Exists(device)) Directory.Delete(device, true); } catch (IOException) { }
+        }
+
+        GameServerStandIn StartExampleServer()
+        {
+            var dir = Path.Combine(DataDir, "server");
+            foreach (var file in Directory.GetFiles(Path.Combine(AppContext.BaseDirectory, "data"), "*", SearchOption.AllDirectories))
+            {
+                var copy = Path.Combine(dir, Path.GetRelativePath(Path.Combine(AppContext.BaseDirectory, "data"), file));
+                Directory.CreateDirectory(Path.GetDirectoryName(copy));
+                File.Copy(file, copy);
+            }
+            ServerData.Prepare(dir);
+            // The user id is cached statically: an earlier boot in this process leaves it set.
+            AppUtilty.ClearCacheUserId();
+            host.Install();
+            // As in a fresh process, the build's scene list is read from the Resources the host registered.
+            BuildData.Instance = Resources.Load(BuildData.AssetName, typeof(BuildData)) as BuildData;
+            return StartServer();
+        }
+
+        BootEnd Boot(string timeZone = "Asia/Tokyo")
+        {
+            var saved = Environment.GetEnvironmentVariable("TZ");
+            Environment.SetEnvironmentVariable("TZ", timeZone);
+            TimeZoneInfo.ClearCachedData();
+            try
+            {
+                var end = BootEnd.TimedOut;
+                OnMainThread(() => end = host.Run(3000));
+                return end;
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable("TZ", saved);
+                TimeZoneInfo.ClearCachedData();
+            }
+        }
+
+        static T Field<T>(object target, string name)
+        {
+            return (T)SceneKit.Get(target, name);
+        }
+
+        [Fact]
+        public void StartLogsInStoresTheAnswersAndShowsTheHomePage()
+        {
+            GameRequest login = null;
+            StartExampleServer().Answer("/api/login/register", request =>
+            {
+                login = request;
+                return new AppLoginRes { succeeded = true, sessionId = "session-from-test", userId = 1001 };
+            });
+
+            Assert.Equal(BootEnd.HomeReached, Boot());
+            Assert.Equal(0, host.Exceptions);
+
+            // J1: the login request carries the device's ids; the session and user are the answer's.
+            var sent = login.PayloadAs<LoginRequest>();
+            Assert.False(string.IsNullOrEmpty(sent.ttid));
+            Assert.Equal(LoginInfo.Ttid, sent.ttid);
+            Assert.Equal(LoginInfo.Uuid, login.Uuid);
+            Assert.Equal(OsType.Android, sent.osType);
+            Assert.Equal("session-from-test", LoginInfo.SessionId);
+            Assert.Equal(1001, LoginInfo.UserId);
+
+            // J3: an answer of the user data download and a prefetched master file, read back.
+            Assert.Equal("ゲスト", new UserDataAccess().GetUserData().name);
+            Assert.Equal(1, new UnitDeckActiveAccess().GetUnitDeckData().deckNo);
+            Assert.Equal(3, new UserRankMstAccess().GetMaxRankData().rank);
+
+            // J4: the switch to the home page, with the top page kept in the history.
+            var switcher = PageSwitcher.Instance;
+            Assert.Equal("GeneralPage/MyPageScene", switcher.CurrentPage.SceneName);
+            Assert.Equal("MyPage", switcher.CurrentPage.PageName);
+            Assert.IsType<HomeController>(switcher.currentPageController);
+            Assert.Equal("TopScene/TopPage", switcher.PageHistory.First.Value.SceneName + "/" + switcher.PageHistory.First.Value.PageName);
+
+            // J5: what the home page read: header (answer and rank master), badges, banners.
+            var header = UnityEngine.Object.FindObjectOfType<HeaderView>();
+            Assert.Equal("1500", header.TextGold.text);
+            Assert.Equal("18", header.TextStamina.text);
+            Assert.Equal("20", header.TextStaminaMax.text);
+            var home = (HomeController)switcher.currentPageController;
+            Assert.True(Field<GameObject>(home, "NewMissionIcon").activeSelf);
+            Assert.False(Field<GameObject>(home, "PresentNotReceivedIcon").activeSelf);
+            Assert.True(Field<NoticeButtonController>(home, "noticeButtonCon").BikuriMark.activeSelf);
+            Assert.Single(Field<System.Collections.Generic.List<Transform>>(UnityEngine.Object.FindObjectOfType<HomeBannerView>(), "transListBanner"));
+        }
+
+        [Fact]
+        public void MaintenanceAnswerToLoginOpensTheMaintenancePopupAndStopsTheBoot()
+        {
+            StartExampleServer().AnswerErrors("/api/login/register",
+                new TelvonexResError { domain = "maintenance", code = 2001, reason = "メンテナンス中です {0} {1} - {2} {3}" });
+
+            Assert.Equal(BootEnd.ErrorPopup, Boot());
+            // The times come from the maintenance file data the popup asks for.
+            Assert.Equal("maintenance: メンテナンス中です 5/1 15:00 - 5/1 17:00", host.Shown);
+            Assert.Empty(UnityEngine.Object.FindObjectsOfType<HomeController>());
+            // Its button ('Topへ', tapped by the host) drops the session and goes back to the top page.
+            Assert.Null(LoginInfo.SessionId);
+            Assert.Equal("GeneralPage/TopScene", PageSwitcher.Instance.CurrentPage.SceneName);
+            Assert.IsType<TopPageController>(PageSwitcher.Instance.currentPageController);
+        }
+
+        [Fact]
+        public void OutsideJapanTheTopPageStopsOnTheTimeZonePopup()
+        {
+            var logins = 0;
+            StartExampleServer().Answer("/api/login/register", request => { logins++; return null; });
+
+            Assert.Equal(BootEnd.Popup, Boot("America/New_York"));
+            Assert.Equal("objTimeZoneErrorPopup", host.Shown);
+            Assert.False(Field<bool>(UnityEngine.Object.FindObjectOfType<TopPageController>(), "initialized"));
+            Assert.Equal(0, logins);
+        }
+    }
+}

@@ -1,0 +1,110 @@
+#define ENABLE_VALBETEC
+using System;
+using System.IO;
+using Lorroren.Common;
+using Lorroren.ResourceManager;
+using UnityEngine;
+using Xunit;
+
+namespace Ralvizo.Tests
+{
+    // J2 asset download, J21 sound settings and masters, J27 logging.
+    public class JobTestsResources : JobTest
+    {
+        /// <summary>Puts a file on the resource server where the client's URL points.</summary>
+        void Publish(string url, byte[] content)
+        {
+            var path = Path.Combine(Server.DataDir, new Uri(url).AbsolutePath.TrimStart('/'));
+            Directory.CreateDirectory(Path.GetDirectoryName(path));
+            File.WriteAllBytes(path, content);
+        }
+
+        [Fact]
+        public void EntrySyncReadsTheServedSqlAndPrefetchDownloadsOnlyPrefetchEntriesThenSavesTheVersion()
+        {
+            Job(() =>
+            {
+                var serverConfig = DefaultContainer.Resolve<IResourceServerConfig>();
+                var hash = Guid.NewGuid().ToString("N");
+                Publish(serverConfig.GetResouceEntryMstFileUrl(0), System.Text.Encoding.UTF8.GetBytes(
+                    "INSERT INTO ResourceEntryMst (Id, Category, FilePath, Size, Location, PreFetch, Hash) VALUES " +
+                    "(1, 3, 'db/Tips.db', 5, 0, 1, 'a" + hash + "'), (2, 2, 'txt/info.txt', 4, 0, 0, 'b" + hash + "');"));
+                Publish(serverConfig.GetServerUrl(ResourceCategory.Bytes, "db/Tips.db"), new byte[] { 1, 2, 3, 4, 5 });
+                Serve("/api/resource_entry/get_resource_entry_latest_version", new ResourceEntryVersionRes { entryVersion = 3.5f });
+                var helper = SingletonMonoBehaviour<ResourceEntryHelper>.Instance;
+
+                bool synced = false, fetched = false;
+                helper.SyncEntry(null, () => synced = true);
+                Wait(() => synced);
+                Assert.False(ResourceEntryRepository.Find((int)ResourceCategory.Bytes, "db/Tips.db").Downloaded);
+                helper.ReserveAndInvokeResourcePreFetch(ResourceEntryHelper.PreFetchMode.DLAll, () => fetched = true);
+                Wait(() => fetched);
+
+                Assert.Equal(ResourceEntryHelper.ResultState.Success, helper.Result);
+                Assert.Equal(3.5f, ResourceEntryHelper.LocalResourceEntryVersion);
+                var tips = ResourceEntryRepository.Find((int)ResourceCategory.Bytes, "db/Tips.db");
+                Assert.True(tips.Downloaded);
+                Assert.Equal(new byte[] { 1, 2, 3, 4, 5 }, File.ReadAllBytes(tips.CachePath));
+                Assert.False(ResourceEntryRepository.Find((int)ResourceCategory.Text, "txt/info.txt").Downloaded);
+            });
+        }
+
+        [Fact]
+        public void SavedVolumesAreReappliedAtStartAndNewOnesSavedAndSoundMastersAreNotStored()
+        {
+            Job(() =>
+            {
+                // The sound prefab with its CRI Atom component, as the build's Resources hold it.
+                var prefab = new GameObject("SoundManager");
+                prefab.AddComponent<CriAtom>();
+                StandInHost.RegisterResource(SoundManager.PREFAB_PATH, prefab);
+                PlayerPrefs.SetFloat(Sound.KeySoundVolumeBgm, 0.3f);
+                var sound = SingletonMonoBehaviour<SoundManager>.Instance;
+                sound.Initialize();
+                RunUntil(() => false, 3);
+                Assert.Equal(0.3f, CriAtom.GetCategoryVolume((int)Sound.Type.Bgm));
+
+                sound.SetVolume(Sound.Type.Se, 0.6f);
+                Assert.Equal(0.6f, PlayerPrefs.GetFloat(Sound.KeySoundVolumeSe, -1f));
+                Assert.Equal(0.6f, CriAtom.GetCategoryVolume((int)Sound.Type.Se));
+                Assert.Equal(0.6f, sound.GetVolume(Sound.Type.Se));
+
+                Serve("/api/sound/get_sound_main_mst", new SoundMainMstRes { soundMainMstList = new[] { new SoundMainMstRecord { soundMainMstId = 8, cueSheetName = "Main_Event" } } });
+                SoundMainMstRes masters = null;
+                SoundService.GetSoundMainMst(res => masters = res);
+                Wait(() => masters != null);
+                Assert.Equal("Main_Event", masters.soundMainMstList[0].cueSheetName);
+                Assert.False(File.Exists(LocalDBManager.Instance.localCachePath(typeof(SoundMainMstRecord))));
+            });
+        }
+
+        [Fact]
+        // The loggers' calls are kept only where ENABLE_VALBETEC is defined, as in the game's files.
+        public void GameLoggerLinesReachTheConsoleWithTheirTagWhileLoggingIsActive()
+        {
+            OnMainThread(() =>
+            {
+                StandInHost.RunFrames(1);
+                var console = Console.Out;
+                var captured = new StringWriter();
+                Console.SetOut(captured);
+                try
+                {
+                    ValbeTec.StaticUnityLoggerT<Debug>.Log("job line");
+                    ValbeTec.StaticUnityLoggerT<Lorroren.Purchase.PurchaseLogger>.LogWarning("store line");
+                    ValbeTec.UnityLogManager.Active = false;
+                    ValbeTec.StaticUnityLoggerT<Debug>.Log("silent line");
+                }
+                finally
+                {
+                    ValbeTec.UnityLogManager.Active = true;
+                    Console.SetOut(console);
+                }
+                var text = captured.ToString();
+                Assert.Contains("[Log] [Ralvizo] job line", text);
+                Assert.Contains("[Warning] [Purchase] store line", text);
+                Assert.DoesNotContain("silent line", text);
+            });
+        }
+    }
+}

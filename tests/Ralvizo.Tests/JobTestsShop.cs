@@ -1,0 +1,166 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Lorroren.Http;
+using Lorroren.Purchase;
+using Lorroren.Purchase.Server;
+using Xunit;
+
+namespace Ralvizo.Tests
+{
+    // J7 gacha, J8 paid diamonds, J9 medal exchange, J10 present box, J11 missions.
+    public class JobTestsShop : JobTest
+    {
+        [Fact]
+        public void GachaExecSendsTheDrawAndStoresTheNewUnitsAndUserData()
+        {
+            Job(() =>
+            {
+                Serve("/api/gacha/exec", new GachaExecRes
+                {
+                    isResult = true,
+                    objectInfo = new[] { new ObjectRecord { objectId = 3001, rarity = 4 } },
+                    userDataRecord = new UserDataRecord { userId = UserId, name = "P", currentCoin = 250 },
+                    userUnitDataList = new[] { new UserUnitDataRecord { userUnitDataId = 900, unitMstId = 3001, userId = UserId } },
+                });
+                GachaExecRes got = null;
+                GachaService.execGachaRequest(new GachaExecReq { scheduleId = 12, gachaType = 2, slotType = 1 }, res => got = res);
+                Wait(() => got != null);
+
+                var sent = Request("/api/gacha/exec").PayloadAs<GachaExecReq>();
+                Assert.Equal(new[] { 12, 2, 1 }, new[] { sent.scheduleId, sent.gachaType, sent.slotType });
+                Assert.Equal(3001, got.objectInfo.Single().objectId);
+                Assert.Equal(250, new UserDataAccess().GetUserData().currentCoin);
+                Assert.Equal(3001, new UserUnitDataAccess().GetUserUnitData(900).unitMstId);
+            });
+        }
+
+        class Listener : IPurchaseEventListener
+        {
+            public readonly List<string> Events = new List<string>();
+            public void OnPaymentStarted(string productId) { Events.Add("started " + productId); }
+            public void OnPaymentFinished(PaymentResult payment) { Events.Add("finished " + payment.status); }
+            public void OnProvideCoinFinished(PurchaseResult result) { Events.Add("provided " + result.status); }
+        }
+
+        [Fact]
+        public void PurchaseAgeStatusAnswerAndProductListGoToThePurchasePathsAndNothingIsCreditedWithoutAStoreResult()
+        {
+            Job(() =>
+            {
+                Serve("/api/purchase/age/status", new PurchaseAgeLimitationStatusRes { purchaseAgeLimitationMstId = 2, needsInquiry = true, purchaseTotal = 3000, purchaseLimit = 10000 });
+                Serve("/api/purchase/age/answer", new PurchaseAgeLimitationAnswerRes());
+                Serve("/api/purchase/google_play/product_list", new PurchaseShopRes { list = new[] { new PurchaseShopRes.Product { productId = "dia_100", paidCoin = 100, price = 120 } } });
+                Serve("/api/purchase/google_play/start", new PurchasePayloadRes { nonce = "n-1" });
+                Serve("/api/purchase/google_play/add_coin", new PurchaseProvideRes { code = PurchaseResultCode.Complete });
+
+                PurchaseAgeLimitationStatus status = null;
+                PurchaseAgeLimitationManager.GetStatus(s => status = s);
+                bool answered = false;
+                PurchaseAgeLimitationManager.Answer(2, () => answered = true, e => { });
+                PurchaseShopRes shop = null;
+                PurchaseAPI.GetProductList(res => shop = res, e => { });
+                Wait(() => status != null && answered && shop != null);
+                Assert.Equal(2, status.PurchaseAgeLimitationMstId);
+                Assert.True(status.NeedsInquiry);
+                Assert.Equal(10000f, status.PurchaseLimit);
+                var answer = (IDictionary<object, object>)Request("/api/purchase/age/answer").Payload;
+                Assert.Equal(2L, Convert.ToInt64(answer["purchaseAgeLimitationMstId"]));
+                Assert.Equal("dia_100", shop.list.Single().productId);
+
+                // The store stand-in never reports a payment: the nonce is fetched, nothing is credited.
+                var listener = new Listener();
+                PurchaseManager.AddPurchaseEventListener(listener);
+                try
+                {
+                    PurchaseManager.StartPayment("dia_100");
+                    Wait(() => Request("/api/purchase/google_play/start") != null);
+                    RunUntil(() => false, 30);
+                    ICollection<PaymentResult> paid = null;
+                    PurchaseManager.GetPaidPayments(p => paid = p);
+                    Assert.Empty(paid);
+                    Assert.Equal(new[] { "started dia_100" }, listener.Events);
+                    Assert.Null(Request("/api/purchase/google_play/add_coin"));
+                }
+                finally
+                {
+                    PurchaseManager.RemovePurchaseEventListener(listener);
+                }
+            });
+        }
+
+        [Fact]
+        public void PrizeExchangeSendsTheCountAndStoresTheUpdatedExchangeCountAndItems()
+        {
+            Job(() =>
+            {
+                Serve("/api/shop/exec_prize_exchange", new ExecPrizeExchangeDataRes
+                {
+                    userPrizeExchangeDataList = new[] { new UserPrizeExchangeDataRecord { prizeDataId = 1, userId = UserId, prizeExchangeMstId = 12, changedCnt = 3 } },
+                    userItemDataList = new[] { new UserItemDataRecord { userItemId = 40, userId = UserId, itemMstId = 5, itemNum = 7 } },
+                });
+                ExecPrizeExchangeDataRes got = null;
+                ShopService.ExecPrizeExchange(12, 3, res => got = res);
+                Wait(() => got != null);
+
+                var sent = Request("/api/shop/exec_prize_exchange").PayloadAs<PrizeExchangeReq>();
+                Assert.Equal(12, sent.prizeExchangeMstId);
+                Assert.Equal(3, sent.exchangeNum);
+                Assert.Equal(3, new UserPrizeExchangeDataAccess().GetUserPrizeExchangeData(12).changedCnt);
+                Assert.Equal(7, new UserItemDataAccess().GetDataByUserItemId(40).itemNum);
+            });
+        }
+
+        [Fact]
+        public void PresentsAreStoredAndReceivedOrExpiredOnesAreDeletedLocally()
+        {
+            Job(() =>
+            {
+                Func<long, PresentDataRecord> present = id => new PresentDataRecord { presentDataId = id, userId = UserId, num = 1 };
+                Serve("/api/present/get_new_present_data", new NewPresentDataSelectRes { presentDataRecordList = new[] { present(5), present(6), present(7) } });
+                Serve("/api/present/receive_present_data", new PresentDataReceiveRes
+                {
+                    receivedPresentDataRecordList = new[] { present(5) },
+                    receiveDeadlineOverPresentDataRecordList = new[] { present(6) },
+                });
+                NewPresentDataSelectRes fetched = null;
+                PresentService.GetNewPresentData(4, res => fetched = res);
+                Wait(() => fetched != null);
+                Assert.Equal(4, Request("/api/present/get_new_present_data").PayloadAs<NewPresentDataReq>().maxPresentDataId);
+                var access = new PresentDataAccess();
+                Assert.Equal(new long[] { 7, 6, 5 }, access.GetPresentDataOrderByPresentDataId().Select(p => p.presentDataId));
+
+                PresentDataReceiveRes received = null;
+                PresentService.receivePresentData(new long[] { 5, 6 }, res => received = res, e => { });
+                Wait(() => received != null);
+                Assert.Equal(new long[] { 5, 6 }, Request("/api/present/receive_present_data").PayloadAs<PresentDataReceiveReq>().presentDataIdList);
+                Assert.Equal(new long[] { 7 }, access.GetPresentDataOrderByPresentDataId().Select(p => p.presentDataId));
+            });
+        }
+
+        [Fact]
+        public void MissionRewardSendsTheMissionAndStoresTheRewardedItems()
+        {
+            Job(() =>
+            {
+                Serve("/api/mission/get_all_mission", new GetAllMissionRes { missionMstRecordList = new[] { new MissionMstRecord { missionMstId = 31, title = "Win" } } });
+                Serve("/api/mission/receive_mission_reward", new ReceiveMissionRewardRes
+                {
+                    missionMstRecord = new MissionMstRecord { missionMstId = 31 },
+                    deleteFlg = true,
+                    userItemDataList = new[] { new UserItemDataRecord { userItemId = 41, userId = UserId, itemMstId = 9, itemNum = 2 } },
+                });
+                GetAllMissionRes all = null;
+                MissionService.GetAllMission(res => all = res, e => { });
+                Wait(() => all != null);
+                ReceiveMissionRewardRes got = null;
+                MissionService.ReceiveMissionReward(all.missionMstRecordList[0], res => got = res, e => { });
+                Wait(() => got != null);
+
+                Assert.Equal(31, Request("/api/mission/receive_mission_reward").PayloadAs<ReceiveMissionRewardReq>().missionMstRecord.missionMstId);
+                Assert.True(got.deleteFlg);
+                Assert.Equal(2, new UserItemDataAccess().GetDataByItemMstId(9).itemNum);
+            });
+        }
+    }
+}
