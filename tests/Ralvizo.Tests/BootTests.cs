@@ -26,7 +26,7 @@ namespace Ralvizo.Tests
         public BootTests()
         {
             device = Path.GetDirectoryName(Path.GetDirectoryName(ResourceEntryRepository.StoragePath));
-            if (device != DataDir && Directory.Exists(device)) Directory.Delete(device, true);
+            if (device != DataDir && IsTestFolder(device) && Directory.Exists(device)) Directory.Delete(device, true);
             Application.dataRoot = device;
             Directory.CreateDirectory(Path.GetDirectoryName(ResourceEntryRepository.StoragePath));
             ResourceEntryRepository.Close();
@@ -53,7 +53,13 @@ namespace Ralvizo.Tests
         {
             base.Dispose();
             FreshProcessState();
-            try { if (Directory.Exists(device)) Directory.Delete(device, true); } catch (IOException) { }
+            try { if (IsTestFolder(device) && Directory.Exists(device)) Directory.Delete(device, true); } catch (IOException) { }
+        }
+
+        // Only a folder that GameTest made is cleaned (never a device folder of RALVIZO_DATA_DIR).
+        static bool IsTestFolder(string folder)
+        {
+            return Path.GetFileName(folder).StartsWith("ralvizo-test-");
         }
 
         GameServerStandIn StartExampleServer()
