@@ -19,48 +19,6 @@ namespace Ralvizo.Tests
     public class BootTests : GameTest
     {
         readonly BootHost host = new BootHost { Print = _ => { } };
-        readonly string device;
-
-        // One device per process, as on a phone: the resource entry DB's path is fixed at its first
-        // use (ResourceEntryRepository.StoragePath), so each boot runs on a clean folder at that place.
-        public BootTests()
-        {
-            device = Path.GetDirectoryName(Path.GetDirectoryName(ResourceEntryRepository.StoragePath));
-            if (device != DataDir && IsTestFolder(device) && Directory.Exists(device)) Directory.Delete(device, true);
-            Application.dataRoot = device;
-            Directory.CreateDirectory(Path.GetDirectoryName(ResourceEntryRepository.StoragePath));
-            ResourceEntryRepository.Close();
-            FreshProcessState();
-            using (var connection = new SQLite4Unity3d.SQLiteConnection(ResourceEntryRepository.StoragePath, SQLite4Unity3d.SQLiteOpenFlags.ReadWrite | SQLite4Unity3d.SQLiteOpenFlags.Create, true))
-            {
-                ResourceEntry.CreateTable(connection);
-            }
-        }
-
-        // Process state a boot leaves behind that a fresh app process would not have: operation
-        // schedulers whose loops ran on objects StandInHost.Reset destroyed (on a phone they live as
-        // long as the app), and the retry popups TopScene registers.
-        static void FreshProcessState()
-        {
-            foreach (var type in typeof(OperationScheduler<>).Assembly.GetTypes())
-                if (type.BaseType != null && type.BaseType.IsGenericType && type.BaseType.GetGenericTypeDefinition() == typeof(OperationScheduler<>))
-                    type.BaseType.GetField("instance", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
-            RetryHelper.OnFirstError = new Lorroren.Signals.Signal<LorrorenHttpException.Reason, string>();
-            RetryHelper.OnAbandonConnection = new Lorroren.Signals.Signal<RetryHelper.AbandonConnectionArg>();
-        }
-
-        public override void Dispose()
-        {
-            base.Dispose();
-            FreshProcessState();
-            try { if (IsTestFolder(device) && Directory.Exists(device)) Directory.Delete(device, true); } catch (IOException) { }
-        }
-
-        // Only a folder that GameTest made is cleaned (never a device folder of RALVIZO_DATA_DIR).
-        static bool IsTestFolder(string folder)
-        {
-            return Path.GetFileName(folder).StartsWith("ralvizo-test-");
-        }
 
         GameServerStandIn StartExampleServer()
         {
@@ -72,8 +30,6 @@ namespace Ralvizo.Tests
                 File.Copy(file, copy);
             }
             ServerData.Prepare(dir);
-            // The user id is cached statically: an earlier boot in this process leaves it set.
-            AppUtilty.ClearCacheUserId();
             host.Install();
             // As in a fresh process, the build's scene list is read from the Resources the host registered.
             BuildData.Instance = Resources.Load(BuildData.AssetName, typeof(BuildData)) as BuildData;

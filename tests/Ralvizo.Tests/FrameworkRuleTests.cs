@@ -20,16 +20,13 @@ using Xunit;
 namespace Ralvizo.Tests
 {
     /// <summary>
-    /// The game's bindings (AppConfig's static constructor, as at boot) and live schedulers:
-    /// StandInHost.Reset ends a scheduler's coroutine but not its static "running" flag.
+    /// The game's bindings: AppConfig's static constructor, as at boot.
     /// </summary>
     static class TestBoot
     {
         public static void Configure()
         {
             RuntimeHelpers.RunClassConstructor(typeof(AppConfig).TypeHandle);
-            foreach (var t in new[] { typeof(OperationScheduler<ConnectionOperationScheduler>), typeof(OperationScheduler<DefaultOperationScheduler>) })
-                t.GetField("instance", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
         }
     }
 

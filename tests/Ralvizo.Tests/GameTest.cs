@@ -2,7 +2,11 @@ using System;
 using System.IO;
 using System.Runtime.ExceptionServices;
 using System.Threading;
+using Lorroren.Coroutines;
+using Lorroren.Http;
+using Lorroren.ResourceManager;
 using Ralvizo.GameServer;
+using SQLite4Unity3d;
 using UnityEngine;
 using Xunit;
 
@@ -12,20 +16,45 @@ using Xunit;
 namespace Ralvizo.Tests
 {
     /// <summary>
-    /// Base of the tests that run the game's code: a fresh data folder and player loop per test,
-    /// and on demand the server stand-in that the client's host names are mapped to.
+    /// Base of the tests that run the game's code: an emptied device folder and a fresh player loop
+    /// per test, and on demand the server stand-in that the client's host names are mapped to.
     /// </summary>
     public abstract class GameTest : IDisposable
     {
-        protected readonly string DataDir;
+        // One device folder per test process, as on a phone: some of the game's paths are fixed at
+        // their first use (ResourceEntryRepository.StoragePath), so each test empties that folder.
+        static readonly string Device = Path.Combine(Path.GetTempPath(), "ralvizo-test-" + Environment.ProcessId);
+        protected readonly string DataDir = Device;
         protected GameServerStandIn Server;
 
         protected GameTest()
         {
             StandInHost.Reset();
-            DataDir = Path.Combine(Path.GetTempPath(), "ralvizo-test-" + Guid.NewGuid().ToString("N"));
-            Directory.CreateDirectory(DataDir);
-            Application.dataRoot = DataDir;
+            FreshProcessState();
+            if (Directory.Exists(Device)) Directory.Delete(Device, true);
+            Directory.CreateDirectory(Device);
+            Application.dataRoot = Device;
+            PlayerPrefs.DeleteAll();
+            // The repository creates its table only at the first open of the process.
+            Directory.CreateDirectory(Path.GetDirectoryName(ResourceEntryRepository.StoragePath));
+            using (var connection = new SQLiteConnection(ResourceEntryRepository.StoragePath, SQLiteOpenFlags.ReadWrite | SQLiteOpenFlags.Create, true))
+            {
+                ResourceEntry.CreateTable(connection);
+            }
+        }
+
+        // What a test leaves behind that a fresh app process would not have: operation schedulers
+        // whose loops ran on objects StandInHost.Reset destroyed (on a phone they live as long as the
+        // app), the retry popups TopScene registers, the open entry database and the cached user id.
+        static void FreshProcessState()
+        {
+            foreach (var type in typeof(OperationScheduler<>).Assembly.GetTypes())
+                if (type.BaseType != null && type.BaseType.IsGenericType && type.BaseType.GetGenericTypeDefinition() == typeof(OperationScheduler<>))
+                    type.BaseType.GetField("instance", System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic).SetValue(null, null);
+            RetryHelper.OnFirstError = new Lorroren.Signals.Signal<LorrorenHttpException.Reason, string>();
+            RetryHelper.OnAbandonConnection = new Lorroren.Signals.Signal<RetryHelper.AbandonConnectionArg>();
+            ResourceEntryRepository.Close();
+            AppUtilty.ClearCacheUserId();
         }
 
         /// <summary>Starts the server stand-in on its own data folder and points the client's hosts at it.</summary>
@@ -64,7 +93,7 @@ namespace Ralvizo.Tests
             StandInHost.Reset();
             StandInHost.HostMap = null;
             Server?.Dispose();
-            try { Directory.Delete(DataDir, true); } catch (IOException) { }
+            FreshProcessState();
         }
     }
 }

@@ -20,35 +20,6 @@ namespace Ralvizo.Tests
     {
         protected const int UserId = 77;
         readonly ConcurrentDictionary<string, GameRequest> requests = new ConcurrentDictionary<string, GameRequest>();
-        readonly string entryDir;
-
-        /// <summary>
-        /// The game's statics outlive each test's objects and data folder. The resource entry
-        /// database path is fixed at first use, in the first test's folder: recreate that folder
-        /// (Job reopens the database there as a restore does). The operation schedulers keep their
-        /// queue and "running" flag while their frame routine dies with the previous test's
-        /// objects: drop them.
-        /// </summary>
-        protected JobTest()
-        {
-            entryDir = Path.GetDirectoryName(ResourceEntryRepository.StoragePath);
-            Directory.CreateDirectory(entryDir);
-            foreach (var type in typeof(OperationScheduler<>).Assembly.GetTypes())
-            {
-                var b = type.BaseType;
-                if (b != null && b.IsGenericType && b.GetGenericTypeDefinition() == typeof(OperationScheduler<>))
-                {
-                    b.GetField("instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
-                }
-            }
-        }
-
-        public override void Dispose()
-        {
-            ResourceEntryRepository.Close();
-            base.Dispose();
-            try { Directory.Delete(entryDir, true); } catch (IOException) { }
-        }
 
         /// <summary>Runs the body on the main thread after binding the configs and logging in.</summary>
         protected void Job(Action body)
