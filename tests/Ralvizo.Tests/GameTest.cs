@@ -29,11 +29,11 @@ namespace Ralvizo.Tests
 
         protected GameTest()
         {
+            Application.dataRoot = Device;
             StandInHost.Reset();
             FreshProcessState();
             if (Directory.Exists(Device)) Directory.Delete(Device, true);
             Directory.CreateDirectory(Device);
-            Application.dataRoot = Device;
             PlayerPrefs.DeleteAll();
             // The repository creates its table only at the first open of the process.
             Directory.CreateDirectory(Path.GetDirectoryName(ResourceEntryRepository.StoragePath));
