@@ -1,5 +1,6 @@
-// Stand-in for Unity's UnityEngine.Social and UnityEngine.SocialPlatforms (no Unity here): there is
-// no sign-in service, so authentication and reports answer false; the calls are logged.
+// Stand-in for Unity's UnityEngine.Social and UnityEngine.SocialPlatforms (no Unity here): Social hands
+// on to Social.Active; the default platform has no sign-in service, so authentication and reports
+// answer false; the calls are logged.
 using System;
 using UnityEngine.SocialPlatforms;
 
@@ -17,6 +18,25 @@ namespace UnityEngine.SocialPlatforms
         void Authenticate(Action<bool> callback);
     }
 
+    public interface ISocialPlatform
+    {
+        ILocalUser localUser { get; }
+        void ReportProgress(string achievementID, double progress, Action<bool> callback);
+        void ShowAchievementsUI();
+    }
+
+    sealed class SignedOutPlatform : ISocialPlatform
+    {
+        readonly ILocalUser user = new LocalUser();
+        public ILocalUser localUser { get { return user; } }
+        public void ReportProgress(string achievementID, double progress, Action<bool> callback)
+        {
+            Debug.Log("Social: ReportProgress " + achievementID + " " + progress + " (no sign-in service here)");
+            callback?.Invoke(false);
+        }
+        public void ShowAchievementsUI() { Debug.Log("Social: ShowAchievementsUI (no sign-in service here)"); }
+    }
+
     sealed class LocalUser : ILocalUser
     {
         public string userName { get { return ""; } }
@@ -30,13 +50,10 @@ namespace UnityEngine
 {
     public sealed class Social
     {
-        static readonly ILocalUser user = new LocalUser();
-        public static ILocalUser localUser { get { return user; } }
-        public static void ReportProgress(string achievementID, double progress, Action<bool> callback)
-        {
-            Debug.Log("Social: ReportProgress " + achievementID + " " + progress + " (no sign-in service here)");
-            callback?.Invoke(false);
-        }
-        public static void ShowAchievementsUI() { Debug.Log("Social: ShowAchievementsUI (no sign-in service here)"); }
+        static ISocialPlatform active = new SignedOutPlatform();
+        public static ISocialPlatform Active { get { return active; } set { active = value; } }
+        public static ILocalUser localUser { get { return active.localUser; } }
+        public static void ReportProgress(string achievementID, double progress, Action<bool> callback) { active.ReportProgress(achievementID, progress, callback); }
+        public static void ShowAchievementsUI() { active.ShowAchievementsUI(); }
     }
 }

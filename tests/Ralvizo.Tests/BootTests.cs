@@ -80,6 +80,8 @@ namespace Ralvizo.Tests
             Assert.Equal(OsType.Android, sent.osType);
             Assert.Equal("session-from-test", LoginInfo.SessionId);
             Assert.Equal(1001, LoginInfo.UserId);
+            // The clock follows the server time answer (get_server_time.json: 12:34:56+09:00), give or take the boot's seconds.
+            Assert.InRange((AppUtilty.Now.ToUniversalTime() - new DateTime(2024, 5, 1, 3, 34, 56, DateTimeKind.Utc)).TotalSeconds, 0, 60);
 
             // J3: an answer of the user data download and a prefetched master file, read back.
             Assert.Equal("ゲスト", new UserDataAccess().GetUserData().name);

@@ -44,6 +44,25 @@ namespace Ralvizo.Tests
         }
 
         [Fact]
+        public void FriendSearchSendsTheNameAndItsRowsReachTheCaller()
+        {
+            Job(() =>
+            {
+                // SearchUserDataRecord has no primary key, so its constructor throws: the rows decode only
+                // when the packer makes them without running it; the server sends them as plain maps.
+                var login = new DateTime(2024, 5, 1, 3, 34, 56, DateTimeKind.Utc);
+                Serve("/api/relationship/search_user_data", new { searchUserDataList = new object[] { new { userId = 88, name = "Alice", relationship = "NO_STATUS", lastLoginTime = login }, new { userId = 89, name = "Alfred", relationship = "REQUEST", lastLoginTime = login } } });
+                SearchUserDataSelectRes found = null;
+                FriendService.SearchUserData(new SearchUserDataSelectReq { searchUserName = "Al" }, res => found = res, null);
+                Wait(() => found != null);
+                Assert.Equal("Al", Request("/api/relationship/search_user_data").PayloadAs<SearchUserDataSelectReq>().searchUserName);
+                Assert.Equal(new[] { (88, "Alice", "NO_STATUS"), (89, "Alfred", "REQUEST") }, found.searchUserDataList.Select(r => (r.userId, r.name, r.relationship)));
+                // Server times are device times: the same instant, in local time.
+                Assert.Equal((login, DateTimeKind.Local), (found.searchUserDataList[0].lastLoginTime.ToUniversalTime(), found.searchUserDataList[0].lastLoginTime.Kind));
+            });
+        }
+
+        [Fact]
         public void GuildCreateSendsTheApprovalTypeAndMyGuildStoresItsMembers()
         {
             Job(() =>
