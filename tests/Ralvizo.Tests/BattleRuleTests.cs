@@ -131,20 +131,90 @@ namespace Ralvizo.Tests
             Assert.Equal(hmac("1377"), sums["/api/battle/create_battle_result_solo_user_data"]);
         }
 
-        // One fighter built as the battle builds it: HP 350, bomb durability 30, attack +2.7, power +0.5.
-        static PlayerModel CreatePlayer()
+        [Fact]
+        public void AHitIsSyncedAsRemainingHpAndScoresDamagePointsCappedAtTheHpLeft()
+        {
+            // My water unit against a fire CPU enemy, with the modules BattleBootstrap.initializeModules sets up.
+            var spots = new GameObject("ResponeLocation").AddComponent<ResponeLocation>();
+            spots.responeLocationList = new List<Transform> { new GameObject("1").transform, new GameObject("2").transform };
+            var units = new List<BattleUserUnitDataRecord> { Fighter(MyUserId, (int)ElementType.Water), Fighter(202, (int)ElementType.Fire) };
+            var me = CreatePlayer(new BattleUserDataRecord { userId = MyUserId, userName = "me", teamId = 1, positionId = 1 }, units);
+            var enemy = CreatePlayer(new BattleUserDataRecord { userId = 202, userName = "cpu", teamId = 2, positionId = 2, isCpu = true, isEnemy = true }, units);
+            var players = new List<PlayerModel> { me, enemy };
+            var model = new GameObject("Model");
+            var clock = model.AddComponent<ClockModel>();
+            clock.Initialize(180);
+            var mission = model.AddComponent<BattleMissionModel>();
+            mission.Initialize(new BattleMissionEntity(), players);
+            var team = model.AddComponent<TeamPointModel>();
+            team.Initialize(BattleRuleType.TeamBattle, 1, players);
+            new GameObject("PlayerController").AddComponent<PlayerController>().Initialize(me, players, team);
+            new GameObject("BattleController").AddComponent<BattleController>().Initialize(BattleMatchType.Quick, BattleRuleType.TeamBattle, BattleFormat.Free, me, players, clock, mission, team);
+            new GameObject("DataEntity").AddComponent<DataEntity>();
+            Wire(new GameObject("BattleUIMainCanvas").AddComponent<BattleUIMainCanvas>(), "damagePoint", new GameObject("DamagePoint").AddComponent<BattleUIDamagePoint>());
+            // The enemy's unit with the parts of the Unit prefab that the HP sync reaches, then its name plate and balloon.
+            var body = new GameObject("Unit");
+            var unitView = body.AddComponent<PhotonView>();
+            unitView.viewID = 2;
+            var unit = body.AddComponent<Unit>();
+            unit.transModelBlock = body.transform;
+            unit.colliderBlock = body.AddComponent<ColliderBlock>();
+            unit.colliderBlock.objListEffSponePoint = new List<GameObject> { body, body, body };
+            unit.unitAI = body.AddComponent<UnitAI>();
+            body.AddComponent<UnitMotion>();
+            body.AddComponent<PhotonUnit>();
+            enemy.SetUnitPhotonView(unitView);
+            var plate = new GameObject("NamePlate").AddComponent<BattleNamePlatePrefab>();
+            plate.sliderStamina = plate.gameObject.AddComponent<UnityEngine.UI.Slider>();
+            Wire(plate, "objTweeAlphaHpGuage", new GameObject("Fade"));
+            var balloon = new GameObject("Balloon").AddComponent<BattleBalloonPrefab>();
+            balloon.sliderHp = balloon.gameObject.AddComponent<UnityEngine.UI.Slider>();
+            Wire(balloon, "objTweeAlphaHpGuage", new GameObject("Fade"));
+            enemy.SetUnitOptionParts(plate.gameObject, balloon.gameObject);
+            var attackView = new GameObject("Controller").AddComponent<PhotonView>();
+            attackView.viewID = 1;
+            var attack = attackView.gameObject.AddComponent<Attack>();
+
+            PhotonNetwork.offlineMode = true;
+            PhotonNetwork.CreateRoom("Room1", null, null);
+            try
+            {
+                int dealt = 0;
+                for (int hit = 1; hit <= 3; hit++)
+                {
+                    // 122 / 80 = 1.525: 280 / (1 + 2.5 e^(-0.9 * 0.525)) = 109.435; element 1.15 (water to fire)
+                    // + 0.25 (attacker's ability) - 0.10 (defender's ability) = 1.30: 142.265, plus -3 to 2.
+                    attack.GetElementCorrection(me, enemy);
+                    float damage = attack.GetDamage(me, enemy);
+                    double offset = Math.Round(damage - 142.265, 2);
+                    Assert.True(offset >= -3 && offset <= 2 && offset == Math.Round(offset), "damage " + damage);
+                    int before = enemy.UnitModel.UnitParam.Hp;
+                    attack.CalcHp(me, enemy, (int)damage, Vector2.zero);
+                    // Two hits leave 62 to 72 HP: the third is lethal and counts only the HP that remained.
+                    dealt += hit < 3 ? (int)damage : before;
+                    Assert.Equal(hit < 3 ? before - (int)damage : 0, enemy.UnitModel.UnitParam.Hp);
+                    Assert.Equal(new[] { dealt, dealt, dealt, 0, 0 }, new[] { me.PlayerPoint.DamagePoint, enemy.PlayerPoint.BeDamagedPoint, mission.DamagePoint.NowPoint, enemy.PlayerPoint.DamagePoint, me.PlayerPoint.BeDamagedPoint });
+                    Assert.Equal(enemy.UnitModel.UnitParam.Hp / 350f, balloon.sliderHp.value);
+                }
+                Assert.Equal(350, dealt);
+            }
+            finally
+            {
+                PhotonNetwork.Disconnect();
+            }
+        }
+
+        // Fighters built as the battle builds them: HP 350, bomb durability 30, attack +2.7, power +0.5,
+        // +25 % attack against fire, -10 % attack taken from water. With a user record, as BattleBootstrap.createPlayer.
+        static PlayerModel CreatePlayer(BattleUserDataRecord user = null, List<BattleUserUnitDataRecord> units = null)
         {
             TestBoot.Configure();
-            var unit = new BattleUserUnitDataRecord
-            {
-                unitMstId = 1, skillMstId = 7, skillLevel = 4, skillAttack = 45, skillPower = 2.25f, skillCoolTime = 7.5f,
-                hp = 350, attack = 120, defense = 80, breaks = 3, jump = 6, element = 2, unitSize = 1.2f, power = 2.5f, bounce = 0.9f, elementCorrection = 1.5f,
-            };
+            units = units ?? new List<BattleUserUnitDataRecord> { Fighter(0, (int)ElementType.Water) };
             var abilities = new AbilityMstEntity();
             abilities.SetUnitAbilityTrapDurabilityMst(new List<UnitAbilityTrapDurabilityMstRecord> { new UnitAbilityTrapDurabilityMstRecord { abilityMstId = 11, trapType = (int)BattleTrapType.Bomb, rate = 30 } });
             abilities.SetUnitAbilityTrapAttackMst(new List<UnitAbilityTrapAttackMstRecord>());
-            abilities.SetUnitAbilityElementAttackMst(new List<UnitAbilityElementAttackMstRecord>());
-            abilities.SetUnitAbilityElementDefenseMst(new List<UnitAbilityElementDefenseMstRecord>());
+            abilities.SetUnitAbilityElementAttackMst(new List<UnitAbilityElementAttackMstRecord> { new UnitAbilityElementAttackMstRecord { abilityMstId = 31, elementType = (int)ElementType.Fire, addRateAttack = 25 } });
+            abilities.SetUnitAbilityElementDefenseMst(new List<UnitAbilityElementDefenseMstRecord> { new UnitAbilityElementDefenseMstRecord { abilityMstId = 32, elementType = (int)ElementType.Water, subRateAttack = 10 } });
             abilities.SetUnitAbilityBreakMst(new List<UnitAbilityBreakMstRecord>());
             abilities.SetUnitAbilityItemEffectkMst(new List<UnitAbilityItemEffectMstRecord>());
             abilities.SetUnitAbilityParameterUpkMst(new List<UnitAbilityParameterUpMstRecord>
@@ -152,13 +222,30 @@ namespace Ralvizo.Tests
                 new UnitAbilityParameterUpMstRecord { abilityMstId = 21, paramType = (int)BattleParameterType.Atk, addValue = 2.7f },
                 new UnitAbilityParameterUpMstRecord { abilityMstId = 22, paramType = (int)BattleParameterType.Pow, addValue = 0.5f },
             });
-            var sets = new[] { (AbilityType.TrapDurability, 11), (AbilityType.ParameterUp, 21), (AbilityType.ParameterUp, 22) }
+            var sets = new[] { (AbilityType.TrapDurability, 11), (AbilityType.ParameterUp, 21), (AbilityType.ParameterUp, 22), (AbilityType.ElementAttack, 31), (AbilityType.ElementDefense, 32) }
                 .Select(s => new UnitAbilitySetMstRecord { unitMstId = 1, abilityType = (int)s.Item1, abilityMstId = s.Item2 }).ToList();
             var player = new GameObject("Player").AddComponent<PlayerModel>();
-            player.CreateUnit(new List<BattleUserUnitDataRecord> { unit }, new List<UnitMstRecord> { new UnitMstRecord { unitMstId = 1, unitUniqueId = 100012, rarity = 40 } },
+            if (user != null) player.Initialize(MyUserId, user.isCpu ? -1 : 1, user, null);
+            player.CreateUnit(units, new List<UnitMstRecord> { new UnitMstRecord { unitMstId = 1, unitUniqueId = 100012, rarity = 40 } },
                 new List<UnitSkillMstRecord> { new UnitSkillMstRecord { unitSkillMstId = 7, skillId = 700, number = 3 } }, sets, abilities,
                 new List<BattleCpuMovePatternMstRecord>(), new List<BattleCpuMovePatternDetailMstRecord>());
             return player;
+        }
+
+        const int MyUserId = 101;
+
+        static BattleUserUnitDataRecord Fighter(int userId, int element)
+        {
+            return new BattleUserUnitDataRecord
+            {
+                userId = userId, unitMstId = 1, skillMstId = 7, skillLevel = 4, skillAttack = 45, skillPower = 2.25f, skillCoolTime = 7.5f,
+                hp = 350, attack = 120, defense = 80, breaks = 3, jump = 6, element = element, unitSize = 1.2f, power = 2.5f, bounce = 0.9f, elementCorrection = 1.5f,
+            };
+        }
+
+        static void Wire(object component, string field, object value)
+        {
+            component.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(component, value);
         }
     }
 }
