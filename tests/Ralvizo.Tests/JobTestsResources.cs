@@ -64,10 +64,20 @@ namespace Ralvizo.Tests
                 RunUntil(() => false, 3);
                 Assert.Equal(0.3f, CriAtom.GetCategoryVolume((int)Sound.Type.Bgm));
 
-                sound.SetVolume(Sound.Type.Se, 0.6f);
+                // After the start's change to the home scene: the option page's slider handler, and
+                // the home page's BGM reaching the sound model (which has no source for it here).
+                var load = Application.LoadLevelAsync("MyPageScene");
+                Wait(() => load.isDone);
+                new GameObject("OptionPage").AddComponent<OptionPageController>().SetVolume(Sound.Type.Se, 0.6f);
                 Assert.Equal(0.6f, PlayerPrefs.GetFloat(Sound.KeySoundVolumeSe, -1f));
                 Assert.Equal(0.6f, CriAtom.GetCategoryVolume((int)Sound.Type.Se));
-                Assert.Equal(0.6f, sound.GetVolume(Sound.Type.Se));
+                Assert.Equal(0.6f, SoundManager.Instance.GetVolume(Sound.Type.Se));
+                var heard = "";
+                Application.LogCallback listen = (message, stack, type) => heard += message;
+                Application.logMessageReceived += listen;
+                SoundManager.Instance.Play(Sound.Main.Bgm_Main);
+                Application.logMessageReceived -= listen;
+                Assert.Contains("Bgm_Main", heard);
 
                 Serve("/api/sound/get_sound_main_mst", new SoundMainMstRes { soundMainMstList = new[] { new SoundMainMstRecord { soundMainMstId = 8, cueSheetName = "Main_Event" } } });
                 SoundMainMstRes masters = null;

@@ -3,7 +3,7 @@ using UnityEngine;
 namespace Lorroren.Common {
     /// <summary>
     /// Instance returns the component of type T in the scene, or adds it to a new GameObject named
-    /// after T when there is none.
+    /// after T when there is none; that created one survives scene loads.
     /// </summary>
     public class SingletonMonoBehaviour<T> : MonoBehaviour where T : MonoBehaviour {
         private static T instance;
@@ -14,6 +14,7 @@ namespace Lorroren.Common {
                     instance = (T)FindObjectOfType(typeof(T));
                     if (instance == null) {
                         instance = new GameObject(typeof(T).Name).AddComponent<T>();
+                        DontDestroyOnLoad(instance.gameObject);
                     }
                 }
                 return instance;
