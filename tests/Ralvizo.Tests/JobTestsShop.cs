@@ -1,9 +1,13 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using Lorroren.Http;
 using Lorroren.Purchase;
 using Lorroren.Purchase.Server;
+using Ralvizo.Example;
+using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 
 namespace Ralvizo.Tests
@@ -90,24 +94,103 @@ namespace Ralvizo.Tests
         }
 
         [Fact]
-        public void PrizeExchangeSendsTheCountAndStoresTheUpdatedExchangeCountAndItems()
+        public void MedalExchangePageListsTheExchangesAndATapSendsTheIdAndCountAndStoresTheNewCountAndItems()
         {
             Job(() =>
             {
+                // What the boot's downloads stored: the masters (a stone, two prize units, two open exchanges, 13 for a
+                // limited time) and the user's stones and exchanges, which the page's answers then bring up to date.
+                var now = AppUtilty.Now;
+                foreach (var record in new AppRecordBase[]
+                {
+                    new ItemMstRecord { itemMstId = 5, name = "Red stone", img = "stone_red" },
+                    new UnitMstRecord { unitMstId = 3001, name = "Unit A", image = "3001", rarity = 30, maxRarity = 50, element = 1 },
+                    new UnitMstRecord { unitMstId = 3002, name = "Unit B", image = "3002", rarity = 40, maxRarity = 50, element = 2 },
+                    new PrizeExchangeMstRecord { prizeExchangeMstId = 12, sourceMstId = 5, requiredNum = 10, prizeMstId = 3001, changeLimitNum = 3, startTime = now.AddDays(-1) },
+                    new PrizeExchangeMstRecord { prizeExchangeMstId = 13, sourceMstId = 5, requiredNum = 30, prizeMstId = 3002, startTime = now.AddDays(-1), endTime = now.AddDays(7) },
+                    new UserItemDataRecord { userItemId = 40, userId = UserId, itemMstId = 5, itemNum = 20 },
+                    new UserPrizeExchangeDataRecord { prizeDataId = 1, userId = UserId, prizeExchangeMstId = 12, changedCnt = 0 },
+                })
+                    LocalDBManager.Instance.registrationDataAtLocalDB(record, record.GetType());
+                UnitDataCacheEntity.unitMstList.Clear();
+                Serve("/api/user_data/update_last_login_date", new EmptyRes());
+                Serve("/api/item/get_item_data", new UserItemDataRes { userItemDataList = new[] { new UserItemDataRecord { userItemId = 40, userId = UserId, itemMstId = 5, itemNum = 25 } } });
+                Serve("/api/shop/get_prize_exchange_data", new UserPrizeExchangeDataRes { userPrizeExchangeDataList = new[] { new UserPrizeExchangeDataRecord { prizeDataId = 1, userId = UserId, prizeExchangeMstId = 12, changedCnt = 1 } } });
+                // Unit 3001's icon is on the resource server as a blank PNG; unit 3002's is missing.
+                var images = Path.Combine(Server.DataDir, "resources", "images");
+                Directory.CreateDirectory(images);
+                File.WriteAllText(Path.Combine(images, "placeholders.txt"), CommonConst.UNIT_ICON_PATH + "3001.png\n");
+                ServerData.Prepare(Server.DataDir);
+
+                // StoneChangeScene as its asset holds it: the page, its list with the row prefabs and popups, and the scene's view settings.
+                Assets.Register();
+                BuildData.Instance = Resources.Load(BuildData.AssetName, typeof(BuildData)) as BuildData;
+                var root = new GameObject("StoneChangeScene");
+                root.SetActive(false);
+                SceneKit.Wire(root.AddComponent<SceneRoot>(), root, 0);
+                var page = SceneKit.Child(root, "StoneChangePage", typeof(StoneChangeController)).GetComponent<StoneChangeController>();
+                Func<GameObject, GameObject> withIcon = go =>
+                {
+                    var icon = go.GetComponent<StoneChangeUnitIconView>();
+                    icon.objUnitIconBasePrefab = SceneKit.Child(null, "UnitIconBase", typeof(UnitIcon));
+                    icon.popupUnitIcon = SceneKit.Child(go, "PopupUnitIcon", typeof(UnitIcon));
+                    return go;
+                };
+                Func<string, GameObject> rowPrefab = name =>
+                {
+                    var go = withIcon(SceneKit.Child(null, name, typeof(StoneChangePrefabView), typeof(StoneChangeUnitIconView)));
+                    go.GetComponent<StoneChangePrefabView>().objChangeBtn.AddComponent<Button>();
+                    return go;
+                };
+                var prefabs = SceneKit.Get(page.stoneChangeList, "listPrefab");
+                SceneKit.Set(prefabs, "normal", rowPrefab("StoneChangeNormal"));
+                SceneKit.Set(prefabs, "special", rowPrefab("StoneChangeSpecial"));
+                page.popupExchangeConfirmation = withIcon(SceneKit.Child(page.gameObject, "ExchangeConfirmation", typeof(RectTransform), typeof(PopupInner), typeof(StoneChangePopupView), typeof(StoneChangeUnitIconView)));
+                page.popupExchangeCompletion = SceneKit.Child(page.gameObject, "ExchangeCompletion", typeof(RectTransform), typeof(PopupInner));
+                page.popupMaxExchangeCompletion = SceneKit.Child(page.gameObject, "MaxExchangeCompletion", typeof(RectTransform), typeof(PopupInner));
+                var view = SceneKit.Child(root, "ViewElement", typeof(ViewElementEintity)).GetComponent<ViewElementEintity>();
+                view.spriteListElementIcon = view.spriteListElementFrame = view.spriteListRareStar = SceneKit.Blanks(8);
+                SceneKit.Child(root, "UITweenEntity", typeof(UITweenEntity));
+                var popups = SceneKit.Child(root, "PopupManager", typeof(PopupManager)).GetComponent<PopupManager>();
+                popups.objPopupFrameTitleOffPrefab = SceneKit.Child(null, "PopupFrameTitleOff", typeof(RectTransform), typeof(PopupFrame));
+                popups.objPopupFrameTitleOffPrefab.GetComponent<PopupFrame>().rectTrans = (RectTransform)popups.objPopupFrameTitleOffPrefab.transform;
+                popups.unitDetail.gameObject.SetActive(false);
+                // The scene wakes: the switcher shows its first page.
+                root.SetActive(true);
+
+                Func<StoneChangePrefabView[]> rows = () => page.stoneChangeList.objGrid.GetComponentsInChildren<StoneChangePrefabView>();
+                Wait(() => rows().Length == 2);
+                // Limited-time offers first; each row draws its prize unit, with the icon when it was loaded.
+                Assert.Equal(new[] { "Unit B", "Unit A" }, rows().Select(r => r.unitName.text));
+                Func<StoneChangePrefabView, Sprite> drawn = r => ((Image)SceneKit.Get(r.GetComponentInChildren<UnitIcon>(), "imageUnit")).sprite;
+                Assert.NotNull(drawn(rows()[1]).texture);
+                Assert.Same(SceneKit.Get(rows()[0].GetComponentInChildren<UnitIcon>(), "spriteNullIcon"), drawn(rows()[0]));
+                Assert.Equal("25", rows()[1].stonePossessionNum.text);
+
+                // The exchange tap on row 12, then OK in the confirmation popup.
                 Serve("/api/shop/exec_prize_exchange", new ExecPrizeExchangeDataRes
                 {
-                    userPrizeExchangeDataList = new[] { new UserPrizeExchangeDataRecord { prizeDataId = 1, userId = UserId, prizeExchangeMstId = 12, changedCnt = 3 } },
-                    userItemDataList = new[] { new UserItemDataRecord { userItemId = 40, userId = UserId, itemMstId = 5, itemNum = 7 } },
+                    userPrizeExchangeDataList = new[] { new UserPrizeExchangeDataRecord { prizeDataId = 1, userId = UserId, prizeExchangeMstId = 12, changedCnt = 2 } },
+                    userItemDataList = new[] { new UserItemDataRecord { userItemId = 40, userId = UserId, itemMstId = 5, itemNum = 15 } },
+                    receivedPrizeDataList = new[] { new ExecPrizeExchangeDataRes.ReceivedPrizeDataList { unitData = new UserUnitDataRecord { userUnitDataId = 900, userId = UserId, unitMstId = 3001 } } },
                 });
-                ExecPrizeExchangeDataRes got = null;
-                ShopService.ExecPrizeExchange(12, 3, res => got = res);
-                Wait(() => got != null);
-
+                var row = rows()[1];
+                row.OpenPopUpExchangeConfirmation();
+                page.popupExchangeConfirmation.GetComponent<StoneChangePopupView>().OnClickOKButton();
+                Wait(() => PopupManager.Instance.objListViewingPopup.Contains(page.popupExchangeCompletion));
                 var sent = Request("/api/shop/exec_prize_exchange").PayloadAs<PrizeExchangeReq>();
-                Assert.Equal(12, sent.prizeExchangeMstId);
-                Assert.Equal(3, sent.exchangeNum);
-                Assert.Equal(3, new UserPrizeExchangeDataAccess().GetUserPrizeExchangeData(12).changedCnt);
-                Assert.Equal(7, new UserItemDataAccess().GetDataByUserItemId(40).itemNum);
+                Assert.Equal((12, 1), (sent.prizeExchangeMstId, sent.exchangeNum));
+                Assert.Equal(2, new UserPrizeExchangeDataAccess().GetUserPrizeExchangeData(12).changedCnt);
+                Assert.Equal(15, new UserItemDataAccess().GetDataByUserItemId(40).itemNum);
+                Assert.Equal("15", row.stonePossessionNum.text);
+
+                // A full unit box (2007): the error popup offers expand, merge and sell.
+                Serve("/api/shop/exec_prize_exchange", new[] { new TelvonexResError { domain = "shop", code = 2007, reason = "unit box full" } });
+                row.OpenPopUpExchangeConfirmation();
+                page.popupExchangeConfirmation.GetComponent<StoneChangePopupView>().OnClickOKButton();
+                Wait(() => UnityEngine.Object.FindObjectsOfType<AppErrorPopupController>().Length > 0);
+                Assert.Equal(new[] { "拡張", "合成", "売却" }, UnityEngine.Object.FindObjectOfType<AppErrorPopupController>().GetComponentsInChildren<AppErrorButton>().Select(b => b.TextButton.text));
+                Assert.Equal(2, new UserPrizeExchangeDataAccess().GetUserPrizeExchangeData(12).changedCnt);
             });
         }
 

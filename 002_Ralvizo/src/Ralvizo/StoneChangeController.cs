@@ -71,7 +71,7 @@ namespace Ralvizo
                     text = current.PrizeExchangeMst.prizeExchangeMstId.ToString();
                     if (current.SourceMst != null)
                     {
-                        prefabNames.Add(current.SourceMst.img);
+                        prefabNames.Add(current.PrizeMst.image + ".png");
                         continue;
                     }
                     Debug.LogWarning(text);
@@ -83,10 +83,10 @@ namespace Ralvizo
                 yield return StartCoroutine(textureLoader.LoadMultipleData(CommonConst.UNIT_ICON_PATH, prefabNames));
                 foreach (StoneChangeListModel current2 in tempList)
                 {
-                    Texture2D texture2D = textureLoader.texture2Ds[current2.SourceMst.img];
+                    Texture2D texture2D = textureLoader.texture2Ds[current2.PrizeMst.image + ".png"];
                     // The pivot is placed at the sprite's centre and the sprite covers the whole
                     // texture.
-                    Sprite unitIconSprite = Sprite.Create(texture2D, new Rect(0f, 0f, texture2D.width, texture2D.height), new Vector2(0.5f, 0.5f));
+                    Sprite unitIconSprite = (texture2D != null) ? Sprite.Create(texture2D, new Rect(0f, 0f, texture2D.width, texture2D.height), new Vector2(0.5f, 0.5f)) : null;
                     SetCreateUnitCell(unitIconSprite, current2);
                 }
             }
