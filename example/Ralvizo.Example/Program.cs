@@ -28,6 +28,7 @@ namespace Ralvizo.Example
             {
                 Console.WriteLine("[host] server: RALVIZO_HOST_MAP=" + Environment.GetEnvironmentVariable("RALVIZO_HOST_MAP"));
             }
+            int code;
             using (server)
             {
                 var host = new BootHost();
@@ -37,8 +38,12 @@ namespace Ralvizo.Example
                 Console.WriteLine(end == BootEnd.HomeReached
                     ? "[host] the home page was reached (" + host.Frames + " frames" + logged + ")"
                     : "[host] the boot stopped: " + end + (host.Shown != null ? " (" + host.Shown.Replace("\n", " ") + ")" : "") + logged);
-                return end == BootEnd.HomeReached ? 0 : 1;
+                code = end == BootEnd.HomeReached ? 0 : 1;
             }
+            // As the player does when it quits, the process ends with the threads the game started
+            // (the Fluentd logger's worker is a foreground thread that nothing here quits).
+            Environment.Exit(code);
+            return code;
         }
     }
 }

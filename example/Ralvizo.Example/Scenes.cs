@@ -8,12 +8,13 @@ namespace Ralvizo.Example
 {
     public static class Scenes
     {
-        /// <summary>The first scene: its root (TopScene) with the pages TopPage and TransferInputPage.</summary>
+        /// <summary>The first scene: its root (TopScene) with the pages TopPage and TransferInputPage, and the logger (LoggerComponent).</summary>
         public static GameObject TopScene()
         {
             var root = Root("TopScene", typeof(TopScene));
             var top = SceneKit.Child(root, "TopPage", typeof(TopPageController));
             SceneKit.Child(root, "TransferInputPage", typeof(TransferInputController));
+            SceneKit.Child(root, "LoggerComponent", typeof(Lorroren.Loggers.LoggerComponent));
             var controller = top.GetComponent<TopPageController>();
             var events = (EventInfoController)SceneKit.Get(SceneKit.Get(controller, "mainContents"), "eventInfoController");
             events.EventInfoRoot = SceneKit.Prefab("Prefabs/EventInfo/EventInfoRoot", typeof(RectTransform), typeof(EventInfoRootView), typeof(EventInfoRootController));

@@ -80,30 +80,37 @@ namespace Ralvizo.Tests
 
         [Fact]
         // The loggers' calls are kept only where ENABLE_VALBETEC is defined, as in the game's files.
-        public void GameLoggerLinesReachTheConsoleWithTheirTagWhileLoggingIsActive()
+        public void GameLoggerLinesReachFluentdWithTheirTagWhileAHostIsSetAndNoMoreOnceItIsCleared()
         {
             OnMainThread(() =>
             {
-                StandInHost.RunFrames(1);
-                var console = Console.Out;
-                var captured = new StringWriter();
-                Console.SetOut(captured);
-                try
+                using (var fluentd = new System.Net.Sockets.UdpClient(new System.Net.IPEndPoint(System.Net.IPAddress.Loopback, 0)))
                 {
-                    ValbeTec.StaticUnityLoggerT<Debug>.Log("job line");
-                    ValbeTec.StaticUnityLoggerT<Lorroren.Purchase.PurchaseLogger>.LogWarning("store line");
-                    ValbeTec.UnityLogManager.Active = false;
-                    ValbeTec.StaticUnityLoggerT<Debug>.Log("silent line");
+                    fluentd.Client.ReceiveTimeout = 1500;
+                    Func<string> next = () =>
+                    {
+                        try { var from = new System.Net.IPEndPoint(0, 0); return System.Text.Encoding.UTF8.GetString(fluentd.Receive(ref from)); }
+                        catch (System.Net.Sockets.SocketException) { return null; }
+                    };
+                    StandInHost.RunFrames(1);
+                    PlayerPrefs.SetString("LorrorenLogger.debug.FluentdHost", "127.0.0.1");
+                    PlayerPrefs.SetInt("LorrorenLogger.debug.FluentdPort", ((System.Net.IPEndPoint)fluentd.Client.LocalEndPoint).Port);
+                    PlayerPrefs.SetString("LorrorenLogger.debug.DeviceId", "test-device");
+                    new GameObject("TopScene").AddComponent<Lorroren.Loggers.LoggerComponent>();
+                    StandInHost.RunFrames(1);
+                    Debug.Log("job line");
+                    string datagram;
+                    do datagram = next(); while (datagram != null && !datagram.Contains("job line"));
+                    Assert.NotNull(datagram);
+                    Assert.Contains("\"deviceName\":\"test-device\",\"entry\":{", datagram);
+                    Assert.Contains("\"origin\":\"Unity\",\"level\":\"Debug\",\"tag\":\"Ralvizo\",\"message\":\"job line\",", datagram);
+
+                    PlayerPrefs.SetString("LorrorenLogger.debug.FluentdHost", "");
+                    new GameObject("TopScene").AddComponent<Lorroren.Loggers.LoggerComponent>();
+                    StandInHost.RunFrames(1);
+                    Debug.Log("silent line");
+                    while ((datagram = next()) != null) Assert.DoesNotContain("silent line", datagram);
                 }
-                finally
-                {
-                    ValbeTec.UnityLogManager.Active = true;
-                    Console.SetOut(console);
-                }
-                var text = captured.ToString();
-                Assert.Contains("[Log] [Ralvizo] job line", text);
-                Assert.Contains("[Warning] [Purchase] store line", text);
-                Assert.DoesNotContain("silent line", text);
             });
         }
     }

@@ -3,8 +3,10 @@ using System;
 namespace ValbeTec
 {
     /// <summary>
-    /// Switches of the native (Android) log side: whether native entries are collected and carry
-    /// stack traces, and whether the system log stays on. Collected entries go to OnLog.
+    /// Stand-in for the switches of the native (Android) log side: whether native entries are
+    /// collected and carry stack traces, and whether the system log stays on. The native log bridge
+    /// that would collect the entries is not part of this build, so nothing raises OnLog: the
+    /// switches are only kept.
     /// </summary>
     public static class AndroidLogManager
     {
