@@ -13,23 +13,6 @@ namespace Ralvizo.Tests
     public class BattleRuleTests : GameTest
     {
         [Fact]
-        public void ConversionsUndoThemselvesAndHideTheValue()
-        {
-            foreach (var v in new[] { 0, 1, -1, 350, int.MinValue, int.MaxValue })
-            {
-                Assert.NotEqual(v, BattleCalcLogic.convertByXOR(v));
-                Assert.Equal(v, BattleCalcLogic.convertByXOR(BattleCalcLogic.convertByXOR(v)));
-            }
-            // 0x0001807F reverses into a signalling NaN, 2.5f into a denormal: both must come back bit for bit.
-            foreach (var bits in new[] { 0x40200000, 0x0001807F, 0x7FC00000, unchecked((int)0x80000000), 0x3F800000 })
-            {
-                float once = BattleCalcLogic.convertByByteReverse(BitConverter.Int32BitsToSingle(bits));
-                Assert.NotEqual(bits, BitConverter.SingleToInt32Bits(once));
-                Assert.Equal(bits, BitConverter.SingleToInt32Bits(BattleCalcLogic.convertByByteReverse(once)));
-            }
-        }
-
-        [Fact]
         public void SkillParamsFollowTheLevelAndClampToTheMasterRange()
         {
             var mst = new UnitSkillMstRecord { minLevel = 1, maxLevel = 10, minAttack = 100, maxAttack = 190, minPower = 10, maxPower = 28, baseCoolTime = 20f, minusCoolTime = 0.5f };

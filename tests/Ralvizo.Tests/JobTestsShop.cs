@@ -4,6 +4,7 @@ using System.Linq;
 using Lorroren.Http;
 using Lorroren.Purchase;
 using Lorroren.Purchase.Server;
+using Ralvizo.Example;
 using Xunit;
 
 namespace Ralvizo.Tests
@@ -53,6 +54,7 @@ namespace Ralvizo.Tests
                 Serve("/api/purchase/google_play/product_list", new PurchaseShopRes { list = new[] { new PurchaseShopRes.Product { productId = "dia_100", paidCoin = 100, price = 120 } } });
                 Serve("/api/purchase/google_play/start", new PurchasePayloadRes { nonce = "n-1" });
                 Serve("/api/purchase/google_play/add_coin", new PurchaseProvideRes { code = PurchaseResultCode.Complete });
+                Serve("/api/app_version/get_app_version_mst", new AppVersionMstRes { appVersionMstRecord = new AppVersionMstRecord { betaFlag = CommonConst.APP_BETAFLAG_CBT } });
 
                 PurchaseAgeLimitationStatus status = null;
                 PurchaseAgeLimitationManager.GetStatus(s => status = s);
@@ -68,7 +70,17 @@ namespace Ralvizo.Tests
                 Assert.Equal(2L, Convert.ToInt64(answer["purchaseAgeLimitationMstId"]));
                 Assert.Equal("dia_100", shop.list.Single().productId);
 
-                // The store stand-in never reports a payment: the nonce is fetched, nothing is credited.
+                // The shop page sets the store up: the store stand-in's setup reply (billing unavailable)
+                // reaches the setup receiver, and the page shows its no-data title instead of a list.
+                new UnityEngine.GameObject("PopupManager").AddComponent<PopupManager>();
+                var page = SceneKit.Child(null, "PurchasePage", typeof(PurchaseController)).GetComponent<PurchaseController>();
+                page.ObjNoDataTitle.SetActive(false);
+                page.Show();
+                Assert.True(page.ObjNoDataTitle.activeSelf);
+                UnityEngine.Object.Destroy(page.gameObject);
+
+                // The store stand-in answers a purchase with billing unavailable: the nonce is fetched,
+                // the payment ends in an error, nothing is paid or credited.
                 var listener = new Listener();
                 PurchaseManager.AddPurchaseEventListener(listener);
                 try
@@ -79,7 +91,7 @@ namespace Ralvizo.Tests
                     ICollection<PaymentResult> paid = null;
                     PurchaseManager.GetPaidPayments(p => paid = p);
                     Assert.Empty(paid);
-                    Assert.Equal(new[] { "started dia_100" }, listener.Events);
+                    Assert.Equal(new[] { "started dia_100", "finished Error" }, listener.Events);
                     Assert.Null(Request("/api/purchase/google_play/add_coin"));
                 }
                 finally

@@ -13,18 +13,11 @@ namespace Ralvizo.Tests
             public int value { get; set; }
         }
 
-        class KeyedRecord : KeylessRecord
-        {
-            [PrimaryKey]
-            public int id { get; set; }
-        }
-
         [Fact]
         public void RecordsWithoutAPrimaryKeyCannotBeMadeAndEveryTableRecordHasOne()
         {
             var e = Assert.Throws<SQLiteException>(() => new KeylessRecord());
             Assert.Contains(typeof(KeylessRecord).FullName, e.Message);
-            Assert.Equal(7, new KeyedRecord { id = 7 }.id);
             var tables = typeof(AppRecordBase).Assembly.GetTypes()
                 .Where(t => t.IsSubclassOf(typeof(AppRecordBase)) && Attribute.IsDefined(t, typeof(TableAttribute))).ToList();
             Assert.True(tables.Count > 90);

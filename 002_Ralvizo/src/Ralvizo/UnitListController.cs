@@ -69,7 +69,7 @@ namespace Ralvizo
         /// <summary>タップされたユニットのデータ</summary>
         private UnitIconButtonView showDetailUnit;
         /// <summary>ユニットのテスクチャデータ一覧</summary>
-        public IDictionary<String, Texture2D> iconTexture;
+        public IDictionary<String, Texture2D> iconTexture = new Dictionary<String, Texture2D>();
         /// <summary>ユニットのマスターデータキャッシュ</summary>
         public UnitMstCashModel mstCashModelList = new UnitMstCashModel();
         /// <summary>ユーザ情報</summary>

@@ -62,7 +62,7 @@ namespace Ralvizo
         /// <summary>
         /// ユニットアイコンの画像.
         /// </summary>
-        public IDictionary<string, Texture2D> iconTexture;
+        public IDictionary<string, Texture2D> iconTexture = new Dictionary<string, Texture2D>();
 
         /// <summary>
         /// OKボタン.

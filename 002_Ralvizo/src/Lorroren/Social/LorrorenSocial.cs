@@ -2,22 +2,21 @@ using System;
 using UnityEngine;
 
 /// <summary>
-/// Stand-in for the wrapper of the platform's achievement service (sign-in, achievements), which
-/// is not part of this build: every call is logged and reports failure (false) to its callback.
-/// Global namespace, like its subclass SocialSample.
+/// The project's wrapper of the platform's achievement service (sign-in, achievements): hands each
+/// call on to UnityEngine.Social and passes its answer to the callback. Unity's Social has no
+/// reset of achievements, so a reset answers false. Global namespace, like its subclass
+/// SocialSample.
 /// </summary>
 public class LorrorenSocial : MonoBehaviour
 {
     public void Authenticate(Action<bool> callback)
     {
-        Debug.Log("[LorrorenSocial] Authenticate");
-        callback(false);
+        Social.localUser.Authenticate(callback);
     }
 
     public void ReportProgress(string achievementId, double progress, Action<bool> callback)
     {
-        Debug.Log(string.Format("[LorrorenSocial] ReportProgress achievementId={0}, progress={1}", achievementId, progress));
-        callback(false);
+        Social.ReportProgress(achievementId, progress, callback);
     }
 
     public void ResetAllAchievements(Action<bool> callback)

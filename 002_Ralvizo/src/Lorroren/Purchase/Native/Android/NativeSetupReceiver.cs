@@ -33,7 +33,7 @@ namespace Lorroren.Purchase.Native.Android {
         // its handle stays allocated.
         var values = message.Split('@');
         if (values.Length == 2) {
-          var ptr = (IntPtr)Convert.ToInt32(values[1]);
+          var ptr = new IntPtr(Convert.ToInt64(values[1]));
           var gcHandle = GCHandle.FromIntPtr(ptr);
           var callback = gcHandle.Target as Action<SetupRes>;
           try {
