@@ -1,6 +1,7 @@
 // Stand-in for Unity's UnityEngine.WWW (no Unity here): real HTTP through HttpClient (every URL goes
 // through StandInHost.MapUrl), local files for file:// URLs and plain paths. An HTTP request is done
-// in the frame after it started (StandInHost waits for it); a file is read at once.
+// in the frame after it started (StandInHost waits for it), or once isDone is asked after its answer
+// came (as in Unity, a blocking wait may spin on isDone); a file is read at once.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -79,7 +80,7 @@ namespace UnityEngine
 
         public override bool keepWaiting { get { return !done; } }
         public string url { get { return requestUrl; } }
-        public bool isDone { get { return done; } }
+        public bool isDone { get { if (!done && task != null && task.IsCompleted) Complete(); return done; } }
         public float progress { get { return done ? 1f : 0f; } }
         public string error { get { return err; } }
         public byte[] bytes { get { return done ? data ?? new byte[0] : new byte[0]; } }

@@ -1,6 +1,12 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
+using Lorroren.Common;
+using Lorroren.ResourceManager;
+using Ralvizo.Example;
+using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 
 namespace Ralvizo.Tests
@@ -13,33 +19,124 @@ namespace Ralvizo.Tests
             return new RelationshipDataRecord { relationshipDataId = id, userId = target, targetUserId = target, relationship = relationship, name = name, lastLoginTime = new DateTime(2020, 1, id, 0, 0, 0, DateTimeKind.Utc) };
         }
 
+        static readonly byte[] BlankPng = Convert.FromBase64String("iVBORw0KGgoAAAANSUhEUgAAAAEAAAABCAYAAAAfFcSJAAAADUlEQVR42mNkYPhfDwAChwGA60e6kgAAAABJRU5ErkJggg==");
+
+        /// <summary>Puts a blank image on the resource server where the client looks for a texture.</summary>
+        void PublishTexture(string filePath)
+        {
+            var url = DefaultContainer.Resolve<IResourceServerConfig>().GetServerUrl(ResourceCategory.Texture, filePath);
+            var path = Path.Combine(Server.DataDir, new Uri(url).AbsolutePath.TrimStart('/'));
+            Directory.CreateDirectory(Path.GetDirectoryName(path));
+            File.WriteAllBytes(path, BlankPng);
+        }
+
+        static T Page<T>(GameObject scene, string name) where T : Component
+        {
+            return SceneKit.Child(scene, name, typeof(T)).GetComponent<T>();
+        }
+
         [Fact]
-        public void FriendRequestIsSentUnstoredAndAnAcceptMovesTheStoredRelationToAccept()
+        public void FriendRequestPageShowsRequestsWithIconsAcceptsOneAndTheFriendListBuiltAgainShowsIt()
         {
             Job(() =>
             {
-                Serve("/api/relationship/get_relationship_data", new RelationshipDataSelectRes { relationshipDataList = new[] { Relation(1, 88, "REQUEST"), Relation(2, 89, "REQUEST") } });
-                Serve("/api/relationship/set_relationship_data_request", new RelationshipUpdateRes { result = true, relationshipDataList = new[] { Relation(3, 90, "REQUEST") } });
-                Serve("/api/relationship/set_relationship_data_accept", new RelationshipUpdateRes { result = true, relationshipDataList = new[] { Relation(1, 88, "ACCEPT") } });
-                var access = new FriendDataAccess();
+                var login = new DateTime(2024, 5, 1, 0, 0, 0, DateTimeKind.Utc);
+                Func<int, int, string, RelationshipDataRecord> relation = (target, unit, relationship) => new RelationshipDataRecord
+                {
+                    relationshipDataId = target, userId = target, targetUserId = target, relationship = relationship, name = "u" + target,
+                    unitMstId = unit, friendMeterRewardCurrentCount = 1, lastLoginTime = login.AddHours(target),
+                };
+                Serve("/api/user_data/update_last_login_date", new EmptyRes());
+                Serve("/api/relationship/get_relationship_data", new RelationshipDataSelectRes { relationshipDataList = new[] { relation(87, 501, "ACCEPT"), relation(88, 501, "REQUEST"), relation(89, 502, "REQUEST") } });
+                Serve("/api/relationship/set_relationship_data_accept", new RelationshipUpdateRes { result = true, relationshipDataList = new[] { relation(88, 501, "ACCEPT") } });
+                var db = SingletonMonoBehaviour<LocalDBManager>.Instance;
+                db.LocalInsertData<UserDataRecord>(new UserDataRecord { userId = UserId, maxFriend = 30 });
+                db.LocalInsertData<UnitMstRecord>(new UnitMstRecord { unitMstId = 501, image = "u501", rarity = 30, maxRarity = 50, element = 1 });
+                db.LocalInsertData<UnitMstRecord>(new UnitMstRecord { unitMstId = 502, image = "u502", rarity = 30, maxRarity = 50, element = 2 });
+                db.LocalInsertData<FriendMeterRewardMstRecord>(new FriendMeterRewardMstRecord { friendMeterRewardMstId = 1, friendMeterFullTankCount = 1, friendMeterTotalPointCount = 100 });
+                PublishTexture("unit/icon/u501.png");
+                PublishTexture("unit/icon/u502.png");
 
-                RelationshipDataSelectRes list = null;
-                FriendService.GetRelationshipData(res => list = res, null);
-                Wait(() => list != null);
-                Assert.Equal(2, access.GetRelationshipDataCount("REQUEST"));
+                // The friend scene as the host holds it: view settings, popups and the pages.
+                var scene = new GameObject("FriendScene");
+                var view = Page<ViewElementEintity>(scene, "ViewElement");
+                view.strUnitIconImagePath = "unit/icon/";
+                view.spriteListElementIcon = SceneKit.Blanks(8);
+                view.spriteListElementFrame = SceneKit.Blanks(8);
+                view.spriteListRareStar = SceneKit.Blanks(8);
+                var popups = Page<PopupManager>(scene, "PopupManager");
+                popups.unitDetail.gameObject.SetActive(false);
+                popups.objPopupFramePrefab = SceneKit.Prefab("Prefabs/Common/PopupFrame", typeof(RectTransform), typeof(PopupFrame));
+                popups.objPopupFramePrefab.GetComponent<PopupFrame>().rectTrans = (RectTransform)popups.objPopupFramePrefab.transform;
+                Page<ColosseumIconLoader>(scene, "ColosseumIconLoader");
+                Page<UITweenEntity>(scene, "UITweenEntity");
+                var icon = SceneKit.Prefab("Prefabs/UnitIcon", typeof(RectTransform), typeof(UnitIcon));
 
-                RelationshipUpdateRes requested = null;
-                FriendService.SetRelationshipDataRequest(90, null, res => requested = res);
-                Wait(() => requested != null);
-                Assert.Equal(90, Request("/api/relationship/set_relationship_data_request").PayloadAs<RelationshipUpdateReq>().targetUserId);
-                Assert.Null(access.GetRelationshipDataByUserId(90));
+                var requestPage = Page<FriendRequestController>(scene, "FriendRequestPage");
+                var requests = SceneKit.Child(requestPage.gameObject, "UserList", typeof(FriendRequestUserList)).GetComponent<FriendRequestUserList>();
+                requestPage.objUserList = requests.gameObject;
+                requests.objListPrefab = SceneKit.Prefab("Prefabs/Friend/RequestRow", typeof(RectTransform), typeof(FriendRequestUserListPrefab));
+                requests.objListPrefab.GetComponent<FriendRequestUserListPrefab>().objUnitIconBasePrefab = icon;
+                requests.buttonAllBundle.gameObject.AddComponent<Button>();
+                requests.popupButton.objPopupInner = SceneKit.Child(requests.gameObject, "UserDetail", typeof(RectTransform), typeof(FriendRequestUserDetail));
+                requests.popupButton.objPopupInner.GetComponent<FriendRequestUserDetail>().popupUserDetail.friendRequestUserList = requests;
+                SceneKit.Wire(requests.buttonAllBundle.objPopupInner.AddComponent<FriendRequestPopBundleControl>(), requests.buttonAllBundle.objPopupInner, 0);
 
-                RelationshipUpdateRes accepted = null;
-                FriendService.SetRelationshipDataAccept(new RelationshipUpdateReq { targetUserId = 88 }, res => accepted = res, null);
-                Wait(() => accepted != null);
+                var listPage = Page<FriendListController>(scene, "FriendListPage");
+                listPage.objListPrefab = SceneKit.Prefab("Prefabs/Friend/FriendRow", typeof(RectTransform), typeof(Button), typeof(FriendListButtonView));
+                listPage.objListPrefab.GetComponent<FriendListButtonView>().objUnitIconBasePrefab = icon;
+
+                // The friend top page fetches the relations; it hands its parameters on to the pages it opens.
+                RelationshipDataSelectRes fetched = null;
+                FriendService.GetRelationshipData(res => fetched = res, null);
+                Wait(() => fetched != null);
+                var parameters = new object[] { null };
+
+                requestPage.Show(parameters);
+                Func<FriendRequestUserListPrefab[]> requestRows = () => requests.objGrid.GetComponentsInChildren<FriendRequestUserListPrefab>();
+                Func<UnitIcon, Texture2D> shown = unitIcon => ((Image)SceneKit.Get(unitIcon, "imageUnit")).sprite.texture;
+                Wait(() => requestRows().Length == 2);
+                Assert.Equal("2", requests.textFriendNum.text);
+                Assert.Equal(new[] { "u89", "u88" }, requestRows().Select(r => r.textName.text));
+                Assert.Equal(new[] { requests.UnitIconTexture["unit/icon/u502.png"], requests.UnitIconTexture["unit/icon/u501.png"] }, requestRows().Select(r => shown(r.unitIcon)));
+                Assert.Equal(1, requests.UnitIconTexture["unit/icon/u502.png"].width); // the served 1x1 image
+
+                // Back on the top page and on to the friend list, with the icons the request page holds.
+                parameters[0] = requests.UnitIconTexture;
+                listPage.Show(parameters);
+                Func<FriendListButtonView[]> friendRows = () => listPage.objGrid.GetComponentsInChildren<FriendListButtonView>();
+                Wait(() => friendRows().Length == 1);
+
+                // Approve 88 in its detail popup, holding the user id as the row of 88 opens it (the
+                // popup's unit panel, which needs skill and ability masters, is left out).
+                var detail = requests.popupButton.objPopupInner.GetComponent<FriendRequestUserDetail>().popupUserDetail;
+                detail.UserId = 88;
+                var approved = Page<PopupButton>(scene, "ApprovedButton");
+                approved.objPopupInner.AddComponent<RectTransform>();
+                approved.objPopupInner.AddComponent<PopupInner>();
+                detail.OnClickSetRelationshipAcceptButton(approved);
+                Wait(() => requestRows().Length == 1);
                 Assert.Equal(88, Request("/api/relationship/set_relationship_data_accept").PayloadAs<RelationshipUpdateReq>().targetUserId);
-                Assert.Equal(1, access.GetRelationshipDataCount("REQUEST"));
-                Assert.Equal(new[] { 88 }, access.GetFriendDataListSortPager("ACCEPT", 0, 10).Select(r => r.targetUserId));
+                Assert.Equal("1", requests.textFriendNum.text);
+
+                // The friend list built again (sort) shows 88, with the icon it shares with 87 (rows take
+                // icons from the table held before the load), and loads the list's icons without a throw.
+                var thrown = new List<string>();
+                Application.LogCallback onLog = (message, stack, type) => { if (type == LogType.Exception) thrown.Add(message); };
+                Application.logMessageReceived += onLog;
+                try
+                {
+                    listPage.FriendListSortRank(false);
+                    Wait(() => friendRows().Length == 2);
+                    RunUntil(() => false, 10);
+                }
+                finally
+                {
+                    Application.logMessageReceived -= onLog;
+                }
+                Assert.Empty(thrown);
+                Assert.Equal(new[] { "u87", "u88" }, friendRows().Select(r => r.textPlayerName.text).OrderBy(n => n));
+                Assert.All(friendRows(), r => Assert.Same(listPage.UnitIconTexture["unit/icon/u501.png"], shown(r.unitIcon)));
             });
         }
 

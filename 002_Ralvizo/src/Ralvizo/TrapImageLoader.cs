@@ -1,11 +1,12 @@
 using System.Collections;
 using System.Collections.Generic;
-using Lorroren.ResourceManager;
+using System.IO;
 
 namespace Ralvizo
 {
     /// <summary>
-    /// Downloads trap icon files by path. Every instance shares one count of loads in flight, so a
+    /// Loads trap icons, given by path (icon folder + trap id + ".png"), into TrapIconLoader's cache,
+    /// where GetTrapSprite reads them. Every instance shares one count of loads in flight, so a
     /// new loader can be made just to ask whether all requested icons have arrived.
     /// </summary>
     public class TrapImageLoader
@@ -33,10 +34,8 @@ namespace Ralvizo
 
         private static IEnumerator load(string trapImagePath)
         {
-            using (TextureLoader loader = new TextureLoader(new List<string> { trapImagePath }))
-            {
-                yield return RalvizoSingletonMonoBehaviour<TrapIconLoader>.Instance.StartCoroutine(loader);
-            }
+            int trapId = int.Parse(Path.GetFileNameWithoutExtension(trapImagePath));
+            yield return RalvizoSingletonMonoBehaviour<TrapIconLoader>.Instance.StartCoroutine(RalvizoSingletonMonoBehaviour<TrapIconLoader>.Instance.LoadTrapSpriteFromServer(trapId));
             loadingCount--;
         }
     }

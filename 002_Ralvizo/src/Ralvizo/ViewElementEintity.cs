@@ -20,7 +20,7 @@ namespace Ralvizo
         }
 
         /// <summary>
-        /// 読み込み済みテクスチャローダーのキャッシュ
+        /// 読み込み済みテクスチャローダーのキャッシュ (無いキーはその場で読み込んでキャッシュする)
         /// </summary>
         public class SpriteCache
         {
@@ -33,6 +33,10 @@ namespace Ralvizo
 
             public bool TryGetAsset(string key, out TextureLoader loader)
             {
+                if (!cache.TryGetValue(key, out loader) && (loader = new TextureLoader()).LoadSync<Texture2D>(key) != null)
+                {
+                    cache.Add(key, loader);
+                }
                 return cache.TryGetValue(key, out loader);
             }
         }

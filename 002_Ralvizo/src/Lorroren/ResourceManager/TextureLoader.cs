@@ -111,6 +111,10 @@ namespace Lorroren.ResourceManager
 
 		public IEnumerator Load(IEnumerable<string> filePaths)
 		{
+			if (this.Activated)
+			{
+				return this.loadMore(filePaths.Where(filePath => !this.contents.ContainsKey(filePath)).ToList());
+			}
 			foreach (var filePath in filePaths)
 			{
 				this.Add(filePath);
@@ -141,8 +145,9 @@ namespace Lorroren.ResourceManager
 			}
 		}
 
-		public IEnumerator LoadUnitSmallWithGuid(string filePath, IEnumerable guids)
+		public IEnumerator LoadUnitSmallWithGuid(string image, IEnumerable guids)
 		{
+			var filePath = Ralvizo.RalvizoSingletonMonoBehaviour<Ralvizo.ViewElementEintity>.Instance.strUnitIconImagePath + image + ".png";
 			this.Add(filePath);
 			yield return this.waitLoaded();
 			var loaded = this.getContent(filePath);
@@ -179,8 +184,8 @@ namespace Lorroren.ResourceManager
 		}
 
 		/// <summary>
-		/// Loads one file at once, blocking, from the local cache or else from the server, and
-		/// caches it.
+		/// Loads one file at once, blocking, from the local cache or else from the server, caches it
+		/// and holds it as this loader's Asset.
 		/// </summary>
 		public T LoadSync<T>(string filePath) where T : UnityEngine.Object
 		{
@@ -210,7 +215,25 @@ namespace Lorroren.ResourceManager
 				}
 				ResourceEntryRepository.Update(entry);
 			}
-			return ResourceContent.CreateTexture(bytes) as T;
+			var texture = ResourceContent.CreateTexture(bytes);
+			(this.contents ?? (this.contents = new Dictionary<string, Texture2D>()))[filePath] = texture;
+			return texture as T;
+		}
+
+		/// <summary>
+		/// A started loader takes no more paths: the ones it doesn't hold yet are loaded by a loader
+		/// of their own, and their textures join this loader's.
+		/// </summary>
+		private IEnumerator loadMore(ICollection<string> filePaths)
+		{
+			using (var loader = new TextureLoader(filePaths))
+			{
+				yield return loader;
+				foreach (var loaded in loader.DetachContents())
+				{
+					this.contents[loaded.Key] = loaded.Value;
+				}
+			}
 		}
 
 		private IEnumerator waitLoaded()
