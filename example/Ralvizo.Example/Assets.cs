@@ -14,7 +14,8 @@ namespace Ralvizo.Example
             StandInHost.RegisterResource(BuildData.AssetName, build);
             StandInHost.RegisterResource("AssetBundleManifest", new AssetBundleManifest());
 
-            SceneKit.Prefab(SoundManager.PREFAB_PATH, typeof(CriAtom));
+            // The sound sources live under this prefab's copy and are used on every scene.
+            SceneKit.Prefab(SoundManager.PREFAB_PATH, typeof(CriAtom)).GetComponent<CriAtom>().dontDestroyOnLoad = true;
 
             SceneKit.Prefab("App/Prefabs/Error/ErrorPopup", typeof(AppErrorPopupController));
             ErrorButton("ErrorButtonOK", AppErrorHandler.PopupButtonStyle.OK);

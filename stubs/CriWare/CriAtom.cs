@@ -61,6 +61,13 @@ public class CriAtom : MonoBehaviour
     static readonly Dictionary<int, float> categoryVolumes = new Dictionary<int, float>();
 
     public string acfFile = "";
+    // The inspector's "Dont Destroy On Load" of the component: a prefab that ticks it outlives scene loads.
+    public bool dontDestroyOnLoad = false;
+
+    void Awake()
+    {
+        if (dontDestroyOnLoad) DontDestroyOnLoad(gameObject);
+    }
 
     public static CriAtomCueSheet AddCueSheet(string name, string acbFile, string awbFile, CriAtomExAcb binder = null)
     {

@@ -68,7 +68,7 @@ namespace UnityEngine
             foreach (var go in objects.ToList())
                 if (!go.destroyed && go.transform.parentT == null) Life.DestroyNow(go);
             objects.Clear(); live.Clear(); pendingStart.Clear(); doomed.Clear(); nextFrame.Clear(); resources.Clear();
-            foreach (var w in requests) w.Dispose();
+            foreach (var w in requests.ToList()) w.Dispose();
             requests.Clear();
             Routines.Clear();
             time = realTime = levelLoadTime = 0;

@@ -45,7 +45,8 @@ namespace Ralvizo.Tests
 
         // What a test leaves behind that a fresh app process would not have: operation schedulers
         // whose loops ran on objects StandInHost.Reset destroyed (on a phone they live as long as the
-        // app), the retry popups TopScene registers, the open entry database and the cached user id.
+        // app), the retry popups TopScene registers, the open entry database, the cached user id and
+        // the unit master caches.
         static void FreshProcessState()
         {
             foreach (var type in typeof(OperationScheduler<>).Assembly.GetTypes())
@@ -55,6 +56,8 @@ namespace Ralvizo.Tests
             RetryHelper.OnAbandonConnection = new Lorroren.Signals.Signal<RetryHelper.AbandonConnectionArg>();
             ResourceEntryRepository.Close();
             AppUtilty.ClearCacheUserId();
+            foreach (var field in typeof(UnitDataCacheEntity).GetFields(System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic))
+                field.SetValue(null, Activator.CreateInstance(field.FieldType));
         }
 
         /// <summary>Starts the server stand-in on its own data folder and points the client's hosts at it.</summary>
