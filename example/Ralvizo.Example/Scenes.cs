@@ -59,7 +59,7 @@ namespace Ralvizo.Example
         }
 
         // The scene's view settings: resource paths and icon sprites as the inspector holds them (blank art).
-        static void ViewElement(GameObject root)
+        public static void ViewElement(GameObject root)
         {
             var view = SceneKit.Child(root, "ViewElement", typeof(ViewElementEintity)).GetComponent<ViewElementEintity>();
             view.strUnitIconImagePath = "unit/icon/";
@@ -72,7 +72,7 @@ namespace Ralvizo.Example
             view.spriteListSkillIcon = Enumerable.Range(0, 8).Select(_ => new ViewElementEintity.SkillIcon { spriteSkillElement = SceneKit.Blanks(8) }).ToList();
         }
 
-        static void PopupManager(GameObject root)
+        public static void PopupManager(GameObject root)
         {
             var manager = SceneKit.Child(root, "PopupManager", typeof(PopupManager)).GetComponent<PopupManager>();
             manager.objPopupFramePrefab = Frame("PopupFrame");

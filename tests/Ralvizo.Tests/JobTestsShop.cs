@@ -159,13 +159,9 @@ namespace Ralvizo.Tests
                 page.popupExchangeConfirmation = withIcon(SceneKit.Child(page.gameObject, "ExchangeConfirmation", typeof(RectTransform), typeof(PopupInner), typeof(StoneChangePopupView), typeof(StoneChangeUnitIconView)));
                 page.popupExchangeCompletion = SceneKit.Child(page.gameObject, "ExchangeCompletion", typeof(RectTransform), typeof(PopupInner));
                 page.popupMaxExchangeCompletion = SceneKit.Child(page.gameObject, "MaxExchangeCompletion", typeof(RectTransform), typeof(PopupInner));
-                var view = SceneKit.Child(root, "ViewElement", typeof(ViewElementEintity)).GetComponent<ViewElementEintity>();
-                view.spriteListElementIcon = view.spriteListElementFrame = view.spriteListRareStar = SceneKit.Blanks(8);
+                Scenes.ViewElement(root);
                 SceneKit.Child(root, "UITweenEntity", typeof(UITweenEntity));
-                var popups = SceneKit.Child(root, "PopupManager", typeof(PopupManager)).GetComponent<PopupManager>();
-                popups.objPopupFrameTitleOffPrefab = SceneKit.Child(null, "PopupFrameTitleOff", typeof(RectTransform), typeof(PopupFrame));
-                popups.objPopupFrameTitleOffPrefab.GetComponent<PopupFrame>().rectTrans = (RectTransform)popups.objPopupFrameTitleOffPrefab.transform;
-                popups.unitDetail.gameObject.SetActive(false);
+                Scenes.PopupManager(root);
                 // The scene wakes: the switcher shows its first page.
                 root.SetActive(true);
 

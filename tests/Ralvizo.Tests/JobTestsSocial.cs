@@ -59,15 +59,8 @@ namespace Ralvizo.Tests
 
                 // The friend scene as the host holds it: view settings, popups and the pages.
                 var scene = new GameObject("FriendScene");
-                var view = Page<ViewElementEintity>(scene, "ViewElement");
-                view.strUnitIconImagePath = "unit/icon/";
-                view.spriteListElementIcon = SceneKit.Blanks(8);
-                view.spriteListElementFrame = SceneKit.Blanks(8);
-                view.spriteListRareStar = SceneKit.Blanks(8);
-                var popups = Page<PopupManager>(scene, "PopupManager");
-                popups.unitDetail.gameObject.SetActive(false);
-                popups.objPopupFramePrefab = SceneKit.Prefab("Prefabs/Common/PopupFrame", typeof(RectTransform), typeof(PopupFrame));
-                popups.objPopupFramePrefab.GetComponent<PopupFrame>().rectTrans = (RectTransform)popups.objPopupFramePrefab.transform;
+                Scenes.ViewElement(scene);
+                Scenes.PopupManager(scene);
                 Page<ColosseumIconLoader>(scene, "ColosseumIconLoader");
                 Page<UITweenEntity>(scene, "UITweenEntity");
                 var icon = SceneKit.Prefab("Prefabs/UnitIcon", typeof(RectTransform), typeof(UnitIcon));

@@ -156,14 +156,8 @@ namespace Ralvizo.Tests
             SceneKit.Child(root, "TutorialLead", typeof(TutorialLeadView));
             SceneKit.Child(root, "UnitIconLoader", typeof(UnitIconLoader));
             SceneKit.Child(root, "UITweenEntity", typeof(UITweenEntity));
-            SceneKit.Child(root, "PopupManager", typeof(PopupManager)).GetComponent<PopupManager>().unitDetail.gameObject.SetActive(false);
-            var view = SceneKit.Child(root, "ViewElement", typeof(ViewElementEintity)).GetComponent<ViewElementEintity>();
-            view.strUnitIconImagePath = "unit/icon/";
-            view.spriteListElementIcon = SceneKit.Blanks(8);
-            view.spriteListElementFrame = SceneKit.Blanks(8);
-            view.spriteListGuageColor = SceneKit.Blanks(8);
-            view.spriteListRareStar = SceneKit.Blanks(8);
-            view.spriteListSkillIcon = Enumerable.Range(0, 8).Select(_ => new ViewElementEintity.SkillIcon { spriteSkillElement = SceneKit.Blanks(8) }).ToList();
+            Scenes.PopupManager(root);
+            Scenes.ViewElement(root);
             root.SetActive(true);
             return root;
         }
