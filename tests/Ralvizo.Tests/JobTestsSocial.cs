@@ -83,42 +83,42 @@ namespace Ralvizo.Tests
                 RelationshipDataSelectRes fetched = null;
                 FriendService.GetRelationshipData(res => fetched = res, null);
                 Wait(() => fetched != null);
-                var parameters = new object[] { null };
-
-                requestPage.Show(parameters);
-                Func<FriendRequestUserListPrefab[]> requestRows = () => requests.objGrid.GetComponentsInChildren<FriendRequestUserListPrefab>();
                 Func<UnitIcon, Texture2D> shown = unitIcon => ((Image)SceneKit.Get(unitIcon, "imageUnit")).sprite.texture;
-                Wait(() => requestRows().Length == 2);
-                Assert.Equal("2", requests.textFriendNum.text);
-                Assert.Equal(new[] { "u89", "u88" }, requestRows().Select(r => r.textName.text));
-                Assert.Equal(new[] { requests.UnitIconTexture["unit/icon/u502.png"], requests.UnitIconTexture["unit/icon/u501.png"] }, requestRows().Select(r => shown(r.unitIcon)));
-                Assert.Equal(1, requests.UnitIconTexture["unit/icon/u502.png"].width); // the served 1x1 image
-
-                // Back on the top page and on to the friend list, with the icons the request page holds.
-                parameters[0] = requests.UnitIconTexture;
-                listPage.Show(parameters);
                 Func<FriendListButtonView[]> friendRows = () => listPage.objGrid.GetComponentsInChildren<FriendListButtonView>();
-                Wait(() => friendRows().Length == 1);
-
-                // Approve 88 in its detail popup, holding the user id as the row of 88 opens it (the
-                // popup's unit panel, which needs skill and ability masters, is left out).
-                var detail = requests.popupButton.objPopupInner.GetComponent<FriendRequestUserDetail>().popupUserDetail;
-                detail.UserId = 88;
-                var approved = Page<PopupButton>(scene, "ApprovedButton");
-                approved.objPopupInner.AddComponent<RectTransform>();
-                approved.objPopupInner.AddComponent<PopupInner>();
-                detail.OnClickSetRelationshipAcceptButton(approved);
-                Wait(() => requestRows().Length == 1);
-                Assert.Equal(88, Request("/api/relationship/set_relationship_data_accept").PayloadAs<RelationshipUpdateReq>().targetUserId);
-                Assert.Equal("1", requests.textFriendNum.text);
-
-                // The friend list built again (sort) shows 88, with the icon it shares with 87 (rows take
-                // icons from the table held before the load), and loads the list's icons without a throw.
                 var thrown = new List<string>();
                 Application.LogCallback onLog = (message, stack, type) => { if (type == LogType.Exception) thrown.Add(message); };
                 Application.logMessageReceived += onLog;
                 try
                 {
+                    // The friend list as the top page opens it from the menu: no icon table is handed in.
+                    listPage.Show(new object[] { null });
+                    Wait(() => friendRows().Length == 1);
+                    RunUntil(() => false, 10);
+                    Assert.Empty(thrown);
+                    Assert.Equal(1, shown(friendRows().Single().unitIcon).width); // the served 1x1 image
+                    Assert.Same(listPage.UnitIconTexture["unit/icon/u501.png"], shown(friendRows().Single().unitIcon));
+
+                    requestPage.Show(new object[] { null });
+                    Func<FriendRequestUserListPrefab[]> requestRows = () => requests.objGrid.GetComponentsInChildren<FriendRequestUserListPrefab>();
+                    Wait(() => requestRows().Length == 2);
+                    Assert.Equal("2", requests.textFriendNum.text);
+                    Assert.Equal(new[] { "u89", "u88" }, requestRows().Select(r => r.textName.text));
+                    Assert.Equal(new[] { requests.UnitIconTexture["unit/icon/u502.png"], requests.UnitIconTexture["unit/icon/u501.png"] }, requestRows().Select(r => shown(r.unitIcon)));
+                    Assert.Equal(1, requests.UnitIconTexture["unit/icon/u502.png"].width); // the served 1x1 image
+
+                    // Approve 88 in its detail popup, holding the user id as the row of 88 opens it (the
+                    // popup's unit panel, which needs skill and ability masters, is left out).
+                    var detail = requests.popupButton.objPopupInner.GetComponent<FriendRequestUserDetail>().popupUserDetail;
+                    detail.UserId = 88;
+                    var approved = Page<PopupButton>(scene, "ApprovedButton");
+                    approved.objPopupInner.AddComponent<RectTransform>();
+                    approved.objPopupInner.AddComponent<PopupInner>();
+                    detail.OnClickSetRelationshipAcceptButton(approved);
+                    Wait(() => requestRows().Length == 1);
+                    Assert.Equal(88, Request("/api/relationship/set_relationship_data_accept").PayloadAs<RelationshipUpdateReq>().targetUserId);
+                    Assert.Equal("1", requests.textFriendNum.text);
+
+                    // The friend list built again (sort) shows 88, with the icon it shares with 87.
                     listPage.FriendListSortRank(false);
                     Wait(() => friendRows().Length == 2);
                     RunUntil(() => false, 10);

@@ -162,12 +162,34 @@ namespace Ralvizo
 		}
 
 		/// <summary>
-		/// Reuses existing rows for the new records in order, hides and drops the surplus, creates
-		/// rows for the rest, then loads unit icons and reward sprites.
+		/// Loads unit icons, then reuses existing rows for the new records in order, hides and drops
+		/// the surplus, creates rows for the rest, then loads reward sprites.
 		/// </summary>
 		IEnumerator GenerateViewSync (IEnumerable<RelationshipDataRecord> relationshipDataRecordList)
 		{
 			// 読み込みが終わるまで待つ
+			List<string> arrTexture = new List<string> ();
+			List<UnitMstRecord> listUnitMst = new List<UnitMstRecord> ();
+			foreach (int r in relationshipDataRecordList.Select(r=>r.unitMstId)) {
+				var cUnit = unitMstAccess.GetDataByUnitMstId (r);
+				listUnitMst.Add (cUnit);
+			}
+			foreach ( var unit in listUnitMst ) {
+				string strAssetFile = string.Empty;
+				strAssetFile = LoadResourceManager.Instance.AssetUnitIconFileNameConvertOfThumbnail (unit.image);
+				List< string > strPath = LoadResourceManager.Instance.GetAssetListUnitIconImagePath (strAssetFile);
+				ViewElementEintity.Instance.SetUnitInfo (strAssetFile,
+				                                         unit.id,
+				                                         unit.element,
+				                                         unit.rarity,
+				                                         unit.maxRarity,
+				                                         strPath);
+			}
+			Lorroren.ResourceManager.TextureLoader loader = LoadResourceManager.Instance.GetTextureLoader (ResourcesConst.UnitIconTexture);
+			// The icon load finishes before UnitIconTexture is replaced.
+			yield return StartCoroutine(loader.LoadAssetsFromServer(ViewElementEintity.Instance.GetStrExistUnitIconImagePath()));
+			
+			UnitIconTexture = loader.Assets;
 			ArrayList arr = new ArrayList ();
 			int iNum = 0;
 			foreach (FriendListButtonView v in this.friendCellList) {
@@ -195,29 +217,6 @@ namespace Ralvizo
 					iCount++;
 				}
 			}
-			List<string> arrTexture = new List<string> ();
-			List<UnitMstRecord> listUnitMst = new List<UnitMstRecord> ();
-			foreach (int r in relationshipDataRecordList.Select(r=>r.unitMstId)) {
-				var cUnit = unitMstAccess.GetDataByUnitMstId (r);
-				listUnitMst.Add (cUnit);
-			}
-			foreach ( var unit in listUnitMst ) {
-				string strAssetFile = string.Empty;
-				strAssetFile = LoadResourceManager.Instance.AssetUnitIconFileNameConvertOfThumbnail (unit.image);
-				List< string > strPath = LoadResourceManager.Instance.GetAssetListUnitIconImagePath (strAssetFile);
-				ViewElementEintity.Instance.SetUnitInfo (strAssetFile,
-				                                         unit.id,
-				                                         unit.element,
-				                                         unit.rarity,
-				                                         unit.maxRarity,
-				                                         strPath);
-			}
-			Lorroren.ResourceManager.TextureLoader loader = LoadResourceManager.Instance.GetTextureLoader (ResourcesConst.UnitIconTexture);
-			// The icon load finishes before UnitIconTexture is replaced. Rows built earlier in
-			// this pass look up icons in the dictionary still held at that moment.
-			yield return StartCoroutine(loader.LoadAssetsFromServer(ViewElementEintity.Instance.GetStrExistUnitIconImagePath()));
-			
-			UnitIconTexture = loader.Assets;
 			foreach (RelationshipDataRecord data in relationshipDataRecordList) {
 				// Throws if a record's current reward count has no master entry.
 				FriendMeterRewardMstRecord rewardMst = rewardMstList [data.friendMeterRewardCurrentCount];
