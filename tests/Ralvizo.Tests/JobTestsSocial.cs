@@ -48,7 +48,7 @@ namespace Ralvizo.Tests
                 };
                 Serve("/api/user_data/update_last_login_date", new EmptyRes());
                 Serve("/api/relationship/get_relationship_data", new RelationshipDataSelectRes { relationshipDataList = new[] { relation(87, 501, "ACCEPT"), relation(88, 501, "REQUEST"), relation(89, 502, "REQUEST") } });
-                Serve("/api/relationship/set_relationship_data_accept", new RelationshipUpdateRes { result = true, relationshipDataList = new[] { relation(88, 501, "ACCEPT") } });
+                Serve("/api/relationship/set_relationship_data_accept", new RelationshipUpdateRes { result = true, relationshipDataList = new[] { relation(89, 502, "ACCEPT") } });
                 var db = SingletonMonoBehaviour<LocalDBManager>.Instance;
                 db.LocalInsertData<UserDataRecord>(new UserDataRecord { userId = UserId, maxFriend = 30 });
                 db.LocalInsertData<UnitMstRecord>(new UnitMstRecord { unitMstId = 501, image = "u501", rarity = 30, maxRarity = 50, element = 1 });
@@ -106,19 +106,20 @@ namespace Ralvizo.Tests
                     Assert.Equal(new[] { requests.UnitIconTexture["unit/icon/u502.png"], requests.UnitIconTexture["unit/icon/u501.png"] }, requestRows().Select(r => shown(r.unitIcon)));
                     Assert.Equal(1, requests.UnitIconTexture["unit/icon/u502.png"].width); // the served 1x1 image
 
-                    // Approve 88 in its detail popup, holding the user id as the row of 88 opens it (the
-                    // popup's unit panel, which needs skill and ability masters, is left out).
+                    // Approve 89, the first row, in its detail popup, holding the user id as the row of 89 opens
+                    // it (the popup's unit panel, which needs skill and ability masters, is left out).
                     var detail = requests.popupButton.objPopupInner.GetComponent<FriendRequestUserDetail>().popupUserDetail;
-                    detail.UserId = 88;
+                    detail.UserId = 89;
                     var approved = Page<PopupButton>(scene, "ApprovedButton");
                     approved.objPopupInner.AddComponent<RectTransform>();
                     approved.objPopupInner.AddComponent<PopupInner>();
                     detail.OnClickSetRelationshipAcceptButton(approved);
-                    Wait(() => requestRows().Length == 1);
-                    Assert.Equal(88, Request("/api/relationship/set_relationship_data_accept").PayloadAs<RelationshipUpdateReq>().targetUserId);
-                    Assert.Equal("1", requests.textFriendNum.text);
+                    Wait(() => requests.textFriendNum.text == "1");
+                    RunUntil(() => false, 10);
+                    Assert.Equal(89, Request("/api/relationship/set_relationship_data_accept").PayloadAs<RelationshipUpdateReq>().targetUserId);
+                    Assert.Equal(new[] { "u88" }, requestRows().Select(r => r.textName.text)); // the answered row goes, the other stays
 
-                    // The friend list built again (sort) shows 88, with the icon it shares with 87.
+                    // The friend list built again (sort) shows 89 beside 87, each with its own unit's icon.
                     listPage.FriendListSortRank(false);
                     Wait(() => friendRows().Length == 2);
                     RunUntil(() => false, 10);
@@ -128,8 +129,9 @@ namespace Ralvizo.Tests
                     Application.logMessageReceived -= onLog;
                 }
                 Assert.Empty(thrown);
-                Assert.Equal(new[] { "u87", "u88" }, friendRows().Select(r => r.textPlayerName.text).OrderBy(n => n));
-                Assert.All(friendRows(), r => Assert.Same(listPage.UnitIconTexture["unit/icon/u501.png"], shown(r.unitIcon)));
+                var rows = friendRows().OrderBy(r => r.textPlayerName.text).ToArray();
+                Assert.Equal(new[] { "u87", "u89" }, rows.Select(r => r.textPlayerName.text));
+                Assert.Equal(new[] { listPage.UnitIconTexture["unit/icon/u501.png"], listPage.UnitIconTexture["unit/icon/u502.png"] }, rows.Select(r => shown(r.unitIcon)));
             });
         }
 

@@ -93,9 +93,9 @@ namespace Ralvizo
             //==================
             //既存のリストアイテム非表示
             ArrayList list = new ArrayList();
-            for (int i = relationshipDataRecordList.Count(); i < this.requestCellList.Count; i++)
+            foreach (FriendRequestUserListPrefab cell in this.requestCellList.Where(v => !relationshipDataRecordList.Any(r => r.userId == v.UserId)))
             {
-                list.Add(this.requestCellList[i]);
+                list.Add(cell);
             }
             foreach (FriendRequestUserListPrefab prefab in list)
             {
