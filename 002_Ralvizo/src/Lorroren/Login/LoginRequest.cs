@@ -72,8 +72,8 @@ namespace Lorroren.Login
                     null,
                     new UnityEngine.SystemInfo(),
                     null);
-			} catch (System.MissingFieldException) {
-				// A MissingFieldException leaves the flag false. Any other exception thrown by the
+			} catch (System.MissingMemberException) {
+				// A MissingMemberException leaves the flag false. Any other exception thrown by the
 				// lookup propagates out of CreateDefaultLoginRequest.
 				req.supportsSparseTextures = false;
 			}
