@@ -109,9 +109,24 @@ namespace Lorroren.ResourceManager
 		/// </summary>
 		public static void Start(LoadAssetBundleOperation operation)
 		{
+			start(operation, new HashSet<LoadAssetBundleOperation>());
+		}
+
+		private static void start(LoadAssetBundleOperation operation, HashSet<LoadAssetBundleOperation> path)
+		{
+			if (!path.Add(operation))
+			{
+				return;
+			}
+
 			OperationScheduler<LoadAssetOperationScheduler>.Enqueue(operation);
 
-			operation.Dependencies.ForEach(Start);
+			foreach (LoadAssetBundleOperation dependency in operation.Dependencies)
+			{
+				start(dependency, path);
+			}
+
+			path.Remove(operation);
 		}
 
 		/// <summary>
