@@ -74,12 +74,15 @@ namespace Lorroren.ResourceManager
 				}
 				else
 				{
-					// The deferred path does not recheck contents, so it must not be detached in
+					// The deferred path rechecks contents, since it may be detached in
 					// between.
 					LorrorenCoroutine.OnNextFrame(()=>
 					{
 						this.unityFrameJobCoordinator.startMeasurement();
-						this.contents[entry.FilePath] = www.audioClip;
+						if (this.contents != null)
+						{
+							this.contents[entry.FilePath] = www.audioClip;
+						}
 						this.unityFrameJobCoordinator.stopMeasurement();						
 						this.processedCount++;
 						
@@ -92,6 +95,7 @@ namespace Lorroren.ResourceManager
 			else
 			{
 				ValbeTec.StaticUnityLoggerT<ResourceManagerLogger>.LogWarning("[ResourceManager] ResourceLoader.Detach() is called before all resources has been loaded");				
+				this.processedCount++;
 				finished.Invoke();
 			}
 		}
