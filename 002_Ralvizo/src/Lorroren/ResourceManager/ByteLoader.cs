@@ -70,13 +70,16 @@ namespace Lorroren.ResourceManager
 				}
 				else
 				{
-					// Contents are not rechecked when this runs a frame later, so DetachContents
-					// in between leaves it null.
+					// Contents are rechecked when this runs a frame later, since DetachContents
+					// may have been called in between.
 					LorrorenCoroutine.OnNextFrame(()=>
 					{
-						this.unityFrameJobCoordinator.startMeasurement();
-						this.contents[entry.FilePath] = www.bytes;
-						this.unityFrameJobCoordinator.stopMeasurement();
+						if (this.contents != null)
+						{
+							this.unityFrameJobCoordinator.startMeasurement();
+							this.contents[entry.FilePath] = www.bytes;
+							this.unityFrameJobCoordinator.stopMeasurement();
+						}
 						this.processedCount++;
 						
 						www.Dispose();
