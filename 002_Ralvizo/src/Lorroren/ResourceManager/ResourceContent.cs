@@ -15,6 +15,7 @@ namespace Lorroren.ResourceManager
 		private byte[] rawBytes;
 		private string rawBytesUrl;
 		private string errorMessage;
+		private AssetBundle rawAssetBundle;
 
 		public static TextureFormat PreferedTextureFormat = TextureFormat.ARGB32;
 
@@ -49,9 +50,13 @@ namespace Lorroren.ResourceManager
 				}
 				else
 				{
-					// Loads synchronously from memory on every access, so each read creates a new
-					// AssetBundle.
-					return AssetBundle.CreateFromMemoryImmediate(this.rawBytes);
+					// Loads synchronously from memory on first access; later reads return the same
+					// AssetBundle while it stays loaded.
+					if (this.rawAssetBundle == null)
+					{
+						this.rawAssetBundle = AssetBundle.CreateFromMemoryImmediate(this.rawBytes);
+					}
+					return this.rawAssetBundle;
 				}
 			}
 		}
