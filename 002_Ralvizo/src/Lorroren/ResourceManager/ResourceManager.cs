@@ -100,7 +100,7 @@ namespace Lorroren.ResourceManager
 		}
 
 
-		public static void LoadBytes(string filePath, Action<string> onLoad)
+		public static void LoadText(string filePath, Action<string> onLoad)
 		{
 			var ope = new LoadTextOperation(filePath);
 			ope.OnLoad.AddOnce(onLoad);
