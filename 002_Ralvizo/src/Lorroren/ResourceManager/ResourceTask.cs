@@ -88,8 +88,8 @@ namespace Lorroren.ResourceManager
             {
                 return;
             }
-            // The category argument is not passed to the operation here.
-            var operation = new LoadTextureOperation(filePath);
+            // The category argument is passed to the operation here.
+            var operation = new LoadTextureOperation(category, filePath);
             operations.Add(operation);
             ++downloadCount;
             operation.OnLoad.AddOnce(bytes => { if (onLoad != null) { onLoad(bytes); } afterDownload(); });
