@@ -272,9 +272,12 @@ public class PageSwitcher : SingletonGameObjectComponent<PageSwitcher>, ISinglet
     {
         yield return StartCoroutine(AssetBundleManager.Initialize());
 
+        SceneRoot previousScene = currentScene;
+        Ralvizo.PageRoot previousPage = currentPageController;
         yield return StartCoroutine(OnStartLoadScene());
 
         bool sceneLoaded = false;
+        bool loadFailed = false;
 
         // Bundle name is "scenes/" plus the full lower-cased scene name, while the level inside is
         // just the file name; for "ui/Home" that is bundle "scenes/ui/home", level "Home".
@@ -282,15 +285,21 @@ public class PageSwitcher : SingletonGameObjectComponent<PageSwitcher>, ISinglet
         task.LoadLevel(Path.GetFileName(CurrentTransition.SceneName), ()=> { sceneLoaded = true; });
         task.OnFinish += (bool isAllTask, System.Exception error) => 
         {
+            if (error != null) loadFailed = true;
             task.Dispose();
         };
         task.Start();
 
-        // Waits only for the load callback; if the task fails without calling it, this loop never
-        // ends.
-        while(!sceneLoaded)
+        // Waits for the load callback, and stops waiting if the task reports an error.
+        while(!sceneLoaded && !loadFailed)
         {
             yield return 0;
+        }
+
+        if (!sceneLoaded)
+        {
+            restoreScene(previousScene, previousPage);
+            yield break;
         }
 
         yield return Resources.UnloadUnusedAssets();
@@ -309,22 +318,32 @@ public class PageSwitcher : SingletonGameObjectComponent<PageSwitcher>, ISinglet
     {
         yield return StartCoroutine(AssetBundleManager.Initialize());
 
+        SceneRoot previousScene = currentScene;
+        Ralvizo.PageRoot previousPage = currentPageController;
         yield return StartCoroutine(OnStartLoadScene());
 
         bool sceneLoaded = false;
+        bool loadFailed = false;
 
         // Unlike loadRemoteScene, the given path is used as is, with no lower-casing.
         AssetBundleTask task = new AssetBundleTask("scenes/" + CurrentTransition.AssetBundleFullPath);
         task.LoadLevel(Path.GetFileName(CurrentTransition.SceneName), ()=> { sceneLoaded = true; });
         task.OnFinish += (bool isAllTask, System.Exception error) => 
         {
+            if (error != null) loadFailed = true;
             task.Dispose();
         };
         task.Start();
 
-        while(!sceneLoaded)
+        while(!sceneLoaded && !loadFailed)
         {
             yield return 0;
+        }
+
+        if (!sceneLoaded)
+        {
+            restoreScene(previousScene, previousPage);
+            yield break;
         }
 
         yield return Resources.UnloadUnusedAssets();
@@ -337,10 +356,30 @@ public class PageSwitcher : SingletonGameObjectComponent<PageSwitcher>, ISinglet
         OnFinishLoadScene();
     }
 
+    /// <summary>
+    /// A scene that failed to load leaves the previous scene in place, so its page is shown again.
+    /// </summary>
+    private void restoreScene(SceneRoot scene, Ralvizo.PageRoot page)
+    {
+        Ralvizo.LoadingWindow.LoadEffectType loadEffectType = CurrentTransition.LoadEffectType;
+        OnTransitionError("シーンのロードに失敗");
+        currentScene = scene;
+        currentPageController = page;
+        currentScene.NoticeLoad();
+        currentPageController.Show(CurrentPage.Parameters);
+        SingletonGameObjectComponent<Ralvizo.LoadingWindow>.Instance.Hide(loadEffectType, OnFinishTransition);
+    }
+
     private void switchPage()
     {
         // Looked up in the scene that is current now, which after a scene load is the new one.
         Ralvizo.PageRoot nextPage = currentScene.GetPageController(CurrentTransition.PageName);
+        if (nextPage == null && currentPageController == null)
+        {
+            Debug.LogError("指定されたページが見つからない");
+            nextPage = currentScene.GetDefaultPageController();
+            CurrentTransition = new PageEntry(CurrentTransition.SceneName, nextPage.PageName, null, CurrentTransition.LoadEffectType, CurrentTransition.AssetBundleFullPath);
+        }
         if (nextPage == null)
         {
             OnTransitionError("指定されたページが見つからない");
