@@ -109,6 +109,10 @@ public class ParticleMeshEditor : MonoBehaviour {
     /// </summary>
     private void UVChange() {
         // Edits go to a copy so the baseMesh asset is untouched; baseMesh must be set.
+        if (mesh != null) {
+            Destroy(mesh);
+        }
+
         mesh = Instantiate(baseMesh) as Mesh;
 
         if (isChangeUV) {
