@@ -22,7 +22,7 @@ namespace Ralvizo
             {
                 var breakMst = abilityMstList.Where(record => idList.Contains(record.abilityMstId)).FirstOrDefault();
                 // 能力値はencrypt bytesで暗号化されている。そのため、計算時にconvertByByteReverseで元の値に戻してから演算する。
-                addBreaks = BattleCalcLogic.convertByByteReverse(myUserUnit.breaks * ((1 + breakMst.addRate) / 100.0f));
+                addBreaks = BattleCalcLogic.convertByByteReverse(myUserUnit.breaks * (breakMst.addRate / 100.0f));
             }
             else
             {
