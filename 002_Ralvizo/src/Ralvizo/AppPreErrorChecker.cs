@@ -259,14 +259,8 @@ namespace Ralvizo
                 var buttons = new[] 
                 {
                     AppErrorHandler.Instance.CreateButton(AppErrorHandler.PopupButtonStyle.OK, "TOPへ", () => {
-                        // Busy-waits on the main thread until page switching finishes, and blocks
-                        // the frame loop while it waits.
-                        do
-                        {
-                            // ロード中は待機する
-                        } while (PageSwitcher.Instance.IsSwitching);
-                        checkLock = false;
-                        PageSwitcher.Instance.SwitchPage(CommonConst.GENERAL_PAGE_PATH + "TopScene", "TopPage", null, LoadingWindow.LoadEffectType.FullScreenLoading);
+                        // Waits frame by frame until page switching finishes, then goes to the top page.
+                        StartCoroutine(SwitchToTopAfterSwitching());
                         })
                 }; 
                 AppErrorHandler.Instance.CreateAndOpenPopup(e, buttons,
@@ -276,6 +270,17 @@ namespace Ralvizo
             // Returns false while any check holds the lock. That includes a popup left open from
             // an earlier call.
             return !checkLock;
+        }
+
+        private System.Collections.IEnumerator SwitchToTopAfterSwitching()
+        {
+            // ロード中は待機する
+            while (PageSwitcher.Instance.IsSwitching)
+            {
+                yield return null;
+            }
+            checkLock = false;
+            PageSwitcher.Instance.SwitchPage(CommonConst.GENERAL_PAGE_PATH + "TopScene", "TopPage", null, LoadingWindow.LoadEffectType.FullScreenLoading);
         }
         #endregion Methods
 
