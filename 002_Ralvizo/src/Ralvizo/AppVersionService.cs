@@ -21,15 +21,15 @@ namespace Ralvizo
         /// </summary>
         public static void GetAllAppVersionMst(Action<AppVersionMstListRes> callback = null, Action<AppResErrorContainer> errorCallback = null)
         {
-            // The wrapper invokes callback directly, so the response is delivered only when the
-            // caller supplies a callback.
+            // The wrapper forwards to callback only when one is given, so the response is delivered
+            // only when the caller supplies a callback.
             Action<AppVersionMstListRes> resCallback = (res) =>
             {
-                callback(res);
+                callback?.Invoke(res);
             };
             Action<AppResErrorContainer> resError = (error) =>
             {
-                errorCallback(error);
+                errorCallback?.Invoke(error);
             };
             // Fetches every version record with no request body, unlike GetAppVersionMst, which
             // sends this build's version and OS.
@@ -62,14 +62,14 @@ namespace Ralvizo
             }
             
             // The same wrapping as in GetAllAppVersionMst applies here, so both callbacks are
-            // invoked directly and must be supplied.
+            // optional and invoked only when supplied.
             Action<AppVersionMstRes> resCallback = (res) =>
             {
-                callback(res);
+                callback?.Invoke(res);
             };
             Action<AppResErrorContainer> resError = (error) =>
             {
-                errorCallback(error);
+                errorCallback?.Invoke(error);
             };
 
             AppMsgPackDataApi.Post<AppVersionMstReq, AppVersionMstRes>(GET_APP_VERSION_MST, req, resCallback, resError, AppErrorHandler.ErrorPopupMode.Auto, true);
