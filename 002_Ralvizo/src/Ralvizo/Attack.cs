@@ -203,7 +203,7 @@ public class Attack : PhotonSingletonMonoBehaviour<Attack>
 
         if (isCritical == true)
         {
-            dataForce.x = RalvizoSingletonMonoBehaviour<DataEntity>.Instance.fCriticalAtkX;
+            dataForce.x = RalvizoSingletonMonoBehaviour<DataEntity>.Instance.fCriticalAtkX * (iPos > 0 ? 1 : -1);
             dataForce.y = RalvizoSingletonMonoBehaviour<DataEntity>.Instance.fCriticalAtkY;
         }
 
@@ -731,7 +731,7 @@ public class Attack : PhotonSingletonMonoBehaviour<Attack>
 
 		// The layer switch starts the receiving-attack state on every client, unless it is turned
 		// off in the data entity.
-		if ( RalvizoSingletonMonoBehaviour<DataEntity>.Instance.isReceiveAttackEnter == false) {
+		if ( RalvizoSingletonMonoBehaviour<DataEntity>.Instance.isReceiveAttackEnter == true) {
 			// 被攻撃処理開始
 			defenseUnit.SetGameObjectLayer(LayerName.RECEIVE_ATTACK_UNIT);
 		}
