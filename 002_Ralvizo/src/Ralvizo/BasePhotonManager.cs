@@ -109,9 +109,19 @@ namespace Ralvizo
 		/// </summary>
 		public void ConnectOfflineMode()
 		{
-			// Offline mode is set even when already connected.
-			if (!PhotonNetwork.connected) {
-				PhotonNetwork.ConnectUsingSettings("0.1");
+			// When already connected online, offline mode is set once the connection has closed.
+			if (PhotonNetwork.connected && !PhotonNetwork.offlineMode) {
+				PhotonNetwork.Disconnect();
+				StartCoroutine(setOfflineModeAfterDisconnect());
+				return;
+			}
+			PhotonNetwork.offlineMode = true;
+		}
+
+		private IEnumerator setOfflineModeAfterDisconnect()
+		{
+			while (PhotonNetwork.connected) {
+				yield return null;
 			}
 			PhotonNetwork.offlineMode = true;
 		}
