@@ -94,9 +94,10 @@ namespace Ralvizo
 			// (-100, 500) becomes (-50, 250).
 			v3PosWtoP.y /= fScreenHeight;
 			
-			// The balloon is shown only while this test holds and is hidden otherwise. x and y are
-			// in reference units here, while iScreenWidth and iScreenHeight are in pixels.
-			if( v3PosWtoP.x <= 0 || v3PosWtoP.x >= iScreenWidth || v3PosWtoP.y <= 0 || v3PosWtoP.y >= iScreenHeight - 30 )
+			// The balloon is shown only while the target is off screen and is hidden otherwise. x
+			// and y are in reference units here, so they are scaled back to pixels to compare with
+			// iScreenWidth and iScreenHeight.
+			if( v3PosWtoP.x <= 0 || v3PosWtoP.x * fScreenWidth >= iScreenWidth || v3PosWtoP.y <= 0 || v3PosWtoP.y * fScreenHeight >= iScreenHeight - 30 )
 			{
 				//生成するCanvas座標
 				transThis.position = v3PosWtoP;
