@@ -347,6 +347,11 @@ namespace Ralvizo
         {
           Debug.LogFormat("[CacheNotExists:{0}] LoadStagePrefabFromExternal: {1}", ResourceEntryHelper.LocalResourceEntryVersion, sceneName);
           StagePrefab = obj;
+          // Entries loaded under an older version are dropped before the version is updated.
+          if (!CanUseStagePrefabCache)
+          {
+            stagePrefabLRUCache = new LRUCache<string, GameObject>(BattleCommonConst.STAGE_PREFAB_LRU_CACHE_NUM);
+          }
           // Any stale entry under the same name is removed before adding, so the fresh object
           // replaces it.
           if (stagePrefabLRUCache.exists(sceneName))
