@@ -209,6 +209,7 @@ namespace Ralvizo
 					// An empty slot hides its cover but keeps any icon made earlier, ready for
 					// reuse.
 					transIconCover [i].gameObject.SetActive ( false );
+					objUnitIcon [i].GetComponent<UnitIconBaseView> ().OnLongTapStart = null;
 
 					if ( !isMainUnit && i > 0 )
 					{
