@@ -29,17 +29,19 @@ namespace Ralvizo {
 
         /// <summary>
         /// Unticks the matching room row. Every pooled row, including hidden ones, is made active
-        /// first.
+        /// first and then returned to its previous active state.
         /// </summary>
         public void ToggleOff (ChatRoomDataRecord roomData) {
             var objList = scrollLoop.GetObjList();
             for (int i = 0, il = objList.Count; i < il; i++) {
+                bool wasActive = objList[i].activeSelf;
                 objList[i].SetActive(true);
                 var inviteList = objList[i].GetComponent<BattleEntryInviteListPrefab>();
                 // Matches on chatRoomDataId; rows with no room data are skipped.
                 if (inviteList.roomData != null && (inviteList.roomData.chatRoomDataId == roomData.chatRoomDataId)) {
                     inviteList.toggleThis.isOn = false;
                 }
+                objList[i].SetActive(wasActive);
             }
         }
 
