@@ -460,7 +460,7 @@ ValbeTec.StaticUnityLoggerT<Debug>.Log("CreateLoadAssetBundleOperation stageFull
 
         public static IEnumerator SetBattleMstFromServer( BattleDataRecord battleData, Action callback )
 		{
-			var apiCount = 14;
+			var apiCount = 16;
 
 			BattleService.GetBattleCommonMst( ( BattleCommonMstRes _res ) =>
 			{
