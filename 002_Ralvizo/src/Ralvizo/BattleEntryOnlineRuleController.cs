@@ -114,7 +114,10 @@ namespace Ralvizo
 			StartCoroutine(generateItemViewSyncNotWait(this.model.FreeDataEntity.battleRewardProbabilityEntityListAll));
 			// These coroutines are not awaited, so the spinner can close while reward icons beyond
 			// the displayed ones are still loading.
-			StartCoroutine(generateItemViewSyncNotWait(this.model.ColosseumDataEntity.battleRewardProbabilityEntityListAll));
+			if (!this.model.IsColosseumNonePlanned)
+			{
+				StartCoroutine(generateItemViewSyncNotWait(this.model.ColosseumDataEntity.battleRewardProbabilityEntityListAll));
+			}
 
 			//! 初期化処理
 			this.initializeView();
