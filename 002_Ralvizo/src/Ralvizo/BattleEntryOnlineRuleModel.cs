@@ -119,9 +119,12 @@ namespace Ralvizo
 
 			if (isOpenStatus == BattleOpenStatus.NonePlanned)
 			{
-				// Set for either battle type; the free match entity is also left null when this
+				// Set only for the colosseum; the free match entity is also left null when this
 				// path is taken for it.
-				isColosseumNonePlanned = true;
+				if (battleType == BattleOnlineType.Colosseum)
+				{
+					isColosseumNonePlanned = true;
+				}
 				return;
 			}
 
