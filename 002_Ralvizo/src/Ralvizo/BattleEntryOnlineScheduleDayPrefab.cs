@@ -30,8 +30,8 @@ namespace Ralvizo
         }
 
         /// <summary>
-        /// Pooled rows are reused first; rows past the pooled count are instantiated but not added
-        /// to timePrefabList, so resetList never hides them.
+        /// Pooled rows are reused first; rows past the pooled count are instantiated and added
+        /// to timePrefabList, so later calls reuse them and resetList hides them.
         /// </summary>
         public void SetUI(TopModeDay[] topModeDay, string strDay)
         {
@@ -59,6 +59,7 @@ namespace Ralvizo
                     itemTrans.localScale = Vector3.one;
                     BattleEntryOnlineTimePrefab battleEntryOnlineTimePrefab = prefabItemView.GetComponent<BattleEntryOnlineTimePrefab>();
                     battleEntryOnlineTimePrefab.Initialize(topModeDay[i]);
+                    timePrefabList.Add(battleEntryOnlineTimePrefab);
                 }
             }
         }
