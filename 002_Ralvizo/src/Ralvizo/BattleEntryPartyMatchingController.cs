@@ -357,8 +357,8 @@ namespace Ralvizo
 
 		private void CbOnJoinedRoom()
 		{
-			// This branch fires only when the room was rejoined after a failed group join.
-			if(groupJoinFailed)
+			// This branch fires only on the master client when the room was rejoined after a failed group join.
+			if(groupJoinFailed && PhotonNetwork.isMasterClient)
 			{
 				EntryPartyMatch(MatchingDataEntity.roomName);
 			}
