@@ -472,7 +472,7 @@ namespace Ralvizo
                 if (this.myPhotonPlayerContext.BattleDataReady)
                 {
                     this.isRunning = true;
-                    StartCoroutine(this.WaitOtherPlayers());
+                    StartCoroutine(this.WaitOtherPlayersForBattle());
                 }
                 else
                 {
