@@ -112,9 +112,9 @@ namespace Ralvizo
                 //トラップ無しの場合はオブジェクトを表示したり、隠したり
                 if (objNoTrap != null)
                 {
-                    // This reads spriteGimmickIcon.Length even when the array is null, because the
-                    // null check above covers only the loop.
-                    if (spriteGimmickIcon.Length == 0)
+                    // A null array counts as no traps here, because the null check above covers
+                    // only the loop.
+                    if (spriteGimmickIcon == null || spriteGimmickIcon.Length == 0)
                     {
                         objNoTrap.SetActive(true);
                     }
