@@ -62,8 +62,8 @@ namespace Ralvizo
             }
 
             // Only element 1 gets the tutorial lead, aimed at the last category row and its first
-            // stage; this indexes Count-1, so an empty category list would throw here.
-            if(iElement==1)
+            // stage; this indexes Count-1, so it is skipped when the category list is empty.
+            if(iElement==1 && battleEntrySoloMiddleAreaListPrefabList.Count > 0)
             {
                 SetTutorialLead();
                 battleEntrySoloMiddleAreaListPrefabList[battleEntrySoloMiddleAreaListPrefabList.Count-1].SetTutorialLead();
