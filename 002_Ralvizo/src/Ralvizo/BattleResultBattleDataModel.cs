@@ -29,6 +29,7 @@ namespace Ralvizo
             //試合結果画面専用
             public BattleResultBattleDataEntity(BattleDataRecord battleDataRecord, BattleMstRecord battleMstRecord)
             {
+                this = default(BattleResultBattleDataEntity);
                 // Any null record ends in a warning and a return to the home page rather than an
                 // exception; fields not yet set before the failure keep their default zero.
                 try
@@ -49,6 +50,7 @@ namespace Ralvizo
             //試合結果画面専用
             public BattleResultBattleDataEntity(BattleDataRecord battleDataRecord)
             {
+                this = default(BattleResultBattleDataEntity);
                 try
                 {
                     battleDataId = battleDataRecord.battleDataId;
