@@ -75,6 +75,7 @@ namespace Ralvizo
             {
                 // A null record or master row here logs a warning and returns to the home page;
                 // fields not yet set stay at their defaults.
+                this = default(ColosseumUserDataEntity);
                 try
                 {
                     userId = record.userId;
