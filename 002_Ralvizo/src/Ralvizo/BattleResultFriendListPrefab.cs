@@ -199,8 +199,13 @@ namespace Ralvizo
 			}
 
 			// Takes the reward record whose full-tank count equals the meter round; if none
-			// matches, rewardMst is null and the lines below throw.
+			// matches, the meter is hidden.
 			var rewardMst = friendMeterRewardMstList.Where(record => record.friendMeterFullTankCount == battleResultFriendInfoEntity.friendMeterPointData.round).FirstOrDefault();
+			if (rewardMst == null)
+			{
+				setActiveFriendMeter(false);
+				yield break;
+			}
 			yield return StartCoroutine(loadRewardSprite(rewardMst));
 			var sprite = getFriendMeterRewardSprite(rewardMst);
 			// Meter maximum is total points divided by full-tank count in integer division: 1000
