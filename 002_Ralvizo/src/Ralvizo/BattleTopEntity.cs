@@ -113,9 +113,9 @@ namespace Ralvizo
                 {
                     this.battleMstId = record.battleMstId;
                     this.stageMstId = record.stageMstId;
-                    // This copies battleMstId, not a reward id from the record, so
-                    // battleRewardMstId always equals battleMstId here.
-                    this.battleRewardMstId = record.battleMstId;
+                    // This copies the reward id from the record, so battleRewardMstId may
+                    // differ from battleMstId here.
+                    this.battleRewardMstId = record.battleRewardMstId;
                     this.battleRewardCountSetId = record.battleRewardCountSetId;
                     this.battleTipMstId = record.battleTipMstId;
                     this.description = record.description;
