@@ -77,10 +77,10 @@ namespace Ralvizo
             int iListCount = listRanking.Count;
             int iPlayerCount = listPlayer.Count;
 
-            for (; i < iListCount; ++i)
+            for (; i < iPlayerCount; ++i)
             {
-                // プレイヤーリストの数以下なら
-                if (i < iPlayerCount)
+                // ランキングの数以下なら
+                if (i < iListCount)
                 {
                     // Starts as transparent black but is always replaced below by one of the two
                     // team colours.
