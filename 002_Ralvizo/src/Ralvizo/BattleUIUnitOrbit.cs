@@ -326,10 +326,10 @@ namespace Ralvizo
 				// always sits at the unit's old position.
 				float timeSetting = iTime * time * RalvizoSingletonMonoBehaviour<DataEntity>.Instance.iOrbitTimeScale;
 
-				// These multiply into themselves each step rather than being set, so the
-				// resistance compounds across the loop.
-				upAirResistance *= timeSetting;
-				downAirResistance *= timeSetting;
+				// These are set from the configured base values each step, scaled by the sample
+				// time.
+				upAirResistance = RalvizoSingletonMonoBehaviour<DataEntity>.Instance.fUpAirResistance * timeSetting;
+				downAirResistance = RalvizoSingletonMonoBehaviour<DataEntity>.Instance.fDownAirResistance * timeSetting;
 
 				//てっぺんついにいったことがあるとき重力の計算を変える
 				if (!isSlopeMinus)
