@@ -117,7 +117,7 @@ namespace Ralvizo
                 var newobj = new GameObject();
                 newobj.name = this.gameObject.name;
                 var component = newobj.AddComponent<ChatPopupNewGroupSetting>();
-                component.StartCoroutine(this.MakeListSync(users, component));
+                component.StartCoroutine(this.MakeListSync(users, this));
 
                 // Room type 2 shows a maximum of 49 and type 3 a maximum of 1; any other type
                 // leaves the previous text.
@@ -190,9 +190,9 @@ namespace Ralvizo
         }
 
         /// <summary>
-        /// Rows go under component.objGrid and into component.objList, but the duplicate check
-        /// reads this.objList. IconTexture must already hold every path built here, or the lookup
-        /// throws.
+        /// Rows go under component.objGrid and into component.objList; SetUI passes this popup, so
+        /// the duplicate check reads the same list. IconTexture must already hold every path built
+        /// here, or the lookup throws.
         /// </summary>
         IEnumerator MakeListSync(List<ChatUser> users, ChatPopupNewGroupSetting component)
         {
