@@ -30,7 +30,8 @@ namespace Ralvizo {
 			
 			System.Linq.Expressions.Expression<Func<ColosseumClassMstRecord, bool>> exp = (w => w.colosseumClassMstId == colosseumClassMstId);
 
-			return AppUtilty.GetData<ColosseumClassMstRecord>(this, exp).FirstOrDefault().isLimited == isLimited;
+			ColosseumClassMstRecord record = AppUtilty.GetData<ColosseumClassMstRecord>(this, exp).FirstOrDefault();
+			return record != null && record.isLimited == isLimited;
 		}
 
 		/// <summary>
