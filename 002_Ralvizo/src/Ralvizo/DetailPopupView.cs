@@ -454,6 +454,7 @@ namespace Ralvizo
         {
             // アイコンのインスタンスを取ってくる
             parent.gameObject.SetActive(true);
+            parent.parent.gameObject.SetActive(true);
             GameObject obj = null;
             // Each reward parent keeps a single icon: the first call creates it from the prefab,
             // later calls reuse child 0, so repeated SetUI calls do not stack icons.
