@@ -44,7 +44,8 @@ namespace Ralvizo
         /// </summary>
         public void OnCloseButtonClicked()
         {
-            // Every call adds another listener.
+            // The listener is removed first so that repeated calls keep only one.
+            tweenScale.onFinished.RemoveListener(DoCloseLogic);
             tweenScale.onFinished.AddListener(DoCloseLogic);
             tweenScale.Play(PlayDirection.Reverse);
         }
