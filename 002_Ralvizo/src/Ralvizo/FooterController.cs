@@ -163,9 +163,9 @@ namespace Ralvizo
         /// </summary>
         public void ToggleFotterResetBegin()
         {
-            // Resets the tween without touching isUp, so a later ToggleFooter call may see the old
-            // state and skip its animation.
+            // Resets the tween and clears isUp, so a later ToggleFooter(true) plays the upward tween.
             tweenPosition.ResetBegin();
+            isUp = false;
         }
 
         #endregion
