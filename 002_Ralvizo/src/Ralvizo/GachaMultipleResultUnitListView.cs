@@ -533,10 +533,16 @@ namespace Ralvizo
                 objectIconTexture = loader.DetachContents();
             }
 
+            for( int i = 0, max = Omake.objGrid.transform.childCount; i < max; ++i ) {
+                GameObject child = Omake.objGrid.transform.GetChild( i ).gameObject;
+                if( child != Omake.objOmakeItemBase ) {
+                    Destroy( child );
+                }
+            }
+
             //おまけの生成
             foreach( var omake in omakeList ) {
-                // Bonus icons are added to the grid without clearing earlier ones, so each call
-                // adds to what is already there.
+                // Earlier bonus icons are removed above, so each call shows only its own icons.
                 GameObject obj = (GameObject)Instantiate( Omake.objOmakeItemBase );
                 Transform objtrans = obj.transform;
                 objtrans.SetParent( Omake.objGrid.transform, false );
