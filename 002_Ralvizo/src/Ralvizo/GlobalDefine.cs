@@ -100,7 +100,7 @@ namespace Ralvizo
         /// <summary>
         /// リソースサーバURL
         /// </summary>
-        public static string ResourceServerUrl = ApiUrlScheme + GetResourceServerDomain() + "/resources";
+        public static string ResourceServerUrl { get { return ApiUrlScheme + GetResourceServerDomain() + "/resources"; } }
 
         /// <summary>
         /// ログインURL
