@@ -75,9 +75,8 @@ namespace Ralvizo
 						// 追加されたメッセージ位置
 						ChatMessageDataRecord findMessage = msgs.Find(msg => msg.chatMessageDataId == this.messages[this.messages.Count - 1].chatMessageDataId);
 						// If the last shown message is no longer in the new list, the index falls
-						// back to 0, so appending starts at index 1 and the first message is
-						// skipped.
-						int findIndex = findMessage != null ? msgs.IndexOf(findMessage) : 0;
+						// back to -1, so appending starts at index 0.
+						int findIndex = findMessage != null ? msgs.IndexOf(findMessage) : -1;
 			
 						for(int i = findIndex + 1; i < msgs.Count; ++i)
 						{
