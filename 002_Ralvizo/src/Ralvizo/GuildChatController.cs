@@ -210,7 +210,7 @@ namespace Ralvizo
 		{
 			SoundManager.Instance.Play(Sound.Main.Se_Ui_Select);
 			var parameter = new object[] { guildModel };
-			PageSwitcher.Instance.SwitchPage("GuildSettingPage");
+			PageSwitcher.Instance.SwitchPage("GuildSettingPage", parameter);
 		}
 
 		public void OnClickReload(){
