@@ -25,9 +25,9 @@ namespace Ralvizo
         /// </summary>
         private void setGuildName()
         {
-            // The team name is inserted before the localization lookup, so the whole sentence
-            // including the name is the lookup key.
-            guildName.text = T.Get().GetString("<color=#F00>" + guildData.GuildName + "</color>に参加します。\nよろしいですか？");
+            // The team name is inserted after the localization lookup, so only the sentence
+            // template is the lookup key.
+            guildName.text = string.Format(T.Get().GetString("<color=#F00>{0}</color>に参加します。\nよろしいですか？"), guildData.GuildName);
         }
 
         /// <summary>
