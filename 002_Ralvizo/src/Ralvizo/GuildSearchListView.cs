@@ -184,6 +184,7 @@ namespace Ralvizo
             // The loading state is switched off after the loop, which runs in one frame before the
             // yield.
             RalvizoSingletonMonoBehaviour<PopupManager>.Instance.SetActiveLoading(false, false);
+            searchLoading.SetActive(false);
             yield return null;
         }
 
