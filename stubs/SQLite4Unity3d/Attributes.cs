@@ -34,13 +34,16 @@ namespace SQLite4Unity3d
     [AttributeUsage(AttributeTargets.Property)]
     public class IndexedAttribute : Attribute
     {
-        public virtual bool Unique { get { return false; } }
+        // Columns that share a Name make one index, in Order.
+        public string Name { get; set; }
+        public int Order { get; set; }
+        public virtual bool Unique { get; set; }
     }
 
     [AttributeUsage(AttributeTargets.Property)]
     public class UniqueAttribute : IndexedAttribute
     {
-        public override bool Unique { get { return true; } }
+        public override bool Unique { get { return true; } set { } }
     }
 
     [AttributeUsage(AttributeTargets.Property)]

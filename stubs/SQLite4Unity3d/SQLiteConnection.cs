@@ -80,9 +80,9 @@ namespace SQLite4Unity3d
                     count += Execute("alter table \"" + map.TableName + "\" add column " + col.Decl(StoreDateTimeAsTicks, false));
                 }
             }
-            foreach (var col in map.Columns.Where(c => c.Index != null))
+            foreach (var index in map.Columns.Where(c => c.Index != null).GroupBy(c => c.Index.Name ?? map.TableName + "_" + c.Name))
             {
-                CreateIndex(map.TableName + "_" + col.Name, map.TableName, new[] { col.Name }, col.Index.Unique);
+                CreateIndex(index.Key, map.TableName, index.OrderBy(c => c.Index.Order).Select(c => c.Name).ToArray(), index.First().Index.Unique);
             }
             return count;
         }

@@ -6,12 +6,12 @@ namespace Ralvizo{
 	public class HelpDetailMstRecord : AppRecordBase {
 
 		/// <summary>
-		/// Both columns are marked Unique on their own, so an order value cannot repeat even under
+		/// The pair of helpMstId and order is unique together, so an order value may repeat under
 		/// a different helpMstId.
 		/// </summary>
-		[PrimaryKey,Unique]
+		[PrimaryKey,Indexed(Name = "HelpDetailMst_helpMstId_order", Order = 1, Unique = true)]
 		public int helpMstId { get; set; }
-		[Unique,PrimaryKey]
+		[Indexed(Name = "HelpDetailMst_helpMstId_order", Order = 2, Unique = true),PrimaryKey]
 		public int order { get; set; }
 		public string title { get; set; }
 		public string description { get; set; }
