@@ -53,7 +53,11 @@ namespace Ralvizo
       }
       // Auto-advance is subscribed at once, but isChange stays false until MakeList has built at
       // least one banner, so ChangeBanner does nothing before then.
-      StartCoroutine(this.MakeList());
+      // The list is built only while it is empty, so a later Show does not add the banners again.
+      if (this.transListBanner.Count == 0)
+      {
+        StartCoroutine(this.MakeList());
+      }
 			Observable
 				.EveryFixedUpdate()
 				.Subscribe(_ => this.ChangeBanner())
@@ -63,9 +67,9 @@ namespace Ralvizo
 
     void PageRoot.IPageMonoBehaviour.Hide()
     {
-      // A CompositeDisposable stays disposed after Dispose, and anything added to it later is
-      // disposed at once, so the subscription from a later Show would not last.
-      this.disposeEvents.Dispose();
+      // Clear disposes the current subscription but leaves the CompositeDisposable usable, so the
+      // subscription from a later Show lasts.
+      this.disposeEvents.Clear();
     }
 
     void PageRoot.IPageMonoBehaviour.OnUnload()
