@@ -39,6 +39,7 @@ namespace Ralvizo
 
         private BattleDeckDisplayMode battleDeckDisplayMode;
         private BattleFormat battleFormat;
+        private bool isBtnEventAdded;
 
         [SerializeField] private GameObject battleBtnArrow;
         [SerializeField] private GameObject objBackButtonPopup;
@@ -54,8 +55,7 @@ namespace Ralvizo
         }
 
 		/// <summary>
-		/// Runs on every Show, so each listener added below is added again each time the page is
-		/// shown.
+		/// Runs on every Show; the button listeners below are added only on the first call.
 		/// </summary>
 		void initialize()
         {
@@ -95,11 +95,16 @@ namespace Ralvizo
         }
 
         /// <summary>
-        /// Adds listeners without removing earlier ones, so repeated calls stack handlers on the
-        /// same buttons.
+        /// Adds listeners once; later calls return without adding them again.
         /// </summary>
         void addBtnEvent()
         {
+            if (isBtnEventAdded)
+            {
+                return;
+            }
+            isBtnEventAdded = true;
+
             informationBtn.onClick.AddListener(() => noticeButtonCon.OnButtonClicked());
 
             multiBattleBtn.onClick.AddListener(() => OnClickShowPasswordInput());
