@@ -88,8 +88,19 @@ namespace Ralvizo
             //必要なマスターのキャッシュ
             MstCashlModelList = GetItemCash();
 
+            //前回表示分のアイコンを破棄
+            StopCoroutine("GenerateViewSync");
+            foreach (ItemIconButtonView cell in itemCellList)
+            {
+                if (cell != null)
+                {
+                    Destroy(cell.gameObject);
+                }
+            }
+            itemCellList.Clear();
+
             //モデルリストの取得
-            MyItemModelList = GetMyItemModelList(MyItemModelList);
+            MyItemModelList = GetMyItemModelList(new List<ItemIconButtonModel>());
 
             // With zero items the no-data tile shows and no icon coroutine starts, so itemCellList
             // stays empty.
