@@ -48,6 +48,7 @@ namespace Ralvizo
             SetUIStarNum(iStar);
             if (iStar > 0)
             {
+                SetActiveStar(true);
                 // The frame list is indexed by star count, so it needs an entry for every
                 // reachable count.
                 SetUIAttrFrame(RalvizoSingletonMonoBehaviour<ViewElementEintity>.Instance.spriteListElementFrame[iStar]);
