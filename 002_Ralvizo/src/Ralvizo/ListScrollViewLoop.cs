@@ -488,6 +488,7 @@ namespace Ralvizo
 			{
 				// Restores the original creation order of the slots.
 				transListObj[i].SetSiblingIndex(i);
+				transListObj[i].gameObject.SetActive(true);
 			}
 			// アンカー位置をリセットします
 			rectGrid.anchoredPosition = Vector2.zero;  //ScrollView content 返回初始位置
