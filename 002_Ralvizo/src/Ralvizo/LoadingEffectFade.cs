@@ -32,7 +32,8 @@ namespace Ralvizo
     protected override void showInvoke()
     {
       // Contains prevents the same tween being queued twice on repeated calls.
-      if (!tweenQ.Contains(showTween)) tweenQ.Enqueue(showTween);
+      if (tweenQ.Contains(showTween)) return;
+      tweenQ.Enqueue(showTween);
 
       // アクティベート
       gameObject.SetActive(true);
@@ -57,7 +58,7 @@ namespace Ralvizo
       StartCoroutine(play(() =>
       {
         // setActive
-        gameObject.SetActive(false);
+        if (tweenQ.Count <= 1) gameObject.SetActive(false);
 
         // 通知
         noticeCompleteTransition();
