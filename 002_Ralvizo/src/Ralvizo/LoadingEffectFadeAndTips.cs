@@ -73,7 +73,7 @@ namespace Ralvizo
             StartCoroutine(play(() =>
             {
                 // setActive
-                gameObject.SetActive(false);
+                if (tweenQ.Count <= 1) gameObject.SetActive(false);
                 // initialize
                 reset();
                 // 通知
