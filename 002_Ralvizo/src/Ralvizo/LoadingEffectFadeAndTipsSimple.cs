@@ -30,22 +30,24 @@ namespace Ralvizo
             // finishes add nothing.
             if (!tweenQ.Contains(showTween)) {
                 tweenQ.Enqueue(showTween);
+                gameObject.SetActive(true);
+                StartCoroutine(play(() => {
+                    noticeInvokeTransition();
+                }));
             }
-            gameObject.SetActive(true);
-            StartCoroutine(play(() => {
-                noticeInvokeTransition();
-            }));
         }
 
         protected override void hideInvoke ()
         {
             if (!tweenQ.Contains(hideTween)) {
                 tweenQ.Enqueue(hideTween);
+                StartCoroutine(play(() => {
+                    if (tweenQ.Count == 0) {
+                        gameObject.SetActive(false);
+                    }
+                    noticeCompleteTransition();
+                }));
             }
-            StartCoroutine(play(() => {
-                gameObject.SetActive(false);
-                noticeCompleteTransition();
-            }));
         }
 
         /// <summary>
@@ -64,8 +66,8 @@ namespace Ralvizo
             // fires twice.
             playQ.onFinished = new UnityEngine.Events.UnityEvent();
             playQ.onFinished.AddListener(()=> {
-                callback();
                 tweenQ.Dequeue();
+                callback();
             });
 
             playQ.Play(PlayDirection.Forward);
