@@ -69,7 +69,9 @@ namespace Ralvizo
         /// </summary>
         private void OnDestroy()
         {
-            original.appendedContainer = false;
+            if (original != null) {
+                original.appendedContainer = false;
+            }
             noticeCompleteTransition();
         }
     }
