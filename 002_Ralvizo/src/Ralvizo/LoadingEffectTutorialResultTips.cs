@@ -47,10 +47,8 @@ namespace Ralvizo
 
         protected override void showInvoke()
         {
-            // With no tips for this step and page the window stays hidden and no show transition
-            // is reported.
-            if (!isExist()) return ;
-
+            // With no tips for this step and page show hides the window again and no show
+            // transition is reported.
             gameObject.SetActive(true);
             StartCoroutine(show());
         }
@@ -59,14 +57,15 @@ namespace Ralvizo
         private IEnumerator show()
         {
             yield return StartCoroutine(loadTipsMst());
+            if (!isExist()) { gameObject.SetActive(false); yield break; }
             yield return StartCoroutine(loadImage());
 
             // Only tips with priority above zero are kept, in ascending priority order.
             var work = mstList.Where(v => v.priority > 0).OrderBy(o => o.priority);
             mstList = work.ToList();
 
-            // Index 0 assumes at least one tip passed the priority filter; an all-zero set leaves
-            // the list empty.
+            // An all-zero set leaves the list empty and is handled like having no tips.
+            if (mstList.Count == 0) { gameObject.SetActive(false); yield break; }
             setTipObject(mstList[0], 0);
 
             // With a single tip only OK is shown; with more, Next.
@@ -79,8 +78,7 @@ namespace Ralvizo
         private bool isExist()
         {
             var type = BattleResultLogic.GetBattleTutorialStepType();
-            // Loads the tips list for this step and page; show later reloads the DB and refilters
-            // this list.
+            // Loads the tips list for this step and page; show then refilters this list.
             mstList = tipsMstAccess.getTipsMst((int)type, BattleResultLogic.NowResultPageNo).ToList();
             if (mstList == null || mstList.Count == 0) return false;
             return true;
