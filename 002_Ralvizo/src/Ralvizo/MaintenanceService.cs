@@ -21,15 +21,15 @@ namespace Ralvizo
         /// </summary>
         public static void GetMaintenanceFileData(Action<MaintenanceDataRes> callback = null, Action<AppResErrorContainer> errorCallback = null)
         {
-            // These wrappers forward straight to the passed callbacks, so callers should supply
-            // both of them.
+            // These wrappers forward straight to the passed callbacks; the error callback is
+            // optional and is invoked only when supplied.
             Action<MaintenanceDataRes> resCallback = (res) =>
             {
                 callback(res);
             };
             Action<AppResErrorContainer> resError = (error) =>
             {
-                errorCallback(error);
+                errorCallback?.Invoke(error);
             };
             // The file-data variant hits its own endpoint but still returns MaintenanceDataRes,
             // the same type as the other two calls in this class.
@@ -47,7 +47,7 @@ namespace Ralvizo
             };
             Action<AppResErrorContainer> resError = (error) =>
             {
-                errorCallback(error);
+                errorCallback?.Invoke(error);
             };
             // This fetches the master-data variant of the maintenance status, again typed as
             // MaintenanceDataRes.
@@ -67,7 +67,7 @@ namespace Ralvizo
             };
             Action<AppResErrorContainer> resError = (error) =>
             {
-                errorCallback(error);
+                errorCallback?.Invoke(error);
             };
             // No request body is sent, so the server decides the result without any input from the
             // client.
