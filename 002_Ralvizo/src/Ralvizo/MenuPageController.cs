@@ -70,6 +70,8 @@ namespace Ralvizo
         [SerializeField]
         private List<GameObject> tweenScale = new List<GameObject>();
 
+        private bool isBtnEventAdded;                       //!< ページ切り替えのイベント追加済みか
+
         /// <summary>
         /// ページが開かれた時
         /// </summary>
@@ -87,8 +89,7 @@ namespace Ralvizo
 
             // Popups opened from this page are parented under popupInner.
             RalvizoSingletonMonoBehaviour<PopupManager>.Instance.SetObjInner(popupInner);
-            // Show runs each time the page opens, and this adds a new listener each time, so
-            // repeat visits stack handlers on the same button.
+            // Show runs each time the page opens; listeners are added only on the first visit.
             addBtnEvent();
             startAnim();
         }
@@ -98,6 +99,12 @@ namespace Ralvizo
         /// </summary>
         private void addBtnEvent()
         {
+            if (isBtnEventAdded)
+            {
+                return;
+            }
+            isBtnEventAdded = true;
+
             // Unlike the footer, this plays no sound; OnClickSound is a separate handler.
             this.buttonGroup.switchBtnGroup.ToList().ForEach(btnInfo => btnInfo.btnObj.onClick.AddListener(() =>
             {
