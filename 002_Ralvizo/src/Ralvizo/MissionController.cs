@@ -407,7 +407,7 @@ namespace Ralvizo
 
 
 			//ItemのレコードをIDとリストに入れて返す
-			StartCoroutine( LoadItemIconListAndCreateMissionList(missionMstRecordList, lastOpenningPage) );
+			yield return StartCoroutine( LoadItemIconListAndCreateMissionList(missionMstRecordList, lastOpenningPage) );
 
 			//ローディング非表示
 			SingletonGameObjectComponent<LoadingWindow>.Instance.Hide(LoadingWindow.LoadEffectType.LoadingIcon, null);
