@@ -94,7 +94,7 @@ namespace Ralvizo
                 }
 
                 //移動の同期
-                photonView.RPC("MovePositionSync", PhotonTargets.AllBuffered, v3DataPos);
+                photonView.RPC("MovePositionSync", PhotonTargets.All, v3DataPos);
             }
         }
 
