@@ -16,7 +16,7 @@ namespace Ralvizo
 
 		public void SetBannerUI(string bannerText = null, Sprite bunnerSprite = null)
 		{
-			this.textBanner.text = bannerText.ToString ();
+			this.textBanner.text = bannerText;
 
 			this.imageBanner.sprite = bunnerSprite;
    	 	}
