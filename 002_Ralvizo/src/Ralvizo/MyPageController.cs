@@ -101,6 +101,10 @@ namespace Ralvizo
 			public NoticeButtonController noticeButtonCon;
 		}
 
+		private System.IDisposable transitionEvent;
+		private System.IDisposable moveBGEvent;
+		private Material moveBGMat;
+
 		#region Show
 
 		/// <summary>
@@ -110,6 +114,10 @@ namespace Ralvizo
 		/// <param name='parameters'>Parameters</param>
 		public override void Show(object[] parameters){
 			base.Show (parameters);
+			if (this.transitionEvent != null) {
+				this.transitionEvent.Dispose ();
+				this.transitionEvent = null;
+			}
 			PopupManager.Instance.SetObjInner(PopupInner);
 			chatBlock.SetActive (true);
 			this.initialData ();
@@ -117,10 +125,13 @@ namespace Ralvizo
 		}
 
 		public override void OnStartTransition(){
-			Observable.EveryFixedUpdate ()
+			if (this.transitionEvent != null) {
+				this.transitionEvent.Dispose ();
+			}
+			this.transitionEvent = Observable.EveryFixedUpdate ()
 				.Subscribe (_ => {
 					this.movieGroup.moviePlayer.ActivePlayer.volume -= 0.05f;
-				});
+				}).AddTo(this);
 		}
 		#endregion
 
@@ -174,18 +185,25 @@ namespace Ralvizo
 		/// 背景動かす
 		/// </summary>
 		private void moveBG(){
+			if (this.moveBGEvent != null) {
+				this.moveBGEvent.Dispose ();
+			}
+			if (this.moveBGMat != null) {
+				Destroy (this.moveBGMat);
+			}
 			Shader shader = Shader.Find("Mobile/Particles/Alpha Blended");
 			Material movMat = new Material(shader);
+			this.moveBGMat = movMat;
 			Image movImg = this.backGroundGroup.moveBGObj.GetComponent<Image>();
 			movImg.material = movMat;
 			movImg.material.mainTexture = movImg.mainTexture;
 			Vector2 offset = Vector2.zero;
-			Observable.EveryFixedUpdate()
+			this.moveBGEvent = Observable.EveryFixedUpdate()
 				.Where(_ => movMat != null)
 				.Subscribe(_ => {
 					offset.x = (this.backGroundGroup.moveBGSpeed * Time.deltaTime + offset.x) % 1f;
 					movMat.mainTextureOffset = offset;
-				});
+				}).AddTo(this);
 		}
 
 		/// <summary>
