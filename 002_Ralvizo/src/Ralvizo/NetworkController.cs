@@ -23,6 +23,9 @@ public class NetworkController : PhotonSingletonMonoBehaviour<NetworkController>
     CustomPhotonRttStats photonRttStats = null;
     public CustomPhotonRttStats PhotonRttStats { get { return photonRttStats; } }
 
+    // True while checkAllUserReady is running on this client
+    bool isCheckingAllUserReady = false;
+
     public void Initialize(ClockModel clock, CustomPhotonRttStats photonRttStats) {
         this.clock = clock;
 
@@ -69,10 +72,11 @@ public class NetworkController : PhotonSingletonMonoBehaviour<NetworkController>
     }
 
     /// <summary>
-    /// Runs on every client, but only the master client sends the start order; it is restarted on a
-    /// new master if the battle has not started.
+    /// Runs on every client, but only the master client sends the start order; it is started again on a
+    /// new master if the battle has not started and it is not already running.
     /// </summary>
     IEnumerator checkAllUserReady() {
+        isCheckingAllUserReady = true;
         if(PhotonSingletonMonoBehaviour<BattleController>.Instance.MatchType != BattleMatchType.Solo){
             RalvizoSingletonMonoBehaviour<BattleDirection>.Instance.SetPlayerConnecStatusBlockActive(true);
             var count = PhotonSingletonMonoBehaviour<PlayerController>.Instance.AllPlayerList.Count;
@@ -125,6 +129,7 @@ public class NetworkController : PhotonSingletonMonoBehaviour<NetworkController>
         if(PhotonSingletonMonoBehaviour<BattleController>.Instance.MatchType != BattleMatchType.Solo){
             RalvizoSingletonMonoBehaviour<BattleDirection>.Instance.SetPlayerConnecStatusBlockActive(false);
         }
+        isCheckingAllUserReady = false;
     }
 
     [PunRPC]
@@ -170,7 +175,7 @@ public class NetworkController : PhotonSingletonMonoBehaviour<NetworkController>
         }
 
         // バトル開始していない場合は、再度全員準備完了かどうか確認する処理を呼び出す
-        if (!PhotonSingletonMonoBehaviour<BattleController>.Instance.HasBattleStarted) {
+        if (!PhotonSingletonMonoBehaviour<BattleController>.Instance.HasBattleStarted && !isCheckingAllUserReady) {
             StartCoroutine(checkAllUserReady());
         }
 
