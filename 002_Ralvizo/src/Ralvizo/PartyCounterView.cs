@@ -9,6 +9,7 @@ namespace Ralvizo
 	{
 		Text counterText;
 		bool running = false;
+		Coroutine counterRoutine;
 
 		public float count{get;set;}
 
@@ -73,12 +74,17 @@ namespace Ralvizo
 		{
 			// Guards against a second coroutine, which would make the count fall twice per second.
 			if(running) return;
-			StartCoroutine( UpdateCounter() );
+			counterRoutine = StartCoroutine( UpdateCounter() );
 		}
 
 		public void StopCounter()
 		{
 			running = false;
+			if(counterRoutine != null)
+			{
+				StopCoroutine(counterRoutine);
+				counterRoutine = null;
+			}
 		}
 
 		public bool IsRunning()
