@@ -51,8 +51,10 @@ namespace Ralvizo
 		/// </summary>
 		public void SetUI(string playerName, UnitIconButtonModel unitIconButtonModel, IDictionary<string,Texture2D> iconTexture){
 			TextPlayerName.text  = playerName;
-			// A new icon is instantiated on every call, so calling SetUI again adds another icon
-			// under objUnitIcon.
+			// The previous icon is removed before a new one is instantiated under objUnitIcon.
+			if (unitIcon != null) {
+				Destroy (unitIcon.gameObject);
+			}
 			var _listItem = Instantiate(objUnitIconBasePrefab);
 			Transform listItemTransform = _listItem.transform;
 			listItemTransform.SetParent (objUnitIcon.transform, false);
