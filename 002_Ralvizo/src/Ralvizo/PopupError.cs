@@ -42,7 +42,7 @@ namespace Ralvizo
 		{
 			// コメント欄の高さが元々のものより増えていたら、
 			// 内容欄の高さを大きくする
-			float fDiff = fCommentHeight - rectComment.sizeDelta.y;
+			float fDiff = rectComment.sizeDelta.y - fCommentHeight;
 			Vector2 v = rectContent.sizeDelta;
 			v.y = fContentHeight + fDiff;
 			rectContent.sizeDelta = v;
