@@ -448,6 +448,10 @@ namespace Ralvizo
 		/// </summary>
 		[SerializeField]
 		private bool oldStatusBg;
+
+		private bool hasAbility1;
+
+		private bool hasAbility2;
 		
 		public PopupUnitDetail()
 		{
@@ -513,6 +517,8 @@ namespace Ralvizo
 			this.textSize.text = unitData.strSize;
 			this.textJump.text = unitData.strJump;
 			this.objSkillBlock.SetActive(true);
+			this.hasAbility1 = unitData.strAbility1Name != string.Empty;
+			this.hasAbility2 = unitData.strAbility2Name != string.Empty;
 			// Only an exactly empty name hides the block; a null name counts as present.
 			if (unitData.strAbility1Name != string.Empty)
 			{
@@ -601,6 +607,7 @@ namespace Ralvizo
 					if (spriteArrayStand[i] != null)
 					{
 						flag = true;
+						this.imageArrayUnitStand[i].gameObject.SetActive(true);
 						this.imageArrayUnitStand[i].sprite = spriteArrayStand[i];
 						this.imageArrayUnitStand[i].transform.parent.gameObject.SetActive(true);
 					}
@@ -614,6 +621,8 @@ namespace Ralvizo
 				// switched off.
 				if (flag)
 				{
+					this.scrollUnitStand.enabled = true;
+					this.centerOnChild.enabled = true;
 					this.centerOnChild.onFinished = new CenterOnChild.OnFinished(this.OnFinishScroll);
 				}
 				else
@@ -1237,7 +1246,8 @@ namespace Ralvizo
 			else
 			{
 				this.toggleUserStatusBg.isOn = this.oldStatusBg;
-				this.objAbilityBlock1.SetActive(true);
+				this.objAbilityBlock1.SetActive(this.hasAbility1);
+				this.objAbilityBlock2.SetActive(this.hasAbility2);
 				this.objSkillBlock.SetActive(true);
 			}
 			this.isClickUnitDetail = false;
@@ -1283,9 +1293,12 @@ namespace Ralvizo
 			{
 				// The label is a localization key built from a star and the rarity, such as the
 				// key for rarity 5 rather than the number itself.
-				this.textToggleNext.text = T.Get().GetString("★" + UnitLogic.GetUnitRarity(unitIconButtonModel2.UnitMst.rarity));
+				if (unitIconButtonModel2 != null)
+				{
+					this.textToggleNext.text = T.Get().GetString("★" + UnitLogic.GetUnitRarity(unitIconButtonModel2.UnitMst.rarity));
+				}
 				this.textToggleBack.transform.parent.gameObject.SetActive(false);
-				this.textToggleNext.transform.parent.gameObject.SetActive(true);
+				this.textToggleNext.transform.parent.gameObject.SetActive(unitIconButtonModel2 != null);
 			}
 			else if (unitIconButtonModel2 == null)
 			{
