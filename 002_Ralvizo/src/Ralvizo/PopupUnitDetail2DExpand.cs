@@ -137,7 +137,16 @@ namespace Ralvizo
 	
 	    private void Move()
 	    {
-	        Vector2 v2Move = Input.touches[0].deltaPosition;
+	        Vector2 v2Move;
+	        if (Input.touchCount > 0)
+	        {
+	            v2Move = Input.touches[0].deltaPosition;
+	        }
+	        else
+	        {
+	            v2Move = Input.mousePosition - v3MouseStart;
+	            v3MouseStart = Input.mousePosition;
+	        }
 	        // Pixel drag divided by height/568; on a 1136-pixel-high screen a 10-pixel drag moves
 	        // 5 units.
 	        rectTarget.anchoredPosition += v2Move / (iScreenHeight / 568.0f);
