@@ -298,9 +298,8 @@ namespace Ralvizo {
 			foreach (PhotonPlayer photonPlayer in PhotonNetwork.playerList) {
 				var userContext = new PhotonPlayerContext (photonPlayer);
 				
-				// The role depends on this client being master, not on each player, so every
-				// player receives the same role.
-				if (PhotonNetwork.isMasterClient) {
+				// The role depends on whether each player is the master client.
+				if (photonPlayer.isMasterClient) {
 					userContext.SetUserRole ((int)BattleUserRole.Master);
 				} else {
 					userContext.SetUserRole ((int)BattleUserRole.Normal);
