@@ -55,6 +55,7 @@ namespace Ralvizo {
                 PreBattleUnitSelectListPrefab prefab = obj.GetComponent<PreBattleUnitSelectListPrefab>();
                 prefab.UnitMstId = mst.unitMstId;
                 prefab.UnitUniqueId = mst.unitUniqueId;
+                objListUnitIcon.Add( obj );
             }
             
             // Clears check marks on the icons in objListUnitIcon.
