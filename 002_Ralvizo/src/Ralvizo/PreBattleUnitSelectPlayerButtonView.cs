@@ -43,10 +43,9 @@ namespace Ralvizo {
 
 		public void SetUIUnitIcon(string strUnitIconImageName)
 		{
-			if (strUnitIconImageName != string.Empty)
+			if (strUnitIconImageName != string.Empty && controller.IconSpriteDic.ContainsKey (strUnitIconImageName))
 			{
-				// An id without a loaded sprite throws here; only the default key is checked
-				// first.
+				// An id without a loaded sprite falls through to the default icon below.
 				imageUnitIcon.sprite = controller.IconSpriteDic [strUnitIconImageName];
 			} else
 			{
