@@ -276,8 +276,8 @@ namespace Ralvizo
 		private void allReceiptCompletion(long[] presentDataIdList)
 		{
 			// Nothing to claim sends no request; the "nothing to claim" popup only appears when
-			// the toggle caused the empty list, otherwise only the loading overlay is hidden and
-			// the button stays locked.
+			// the toggle caused the empty list, otherwise the loading overlay is hidden and
+			// the button is unlocked.
 			if (presentDataIdList != null && presentDataIdList.Count() > 0)
 			{
 				PresentService.receivePresentData(
@@ -356,6 +356,11 @@ namespace Ralvizo
 				if (this.ToggleExceptUnit.isOn)
 				{
 					RalvizoSingletonMonoBehaviour<PopupManager>.Instance.MakePopup(null, this.PopupNoReceiptCompletion.objPupup, PopupManager.EnumTitle.Off, closeButtonOnClickAction);
+				}
+				else
+				{
+					// 一括受け取りボタン押下可能
+					this.SetNotInteractableButton(true, this.ButtonAllReceive);
 				}
 			}
 		}
