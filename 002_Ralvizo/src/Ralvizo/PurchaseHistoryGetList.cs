@@ -41,7 +41,8 @@ namespace Ralvizo
 			this.purchaseGetLogData = new PurchaseGetLogData(this.pagerUtility.GetMaxListNumOnePage() * 3,this.pagerUtility.GetMaxListNumOnePage());
 			yield return StartCoroutine(this.purchaseGetLogData.Initialize());
 
-			// Unlike the spent list, the mask stays active after loading.
+			// The mask is hidden once loading has finished.
+			this.objCostListMask.SetActive(false);
 			this.refreshList(0, this.pagerUtility.GetMaxListNumOnePage());
 
 			this.pagerUtility.SetCurrentPage(1);
