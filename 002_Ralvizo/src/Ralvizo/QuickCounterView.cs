@@ -13,6 +13,7 @@ public class QuickCounterView : MonoBehaviour {
 	public float count{get; private set;}
 	private Text counterText;
 	private bool running = false;
+	private Coroutine counterRoutine;
 
 	/// <summary>
 	/// Assumes the current page is the quick match page; any other page makes the cast throw.
@@ -31,8 +32,7 @@ public class QuickCounterView : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Uses WaitForSeconds, so ticks are scaled game time. After a stop, the loop still waits one
-	/// more second before it exits.
+	/// Uses WaitForSeconds, so ticks are scaled game time. A stop ends the loop at once.
 	/// </summary>
 	IEnumerator UpdateCounter()
 	{
@@ -80,13 +80,18 @@ public class QuickCounterView : MonoBehaviour {
 
 		count = MatchingDataEntity.timeLimit;
 
-		StartCoroutine(UpdateCounter());
+		counterRoutine = StartCoroutine(UpdateCounter());
 		
 	}
 
 	public void StopCounter()
 	{
 		running = false;
+		if(counterRoutine != null)
+		{
+			StopCoroutine(counterRoutine);
+			counterRoutine = null;
+		}
 	}
 
 	public bool IsRunning()
