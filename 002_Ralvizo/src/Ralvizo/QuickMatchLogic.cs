@@ -77,8 +77,8 @@ namespace Ralvizo
 			string sqlLobbyFilter = string.Format("C0=\"{0}\" AND C1=\"{1}\"", MatchingDataEntity.playerDivision, BattleFormat.Free);
 
 			// The filter must use the same C0 and C1 values that getRoomOptions stores. It passes
-			// maxPlayers as is, without the Versus_4 halving.
-			PhotonNetwork.JoinRandomRoom(null, (byte)MatchingDataEntity.maxPlayers, MatchmakingMode.FillRoom, getLobby(), sqlLobbyFilter);
+			// maxPlayers from getRoomOptions, with the Conquest halving.
+			PhotonNetwork.JoinRandomRoom(null, (byte)getRoomOptions().maxPlayers, MatchmakingMode.FillRoom, getLobby(), sqlLobbyFilter);
 		}
 
 		public void JoinRoom(string roomName)
