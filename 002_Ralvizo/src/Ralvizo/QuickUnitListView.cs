@@ -104,9 +104,9 @@ namespace Ralvizo
             {
                 yield return null;
             }
-            // The float Random.Range excludes the top value and the cast truncates, so index 0 is
-            // never picked; for example with 5 icons the result is 1 to 4.
-            int rand = (int)Random.Range(1f, (float)objListUnitIcon.Count);
+            // The int Random.Range excludes the top value, so any index from 0 to Count - 1 can
+            // be picked; for example with 5 icons the result is 0 to 4.
+            int rand = Random.Range(0, objListUnitIcon.Count);
             var prefab = objListUnitIcon[rand].GetComponent<QuickUnitSelectListPrefab>();
             // Stores the chosen unit as the default pick before the player touches anything.
             MatchingDataEntity.UnitMstId = prefab.UnitMstId;
