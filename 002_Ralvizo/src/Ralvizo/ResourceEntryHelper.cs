@@ -201,6 +201,11 @@ namespace Ralvizo
                 },
                 (e) =>
                 {
+                    this.currentProcess = ProcessState.Idle;
+                    this.result = ResultState.Failed;
+                    var finish = this.onPreFetchFinish;
+                    this.onPreFetchFinish = null;
+                    if (finish != null) { finish(); }
                 });
         }
 
@@ -231,6 +236,8 @@ namespace Ralvizo
                     // On a sync failure the state goes back to Idle, which discards any
                     // reservation.
                     this.currentProcess = ProcessState.Idle;
+                    Debug.LogWarning(ex.ToString());
+                    if (onFinish != null) { onFinish(); }
                 },
                 (progress) =>
                 {
