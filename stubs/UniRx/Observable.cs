@@ -1,5 +1,5 @@
 // Stand-in for UniRx (Reactive Extensions for Unity): the operators the game calls, on
-// System.IObservable, driven by the Unity stand-in's FixedUpdate and coroutines.
+// System.IObservable, driven by the Unity stand-in's Update, FixedUpdate and coroutines.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -31,12 +31,23 @@ namespace UniRx
 
         public static IObservable<long> EveryFixedUpdate()
         {
+            return Every(() => MainThreadDispatcher.Instance.fixedUpdate);
+        }
+
+        public static IObservable<long> EveryUpdate()
+        {
+            return Every(() => MainThreadDispatcher.Instance.update);
+        }
+
+        static IObservable<long> Every(Func<List<Action>> dispatcherTicks)
+        {
             return Create<long>(observer =>
             {
+                var ticks = dispatcherTicks();
                 long count = 0;
                 Action tick = () => observer.OnNext(count++);
-                MainThreadDispatcher.Instance.fixedUpdate.Add(tick);
-                return new Subscription(() => MainThreadDispatcher.Instance.fixedUpdate.Remove(tick));
+                ticks.Add(tick);
+                return new Subscription(() => ticks.Remove(tick));
             });
         }
 
@@ -279,6 +290,7 @@ namespace UniRx
     {
         static MainThreadDispatcher instance;
         internal readonly List<Action> fixedUpdate = new List<Action>();
+        internal readonly List<Action> update = new List<Action>();
 
         internal static MainThreadDispatcher Instance
         {
@@ -296,9 +308,19 @@ namespace UniRx
 
         void FixedUpdate()
         {
-            foreach (var tick in fixedUpdate.ToArray())
+            Run(fixedUpdate);
+        }
+
+        void Update()
+        {
+            Run(update);
+        }
+
+        static void Run(List<Action> ticks)
+        {
+            foreach (var tick in ticks.ToArray())
             {
-                if (fixedUpdate.Contains(tick)) tick();
+                if (ticks.Contains(tick)) tick();
             }
         }
     }

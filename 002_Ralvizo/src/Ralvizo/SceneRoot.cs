@@ -41,7 +41,7 @@ namespace Ralvizo
         {
             // First completes after one key-up, so the handler subscribes again each time to keep
             // listening; AddTo ties it to this object's life.
-            Observable.EveryFixedUpdate().First(_ => Input.GetKeyUp(KeyCode.Escape))
+            Observable.EveryUpdate().First(_ => Input.GetKeyUp(KeyCode.Escape))
                 .Subscribe(_ => {
                     onNativeBackBtnClick();
                     addNativeBackEvent();
