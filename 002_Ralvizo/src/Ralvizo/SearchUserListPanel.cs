@@ -200,6 +200,7 @@ namespace Ralvizo
 				// indicator.
 				if (users != null && users.Count > 0)
 				{
+					searchLoading.SetActive(false);
 					StartCoroutine(MakeListSync(users));
 				}
 				else
