@@ -218,13 +218,14 @@ namespace Ralvizo
         GameObject makeSoundManagerPrefab(string prefabPath, string acfFileFullPath)
         {
             // Sets acfFile on the loaded prefab asset before Instantiate so the copy starts with
-            // that ACF; criAtomInstance points at the asset, not the copy.
+            // that ACF; criAtomInstance points at the copy.
             var origin = Resources.Load<GameObject>(prefabPath);
             var atom = origin.GetComponent<CriAtom>();
             atom.acfFile = acfFileFullPath;
-            criAtomInstance = atom;
 
-            return Instantiate(origin);
+            var instance = Instantiate(origin);
+            criAtomInstance = instance.GetComponent<CriAtom>();
+            return instance;
         }
 
         /// <summary>音量を（ローカルストレージから取得した前回保存時の音量に）初期化</summary>
@@ -393,7 +394,7 @@ namespace Ralvizo
 
         /// <summary>
         /// Registers the voice sheet for every rarity up to unitRarity, in master order; rarity 30
-        /// is added at the front when missing.
+        /// is added at the end when missing.
         /// </summary>
         void setUnitVoice(SoundCriModel unitVoiceModel, int unitUniqueId, int unitRarity)
         {
@@ -412,7 +413,7 @@ namespace Ralvizo
             // ★６はユニット別マスタに含まれてないので
             var star6 = 30;
             if (!rareList.Contains(star6))
-                rareList.Insert(0, star6);
+                rareList.Add(star6);
 
             foreach (int rare in rareList)
             {
