@@ -229,13 +229,13 @@ namespace Ralvizo
                         }
                     }
 
-                    // Every client that sees the touch sends EndView, so one pickup can cause
-                    // several EndView calls and several decrements of the counter.
+                    // Only the client that owns the unit sends EndView, so one pickup causes a
+                    // single EndView call and a single decrement of the counter.
                     if (player.Myself)
                     {
                         EndViewSync(true, true);
                     }
-                    else
+                    else if (player.UnitModel.Unit.isMine)
                     {
                         EndViewSync(true);
                     }
