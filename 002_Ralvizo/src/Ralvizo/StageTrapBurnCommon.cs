@@ -47,8 +47,8 @@ namespace Ralvizo
 				return;
 			}
 			
-			// Buffered, so every client, including late joiners, runs the same tick loop.
-			photonView.RPC("SetFallBurnTrapSync", PhotonTargets.AllBuffered, new object[]{
+			// Sent to every client in the room, so each runs the same tick loop.
+			photonView.RPC("SetFallBurnTrapSync", PhotonTargets.All, new object[]{
 				player.UserId, // 発火プレイヤー
 				seconds,       // 何秒継続？
 				cutRate,        // HPの何％減った値を永続していくか
@@ -107,6 +107,11 @@ namespace Ralvizo
 				// Damage comes after the wait, so the first tick lands one second after the burn
 				// starts.
 				yield return new WaitForSeconds(1.0f);
+				if (!player.IsAlive || !player.UnitModel.StateByTrap.Check(BattleTrapType.Burn))
+				{
+					SoundManager.Instance.Stop(Sound.Battle.Se_Trap_Burn);
+					break;
+				}
 				int remainHp = BattleCalcLogic.GetTrapBurnRemainHp(player, cutRate);
 				// Every client applies the HP locally on each tick, instead of one client sending
 				// it.
