@@ -31,6 +31,9 @@ namespace Ralvizo
 
         public bool isFallingTrap;
 
+        // UserIds whose damage coroutine is currently running
+        HashSet<int> runningDamageUserIds = new HashSet<int>();
+
         // Use this for initialization
         void Start()
         {
@@ -158,6 +161,11 @@ namespace Ralvizo
         {
             PlayerModel player = PhotonSingletonMonoBehaviour<PlayerController>.Instance.GetPlayerByUserId(userId);
 
+            if (!runningDamageUserIds.Add(userId))
+            {
+                return;
+            }
+
             StartCoroutine(setFallTrap(player));
         }
 
@@ -187,6 +195,8 @@ namespace Ralvizo
 
             // OFF
             SetFallTrap(player, false);
+
+            runningDamageUserIds.Remove(player.UserId);
 
             // The loop only runs on the owner's client. On other clients isFallingTrap stays
             // false, so they turn the effect off right after turning it on.
