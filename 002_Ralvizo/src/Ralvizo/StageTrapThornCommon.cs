@@ -97,7 +97,7 @@ namespace Ralvizo
             }
 
 
-            return v2Velocity;
+            return v2Velocity * rate;
         }
     }
 }
