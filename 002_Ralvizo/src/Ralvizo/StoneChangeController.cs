@@ -36,6 +36,7 @@ namespace Ralvizo
             RalvizoSingletonMonoBehaviour<PopupManager>.Instance.SetObjInner(PopupInner);
             // Models are appended to the existing list, so showing the page again adds duplicates
             // unless the list is cleared first.
+            stoneChangeModelList.Clear();
             stoneChangeModelList = GetStoneChangeModelList(stoneChangeModelList);
             ItemService.GetUserItemData(delegate
             {
