@@ -52,8 +52,8 @@ namespace Ralvizo
             {
                 return;
             }
-            // The cover is shown without calling SetCoverTarget, so it stays wherever it last was.
-            this.rectCover.gameObject.SetActive(true);
+            // The cover takes the daily mission target's position and size and is shown.
+            SetCoverTarget(rectTargetDaily);
             this.popupMission.PopupOpen();
           
 
