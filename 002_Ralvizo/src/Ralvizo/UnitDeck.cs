@@ -676,6 +676,10 @@ namespace Ralvizo
                     unitMstAccess.GetDataByUnitMstId(
                         subUnit.userUnitDataRecord.unitMstId);
             
+            if (subUnit.userUnitDataRecord == null)
+            {
+                return;
+            }
             //// ユニット数値加算用 
             var ability = unitAbilitySetMstDataAccess.GetUnitAbilityData(
                 subUnit.userUnitDataRecord.unitMstId );
@@ -746,6 +750,10 @@ namespace Ralvizo
                     unitMstAccess.GetDataByUnitMstId(
                         subUnit.userUnitDataRecord.unitMstId);
 
+            if (subUnit.userUnitDataRecord == null)
+            {
+                return;
+            }
             //// ユニット数値加算用 
             var ability = unitAbilitySetMstDataAccess.GetUnitAbilityData(
                 subUnit.userUnitDataRecord.unitMstId );
