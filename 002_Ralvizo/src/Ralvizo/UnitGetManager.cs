@@ -286,8 +286,11 @@ namespace Ralvizo
 				getCharaName [0] = MyController.unitEvolutionRes.afterUnitEvolution.name;
 				isNew [0] = 0;
 
+				getCharaModles = new GameObject[getUnitNum];
 				var str = MyController.unitEvolutionRes.afterUnitEvolution.image;
 				getCharaIDs.Add (str);
+				getCharaIDs3D.Add (str);
+				modelCnt++;
 			}
 			//load開始
 			StartCoroutine ("LoadGetCharaImg");
