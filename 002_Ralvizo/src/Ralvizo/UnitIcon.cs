@@ -79,6 +79,7 @@ namespace Ralvizo {
 				SetActiveStar(false);
 				SetUIAttrFrame(RalvizoSingletonMonoBehaviour<ViewElementEintity>.Instance.spriteListElementFrame[0]);
 			}
+			SetActiveElement(true);
 			if (iconData.iElement <= 0)
 			{
 				SetActiveElement(false);
