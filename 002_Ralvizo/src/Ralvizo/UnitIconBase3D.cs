@@ -86,7 +86,14 @@ namespace Ralvizo {
 			if (objModel != null)
 			{
 				// A new model is added on each call with a model, and earlier models under
-				// objModelBlock are kept.
+				// objModelBlock are removed.
+				foreach (Transform transformOld in objModelBlock.transform)
+				{
+					if (transformOld.name == "ModelPrefab")
+					{
+						GameObject.Destroy(transformOld.gameObject);
+					}
+				}
 				GameObject objModelBase = GameObject.Instantiate(objModel);
 				objModelBase.name = "ModelPrefab";
 
