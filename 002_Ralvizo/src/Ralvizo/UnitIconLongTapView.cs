@@ -33,7 +33,11 @@ namespace Ralvizo
                 isLongTap = true;
 
                 // UnitIconLongTapのインスタンスを取得 または ない場合はアタッチして取得
-                UnitIconLongTap unitIconLongTap = GetComponent<UnitIconLongTap>() ?? gameObject.AddComponent<UnitIconLongTap>();
+                UnitIconLongTap unitIconLongTap = GetComponent<UnitIconLongTap>();
+                if (unitIconLongTap == null)
+                {
+                    unitIconLongTap = gameObject.AddComponent<UnitIconLongTap>();
+                }
 
                 // 長押しイベント追加
                 unitIconLongTap.OnLongTapStart -= OnClickLongTapStart;
