@@ -180,6 +180,7 @@ namespace Ralvizo
                 // is passed as the single argument.
                 StartCoroutine("GenerateViewSync", myUnitModelList);
             }
+            isShow = true;
         }
 
         IEnumerator GenerateViewSync(List<UnitIconButtonModel> unitIconModelList)
@@ -394,8 +395,8 @@ namespace Ralvizo
         /// <summary>画面表示時にデータをリセットする </summary>
         private void ResetData()
         {
-            // isShow is only ever set to false here, so ShowSelectionUnit returns early unless
-            // another caller sets it.
+            // isShow is set to false here and back to true at the end of Show, so ShowSelectionUnit
+            // ignores toggle events raised during setup.
             isShow = false;
             this.isUnitDetail = false;
             this.myUnitModelList.Clear();
