@@ -144,10 +144,10 @@ namespace Ralvizo
             }
         };
 		/// <summary>
-		/// The keys are rarity codes, not star counts: 20/30/40/50 are ★2 to ★5, and 61/62 are the
-		/// two ★6 forms. The values are the skill level caps. A rarity missing from this table
-		/// makes GetSkillLevelMax throw KeyNotFoundException. Note that 63 is not listed, although
-		/// GetUnitDetailTitle accepts it.
+		/// The keys are rarity codes, not star counts: 20/30/40/50 are ★2 to ★5, and 61/62/63 are the
+		/// ★6 forms. The values are the skill level caps. A rarity missing from this table
+		/// makes GetSkillLevelMax throw KeyNotFoundException. 63 shares 62's cap, as it shares its
+		/// title in GetUnitDetailTitle.
 		/// </summary>
 		public static Dictionary<int, int> skillMaxLevel = new Dictionary<int, int>
 		{
@@ -173,6 +173,10 @@ namespace Ralvizo
 			},
 			{
 				62,
+				40
+			},
+			{
+				63,
 				40
 			}
 		};
