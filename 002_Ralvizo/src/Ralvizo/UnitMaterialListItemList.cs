@@ -135,6 +135,8 @@ namespace Ralvizo
 					CreateItemCell(itemIconSprite, tempItem);
 				}
 			}
+
+			StartCoroutine(SetHeight());
 		}
 
 		public void CreateItemCell(Sprite itemIconSprite, ItemIconButtonModel itemIconButtonModel)
