@@ -138,7 +138,7 @@ public class UnitMaterialListUnitList : RalvizoSingletonMonoBehaviour<UnitMateri
 
   /// <summary>
   /// Loads each icon one at a time and assigns its sprite to the model. Paths already in
-  /// IconTexture are skipped, so a texture is loaded at most once across openings of the screen.
+  /// IconTexture are not loaded again, so a texture is loaded at most once across openings of the screen.
   /// </summary>
   private IEnumerator GenerateViewSync(List<UnitIconButtonModel> unitIconModelList) {
     var iconPath = new List<string>();
@@ -146,6 +146,10 @@ public class UnitMaterialListUnitList : RalvizoSingletonMonoBehaviour<UnitMateri
       var path = RalvizoSingletonMonoBehaviour<ViewElementEintity>.Instance.strUnitIconImagePath +
                  unitIconModel.UnitMst.image + ".png";
       if (IconTexture.ContainsKey(path)) {
+        var cachedTexture = IconTexture[path];
+        unitIconModel.unitIconSprite = Sprite.Create(
+          cachedTexture, new Rect(0, 0, cachedTexture.width, cachedTexture.height), Vector2.zero
+        );
         continue;
       }
       iconPath.Add(path);
@@ -692,13 +696,13 @@ public class UnitMaterialListUnitList : RalvizoSingletonMonoBehaviour<UnitMateri
   }
 
   /// <summary>
-  /// Uses only the displayed models. ToDictionary throws on duplicate ids, and a picked id that is
-  /// not in the current list throws on lookup. Same-element units give 1.5 times exp, floored, as
+  /// Uses the cached models of all material units. ToDictionary throws on duplicate ids, and a picked id that is
+  /// not in cacheList throws on lookup. Same-element units give 1.5 times exp, floored, as
   /// in UpdateUnitStatus.
   /// </summary>
   private int getAddUnitExp() {
     int allExp = 0;
-    var cacheMap = myMeterialUnitModelList.ToDictionary(m => m.UserUnitData.userUnitDataId);
+    var cacheMap = cacheList.ToDictionary(m => m.UserUnitData.userUnitDataId);
     foreach (var unitId in RalvizoSingletonMonoBehaviour<UnitPageManager>.Instance.materialUnit) {
       UnitIconButtonModel unitMst = cacheMap[unitId];
       MergeUnitExpMstRecord mergeUnitExp = mergeUnitExpMst[unitMst.UnitMst.gainType][unitMst.UnitMst.rarity];
