@@ -595,10 +595,12 @@ namespace Ralvizo {
 
 		private void removeBaseUnitIcon(){
 			int childCount = objUnitIconFrame.transform.childCount;
-			// Destroy only takes effect at the end of the frame, so childCount and the child
-			// indices stay valid for the whole loop.
-			for(int i = 0; i < childCount; i++){
-				Destroy(objUnitIconFrame.transform.GetChild(i).gameObject);
+			// Destroy only takes effect at the end of the frame, so each child is detached first
+			// and the frame counts as empty at once; the loop runs backwards as indices shift.
+			for(int i = childCount - 1; i >= 0; i--){
+				Transform child = objUnitIconFrame.transform.GetChild(i);
+				child.SetParent(null);
+				Destroy(child.gameObject);
 			}
 		}
 
