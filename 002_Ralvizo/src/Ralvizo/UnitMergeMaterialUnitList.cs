@@ -291,6 +291,7 @@ namespace Ralvizo
 			Action<AppResErrorContainer> doUnitMergeErrorCallback = delegate(AppResErrorContainer error)
 			{
 				isMerge = false;
+				SetTouchArea(true);
 				SetActiveStrengthButton(true);
 			};
 
