@@ -237,6 +237,8 @@ namespace Ralvizo
 		{
 			animator.SetBool(MotionType.Land.ToString(), true);
 
+			LandCount++;
+
 			unit.SetActiveJumpAura(false);
 
 			if (!myself)
