@@ -230,7 +230,7 @@ namespace Ralvizo
 
 			// If the active deck holds no units, deck 1 becomes active and the tutorial lead moves
 			// to the first view.
-			if (!unitDeck.GetMainDeckData(deckNo).IsUnitDeck())
+			if (unitDeck.GetMainDeckData(deckNo) == null || !unitDeck.GetMainDeckData(deckNo).IsUnitDeck())
 			{
 				unitDeckActiveAccess.UpdateUnitDeckActiveData(1);
                 unitPartyEditList.SetTutorialLead(0);
