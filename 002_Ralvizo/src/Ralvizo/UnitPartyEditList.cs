@@ -135,10 +135,12 @@ namespace Ralvizo
 			if (transList[0] == centerOnChild.targetObjTrans)
 			{
 				objArrowLeft.SetActive(false);
+				objArrowRight.SetActive(transList[transList.Count - 1] != centerOnChild.targetObjTrans);
 			}
 			else if (transList[transList.Count - 1] == centerOnChild.targetObjTrans)
 			{
 				objArrowRight.SetActive(false);
+				objArrowLeft.SetActive(true);
 			}
 			else
 			{
