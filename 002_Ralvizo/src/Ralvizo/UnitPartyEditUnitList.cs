@@ -188,6 +188,7 @@ namespace Ralvizo
             scrollLoopLogic.OnScrollUp = OnScrollUp;
             scrollLoopLogic.OnScrollDown = OnScrollDown;
             CheckOkButton();
+            isShow = true;
             // With no owned units the sort menu, deck status and icon loading are skipped, and
             // only the no-data tile is shown.
             if (unitIconButtonModelList.Count >= 1)
@@ -839,8 +840,8 @@ namespace Ralvizo
 
         public void ShowSelectionUnit()
         {
-            // isShow is only set to false in the code shown, so this handler returns without doing
-            // anything unless something else sets it.
+            // isShow is set once MakeList has built the list, so toggle changes before that are
+            // ignored.
             if (!isShow)
             {
                 return;
