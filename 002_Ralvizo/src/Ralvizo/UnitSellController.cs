@@ -139,7 +139,7 @@ namespace Ralvizo
 				unitSortButtonView.OnChengeButtonTitle(unitSortMenuModel);
 				
 				// Started by name, so the coroutine can only be stopped by the same string.
-				StartCoroutine("GenerateViewSync", myUnitModelList);
+				StartCoroutine("GenerateViewSync", new List<UnitIconButtonModel>(myUnitModelList));
 			}
 			
 		}
