@@ -91,6 +91,9 @@ namespace Ralvizo
 			// called once per body to end the skill.
 			int index_enemyList = 0;
 			int index_num = listHomingBody.Count;
+			// One explosion is awaited per body. The count is set, not added to, because the hides
+			// made when the bodies were set up have already lowered it.
+			iExplosionNum = index_num;
 			int max_enemyList = enemyList.Count;
 
 			for (int index_homing = 0; index_homing < index_num; index_homing++)
