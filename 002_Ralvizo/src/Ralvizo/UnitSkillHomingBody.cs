@@ -116,7 +116,7 @@ namespace Ralvizo
         {
             // Once the target is inactive, homing stops for good, because nothing here sets
             // isFollow back to true. The shot then keeps its last direction.
-            if (null == transTarget.gameObject || !transTarget.gameObject.activeInHierarchy)
+            if (transTarget == null || !transTarget.gameObject.activeInHierarchy)
             {
                 isFollow = false;
                 return;
