@@ -86,12 +86,12 @@ namespace Ralvizo
                 // fewer than two ability entries throws here.
                 if(string.IsNullOrEmpty(abilityDatas[0].abilityName))
                 {
-                    // An empty name hides the row but never re-shows it, so a reused panel stays
-                    // hidden for later units until reactivated elsewhere.
+                    // An empty name hides the row; a non-empty name shows it again.
                     Ability1.SetActive(false);
                 }
                 else
                 {
+                    Ability1.SetActive(true);
                     textAbility1.text = abilityDatas[0].abilityName;
                 }
 
@@ -101,6 +101,7 @@ namespace Ralvizo
                 }
                 else
                 {
+                    Ability2.SetActive(true);
                     textAbility2.text = abilityDatas[1].abilityName;
                 }
                 textSkillName.text = unitSkillMstRecord.skillName;
