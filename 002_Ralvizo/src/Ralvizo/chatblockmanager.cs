@@ -274,6 +274,7 @@ namespace Ralvizo
 			{
 				// Room data is refreshed before the panel slides, so the list is current when
 				// shown.
+				chat.IsMinimized = false;
 				chat.GetUserRooms(null);		//ルーム情報を更新しておく
 			}
 			// Toggle flips the slide, so OpenChat and CloseChat each reverse whatever state the
