@@ -90,6 +90,7 @@ namespace Lorroren.ResourceManager
 			else
 			{
 				ValbeTec.StaticUnityLoggerT<ResourceManagerLogger>.LogWarning("[ResourceManager] ResourceLoader.Detach() is called before all resources has been loaded");				
+				this.processedCount++;
 				finished.Invoke();
 			}
 		}
