@@ -108,6 +108,24 @@ namespace Ralvizo.Tests
         }
 
         [Fact]
+        public void ASceneThatFailsToLoadEndsTheSwitchBackOnTheHomePage()
+        {
+            StartExampleServer();
+            Assert.Equal(BootEnd.HomeReached, Boot());
+            var switcher = PageSwitcher.Instance;
+            var home = switcher.currentPageController;
+
+            // No such scene bundle on the resource server: the switch ends and the home page is current again.
+            OnMainThread(() =>
+            {
+                switcher.SwitchPage("GeneralPage/NoSuchScene", "NoSuchPage");
+                Assert.True(RunUntil(() => !switcher.IsSwitching, 2000), "still switching");
+            });
+            Assert.Same(home, switcher.currentPageController);
+            Assert.Equal("GeneralPage/MyPageScene", switcher.CurrentPage.SceneName);
+        }
+
+        [Fact]
         public void MaintenanceAnswerToLoginOpensTheMaintenancePopupAndStopsTheBoot()
         {
             StartExampleServer().AnswerErrors("/api/login/register",
