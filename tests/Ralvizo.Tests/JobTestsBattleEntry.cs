@@ -42,6 +42,34 @@ namespace Ralvizo.Tests
         }
 
         [Fact]
+        public void OnlineRulePageShowsAHeldColosseumWhileNoFreeBattleIsPlanned()
+        {
+            Job(() =>
+            {
+                var now = AppUtilty.Now;
+                var records = new AppRecordBase[]
+                {
+                    new UserGuideStepDataRecord { userId = UserId, stepId = CommonConst.USER_GUIDE_STEP_BACK_TO_HOME },
+                    new BattleMstRecord { battleMstId = 31, format = 2, stageMstId = 4, battleRewardMstId = 5, startTime = now.AddHours(-1), endTime = now.AddHours(1) },
+                    new StageMstRecord { stageMstId = 4 },
+                    new BattleRewardMstRecord { battleRewardMstId = 5 },
+                    new BattleRewardProbabilityMstRecord { battleRewardMstId = 5, priority = 1 },
+                    new StageTrapPriorityMstRecord { stageMstId = 4 },
+                    new ItemMstRecord { itemMstId = 1 },
+                };
+                foreach (var record in records)
+                    SingletonMonoBehaviour<LocalDBManager>.Instance.registrationDataAtLocalDB(record, record.GetType());
+                var common = new UnityEngine.GameObject("BattleEntryCommonModel").AddComponent<BattleEntryCommonModel>();
+                Wait(() => Ralvizo.Example.SceneKit.Get(common, "battleDataAccess") != null);
+
+                var model = new BattleEntryOnlineRuleModel();
+                model.Initialize();
+                Assert.False(model.IsColosseumNonePlanned);
+                Assert.Equal(31, model.ColosseumDataEntity.battleTopBattleMstDataEntity.battleMstId);
+            });
+        }
+
+        [Fact]
         public void QuickMatchEntryChecksMaintenanceJoinsARoomAndFillsTheBattleWithCpus()
         {
             Job(() =>
