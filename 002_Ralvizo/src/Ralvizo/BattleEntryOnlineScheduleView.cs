@@ -100,8 +100,8 @@ namespace Ralvizo
         {
             BattleEntryOnlineScheduleDayPrefab.TopModeDay[] entryTopMode = null;
             BattleEntryOnlineScheduleDayPrefab item;
-            // Pooled day rows are reused first; rows beyond the pooled count are created here but
-            // are never added to dayPrefabList, so resetList cannot hide them.
+            // Pooled day rows are reused first; rows beyond the pooled count are created here and
+            // added to dayPrefabList, so later calls reuse them and resetList hides them.
             if (dayPrefabList.Count > indexNo)
             {
                 dayPrefabList[indexNo].gameObject.SetActive(true);
@@ -122,6 +122,7 @@ namespace Ralvizo
                 itemTrans.localScale = Vector3.one;
 
                 item = prefabItemView.GetComponent<BattleEntryOnlineScheduleDayPrefab>();
+                this.dayPrefabList.Add(item);
                 entryTopMode = new BattleEntryOnlineScheduleDayPrefab.TopModeDay[scheduleList.Count];
             }
 
