@@ -1,6 +1,7 @@
 using System.Linq;
 using System.Collections.Generic;
 using Lorroren.Common;
+using Ralvizo.Example;
 using Xunit;
 
 namespace Ralvizo.Tests
@@ -116,6 +117,15 @@ namespace Ralvizo.Tests
                 Assert.Equal(new[] { 1, 1, 2, 2, 1, 2 }, users.Select(u => u.teamId));
                 Assert.Equal(new[] { 1, 2, 4, 5, 3, 6 }, users.Select(u => u.positionId));
             });
+        }
+
+        [Fact]
+        public void TutorialEntryTitleWithNoTrapSpritesShowsTheNoTrapMark()
+        {
+            // BattleEntryTutorialController passes null for the trap sprites.
+            var title = SceneKit.Child(null, "Title", typeof(BattleEntryQuickMatchTitle)).GetComponent<BattleEntryQuickMatchTitle>();
+            title.SetUI("Stage", string.Empty, null, BattleFormat.Free, false);
+            Assert.True(((UnityEngine.GameObject)SceneKit.Get(title, "objNoTrap")).activeSelf);
         }
     }
 }
