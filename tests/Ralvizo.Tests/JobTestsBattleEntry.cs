@@ -127,5 +127,14 @@ namespace Ralvizo.Tests
             title.SetUI("Stage", string.Empty, null, BattleFormat.Free, false);
             Assert.True(((UnityEngine.GameObject)SceneKit.Get(title, "objNoTrap")).activeSelf);
         }
+
+        [Fact]
+        public void SoloElementWithNoOpenCategoryShowsTheNoOpenCover()
+        {
+            var list = SceneKit.Child(null, "Fire", typeof(BattleEntrySoloMiddleAreaList)).GetComponent<BattleEntrySoloMiddleAreaList>();
+            SceneKit.Set(list, "iElement", 1);
+            list.InitializeView(new List<BattleTopEntity.BattleSoloCategoryStageListMstEntity>());
+            Assert.True(((UnityEngine.GameObject)SceneKit.Get(list, "objNoOpen")).activeSelf);
+        }
     }
 }
