@@ -125,7 +125,7 @@ namespace Ralvizo
 #region リソース
 
         /// <summary>アセットバンドルを取得するURLの先頭 (リソースサーバ)</summary>
-        public static readonly string ASSET_BUNDLE_URL_PREFIX = GlobalDefine.ResourceServerUrl;
+        public static string ASSET_BUNDLE_URL_PREFIX { get { return GlobalDefine.ResourceServerUrl; } }
 
         /// <summary>ユニット3Dモデルのアセットバンドル名 ({0}: unitUniqueId)</summary>
         public static readonly string ASSETBUNDLE_UNITDESIGN_MODEL_PATH = "unitdesign/{0}";
