@@ -199,6 +199,7 @@ namespace Ralvizo
 						objEvoItemIcons[i].SetUIStarNum ( getStarIdx );
 						if( getStarIdx > 0 ) {
 							// 星
+							objEvoItemIcons[i].SetActiveStar (true);
 							objEvoItemIcons[i].SetUIAttrFrame (ViewElementEintity.Instance.spriteListElementFrame[getStarIdx]);	
 						} else {
 							// 無属性
