@@ -62,7 +62,7 @@ namespace Ralvizo
         /// </summary>
         private void setUserData(GuildJoinRequestUserDataEntity userData)
         {
-            userName.text = T.Get().GetString(userData.UserName);
+            userName.text = userData.UserName;
             userTotalWinNum.text = "-";
             userRank.text = userData.Rank.ToString();
             userTotalWinNum.text = userData.WinCount.ToString();
