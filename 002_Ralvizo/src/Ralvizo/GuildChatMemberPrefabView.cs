@@ -36,7 +36,7 @@ namespace Ralvizo {
 		}
 		//--------------------------------------------------------------------------------
 		private void setMemberData(GuildUserDataEntity memberData) {
-			userName.text = T.Get().GetString(memberData.UserName);
+			userName.text = memberData.UserName;
 			userTotalWinNum.text = memberData.WinCount.ToString();
 			userRank.text = memberData.Rank.ToString();
 			imageColosseumClass.sprite = memberData.ColosseumIcon;
