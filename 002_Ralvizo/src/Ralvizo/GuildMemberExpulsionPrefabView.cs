@@ -61,7 +61,7 @@ namespace Ralvizo
 
 		// メンバーの情報をセット
 		void setMemberData(GuildUserDataEntity memberData){
-			userName.text = T.Get().GetString(memberData.UserName);
+			userName.text = memberData.UserName;
 			// Win count and rank are shown as plain numbers with no formatting.
 			userTotalWinNum.text = (memberData.WinCount).ToString();
 			userRank.text = (memberData.Rank).ToString();
