@@ -29,8 +29,8 @@ namespace Ralvizo
         private void setGuildName()
         {
             // The guild name is shown in red inside the localized sentence.
-            guildName.text = T.Get().GetString("<color=#F00>" + guildData.GuildName + "</color>へ" +
-                                      "加入申請します。\nよろしいですか？");
+            guildName.text = string.Format(T.Get().GetString("<color=#F00>{0}</color>へ" +
+                                      "加入申請します。\nよろしいですか？"), guildData.GuildName);
         }
 
         /// <summary>
