@@ -31,8 +31,8 @@ namespace Ralvizo
         /// </summary>
         private void setGuildName()
         {
-            guildName.text = T.Get().GetString("<color=#F00>" + guildData.GuildName + "</color>への" +
-                                      "加入申請を取り消します。\nよろしいですか？");
+            guildName.text = string.Format(T.Get().GetString("<color=#F00>{0}</color>への" +
+                                      "加入申請を取り消します。\nよろしいですか？"), guildData.GuildName);
         }
 
         /// <summary>
