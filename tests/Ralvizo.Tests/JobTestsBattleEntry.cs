@@ -71,6 +71,18 @@ namespace Ralvizo.Tests
         }
 
         [Fact]
+        public void AClassMissingFromTheColosseumMasterIsNotLimited()
+        {
+            Job(() =>
+            {
+                SingletonMonoBehaviour<LocalDBManager>.Instance.LocalInsertData<ColosseumClassMstRecord>(new ColosseumClassMstRecord { colosseumClassMstId = 1, isLimited = 1 });
+                var access = new ColosseumDataAccess();
+                Assert.True(access.isLimitedMyClass(1));
+                Assert.False(access.isLimitedMyClass(2));
+            });
+        }
+
+        [Fact]
         public void QuickMatchEntryChecksMaintenanceJoinsARoomAndFillsTheBattleWithCpus()
         {
             Job(() =>
