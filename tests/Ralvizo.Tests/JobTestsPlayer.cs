@@ -156,5 +156,20 @@ namespace Ralvizo.Tests
                 }
             });
         }
+
+        [Fact]
+        public void HelpDetailKeepsEveryPageOfAHelpAndTheSameOrderUnderAnotherHelp()
+        {
+            Job(() =>
+            {
+                var db = SingletonMonoBehaviour<LocalDBManager>.Instance;
+                db.LocalInsertData<HelpDetailMstRecord>(new HelpDetailMstRecord { helpMstId = 1, order = 1, title = "a" });
+                db.LocalInsertData<HelpDetailMstRecord>(new HelpDetailMstRecord { helpMstId = 1, order = 2, title = "b" });
+                db.LocalInsertData<HelpDetailMstRecord>(new HelpDetailMstRecord { helpMstId = 2, order = 1, title = "c" });
+                var pages = new HelpDetailMstAccess().GetHelpDetailDataList(1);
+                Assert.Equal(new[] { "a", "b" }, pages.OrderBy(p => p.order).Select(p => p.title));
+                Assert.Single(new HelpDetailMstAccess().GetHelpDetailDataList(2));
+            });
+        }
     }
 }
