@@ -45,7 +45,9 @@ namespace Ralvizo
         /// </summary>
         protected override void showInvoke()
         {
-            if (!tweenQ.Contains(showTween)) tweenQ.Enqueue(showTween);
+            // A tween already queued is not queued or played twice.
+            if (tweenQ.Contains(showTween)) return;
+            tweenQ.Enqueue(showTween);
 
             // アクティベート
             gameObject.SetActive(true);
@@ -68,7 +70,8 @@ namespace Ralvizo
         /// </summary>
         protected override void hideInvoke()
         {
-            if (!tweenQ.Contains(hideTween)) tweenQ.Enqueue(hideTween);
+            if (tweenQ.Contains(hideTween)) return;
+            tweenQ.Enqueue(hideTween);
 
             StartCoroutine(play(() =>
             {
