@@ -104,6 +104,7 @@ namespace Ralvizo
 		private System.IDisposable transitionEvent;
 		private System.IDisposable moveBGEvent;
 		private Material moveBGMat;
+		private bool isBtnEventAdded;
 
 		#region Show
 
@@ -156,6 +157,11 @@ namespace Ralvizo
 		/// 遷移購読
 		/// </summary>
 		private void addBtnEvent(){
+			// Show runs each time the page opens; listeners are added only on the first visit.
+			if (this.isBtnEventAdded) {
+				return;
+			}
+			this.isBtnEventAdded = true;
 			this.buttonGroup.informationBtn.onClick.AddListener (() => {
 				NoticeButtonController noticeButtonCon = this.buttonGroup.informationBtn.GetComponent<NoticeButtonController>();
 				noticeButtonCon.OnButtonClicked();
