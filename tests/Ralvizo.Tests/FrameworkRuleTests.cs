@@ -214,6 +214,28 @@ namespace Ralvizo.Tests
             Assert.Throws<KeyNotFoundException>(() => cache.get("b"));
         }
 
+        [Fact]
+        public void ALoadingFadeShownWhileItFadesOutFadesInAgain()
+        {
+            // The loading effect of a scene change: shown, hidden, and shown again before the fade-out ends.
+            var effect = new GameObject("FullScreenLoadingBase").AddComponent<LoadingEffectFadeAndTipsSimple>();
+            foreach (var (field, tween) in new (string, uTools.uTweenAlpha)[] { ("showTween", effect.gameObject.AddComponent<TweenCommonFadeIn>()), ("hideTween", effect.gameObject.AddComponent<TweenCommonFadeOut>()) })
+            {
+                tween.enabled = false;
+                tween.duration = 0.1f;
+                typeof(LoadingEffectFadeAndTipsSimple).GetField(field, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(effect, tween);
+            }
+            bool shown = false, hidden = false;
+            effect.Show(_ => shown = true);
+            Assert.True(StandInHost.RunUntil(() => shown, 30));
+            shown = false;
+            effect.Hide(() => hidden = true);
+            StandInHost.RunFrames(1);
+            effect.Show(_ => shown = true);
+            Assert.True(StandInHost.RunUntil(() => shown, 30));
+            Assert.True(hidden && effect.gameObject.activeSelf);
+        }
+
         static string FileManagerPath()
         {
             return Lorroren.FileManager.FileManager.GetPersistentDataPath("");
