@@ -50,6 +50,23 @@ namespace Ralvizo.Tests
         }
 
         [Fact]
+        public void AnErrorAnswerToTheEntryVersionEndsThePrefetchAsFailedAndAllowsANewOne()
+        {
+            Job(() =>
+            {
+                Serve("/api/resource_entry/get_resource_entry_latest_version", new[] { new Lorroren.Http.TelvonexResError { domain = "resource_entry", code = 2001, reason = "down" } });
+                var helper = SingletonMonoBehaviour<ResourceEntryHelper>.Instance;
+
+                bool fetched = false;
+                helper.ReserveAndInvokeResourcePreFetch(ResourceEntryHelper.PreFetchMode.DLAll, () => fetched = true);
+                Wait(() => fetched);
+
+                Assert.Equal(ResourceEntryHelper.ResultState.Failed, helper.Result);
+                Assert.True(helper.ReserveResourcePreFetch());
+            });
+        }
+
+        [Fact]
         public void SavedVolumesAreReappliedAtStartAndNewOnesSavedAndSoundMastersAreNotStored()
         {
             Job(() =>
