@@ -81,6 +81,25 @@ namespace Ralvizo.Tests
             });
         }
 
+        [Fact]
+        public void DecksLoadWithASubWhoseUnitIsGoneAsAnEmptySlot()
+        {
+            Job(() =>
+            {
+                Seed();
+                SingletonMonoBehaviour<LocalDBManager>.Instance.registrationDataAtLocalDB(
+                    new UnitDeckSubDataRecord { unitDeckSubDataId = 2, unitDeckMainDataId = 1, userId = UserId, userUnitDataId = 999, subNo = 2 }, typeof(UnitDeckSubDataRecord));
+
+                Scenes.ViewElement(new GameObject("UnitScene"));
+                var deck = new UnitDeck();
+                deck.Initialize();
+
+                Assert.Equal(10, deck.UnitDeckList.Count);
+                Assert.Equal(102, deck.UnitDeckList[0].subUnit1.userUnitDataRecord.userUnitDataId);
+                Assert.Null(deck.UnitDeckList[0].subUnit2);
+            });
+        }
+
         // Three units (101 main and 102 sub 1 of deck 1, sub 2 empty; 103 the newest) with their masters.
         void Seed()
         {
