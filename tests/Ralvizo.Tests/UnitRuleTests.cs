@@ -21,6 +21,15 @@ namespace Ralvizo.Tests
         }
 
         [Fact]
+        public void AStar6RebornUnitAtItsSkillCapCountsAsMaxed()
+        {
+            // Rarity 63, a 6-star reborn form like 62, has the same skill cap as 62.
+            var unit = new UnitMstRecord { rarity = 63 };
+            Assert.True(UnitLogic.CheckUnitMaxSkillLevel(40, unit));
+            Assert.False(UnitLogic.CheckUnitMaxSkillLevel(39, unit));
+        }
+
+        [Fact]
         public void UnitMergePreviewSpendsExpLevelByLevel()
         {
             SeedMasters();
