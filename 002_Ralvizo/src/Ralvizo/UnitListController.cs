@@ -176,9 +176,9 @@ namespace Ralvizo
                 unitSortMenuModel = unitSortMenuModel.GetFlushData();
                 unitSortButtonView.OnChengeButtonTitle(unitSortMenuModel);
 
-                // Started by name, so the coroutine can also be stopped by that string. The list
-                // is passed as the single argument.
-                StartCoroutine("GenerateViewSync", myUnitModelList);
+                // Started by name, so the coroutine can also be stopped by that string. A copy of
+                // the list is passed as the single argument, so a sort during loading can't change it.
+                StartCoroutine("GenerateViewSync", new List<UnitIconButtonModel>(myUnitModelList));
             }
             isShow = true;
         }
