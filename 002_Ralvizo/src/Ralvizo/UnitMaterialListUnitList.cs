@@ -130,7 +130,7 @@ public class UnitMaterialListUnitList : RalvizoSingletonMonoBehaviour<UnitMateri
       //　非同期でテクスチャは取れてくるけど、取れてくるスピードはプレイヤーの所持数に比例
       //　ここで、非同期でコンポーネントを入手する時に、既に変更後のリストに更新しておかないと
       //　指定したindex番目のコンポーネントを入手してしまい、バグってしまうので予め、更新しておく
-      StartCoroutine("GenerateViewSync", myMeterialUnitModelList);
+      StartCoroutine("GenerateViewSync", new List<UnitIconButtonModel>(myMeterialUnitModelList));
     }
   }
 
