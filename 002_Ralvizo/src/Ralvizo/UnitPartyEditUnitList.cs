@@ -205,7 +205,7 @@ namespace Ralvizo
                 this.deckStatus.SetUIStatus(deck);
 
                 // 詳細情報を詳しく設定する
-                this.StartCoroutine("GenerateViewSync", unitIconButtonModelList);
+                this.StartCoroutine("GenerateViewSync", new List<UnitIconButtonModel>(unitIconButtonModelList));
             }
         }
 
