@@ -66,7 +66,7 @@ namespace Ralvizo {
 		}
 		//--------------------------------------------------------------------------------
 		private void setGuildData() {
-			guildName.text				= T.Get().GetString(guildData.GuildName);
+			guildName.text				= guildData.GuildName;
 			guildTotalWinNum.text		= guildData.TotalWinCount.ToString();
 			guildDescription.text		= T.Get().GetString(guildData.GuildDescription);
 			guildMember.text			= guildData.GuildUserDataList.Count().ToString();
