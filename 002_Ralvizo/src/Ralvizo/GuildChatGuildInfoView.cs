@@ -18,7 +18,7 @@ namespace Ralvizo {
 
 		//--------------------------------------------------------------------------------
 		public void SetGuildInfo(GuildModel guildModel) {
-			guildName.text			= T.Get().GetString(guildModel.MyGuildData.GuildName);
+			guildName.text			= guildModel.MyGuildData.GuildName;
 			guildTotalWinNum.text	= T.Get().GetString(guildModel.MyGuildData.TotalWinCount.ToString());
 			guildMember.text		= guildModel.MyGuildData.MemberNum.ToString();
 			guildMemberMax.text		= T.Get().GetString(guildModel.MyGuildData.MaxMember.ToString());
