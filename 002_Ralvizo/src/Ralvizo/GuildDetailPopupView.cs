@@ -122,7 +122,7 @@ namespace Ralvizo
         private void setGuildData()
         {
             // ギルドネーム
-            guildName.text = T.Get().GetString(guildData.GuildName);
+            guildName.text = guildData.GuildName;
             // ギルドの累計総数
             guildTotalWinNum.text = guildData.TotalWinCount.ToString();
             // 紹介文
