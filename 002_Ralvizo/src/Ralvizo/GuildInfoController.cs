@@ -73,7 +73,7 @@ namespace Ralvizo
 		private void setGuildData(GuildModel guildModel) {
 			// Both inputs are refilled from the model, which also runs on Clear and after a
 			// successful update, so any unsaved edits are overwritten.
-			inputFieldGuildName.text = T.Get().GetString(guildModel.MyGuildData.GuildName);
+			inputFieldGuildName.text = guildModel.MyGuildData.GuildName;
 			inputFieldGuildDescription.text = T.Get().GetString(guildModel.MyGuildData.GuildDescription);
 			// Only Approval moves the type selector to the next page; every other approval type
 			// moves it back.
