@@ -107,7 +107,7 @@ namespace Ralvizo
         /// </summary>
         private void setGuildData()
         {
-            guildName.text = T.Get().GetString(guildData.GuildName);
+            guildName.text = guildData.GuildName;
             guildTotalWinNum.text = guildData.TotalWinCount.ToString();
             guildDescription.text = T.Get().GetString(guildData.GuildDescription);
             guildMember.text = guildData.GuildUserDataList.Count().ToString();
