@@ -33,7 +33,7 @@ namespace Ralvizo
         public void SetGuildData(GuildDataEntity guildData)
         {
             this.guildData = guildData;
-            guildName.text = T.Get().GetString(guildData.GuildName);
+            guildName.text = guildData.GuildName;
             guildTotalWinNum.text = guildData.TotalWinCount.ToString();
             // Same rule as the detail popup: anything other than Approval counts as open to
             // everyone.
