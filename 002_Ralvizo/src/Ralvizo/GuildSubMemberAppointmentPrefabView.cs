@@ -83,7 +83,7 @@ namespace Ralvizo
 
         private void setMemberData(GuildUserDataEntity memberData)
         {
-            userName.text = Lorroren.Localize.T.Get().GetString(memberData.UserName);
+            userName.text = memberData.UserName;
             userTotalWinNum.text = memberData.WinCount.ToString();
             userRank.text = memberData.Rank.ToString();
             imageColosseumClass.sprite = memberData.ColosseumIcon;
