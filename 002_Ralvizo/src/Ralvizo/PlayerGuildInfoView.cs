@@ -13,7 +13,7 @@ namespace Ralvizo
             if (guildData == null)
                 return;
 
-            guildName.text = Lorroren.Localize.T.Get().GetString(guildData.guildName);
+            guildName.text = guildData.guildName;
         }
     }
 }
