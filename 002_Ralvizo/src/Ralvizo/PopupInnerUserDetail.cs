@@ -81,7 +81,7 @@ namespace Ralvizo
 
         public void SetGuildData(GuildUserDataEntity memberData)
         {
-            guildName.text = T.Get().GetString(memberData.GuildName);
+            guildName.text = memberData.GuildName;
         }
 
         public void SetGuildData(GuildDataRecord guildData)
@@ -93,7 +93,7 @@ namespace Ralvizo
                 return;
             }
 
-            guildName.text = T.Get().GetString(guildData.guildName);
+            guildName.text = guildData.guildName;
         }
 
         /// <summary>
