@@ -17,9 +17,9 @@ namespace Ralvizo
 
 		// メンバーの名前をセット
 		void setMemberName(){
-			// The member name is wrapped in red rich text inside the prompt, and the whole string
-			// goes to the localization lookup.
-			guildName.text = T.Get().GetString("<color=#F00>" + memberData.UserName + "</color>をメンバーから除名します。\nよろしいですか？");
+			// The member name is wrapped in red rich text inside the prompt, and only the prompt
+			// template goes to the localization lookup.
+			guildName.text = string.Format(T.Get().GetString("<color=#F00>{0}</color>をメンバーから除名します。\nよろしいですか？"), memberData.UserName);
 		}
 		
 		//ギルドメンバー除名
