@@ -35,10 +35,10 @@ namespace Ralvizo
         /// </summary>
         private void setUserName()
         {
-            // The name is wrapped in red rich-text tags, and the whole assembled sentence is
-            // passed to the localizer.
-            userName.text = T.Get().GetString("<color=#F00>" + userJoinData.UserName + "</color>の" +
-                                      "\nメンバー加入申請を承認します。\nよろしいですか？");
+            // The name is wrapped in red rich-text tags and put in after the sentence template
+            // is localized.
+            userName.text = string.Format(T.Get().GetString("<color=#F00>{0}</color>の" +
+                                      "\nメンバー加入申請を承認します。\nよろしいですか？"), userJoinData.UserName);
         }
 
         /// <summary>
