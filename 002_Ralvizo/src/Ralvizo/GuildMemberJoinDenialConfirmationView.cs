@@ -29,8 +29,8 @@ namespace Ralvizo
         private void setUserName()
         {
             // The requester name is shown in red inside the localized sentence.
-            userName.text = T.Get().GetString("<color=#F00>" + userJoinData.UserName + "</color>の" +
-                                      "\nメンバー加入申請を拒否します。\nよろしいですか？");
+            userName.text = string.Format(T.Get().GetString("<color=#F00>{0}</color>の" +
+                                      "\nメンバー加入申請を拒否します。\nよろしいですか？"), userJoinData.UserName);
         }
 
         /// <summary>
