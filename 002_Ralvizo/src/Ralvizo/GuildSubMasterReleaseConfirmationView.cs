@@ -25,7 +25,7 @@ namespace Ralvizo
 
         private void setMemberName()
         {
-            guildName.text = Lorroren.Localize.T.Get().GetString("<color=#F00>" + memberData.UserName + "</color>をサブマスターから解除します。\nよろしいですか？");
+            guildName.text = string.Format(Lorroren.Localize.T.Get().GetString("<color=#F00>{0}</color>をサブマスターから解除します。\nよろしいですか？"), memberData.UserName);
         }
 
         public void DismissalRoleSubMaster()
