@@ -53,7 +53,8 @@ namespace Ralvizo
     /// </summary>
     protected override void hideInvoke()
     {
-      if (!tweenQ.Contains(hideTween)) tweenQ.Enqueue(hideTween);
+      if (tweenQ.Contains(hideTween)) return;
+      tweenQ.Enqueue(hideTween);
 
       StartCoroutine(play(() =>
       {
