@@ -7,7 +7,7 @@ using Xunit;
 
 namespace Ralvizo.Tests
 {
-    // J25: the menu's achievement button reports to the platform every achievement whose threshold the
+    // The menu's achievement button reports to the platform every achievement whose threshold the
     // local data reaches (AchievementLogic over AchievementModel's conditions).
     public class AchievementRuleTests : GameTest
     {

@@ -9,7 +9,7 @@ using Xunit;
 
 namespace Ralvizo.Tests
 {
-    // J17/J18 client rules: battle formulas, the masked unit stats, result ranking and checksums.
+    // Battle client rules: battle formulas, the masked unit stats, result ranking and checksums.
     public class BattleRuleTests : GameTest
     {
         [Fact]

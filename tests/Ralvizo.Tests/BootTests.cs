@@ -14,8 +14,8 @@ using Xunit;
 namespace Ralvizo.Tests
 {
     // The start as the example runs it (TopScene to the home page) against the server stand-in on
-    // the example's data: J1 (login), J3 (answers stored in SQLite and read back), J4 (page switch),
-    // J5 (home page data), and the checks that stop it (maintenance, time zone).
+    // the example's data: login, answers stored in SQLite and read back, the page switch,
+    // the home page data, and the checks that stop it (maintenance, time zone).
     public class BootTests : GameTest
     {
         readonly BootHost host = new BootHost { Print = _ => { } };
@@ -72,7 +72,7 @@ namespace Ralvizo.Tests
             Assert.Equal(BootEnd.HomeReached, Boot());
             Assert.Equal(0, host.Exceptions);
 
-            // J1: the login request carries the device's ids; the session and user are the answer's.
+            // The login request carries the device's ids; the session and user are the answer's.
             var sent = login.PayloadAs<LoginRequest>();
             Assert.False(string.IsNullOrEmpty(sent.ttid));
             Assert.Equal(LoginInfo.Ttid, sent.ttid);
@@ -83,19 +83,19 @@ namespace Ralvizo.Tests
             // The clock follows the server time answer (get_server_time.json: 12:34:56+09:00), give or take the boot's seconds.
             Assert.InRange((AppUtilty.Now.ToUniversalTime() - new DateTime(2024, 5, 1, 3, 34, 56, DateTimeKind.Utc)).TotalSeconds, 0, 60);
 
-            // J3: an answer of the user data download and a prefetched master file, read back.
+            // An answer of the user data download and a prefetched master file, read back.
             Assert.Equal("ゲスト", new UserDataAccess().GetUserData().name);
             Assert.Equal(1, new UnitDeckActiveAccess().GetUnitDeckData().deckNo);
             Assert.Equal(3, new UserRankMstAccess().GetMaxRankData().rank);
 
-            // J4: the switch to the home page, with the top page kept in the history.
+            // The switch to the home page, with the top page kept in the history.
             var switcher = PageSwitcher.Instance;
             Assert.Equal("GeneralPage/MyPageScene", switcher.CurrentPage.SceneName);
             Assert.Equal("MyPage", switcher.CurrentPage.PageName);
             Assert.IsType<HomeController>(switcher.currentPageController);
             Assert.Equal("TopScene/TopPage", switcher.PageHistory.First.Value.SceneName + "/" + switcher.PageHistory.First.Value.PageName);
 
-            // J5: what the home page read: header (answer and rank master), badges, banners.
+            // What the home page read: header (answer and rank master), badges, banners.
             var header = UnityEngine.Object.FindObjectOfType<HeaderView>();
             Assert.Equal("1500", header.TextGold.text);
             Assert.Equal("18", header.TextStamina.text);

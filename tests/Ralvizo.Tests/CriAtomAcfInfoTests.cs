@@ -4,7 +4,7 @@ using Xunit;
 
 namespace Ralvizo.Tests
 {
-    // J28: the cue catalogue that the sound code loads.
+    // The cue catalogue that the sound code loads.
     public class CriAtomAcfInfoTests
     {
         [Fact]

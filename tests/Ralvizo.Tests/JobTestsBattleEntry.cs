@@ -6,7 +6,7 @@ using Xunit;
 
 namespace Ralvizo.Tests
 {
-    // J15 colosseum data, J16 battle entry.
+    // Colosseum data and battle entry.
     public class JobTestsBattleEntry : JobTest
     {
         [Fact]

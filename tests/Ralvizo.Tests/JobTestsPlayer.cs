@@ -6,7 +6,7 @@ using Xunit;
 
 namespace Ralvizo.Tests
 {
-    // J19 tutorial and guide, J20 profile, J22 account transfer, J23 history, J24 web pages.
+    // Tutorial and guide, profile, account transfer, history, web pages.
     public class JobTestsPlayer : JobTest
     {
         [Fact]

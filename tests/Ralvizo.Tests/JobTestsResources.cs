@@ -8,7 +8,7 @@ using Xunit;
 
 namespace Ralvizo.Tests
 {
-    // J2 asset download, J21 sound settings and masters, J27 logging.
+    // Asset download, sound settings and masters, logging.
     public class JobTestsResources : JobTest
     {
         /// <summary>Puts a file on the resource server where the client's URL points.</summary>

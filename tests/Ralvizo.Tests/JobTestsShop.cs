@@ -12,7 +12,7 @@ using Xunit;
 
 namespace Ralvizo.Tests
 {
-    // J7 gacha, J8 paid diamonds, J9 medal exchange, J10 present box, J11 missions.
+    // Gacha, paid diamonds, medal exchange, present box, missions.
     public class JobTestsShop : JobTest
     {
         [Fact]

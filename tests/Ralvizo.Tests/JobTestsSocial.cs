@@ -11,7 +11,7 @@ using Xunit;
 
 namespace Ralvizo.Tests
 {
-    // J12 friends, J13 guild, J14 chat.
+    // Friends, guild and chat.
     public class JobTestsSocial : JobTest
     {
         static RelationshipDataRecord Relation(int id, int target, string relationship, string name = "u")

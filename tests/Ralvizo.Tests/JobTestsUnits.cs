@@ -10,7 +10,7 @@ using Xunit;
 
 namespace Ralvizo.Tests
 {
-    // J6 units: the party page with its unit list, and the unit list page.
+    // Units: the party page with its unit list, and the unit list page.
     public class JobTestsUnits : JobTest
     {
         [Fact]

@@ -8,7 +8,7 @@ using Xunit;
 
 namespace Ralvizo.Tests
 {
-    // J8 purchase age limitation: the per-tap spending cap and when the age notices come back.
+    // Purchase age limitation: the per-tap spending cap and when the age notices come back.
     public class PurchaseRuleTests : GameTest, IPurchaseEventListener
     {
         readonly List<string> started = new List<string>();
