@@ -64,7 +64,7 @@ namespace Ralvizo
             AppErrorButton button = null;
 
             GameObject buttonPrefab = handlePopupBtnStyle(buttonStyle);
-            GameObject buttonObj = UnityEngine.Object.Instantiate(buttonPrefab) as GameObject;
+            GameObject buttonObj = UnityEngine.Object.Instantiate(buttonPrefab);
             button = buttonObj.GetComponent<AppErrorButton>();
             // Every button prefab must carry AppErrorButton; otherwise the new instance is left in
             // the scene and this throws.
@@ -91,7 +91,7 @@ namespace Ralvizo
                                     ErrorType errorType = ErrorType.LogicalError, object[] replacements = null)
         {
             GameObject popupPrefab = Resources.Load<GameObject>(Path.Combine(appErrorPrefabRoot, "ErrorPopup"));
-            GameObject popupObj = UnityEngine.Object.Instantiate(popupPrefab) as GameObject;
+            GameObject popupObj = UnityEngine.Object.Instantiate(popupPrefab);
 
             //Update時に呼ばれてほしくないので非アクティブにする
             popupObj.SetActive(false);

@@ -175,7 +175,7 @@ namespace Ralvizo
 	    {
 			// The icon is parented under the slot cover and reset to zero position and unit scale,
 			// so it sits in the cover regardless of the prefab's own transform.
-			GameObject icon = (GameObject)Instantiate (objUnitBasePrefab);
+			GameObject icon = Instantiate (objUnitBasePrefab);
 			Transform iconTrans = icon.transform;
 			iconTrans.SetParent (trans);
 			iconTrans.localPosition = Vector3.zero;

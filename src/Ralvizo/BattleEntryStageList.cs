@@ -67,7 +67,7 @@ namespace Ralvizo
             foreach (var stageEntity in stageList)
             {
                 // オブジェクト作成
-                GameObject obj = Instantiate(objStageListPrefab) as GameObject;
+                GameObject obj = Instantiate(objStageListPrefab);
                 Transform trans = obj.transform;
                 trans.SetParent(transStageGrid, false);
 

@@ -245,7 +245,7 @@ namespace Ralvizo
 				if (iFromRankCalc == iToRank) {
 					iFromExpMax = iToExp;
 				}
-				GameObject objTemp = (GameObject)Instantiate (objExpUpEffPrefab);
+				GameObject objTemp = Instantiate (objExpUpEffPrefab);
 				Transform transTemp = objTemp.transform;
 				transTemp.SetParent (transExpEffCover);
 				transTemp.localPosition = Vector3.zero;

@@ -156,7 +156,7 @@ namespace Ralvizo
 				break;
 			}
 
-			GameObject objTemp = (GameObject)Instantiate (objRewardItemPrefab);
+			GameObject objTemp = Instantiate (objRewardItemPrefab);
 			Transform transTemp = objTemp.transform;
 			transTemp.SetParent (transGrid);
 			transTemp.localPosition = Vector3.zero;

@@ -99,7 +99,7 @@ namespace Ralvizo
 		}
 		private GameObject makeTemplate()
 		{
-			GameObject objTemp = (GameObject)Instantiate (objListPrefab);
+			GameObject objTemp = Instantiate (objListPrefab);
 			Transform transTemp = objTemp.transform;
 			transTemp.SetParent (transGridClear);
 			transTemp.localPosition = Vector3.zero;

@@ -68,7 +68,7 @@ namespace Ralvizo
 			prefabListPool = new List<BattleUIDamagePointPrefab>();
 			for (int i = 0; i < iPoolNum; i++)
 			{
-				GameObject objMake = (GameObject)Instantiate(objDamagePrefab);
+				GameObject objMake = Instantiate(objDamagePrefab);
 				Transform transMake = objMake.transform;
 
 				transMake.SetParent(transThis);

@@ -40,7 +40,7 @@ namespace Ralvizo
 
 		private void MakeEff(GameObject objPrefab, Transform transParent)
 		{
-			GameObject objMake = (GameObject)Instantiate(objPrefab);
+			GameObject objMake = Instantiate(objPrefab);
 			Transform transMake = objMake.transform;
 
 			transMake.SetParent(transParent);

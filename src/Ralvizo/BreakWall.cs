@@ -143,7 +143,7 @@ namespace Ralvizo
 			{
 				// Builds one copy per damage stage, using the material at the same index, so the
 				// material list needs at least as many entries as listDamageMaterial.
-				GameObject obj = Instantiate ( objModel ) as GameObject;
+				GameObject obj = Instantiate ( objModel );
 								Transform trans = obj.transform;
 								trans.parent = listDamageMaterial[i].objMaterial.transform;
 								trans.localPosition = v3Position;

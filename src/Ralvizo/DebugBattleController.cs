@@ -396,7 +396,7 @@ namespace Ralvizo
             else
             {
                 // When no canvas exists, one is created even if enable is false.
-                GameObject tutorial1Object = Object.Instantiate(this.TutorialCanvasPrefab) as GameObject;
+                GameObject tutorial1Object = Object.Instantiate(this.TutorialCanvasPrefab);
 
                 tutorailCanvas = tutorial1Object.GetComponent<BattleTutorailCanvas>();
                 BattleTutorialController.Instance.SetBattleTutorailCanvas(tutorailCanvas);

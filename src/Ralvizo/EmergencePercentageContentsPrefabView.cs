@@ -104,7 +104,7 @@ namespace Ralvizo
         /// <returns></returns>
         private EmergencePercentageTextPrefabView makePercentageTextPrefab()
         {
-            GameObject obj = Instantiate(objPrefab) as GameObject;
+            GameObject obj = Instantiate(objPrefab);
             Transform tr = obj.transform;
             // Passing false keeps the prefab's local layout instead of its world position.
             tr.SetParent(objListGeneratePoint.transform, false);

@@ -76,7 +76,7 @@ namespace Ralvizo
         /// <returns></returns>
         private EmergencePercentageContentsPrefabView makeEmergenceContentsPrefab()
         {
-            GameObject obj = Instantiate(objPrefab) as GameObject;
+            GameObject obj = Instantiate(objPrefab);
             Transform tr = obj.transform;
             tr.SetParent(objListGeneratePoint.transform, false);
             return obj.GetComponent<EmergencePercentageContentsPrefabView>();

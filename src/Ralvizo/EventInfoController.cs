@@ -15,7 +15,7 @@ namespace Ralvizo
         /// </summary>
         public void OnEventInfoButtonClicked(System.Action onComplete = null)
         {
-            GameObject go = GameObject.Instantiate(EventInfoRoot) as GameObject;
+            GameObject go = GameObject.Instantiate(EventInfoRoot);
             // Position and scale are reset after parenting so the copy sits at the parent origin
             // at unit scale.
             go.transform.SetParent(CommonObject.transform);

@@ -158,7 +158,7 @@ namespace Ralvizo
         public void create(RelationshipDataRecord model, int iNum)
         {
             // Named by user id so each cell can be found by the player it shows.
-            GameObject objList = Instantiate(objListPrefab) as GameObject;//リスト要素生成
+            GameObject objList = Instantiate(objListPrefab);//リスト要素生成
             objList.name = model.userId.ToString();
             var transform = objList.transform;
             // false keeps the local layout of the prefab instead of its world position.

@@ -39,7 +39,7 @@ namespace Ralvizo
 		
 		public void MakeIcon ()
 		{
-			GameObject objUnitIcon = GameObject.Instantiate (objIconBasePrefab) as GameObject;
+			GameObject objUnitIcon = GameObject.Instantiate (objIconBasePrefab);
 			objUnitIcon.name = "Icon";
 			Transform tf = objUnitIcon.transform;
 			// SetParent keeps world position here, so local position and scale are reset

@@ -66,7 +66,7 @@ namespace Ralvizo
 		/// </summary>
 		public void MakeUnitIcon ()
 		{
-			GameObject objUnitIcon = GameObject.Instantiate (objUnitIconBasePrefab) as GameObject;
+			GameObject objUnitIcon = GameObject.Instantiate (objUnitIconBasePrefab);
 			objUnitIcon.name = "Unit";
 			
 			Transform tf = objUnitIcon.transform;

@@ -227,7 +227,7 @@ namespace Ralvizo
 		public void create (RelationshipDataRecord model, int iNum)
 		{
 			// オブジェクト生成
-			GameObject listObj = GameObject.Instantiate (objListPrefab) as GameObject;
+			GameObject listObj = GameObject.Instantiate (objListPrefab);
 			// The row name is the user id, which the block list row parses back.
 			listObj.name = model.userId.ToString ();
 			Transform tf = listObj.transform;

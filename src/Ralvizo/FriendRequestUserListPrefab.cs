@@ -27,7 +27,7 @@ public class FriendRequestUserListPrefab : MonoBehaviour {
 	public void MakeIcon(){
 		// The icon is parented under objIconCover with zeroed position and unit scale so it sits
 		// inside the cover regardless of the prefab's own transform.
-		GameObject objIcon = GameObject.Instantiate(objUnitIconBasePrefab) as GameObject;
+		GameObject objIcon = GameObject.Instantiate(objUnitIconBasePrefab);
 		objIcon.name = "Icon";
 		Transform transIcon = objIcon.transform;
 		transIcon.SetParent(objIconCover.transform);

@@ -148,7 +148,7 @@ public partial class FriendSearchPopupResult : MonoBehaviour {
 
 	// 生成
 	private void create(SearchUserDataRecord model, int iNum) {
-		GameObject listObj = GameObject.Instantiate(objListPrefab) as GameObject;
+		GameObject listObj = GameObject.Instantiate(objListPrefab);
 		// The row is named after the user id because the row later parses its name back to an int.
 		listObj.name = model.userId.ToString();
 		Transform listTrans = listObj.transform;

@@ -21,7 +21,7 @@ namespace Ralvizo
 
             Sprite spriteItem = setSprite(omakeItem, objectIconTexture);
 
-            GameObject itemIconObj = Instantiate(objItemIconBasePrefab) as GameObject;
+            GameObject itemIconObj = Instantiate(objItemIconBasePrefab);
             itemIconObj.transform.SetParent(this.itemIcon.transform, false);
             ItemIcon itemIcon = itemIconObj.GetComponent<ItemIcon>();
             itemIcon.SetUI(omakeItem.objectRarity,omakeItem.objectElement, spriteItem);

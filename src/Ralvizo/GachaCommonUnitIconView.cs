@@ -13,7 +13,7 @@ namespace Ralvizo
 
         public void CreateUnitIcon(GachaModel gachaModel, QuickReport userGachaData)
         {
-            GameObject unitIconObj = Instantiate(objUnitIconBasePrefab) as GameObject;
+            GameObject unitIconObj = Instantiate(objUnitIconBasePrefab);
             unitIconObj.transform.SetParent(this.unitIcon.transform, false);
             setUnitIconData(unitIconObj, gachaModel, userGachaData);
         }

@@ -450,7 +450,7 @@ namespace Ralvizo
             // The index i sets each icon's tween delay, so icons appear one after another in
             // record order.
             foreach( var v in resData.objectInfo.Select( ( v , i ) => new { v, i } ) ) {
-                GameObject obj = (GameObject)Instantiate( objResultUnitBasePrefab );
+                GameObject obj = Instantiate( objResultUnitBasePrefab );
                 Transform btnTrans = obj.transform;
                 btnTrans.SetParent( objGrid.transform, false );
                 GachaMultipleResultUnitPrefabView view = obj.GetComponent<GachaMultipleResultUnitPrefabView>();

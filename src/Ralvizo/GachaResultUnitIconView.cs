@@ -33,7 +33,7 @@ namespace Ralvizo
             // without an image.
             Sprite sprite = null;
 
-            GameObject go = (GameObject)Instantiate( objUnitIconBasePrefab );
+            GameObject go = Instantiate( objUnitIconBasePrefab );
             go.transform.SetParent( unitIcon.transform, false );
 
             // The key must be built exactly as the list view built it (item path + img + ".png")
@@ -57,7 +57,7 @@ namespace Ralvizo
 
             Sprite sprite = null;
 
-            GameObject go = (GameObject)Instantiate( objUnitIconBasePrefab );
+            GameObject go = Instantiate( objUnitIconBasePrefab );
             go.transform.SetParent( this.unitIcon.transform, false );
 
             // The unit path is used here; the list view uses it for every non-item type, so the

@@ -370,7 +370,7 @@ namespace Ralvizo
         public void CreateTicketGachaArea(GachaModel modelData, GachaTicketInfo gachaTicketInfo)
         {
             // Only TicketGachaAreaPrefab is shown being cloned here, once per ticket entry.
-            var ticketObject = Instantiate(TicketGachaAreaPrefab) as GameObject;
+            var ticketObject = Instantiate(TicketGachaAreaPrefab);
 
             Transform trans = ticketObject.transform;
             // worldPositionStays is true, so localPosition and localScale are reset right after to

@@ -265,7 +265,7 @@ namespace Ralvizo
         /// </summary>
         private void createObjNewUnitArea(GachaModel gachaModel, GameObject[,] obj, PickUpUnit pickUpUnit, int i)
         {
-            var newUnitArea = GameObject.Instantiate(this.NewUnitArea) as GameObject;
+            var newUnitArea = GameObject.Instantiate(this.NewUnitArea);
             var newUnitAreaTransform = newUnitArea.transform;
             // The area is parented keeping world position, then reset to local zero and unit scale
             // so it sits at the anchor.
@@ -294,7 +294,7 @@ namespace Ralvizo
                 return;
             }
 
-            var unit3D = GameObject.Instantiate(u) as GameObject;
+            var unit3D = GameObject.Instantiate(u);
             var unit3DTransform = unit3D.transform;
             unit3DTransform.SetParent(this.Model3D.transform, true);
             unit3DTransform.localPosition = Vector3.zero;

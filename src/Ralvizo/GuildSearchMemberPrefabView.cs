@@ -106,7 +106,7 @@ namespace Ralvizo
         {
             if (!isMakeIcon)
             {
-                GameObject objBase = UnityEngine.Object.Instantiate(objUnitIconBasePrefab) as GameObject;
+                GameObject objBase = UnityEngine.Object.Instantiate(objUnitIconBasePrefab);
                 Transform transform = objBase.transform;
                 // Passing false keeps the prefab's local layout under the cover instead of
                 // preserving its world position.

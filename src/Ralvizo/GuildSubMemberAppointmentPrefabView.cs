@@ -98,7 +98,7 @@ namespace Ralvizo
         {
             if (!isMakeIcon)
             {
-                GameObject objBase = UnityEngine.Object.Instantiate(objUnitIconBasePrefab) as GameObject;
+                GameObject objBase = UnityEngine.Object.Instantiate(objUnitIconBasePrefab);
                 Transform transform = objBase.transform;
                 transform.SetParent(objIconCover.transform, false);
                 unitIcon = objBase.GetComponent<UnitIcon>();

@@ -194,7 +194,7 @@ namespace Ralvizo
         public void CreateItemCell(Sprite itemIconSprite, ItemIconButtonModel itemIconButtonModel, int iNum)
         {
 
-            GameObject listItemObj = Instantiate(ItemListPrefab) as GameObject;
+            GameObject listItemObj = Instantiate(ItemListPrefab);
             Transform t = listItemObj.transform;
             // Passing true keeps the world position; local position and scale are reset straight
             // after so the grid layout places the cell.

@@ -53,7 +53,7 @@ namespace Ralvizo
 			if (!isMakeIcon) {
 
 				//アイテムアイコン
-				GameObject itemIconObj = Instantiate (ItemIconPrefab) as GameObject;
+				GameObject itemIconObj = Instantiate (ItemIconPrefab);
 				Transform t = itemIconObj.transform;
 				t.SetParent (iconCoverRef.transform);
 				t.localPosition = Vector3.zero;

@@ -63,7 +63,7 @@ namespace Ralvizo {
         /// leaves all four material slots hidden until SetUIItemList fills them.
         /// </summary>
         public void InitData () {
-            GameObject objUnitIconCommon = (GameObject)Instantiate (objUnitIconCommonPrefab);
+            GameObject objUnitIconCommon = Instantiate (objUnitIconCommonPrefab);
             Transform objUnitIconTransform = objUnitIconCommon.transform;
 
             objUnitIconTransform.SetParent (objUnitCover.transform);
@@ -77,7 +77,7 @@ namespace Ralvizo {
             for (int i = 0; i < 4; i++) {
                 objListMaterialItem[i].SetActive (false);
 
-                GameObject objItemIconCommon = (GameObject)Instantiate (objItemIconCommnPrefab);
+                GameObject objItemIconCommon = Instantiate (objItemIconCommnPrefab);
                 Transform objItemIconTransform = objItemIconCommon.transform;
 
                 objItemIconTransform.SetParent (objListMaterialItemCover[i].transform);

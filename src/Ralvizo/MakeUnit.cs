@@ -174,7 +174,7 @@ namespace Ralvizo {
 		/// the point, and has local position and scale reset.
 		/// </summary>
 		GameObject setAbnormalEffMakeObject(GameObject objSetPoint, GameObject objPrefab){
-			var obj = UnityEngine.Object.Instantiate(objPrefab) as GameObject;
+			var obj = UnityEngine.Object.Instantiate(objPrefab);
 			obj.name = objPrefab.name;
 			var objTrans = obj.transform;
 			objTrans.SetParent(objSetPoint.transform);
@@ -299,7 +299,7 @@ namespace Ralvizo {
 					break;
 			}
 			
-			var obj = Instantiate(effectObj) as GameObject;
+			var obj = Instantiate(effectObj);
 			obj.name = "JumpAura";
 			obj.SetActive(false);
 			var objTrans = obj.transform;

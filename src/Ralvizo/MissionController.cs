@@ -326,7 +326,7 @@ namespace Ralvizo
 			foreach (KeyValuePair<int, MissionMstRecord> kvp in missionMstRecordList.OrderBy(elem => elem.Value.category).ThenByDescending(elem => elem.Value.missionStatus).ThenBy(elem => elem.Value.clearedMissionStartTime).ThenByDescending(elem => elem.Value.sortOrder) )
 			{
 				// リストの作成
-				GameObject listObject = Instantiate(MissionListPrefab) as GameObject;
+				GameObject listObject = Instantiate(MissionListPrefab);
 
 				// リストの親を指定
 				listObject.transform.SetParent(content.transform, false);

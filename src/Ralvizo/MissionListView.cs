@@ -325,7 +325,7 @@ namespace Ralvizo
 			GameObject icon = null;
 			//アイテムアイコンを作る or　子供から取得
 			if (parent.childCount <= 0) {
-				icon = Instantiate (ItemIconPrefab) as GameObject;
+				icon = Instantiate (ItemIconPrefab);
 				Transform trans = icon.transform;
 				trans.SetParent (parent);
 				trans.localPosition = Vector3.zero;

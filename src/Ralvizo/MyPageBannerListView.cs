@@ -75,7 +75,7 @@ namespace Ralvizo
 					if(banner.osType == 0 || banner.osType == dtype) {
 
 					// 大きい方のパネルを取得
-					var obj = Object.Instantiate(objBannerListPrefab) as GameObject;
+					var obj = Object.Instantiate(objBannerListPrefab);
 
 					Button button = obj.GetComponent<Button>();
 
@@ -94,7 +94,7 @@ namespace Ralvizo
 
 
 					//小さい方のパネルを取得
-					var icon = Object.Instantiate(objBannerListIcon) as GameObject;
+					var icon = Object.Instantiate(objBannerListIcon);
 					icon.SetActive(true);
 					icon.name = "icon"+banner.bannerMstId;
 					var iconTrans = icon.transform;

@@ -129,7 +129,7 @@ namespace Ralvizo
                 {
                     break;
                 }
-                GameObject notice_list_prefab = Instantiate(NoticeListPrefab) as GameObject;
+                GameObject notice_list_prefab = Instantiate(NoticeListPrefab);
                 notice_list_prefab.transform.SetParent(Content.transform);
                 notice_list_prefab.transform.localScale = Vector2.one;
                 notice_list_prefab.transform.localPosition = Vector3.zero;

@@ -104,7 +104,7 @@ namespace Ralvizo
         {
             if (this.unitIcon == null)
             {
-                var newObj = Instantiate(this.objUnitIconBasePrefab) as GameObject;
+                var newObj = Instantiate(this.objUnitIconBasePrefab);
                 newObj.name = "Unit";
                 var t = newObj.transform;
                 // Passing false keeps the prefab's local position and scale instead of preserving

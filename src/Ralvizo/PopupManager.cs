@@ -83,15 +83,15 @@ namespace Ralvizo
 			// next line throws.
 			if( enumTitle == EnumTitle.On)
 			{
-				objCopy = Instantiate(objPopupFramePrefab) as GameObject;
+				objCopy = Instantiate(objPopupFramePrefab);
 			}
 			else if(enumTitle == EnumTitle.Off)
 			{
-				objCopy = Instantiate(objPopupFrameTitleOffPrefab) as GameObject;
+				objCopy = Instantiate(objPopupFrameTitleOffPrefab);
 			}
 			else if(enumTitle == EnumTitle.HelpTutorial)
 			{
-				objCopy = Instantiate(objPopupFrameHelpPrefab) as GameObject;
+				objCopy = Instantiate(objPopupFrameHelpPrefab);
 			}
 			objCopy.name = objInner.name + "Popup";
 

@@ -681,7 +681,7 @@ namespace Ralvizo
 			{
 				return;
 			}
-			this.objModel = (UnityEngine.Object.Instantiate(objModelPrefab) as GameObject);
+			this.objModel = UnityEngine.Object.Instantiate(objModelPrefab);
 			Transform transform = this.objModel.transform;
 			transform.SetParent(this.objUnitModelCover.transform);
 			transform.localPosition = Vector3.zero;
@@ -863,7 +863,7 @@ namespace Ralvizo
 				}
 				UnityEngine.Object.Destroy(this.objEffRare);
 			}
-			this.objEffRare = (UnityEngine.Object.Instantiate(objEffect) as GameObject);
+			this.objEffRare = UnityEngine.Object.Instantiate(objEffect);
 			Transform transform = this.objEffRare.transform;
 			transform.SetParent(this.objUnitBackEffCover.transform);
 			transform.localPosition = Vector3.zero;

@@ -45,7 +45,7 @@ namespace Ralvizo {
                 // a time.
                 yield return StartCoroutine(ImageCache.Instance.GetResourcesCharacterIcon(mst.image, callback));
 
-                GameObject obj = Instantiate( objListPrefab ) as GameObject;
+                GameObject obj = Instantiate( objListPrefab );
 
                 // Reset local position and scale after reparenting so the grid lays entries out at
                 // their prefab size.

@@ -50,7 +50,7 @@ namespace Ralvizo
 			// The icon is created once and kept; later calls only switch visibility and refresh
 			// it.
 			if (objItemIconGameObject == null) {
-				objItemIconGameObject = Instantiate(objItemIconBasePrefab) as GameObject;
+				objItemIconGameObject = Instantiate(objItemIconBasePrefab);
 				// 座標を設定
 				this.SetIconPosition(objItemIconGameObject);
 			}
@@ -99,7 +99,7 @@ namespace Ralvizo
 		public bool SetUnitIcon(IDictionary<string, Texture2D> iconTexture)
 		{
 			if (objUnitIconGameObject == null) {
-				objUnitIconGameObject = Instantiate(objUnitIconBasePrefab) as GameObject;
+				objUnitIconGameObject = Instantiate(objUnitIconBasePrefab);
 				// 座標を設定
 				this.SetIconPosition(objUnitIconGameObject);
 			}
@@ -155,7 +155,7 @@ namespace Ralvizo
 			// Gold, coin and medal share the item icon object, each filled with only a sprite and
 			// zero rarity and element.
 			if (objItemIconGameObject == null) {
-				objItemIconGameObject = Instantiate(objItemIconBasePrefab) as GameObject;
+				objItemIconGameObject = Instantiate(objItemIconBasePrefab);
 				// 座標を設定
 				this.SetIconPosition(objItemIconGameObject);
 			}
@@ -177,7 +177,7 @@ namespace Ralvizo
 		public bool SetCoinIcon(Sprite spriteIcon)
 		{
 			if (objItemIconGameObject == null) {
-				objItemIconGameObject = Instantiate(objItemIconBasePrefab) as GameObject;
+				objItemIconGameObject = Instantiate(objItemIconBasePrefab);
 				// 座標を設定
 				this.SetIconPosition(objItemIconGameObject);
 			}
@@ -199,7 +199,7 @@ namespace Ralvizo
 		public bool SetMedalIcon(Sprite spriteIcon)
 		{
 			if (objItemIconGameObject == null ) {
-				objItemIconGameObject = Instantiate(objItemIconBasePrefab) as GameObject;
+				objItemIconGameObject = Instantiate(objItemIconBasePrefab);
 				// 座標を設定
 				this.SetIconPosition(objItemIconGameObject);
 			}

@@ -112,7 +112,7 @@ namespace Ralvizo
 			{
 				var log = entries[i];
 				
-				var newObject = GameObject.Instantiate(this.objListPrefab) as GameObject;
+				var newObject = GameObject.Instantiate(this.objListPrefab);
 				
 				// 親を設定する
 				newObject.transform.SetParent(this.objGrid.transform, false);

@@ -111,7 +111,7 @@ namespace Ralvizo
 			AssetBundleRequest request1=assetBundle.LoadAssetAsync("100003_model");
 			yield return request1;
 			GameObject prefab1=(request1.asset) as GameObject;
-			GameObject go1 = GameObject.Instantiate(prefab1)as GameObject;
+			GameObject go1 = GameObject.Instantiate(prefab1);
 		}
 
 
@@ -131,7 +131,7 @@ namespace Ralvizo
 					yield return StartCoroutine(request);
 					GameObject prefab = request.asset as GameObject;
 					//prefabをインスタンス化
-					GameObject go = GameObject.Instantiate(prefab)as GameObject;
+					GameObject go = GameObject.Instantiate(prefab);
 				}
 			}
 		}

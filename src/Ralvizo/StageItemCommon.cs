@@ -83,7 +83,7 @@ namespace Ralvizo
         {
             if (objModelPrefab != null)
             {
-                objModel = Instantiate(objModelPrefab) as GameObject;
+                objModel = Instantiate(objModelPrefab);
                 objModel.name = "ItemModel";
                 Transform objModelTransform = objModel.transform;
                 transObjModel = objModelTransform;
@@ -95,7 +95,7 @@ namespace Ralvizo
 
             if (objParticlePrefab != null)
             {
-                objParticle = Instantiate(objParticlePrefab) as GameObject;
+                objParticle = Instantiate(objParticlePrefab);
                 Transform objModelTransform = objParticle.transform;
                 objModelTransform.SetParent(transThis);
                 objModelTransform.localPosition = Vector3.zero;

@@ -26,7 +26,7 @@ namespace Ralvizo
 		{
 			// Each call instantiates a new icon, so calling it twice leaves two icons under
 			// unitIcon.
-			GameObject objUnitIcon = Instantiate(objUnitIconBasePrefab) as GameObject;
+			GameObject objUnitIcon = Instantiate(objUnitIconBasePrefab);
 			objUnitIcon.transform.SetParent(this.unitIcon.transform, false);
 
 			UnitIcon unitIconCompo = objUnitIcon.GetComponent<UnitIcon>();

@@ -92,7 +92,7 @@ namespace Ralvizo
         {
             // The icon is scaled to one and placed at the cover's origin so it fills the slot
             // whatever scale the prefab was saved with.
-            GameObject _prefab = Instantiate(objUnitIconCommonPrefab) as GameObject;
+            GameObject _prefab = Instantiate(objUnitIconCommonPrefab);
             Transform _prefabParentTransform = _prefab.transform;
             _prefabParentTransform.SetParent(objUnitIconCover.transform);
             _prefabParentTransform.localPosition = Vector3.zero;
@@ -269,7 +269,7 @@ namespace Ralvizo
             {
                 // A new material icon is instantiated into each slot; earlier ones are removed
                 // only by the OnEnable cleanup.
-                GameObject _prefab = Instantiate(objUnitIconMaterialPrefab) as GameObject;
+                GameObject _prefab = Instantiate(objUnitIconMaterialPrefab);
                 Transform _prefabParentTransform = _prefab.transform;
                 _prefabParentTransform.SetParent(objListMaterialCover[i].transform);
                 _prefabParentTransform.localPosition = Vector3.zero;

@@ -23,7 +23,7 @@ namespace Ralvizo
         {
             if (itemIcon == null)
             {
-                GameObject _prefab = Instantiate(objIconCommonPrefab) as GameObject;
+                GameObject _prefab = Instantiate(objIconCommonPrefab);
                 Transform _prefabParentTransform = _prefab.transform;
                 _prefabParentTransform.SetParent(objIconCover.transform);
                 _prefabParentTransform.localPosition = Vector3.zero;

@@ -58,7 +58,7 @@ namespace Ralvizo
             if (!isMakeIcon)
             {
                 // ユニットアイコンの生成
-                GameObject _prefab = Instantiate(UnitIconPrefab) as GameObject;
+                GameObject _prefab = Instantiate(UnitIconPrefab);
                 Transform _prefabParentTransform = _prefab.transform;
                 _prefabParentTransform.SetParent(iconCoverRef.transform);
                 _prefabParentTransform.localPosition = Vector3.zero;

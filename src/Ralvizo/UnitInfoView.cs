@@ -75,7 +75,7 @@ namespace Ralvizo {
                 UnitEvolutionMstRecord tmpUnitEvolutionMst = model.UnitEvolutionMstFilter.FirstOrDefault (v => v.unitMstId == unitRecord.unitMstId && v.evolutionType == EVOLUTION_TYPE_REBIRTH_EVOLUTION);
                 List<UnitEvolutionMaterialMstRecord> evolutionMaterialItem = mstCash.EvolutionMaterialMstAll.Where (v => v.evolutionMaterialListId == tmpUnitEvolutionMst.evolutionMaterialListId).ToList ();
 
-                GameObject objUnitIconReincarnationCommon = (GameObject)Instantiate (objUnitIconReincarnationPrefab);
+                GameObject objUnitIconReincarnationCommon = Instantiate (objUnitIconReincarnationPrefab);
                 objUnitIconReincarnationCommon.name = "Reincarnation" + unitRecord.unitMstId;
 
                 Transform objUnitIconReincarnationTransform = objUnitIconReincarnationCommon.transform;

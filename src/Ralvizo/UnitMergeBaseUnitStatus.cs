@@ -197,7 +197,7 @@ namespace Ralvizo {
 			if(objUnitIconFrame.transform.childCount >= 1){
 				return;
 			}
-			GameObject unitIconBaseObject= Instantiate(objUnitIconBasePrefab) as GameObject;
+			GameObject unitIconBaseObject= Instantiate(objUnitIconBasePrefab);
 			Transform iconTransform = unitIconBaseObject.transform;
 			iconTransform.SetParent(objUnitIconFrame.transform);
 			iconTransform.localPosition = Vector3.zero;

@@ -247,7 +247,7 @@ namespace Ralvizo
             }
 
             // Item
-            GameObject item = Instantiate(this.objItemCoverPrefab) as GameObject;
+            GameObject item = Instantiate(this.objItemCoverPrefab);
             item.name = "Item";
 
             Transform itemTransform = item.transform;
@@ -550,7 +550,7 @@ namespace Ralvizo
         /// </summary>
         public void EndMergeAnim()
         {
-            GameObject item3 = (GameObject)UnityEngine.Object.Instantiate(this.objMaterialEffect);
+            GameObject item3 = UnityEngine.Object.Instantiate(this.objMaterialEffect);
             Transform itemTransform3 = item3.transform;
             itemTransform3.SetParent(this.objEffect.transform);
             itemTransform3.localPosition = UnityEngine.Vector3.zero;

@@ -27,7 +27,7 @@ namespace Ralvizo
         /// </summary>
         public void InitData()
         {
-            GameObject item = (GameObject)Instantiate(this.objUnitPrefab);
+            GameObject item = Instantiate(this.objUnitPrefab);
 
             Transform itemTransform = item.transform;
             itemTransform.SetParent(this.transform);

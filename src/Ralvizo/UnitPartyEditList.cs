@@ -90,7 +90,7 @@ namespace Ralvizo
 		{
 			// Each call appends one view. Its index in transList is the deck number minus one, so
 			// calls must come in deck order.
-			GameObject objPrefab = Instantiate(objListPrefab) as GameObject;
+			GameObject objPrefab = Instantiate(objListPrefab);
 			Transform trans = objPrefab.transform;
 
 			trans.SetParent(transGrid);

@@ -52,7 +52,7 @@ namespace Ralvizo
 			foreach (var userUnitData in userUnitDataList)
 			{
 				// オブジェクト生成
-				var obj = Instantiate(unitIconPrefab) as GameObject;
+				var obj = Instantiate(unitIconPrefab);
 				obj.transform.SetParent(this.transform);
 
 				// モデル初期化

@@ -31,7 +31,7 @@ namespace Ralvizo
 			this.skillAura = skillAura;
 
 			//モデルをセットする
-			GameObject objModel = Instantiate(_objModel) as GameObject;
+			GameObject objModel = Instantiate(_objModel);
 			objModel.name = "Model";
 			Transform transModel = objModel.transform;
 			transModel.SetParent(transform);

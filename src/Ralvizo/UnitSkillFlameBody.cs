@@ -51,7 +51,7 @@ namespace Ralvizo
 			this.skillFlame = skillFlame;
 
 			//モデルをセットする
-			GameObject objModel = Instantiate(_objModel) as GameObject;
+			GameObject objModel = Instantiate(_objModel);
 			objModel.name = "ModelFrame";
 			Transform transModel = objModel.transform;
 			// The model sits at this body's origin with unit scale, so only SetSize changes its

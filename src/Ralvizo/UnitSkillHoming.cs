@@ -58,7 +58,7 @@ namespace Ralvizo
 			for (int i = 0; i < iNum; i++)
 			{
 				//ホーミングプレファブを作成
-				GameObject obj = Instantiate(objHomingPrefab) as GameObject;
+				GameObject obj = Instantiate(objHomingPrefab);
 				obj.name = "Homing";
 				Transform trans = obj.transform;
 				trans.SetParent(transform);

@@ -73,7 +73,7 @@ namespace Ralvizo
             listBody = new List<UnitSkillLaserBody>();
             for(int i = 0; i < iNum; ++i)
             {
-                GameObject obj = Instantiate(objSkillLaserBodyPrefab) as GameObject;
+                GameObject obj = Instantiate(objSkillLaserBodyPrefab);
                 obj.name = "Laser" + i;
                 Transform trans = obj.transform;
                 // Local position, scale and angle are set after parenting so each beam sits on the

@@ -41,7 +41,7 @@ namespace Ralvizo
             this.unitSkillLaser = unitSkillLaser;
 
             // モデルを配置
-            GameObject objParticle = GameObject.Instantiate(objModel) as GameObject;
+            GameObject objParticle = GameObject.Instantiate(objModel);
             objParticle.name = "Model";
             Transform transModel = objParticle.transform;
             // SetParent keeps the world pose by default, so the local position, scale and angles

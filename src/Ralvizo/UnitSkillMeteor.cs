@@ -87,7 +87,7 @@ namespace Ralvizo
             objListMetetor = new List<GameObject>();
             for (int i = 0; i < iNum; ++i)
             {
-                GameObject obj = Instantiate(objSkillMeteorBodyPrefab) as GameObject;
+                GameObject obj = Instantiate(objSkillMeteorBodyPrefab);
                 obj.name = "Meteor" + i;
                 Transform trans = obj.transform;
                 trans.SetParent(transThis);

@@ -52,7 +52,7 @@ namespace Ralvizo
 			int i;
 			for(i = 0; i < iNum; ++i)
 			{
-				GameObject obj = Object.Instantiate(objSkillSonicBodyPrefab) as GameObject;
+				GameObject obj = Object.Instantiate(objSkillSonicBodyPrefab);
 				obj.name = "Sonic" + i;
 				Transform trans = obj.transform;
 				trans.SetParent(transThis);
@@ -63,7 +63,7 @@ namespace Ralvizo
 				body.SetActive(false);
 				listBody.Add(body);
 			}
-			GameObject objStart = Object.Instantiate(_objStartModel) as GameObject;
+			GameObject objStart = Object.Instantiate(_objStartModel);
 			Transform transStart = objStart.transform;
 			transStart.SetParent(transThis);
 			transStart.localPosition = Vector3.zero;
