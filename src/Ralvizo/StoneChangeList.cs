@@ -43,13 +43,13 @@ namespace Ralvizo
                     if (mst.PrizeExchangeMst.HasLimitedTime)
                     {
                         gameObject = UnityEngine.Object.Instantiate(listPrefab.special);
-                        gameObject.GetComponent<StoneChangePrefabView>().OnClickIcon += (Action<GameObject>)ShowUnitDetail;
+                        gameObject.GetComponent<StoneChangePrefabView>().OnClickIcon += ShowUnitDetail;
                         list2.Add(gameObject.GetComponent<StoneChangePrefabView>().Initialize(mst));
                     }
                     else
                     {
                         gameObject = UnityEngine.Object.Instantiate(listPrefab.normal);
-                        gameObject.GetComponent<StoneChangePrefabView>().OnClickIcon += (Action<GameObject>)ShowUnitDetail;
+                        gameObject.GetComponent<StoneChangePrefabView>().OnClickIcon += ShowUnitDetail;
                         list.Add(gameObject.GetComponent<StoneChangePrefabView>().Initialize(mst));
                     }
                 });

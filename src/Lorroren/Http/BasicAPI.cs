@@ -77,7 +77,7 @@ namespace Lorroren.Http
 					// For Get, decoding runs synchronously inside the finish handler. A failure is
 					// thrown as DecodeError carrying the url instead of raising
 					// OnDeserializeError.
-					res = (Res)Protocol.DeserializeResponse<Res>(www);
+					res = Protocol.DeserializeResponse<Res>(www);
 				}
 				catch (Exception e)
 				{
@@ -214,7 +214,7 @@ namespace Lorroren.Http
 			{
 				// The callback sits inside the try, so an exception thrown by the callback is also
 				// reported as DecodeError.
-				Res res = (Res)Protocol.DeserializeResponse<Res>(www);
+				Res res = Protocol.DeserializeResponse<Res>(www);
 				callback(res);
 			}
 			catch(Exception e)
