@@ -113,7 +113,7 @@ public class ParticleMeshEditor : MonoBehaviour {
             Destroy(mesh);
         }
 
-        mesh = Instantiate(baseMesh) as Mesh;
+        mesh = Instantiate(baseMesh);
 
         if (isChangeUV) {
             // Example: xTile 4, dispIndex 6 gives line (5/4)+1 = 2 by integer division and row 6%4

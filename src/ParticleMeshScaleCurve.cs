@@ -26,7 +26,7 @@ public class ParticleMeshScaleCurve : MonoBehaviour {
     void Start () {
         // The renderer's mesh is copied so scaling vertices never changes the shared asset used by
         // other particle systems.
-        mesh = Instantiate (particleSystemRenderer.mesh) as Mesh;
+        mesh = Instantiate (particleSystemRenderer.mesh);
         particleSystemRenderer.mesh=mesh;
 
         // Original positions are kept apart so each frame scales from the unscaled mesh instead of

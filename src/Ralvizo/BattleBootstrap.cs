@@ -200,7 +200,7 @@ public class BattleBootstrap : PageRoot
             // 作成はPhton上でされるのでOnPreparePhotonInstantiationで設定してくるUnitAllManagerをアサインできない
             //      ↓ MakeUnit.ObserveInstantiated でセットするが参照を置くのが遅い
             // stageObject.transform.SetParent(BF); で作成される前に自分を参照しようとするためnull
-            stageObject = Instantiate(BattleDataEntity.StagePrefab,Vector3.zero,Quaternion.identity) as GameObject;
+            stageObject = Instantiate(BattleDataEntity.StagePrefab,Vector3.zero,Quaternion.identity);
         }
 
     }

@@ -182,7 +182,7 @@ namespace Ralvizo
 			imagePointIcon.sprite = spriteArrayRank [iPointRank - 1];
 			//エフェクト表示
 			if (RalvizoSingletonMonoBehaviour<BattleResultEffectEntity> .Instance.objRankEffPrefab [iPointRank-1] != null) {
-				GameObject objTemp = (GameObject)Instantiate (RalvizoSingletonMonoBehaviour<BattleResultEffectEntity> .Instance.objRankEffPrefab [iPointRank - 1]);
+				GameObject objTemp = Instantiate (RalvizoSingletonMonoBehaviour<BattleResultEffectEntity> .Instance.objRankEffPrefab [iPointRank - 1]);
 				Transform transTemp = objTemp.transform;
 				transTemp.SetParent (imagePointIcon.transform);
 				transTemp.localPosition = Vector3.zero;

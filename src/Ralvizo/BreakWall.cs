@@ -279,7 +279,7 @@ namespace Ralvizo
 		{
 			for ( int i = 0 , num = listDamageMaterial.Count ; i < num ; i ++ )
 			{
-				GameObject obj = Instantiate ( _objList[i] ) as GameObject;
+				GameObject obj = Instantiate ( _objList[i] );
 				Transform trans = obj.transform;
 									trans.parent = listDamageMaterial [ i ].objMaterial.transform;
 									trans.localPosition = Vector3.zero;

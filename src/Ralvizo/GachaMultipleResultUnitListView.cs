@@ -543,7 +543,7 @@ namespace Ralvizo
             //おまけの生成
             foreach( var omake in omakeList ) {
                 // Earlier bonus icons are removed above, so each call shows only its own icons.
-                GameObject obj = (GameObject)Instantiate( Omake.objOmakeItemBase );
+                GameObject obj = Instantiate( Omake.objOmakeItemBase );
                 Transform objtrans = obj.transform;
                 objtrans.SetParent( Omake.objGrid.transform, false );
                 obj.GetComponent<GachaCommonItemIconView>().CreateItemIcon( omake, objectIconTexture );

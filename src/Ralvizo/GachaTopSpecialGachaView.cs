@@ -319,7 +319,7 @@ namespace Ralvizo
             {
                 foreach (var batch in gachaModel.ServerGachaData.gachaTopSpecialInfo.multipleOmake)
                 {
-                    var obj = GameObject.Instantiate(this.Omake.objOmakeItemBase) as GameObject;
+                    var obj = GameObject.Instantiate(this.Omake.objOmakeItemBase);
                     var objTransform = obj.transform;
                     objTransform.SetParent(this.Omake.objGrid.transform, false);
                     obj.GetComponent<GachaCommonItemIconView>().CreateItemIcon(batch, gachaModel.OmakeItemIconTexture);

@@ -160,7 +160,7 @@ namespace Ralvizo
             {
                 for (int num = 0; num < this.intOmakeNum; num++)
                 {
-                    var obj = GameObject.Instantiate(this.Omake.objOmakeItemBase) as GameObject;
+                    var obj = GameObject.Instantiate(this.Omake.objOmakeItemBase);
                     var objTransform = obj.transform;
                     objTransform.SetParent(this.Omake.objGrid.transform, false);
                 }

@@ -201,7 +201,7 @@ namespace Ralvizo {
 		}
 		
 		private void setModel(PlayerModel player){
-			var unitObj = UnityEngine.Object.Instantiate(BattleLogic.GetUnit3DModelObject(player.UnitModel.UnitMstId)) as GameObject;
+			var unitObj = UnityEngine.Object.Instantiate(BattleLogic.GetUnit3DModelObject(player.UnitModel.UnitMstId));
 			// Every fighter uses the same animator controller, and each one gets its own instance.
 			var runtimeAnimatorController = Instantiate(Resources.Load(UnitAnimatorPath + "Animator125", typeof(RuntimeAnimatorController))) as RuntimeAnimatorController;
 			

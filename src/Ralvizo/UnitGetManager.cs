@@ -362,7 +362,7 @@ namespace Ralvizo
 					var request = assetLoader.LoadAssetAsync (string.Concat (charaID, "_model"));
 					yield return StartCoroutine (request);
 					var _loadUnitModel = request.asset as GameObject;
-					GameObject _model = GameObject.Instantiate (_loadUnitModel) as GameObject;
+					GameObject _model = GameObject.Instantiate (_loadUnitModel);
 					_model.transform.parent = trgModelParent.transform;
 					_model.transform.localPosition = Vector3.zero;
 					_model.transform.localScale = new Vector3 (1.0f, 1.0f, 1.0f);
@@ -401,7 +401,7 @@ namespace Ralvizo
 				//キャラモデルの生成
 				if (is3dModelDisp) {
 					// Test play clones the preset models; it assumes every slot is filled.
-					GameObject _model = Instantiate (getCharaModles [i], Vector3.zero, Quaternion.identity) as GameObject;
+					GameObject _model = Instantiate (getCharaModles [i], Vector3.zero, Quaternion.identity);
 					_model.transform.parent = trgModelParent.transform;
 					_model.transform.localPosition = Vector3.zero;
 					_model.transform.localScale = new Vector3 (1.0f, 1.0f, 1.0f);

@@ -75,7 +75,7 @@ namespace SPC{
 					meshFilter = gameObject.GetComponent<MeshFilter> ();
 					// For mesh sources a private copy is made so vertex colours can be written
 					// without touching the shared mesh.
-					mesh = Instantiate (meshFilter.sharedMesh) as Mesh;
+					mesh = Instantiate (meshFilter.sharedMesh);
 
 					mesh.vertices = meshFilter.sharedMesh.vertices;
 					mesh.triangles = meshFilter.sharedMesh.triangles;
@@ -88,7 +88,7 @@ namespace SPC{
 				} else if (sourceEdit == SourceEditType.SkinnedMesh) {
 
 					skinnedMeshRenderer = gameObject.GetComponent<SkinnedMeshRenderer> ();
-					mesh = Instantiate (skinnedMeshRenderer.sharedMesh) as Mesh;
+					mesh = Instantiate (skinnedMeshRenderer.sharedMesh);
 
 					mesh.vertices = skinnedMeshRenderer.sharedMesh.vertices;
 					mesh.triangles = skinnedMeshRenderer.sharedMesh.triangles;
