@@ -309,7 +309,7 @@ public class BattleBootstrap : PageRoot
         // This is null when the local user is not in the list, and then myPlayer.TeamId below
         // would throw.
         PlayerModel myPlayer = playerList.Where(player => player.UserId == BattleDataEntity.UserId).FirstOrDefault();
-        var clockUI = RalvizoSingletonMonoBehaviour<BattleUIMainCanvas>.Instance.Clock as BattleUIClock;
+        var clockUI = RalvizoSingletonMonoBehaviour<BattleUIMainCanvas>.Instance.Clock;
         var teamPoint = RalvizoSingletonMonoBehaviour<BattleUIMainCanvas>.Instance.TeamPoint.GetComponent<BattleUITeamPoint>();
 
         var battleTutorialModel = modelObject.GetComponent<BattleTutorialModel>();

@@ -309,7 +309,7 @@ namespace Ralvizo
                 return true;
             }
 
-            if ((int)battleDataRecord.status == (int)BattleStatus.BattleEnd)
+            if (battleDataRecord.status == (int)BattleStatus.BattleEnd)
             {
                 return true;
             }

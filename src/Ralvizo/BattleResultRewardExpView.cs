@@ -205,7 +205,7 @@ namespace Ralvizo
 			this.iFromExpMax = 1.0f;
 			this.iToRank = iToRank;
 			this.iToExp = (float)iToExp / (float)iToExpMax;
-			sliderExp.value = (float)this.iFromExp / this.iFromExpMax;
+			sliderExp.value = this.iFromExp / this.iFromExpMax;
 		}
 
 		public void SetUIRankUP()

@@ -87,87 +87,87 @@ namespace Ralvizo
 			if ( element == EnumElement.iVolcano )
 			{
 				// Only the first entry of the single-variant lists is ever read.
-				stageBlock = Instance.stageBlockVolcano[ ( int ) ( 0 ) ];
+				stageBlock = Instance.stageBlockVolcano[ 0 ];
 			}
 			else if ( element == EnumElement.iTown || element == EnumElement.iTown2 )
 			{
 				if ( element == EnumElement.iTown )
 				{
-					stageBlock = Instance.stageBlockTown[ ( int ) ( 0 ) ];
+					stageBlock = Instance.stageBlockTown[ 0 ];
 				}
 				else if ( element == EnumElement.iTown2 )
 				{
-					stageBlock = Instance.stageBlockTown[ ( int ) ( 1 ) ];
+					stageBlock = Instance.stageBlockTown[ 1 ];
 				}
 			}
 			else if ( element == EnumElement.iDesert )
 			{
-				stageBlock = Instance.stageBlockDesert[ ( int ) ( 0 ) ];
+				stageBlock = Instance.stageBlockDesert[ 0 ];
 			}
 			else if ( element == EnumElement.iCatsle || element == EnumElement.iCatsle2 )
 			{
 				if ( element == EnumElement.iCatsle )
 				{
-					stageBlock = Instance.stageBlockCatsle[ ( int ) ( 0 ) ];
+					stageBlock = Instance.stageBlockCatsle[ 0 ];
 				}
 				else if ( element == EnumElement.iCatsle2 )
 				{
-					stageBlock = Instance.stageBlockCatsle[ ( int ) ( 1 ) ];
+					stageBlock = Instance.stageBlockCatsle[ 1 ];
 				}
 			}
 			else if ( element == EnumElement.iBoxing )
 			{
-				stageBlock = Instance.stageBlockBoxing[ ( int ) ( 0 ) ];
+				stageBlock = Instance.stageBlockBoxing[ 0 ];
 			}
 			else if ( element == EnumElement.iCave )
 			{
-				stageBlock = Instance.stageBlockCave[ ( int ) ( 0 ) ];
+				stageBlock = Instance.stageBlockCave[ 0 ];
 			}
 			else if ( element == EnumElement.iLabo1 || element == EnumElement.iLabo2 )
 			{
 				if ( element == EnumElement.iLabo1 )
 				{
-					stageBlock = Instance.stageBlockLabo[ ( int ) ( 0 ) ];
+					stageBlock = Instance.stageBlockLabo[ 0 ];
 				}
 				else if ( element == EnumElement.iLabo2 )
 				{
-					stageBlock = Instance.stageBlockLabo[ ( int ) ( 1 ) ];
+					stageBlock = Instance.stageBlockLabo[ 1 ];
 				}
 			}
 			else if ( element == EnumElement.iSpace )
 			{
-				stageBlock = Instance.stageBlockSpace[ ( int ) ( 0 ) ];
+				stageBlock = Instance.stageBlockSpace[ 0 ];
 			}
 			else if ( element == EnumElement.iGlacier )
 			{
-				stageBlock = Instance.stageBlockGlacier[ ( int ) ( 0 ) ];
+				stageBlock = Instance.stageBlockGlacier[ 0 ];
 			}
 			else if ( element == EnumElement.iTower || element == EnumElement.iTower2 || element == EnumElement.iTower3 )
 			{
 				if ( element == EnumElement.iTower )
 				{
-					stageBlock = Instance.stageBlockTower[ ( int ) ( 0 ) ];
+					stageBlock = Instance.stageBlockTower[ 0 ];
 				}
 				else if ( element == EnumElement.iTower2 )
 				{
-					stageBlock = Instance.stageBlockTower[ ( int ) ( 1 ) ];
+					stageBlock = Instance.stageBlockTower[ 1 ];
 				}
 				else if ( element == EnumElement.iTower3 )
 				{
-					stageBlock = Instance.stageBlockTower[ ( int ) ( 2 ) ];
+					stageBlock = Instance.stageBlockTower[ 2 ];
 				}
 			}
             else if (element == EnumElement.iCasino)
             {
-                stageBlock = Instance.stageBlockCasino[(int)(0)];
+                stageBlock = Instance.stageBlockCasino[0];
             }
             else if (element == EnumElement.iForest)
             {
-                stageBlock = Instance.stageBlockForest[(int)(0)];
+                stageBlock = Instance.stageBlockForest[0];
             }
             else if (element == EnumElement.iColosseum)
             {
-                stageBlock = Instance.stageBlockColosseum[(int)(0)];
+                stageBlock = Instance.stageBlockColosseum[0];
             }
             return stageBlock;
 		}

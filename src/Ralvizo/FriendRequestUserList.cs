@@ -140,7 +140,7 @@ namespace Ralvizo
                     do
                     {
                         RelationshipDataRecord relationship = enumerator.Current;
-                        var cell = requestCellList.FirstOrDefault(v => v.UserId == relationship.userId) as FriendRequestUserListPrefab;
+                        var cell = requestCellList.FirstOrDefault(v => v.UserId == relationship.userId);
 
                         if (cell)
                         {

@@ -345,7 +345,7 @@ namespace Ralvizo{
 
 			Debug.Log("UnitMstId"+UnitMstId);
 
-			MatchingDataEntity.UnitMstId=(int)UnitMstId;
+			MatchingDataEntity.UnitMstId=UnitMstId;
 		}
 	}
 

@@ -280,7 +280,7 @@ namespace Ralvizo {
         /// </summary>
         public override void BackPage() {
             // This Unity scene search runs on every back press.
-            AppErrorPopupController[] popups = (AppErrorPopupController[])FindObjectsOfType<AppErrorPopupController>();
+            AppErrorPopupController[] popups = FindObjectsOfType<AppErrorPopupController>();
 
             // エラーポップアップが存在したら処理しない
             if(popups.Length > 0) {

@@ -158,7 +158,7 @@ namespace Ralvizo
 
             // OnScrollUp and OnScrollDown are attached after Initialize, so a scroll event raised
             // during Initialize would not reach them.
-            scrollLoopLogic.Initialize((UnityEngine.GameObject)this.UnitListPrefab, scrolLoop, myUnitModelList);
+            scrollLoopLogic.Initialize(this.UnitListPrefab, scrolLoop, myUnitModelList);
             scrollLoopLogic.OnScrollUp = this.OnScrollUp;
             scrollLoopLogic.OnScrollDown = this.OnScrollDown;
 

@@ -128,7 +128,7 @@ namespace Ralvizo
 				{
 					string fileName = RalvizoSingletonMonoBehaviour<ViewElementEintity>.Instance.strItemIconImagePath + tempItem.ItemMst.img + ".png";
 					// 画像生成
-					texture2d = IconTexture[fileName] as Texture2D;
+					texture2d = IconTexture[fileName];
 					// Pivot is the centre and 100 pixels make one unit.
 					Sprite itemIconSprite = Sprite.Create(texture2d, new Rect(0, 0, texture2d.width, texture2d.height), new Vector2(0.5f, 0.5f), 100);
 

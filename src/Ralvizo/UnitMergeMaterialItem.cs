@@ -556,7 +556,7 @@ namespace Ralvizo
             itemTransform3.localPosition = UnityEngine.Vector3.zero;
             itemTransform3.localScale = UnityEngine.Vector3.one;
             RalvizoSingletonMonoBehaviour<UnitMergeDirection>.Instance.StartMerge(this.unitMergeDataItemRes.successNum);
-            ValbeTec.StaticUnityLoggerT<Debug>.Log((object)"合成素材個数分アニメーション終わった   ベースステータス書き換え");
+            ValbeTec.StaticUnityLoggerT<Debug>.Log("合成素材個数分アニメーション終わった   ベースステータス書き換え");
             // 使用したアイテムを削除
 
             Destroy(objItemIcon);

@@ -101,7 +101,7 @@ namespace Ralvizo
                 this.unitIconButtonModel = unitModel;
                 this.MakeIcon();
                 UnitIcon.UnitIconData iconData = new UnitIcon.UnitIconData();
-                iconData.iLv = (int)unitModel.UserUnitData.unitLevel;
+                iconData.iLv = unitModel.UserUnitData.unitLevel;
                 iconData.iLvMax = unitModel.UnitMst.maxLevel;
                 iconData.iStar = unitModel.UnitMst.rarity;
                 iconData.iStarMax = unitModel.maxRarity;
