@@ -30,14 +30,14 @@ namespace Ralvizo
         /// Subscribers receive progress as a percentage from 0 to 100.
         /// </summary>
         public event Action<float> OnProgress {
-          add        {            dlk += value;          }
-          remove        {            dlk -= value;          }
+          add        {            onProgress += value;          }
+          remove        {            onProgress -= value;          }
         }
         /// <summary>
-        /// Starts as an empty delegate so updateProgress can invoke dlk without a null check when
+        /// Starts as an empty delegate so updateProgress can invoke onProgress without a null check when
         /// nobody has subscribed.
         /// </summary>
-        private Action<float> dlk = new Action<float> ( (float a) => {
+        private Action<float> onProgress = new Action<float> ( (float a) => {
 
         });
 
@@ -161,7 +161,7 @@ namespace Ralvizo
 
             var progress = (float)cur / max * 100;
 
-            dlk(progress);
+            onProgress(progress);
         }
 
         /// <summary>
