@@ -26,8 +26,7 @@ namespace AtlasNS
 		
 		public static bool isInitialized()
 		{
-			bool result = callStaticMethod<bool>(false, "isInitialized");
-			return result;
+			return callStaticMethod<bool>(false, "isInitialized");
 		}
 		
 		public static void setBaseUrl(string baseUrl)
