@@ -209,7 +209,7 @@ namespace Ralvizo
             // several records overlap, the first one in cached list order wins, because no
             // ordering is applied.
             return UnitDataCacheEntity.battleMstList
-                .Where(w => w.format == 1 &&
+                .Where(w => w.format == (int)BattleFormat.Free &&
                     w.startTime <= now &&
                     w.endTime > now
                     )
@@ -231,7 +231,7 @@ namespace Ralvizo
             // battle, the first matching record in cached list order is returned, and null is
             // returned if none is running.
             return UnitDataCacheEntity.battleMstList
-                .Where(w => w.format == 2 &&
+                .Where(w => w.format == (int)BattleFormat.Colosseum &&
                     w.startTime <= now &&
                     w.endTime > now)
                 .FirstOrDefault();
@@ -252,7 +252,7 @@ namespace Ralvizo
             // cached list order, not necessarily the earliest start. This only holds if the master
             // data is stored in start-time order.
             return UnitDataCacheEntity.battleMstList
-                .Where(w => w.format == 1 &&
+                .Where(w => w.format == (int)BattleFormat.Free &&
                     w.startTime > now)
                 .FirstOrDefault();
         }
@@ -271,7 +271,7 @@ namespace Ralvizo
             // Like the free-battle variant, this takes the first future format-2 record in list
             // order, not a minimum over start times.
             return UnitDataCacheEntity.battleMstList
-                .Where(w => w.format == 2 &&
+                .Where(w => w.format == (int)BattleFormat.Colosseum &&
                     w.startTime > now)
                 .FirstOrDefault();
         }

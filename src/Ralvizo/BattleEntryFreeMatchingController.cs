@@ -223,7 +223,7 @@ namespace Ralvizo
 
             // The CPU unit list applies only to one rule type and only while in a room. Otherwise
             // the callback is never invoked and the caller's list stays null.
-            if (!PhotonRoomContext.IsInRoom || (int)PhotonRoomContext.RuleType != 4)
+            if (!PhotonRoomContext.IsInRoom || PhotonRoomContext.RuleType != BattleRuleType.Conquest)
             {
                 yield break;
             }
@@ -246,7 +246,7 @@ namespace Ralvizo
 
         private IEnumerator generateConquestUnitViewSync()
         {
-            if (!PhotonRoomContext.IsInRoom || (int)PhotonRoomContext.RuleType != 4)
+            if (!PhotonRoomContext.IsInRoom || PhotonRoomContext.RuleType != BattleRuleType.Conquest)
             {
                 yield break;
             }
@@ -288,7 +288,7 @@ namespace Ralvizo
             if (PhotonNetwork.isMasterClient)
             {
                 // The master client marks itself with role 1 before waiting for the other players.
-                myPhotonPlayerContext.SetUserRole(1);
+                myPhotonPlayerContext.SetUserRole((int)BattleUserRole.Master);
                 // isRunning is set back to true because an earlier reset may have left it false.
                 // Without this, the wait loop would exit at once.
                 isRunning = true;

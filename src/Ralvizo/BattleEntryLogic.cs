@@ -976,10 +976,10 @@ ValbeTec.StaticUnityLoggerT<Debug>.Log("CreateLoadAssetBundleOperation stageFull
 			newData.userId = AppUtilty.UserId;
 			newData.teamId = 1;
 			newData.positionId = 1;
-			newData.userRole = 1;
+			newData.userRole = ( int )BattleUserRole.Master;
 			newData.deckNo = MatchingDataEntity.unitDeckActiveRecord.deckNo;
 			newData.isCpu = false;
-			newData.inflowChannel = 2;
+			newData.inflowChannel = ( int )InflowChannel.BattleTop;
 			resList.Add( newData );
 
 			var createDataReq = new BattleCreateDataReq();
@@ -987,7 +987,7 @@ ValbeTec.StaticUnityLoggerT<Debug>.Log("CreateLoadAssetBundleOperation stageFull
 			createDataReq.roomId = "0";
 			createDataReq.battleMstId = battleSoloMstEntity.battleSoloMstId;
 			createDataReq.ruleType = battleSoloMstEntity.ruleType;
-			createDataReq.matchType = 4;
+			createDataReq.matchType = ( int )BattleMatchType.Solo;
 			createDataReq.battleUserDataList = resList.ToArray();
 			createDataReq.cost = battleSoloMstEntity.cost;
 			BattleService.CreateBattleData( createDataReq, ( BattleCreateDataRes res ) =>
@@ -1006,10 +1006,10 @@ ValbeTec.StaticUnityLoggerT<Debug>.Log("CreateLoadAssetBundleOperation stageFull
 			newData.userId = AppUtilty.UserId;
 			newData.teamId = 1;
 			newData.positionId = 1;
-			newData.userRole = 1;
+			newData.userRole = ( int )BattleUserRole.Master;
 			newData.deckNo = BattleCommonConst.BATTLE_TUTORIAL_DECKNO;
 			newData.isCpu = false;
-			newData.inflowChannel = 2;
+			newData.inflowChannel = ( int )InflowChannel.BattleTop;
 			resList.Add( newData );
 
 			var createDataReq = new BattleCreateDataReq();
@@ -1017,7 +1017,7 @@ ValbeTec.StaticUnityLoggerT<Debug>.Log("CreateLoadAssetBundleOperation stageFull
 			createDataReq.roomId = "0";
 			createDataReq.battleMstId = battleSoloMstId;
 			createDataReq.ruleType = battleSoloMst.ruleType;
-			createDataReq.matchType = 4;
+			createDataReq.matchType = ( int )BattleMatchType.Solo;
 			createDataReq.battleUserDataList = resList.ToArray();
 			createDataReq.cost = cost;
 			BattleService.CreateBattleData( createDataReq, ( BattleCreateDataRes res ) =>

@@ -142,7 +142,7 @@ namespace Ralvizo
 
             topModeDay.topMode = new EntryTopMode();
             // Only format 1 counts as free; every other value is shown as ranked.
-            topModeDay.isFree = scheduleData.battleTopBattleMstDataEntity.format == 1 ? true : false;
+            topModeDay.isFree = scheduleData.battleTopBattleMstDataEntity.format == (int)BattleFormat.Free ? true : false;
             topModeDay.strTime = scheduleData.battleTopBattleMstDataEntity.startTime + " 〜 " + scheduleData.battleTopBattleMstDataEntity.endTime;
             topModeDay.topMode.strStageName = scheduleData.battleTopStageMstDataEntity.stageName;
             topModeDay.topMode.strRule = scheduleData.battleTopBattleMstDataEntity.ruleType.DisplayName();

@@ -132,7 +132,7 @@ namespace Ralvizo
 			if(PhotonNetwork.isMasterClient)
 			{
 				// ◇協力のみ抽選を行わない
-				if(MatchingDataEntity.ruleId != 4)
+				if(MatchingDataEntity.ruleId != (int)BattleRuleType.Conquest)
 				{
 					EntryPartyMatch(MatchingDataEntity.roomName);
 
@@ -223,7 +223,7 @@ namespace Ralvizo
 		{
 			if(PhotonNetwork.isMasterClient)
 			{
-				if(MatchingDataEntity.battleScheduleDataEntity.battleTopBattleMstDataEntity.ruleType != 4)
+				if(MatchingDataEntity.battleScheduleDataEntity.battleTopBattleMstDataEntity.ruleType != (int)BattleRuleType.Conquest)
 				{
 					// マッチング中ポップアップ表示
 					PartyMatchLogic.Instance.setVisible(true);

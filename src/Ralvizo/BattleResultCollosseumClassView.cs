@@ -53,7 +53,7 @@ public class BattleResultCollosseumClassView : MonoBehaviour {
         this.gameObject.SetActive(true);
 
         // Only format 2 battles show this view; any other format hides it.
-        if (RalvizoSingletonMonoBehaviour<BattleResultCommonModel>.Instance.BattleResultBattleData.format != 2) {
+        if (RalvizoSingletonMonoBehaviour<BattleResultCommonModel>.Instance.BattleResultBattleData.format != (int)BattleFormat.Colosseum) {
             this.gameObject.SetActive(false);
             return;
         }

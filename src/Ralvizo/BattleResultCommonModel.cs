@@ -321,7 +321,7 @@ namespace Ralvizo
             // In match type 4 only the player's own disqualification counts, and every other user
             // reports false. In all other match types any user with a nonzero flag counts as
             // disqualified.
-            if (RalvizoSingletonMonoBehaviour<BattleResultCommonModel>.Instance.BattleResultBattleData.matchType == 4)
+            if (RalvizoSingletonMonoBehaviour<BattleResultCommonModel>.Instance.BattleResultBattleData.matchType == (int)BattleMatchType.Solo)
             {
                 if (RalvizoSingletonMonoBehaviour<BattleResultCommonModel>.Instance.IsMine(userData))
                 {
@@ -383,7 +383,7 @@ namespace Ralvizo
             // An unknown userId throws here rather than returning false. A connectStatus of 1
             // means disconnected.
             int connectStatus = BattleResultUserDataList.Where(user => user.userId == userId).FirstOrDefault().connectStatus;
-            return connectStatus == 1;
+            return connectStatus == (int)BattleConnectStatusType.Disconnect;
         }
 
         /// <summary>

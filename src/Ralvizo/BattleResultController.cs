@@ -203,7 +203,7 @@ namespace Ralvizo
             yield return StartCoroutine(BattleResultLogic.GetBattleData(this.battleDataId));
             // matchType 4 is the solo battle type, as the solo branch in OnClickToBattleTop shows.
             // Its extra solo data is loaded before the view type is derived on the next line.
-            if (BattleResultDataEntity.BattleData.matchType == 4)
+            if (BattleResultDataEntity.BattleData.matchType == (int)BattleMatchType.Solo)
             {
                 yield return StartCoroutine(BattleResultLogic.GetBattleResultDataSoloBattle(this.battleDataId));
             }
@@ -683,7 +683,7 @@ namespace Ralvizo
             }
 
             // ソロバトルの場合は、ソロトップページに移動する
-            if (RalvizoSingletonMonoBehaviour<BattleResultCommonModel>.Instance.BattleResultBattleData.matchType == 4)
+            if (RalvizoSingletonMonoBehaviour<BattleResultCommonModel>.Instance.BattleResultBattleData.matchType == (int)BattleMatchType.Solo)
             {
                 // Solo guide battles go to the gacha page, matching the "ガチャへ" label set in
                 // SetUIPageSwitchButton.
@@ -850,7 +850,7 @@ namespace Ralvizo
             if (TutorialManager.Instance.Finished)
             {
                 BattleResultBattleDataModel.BattleResultBattleDataEntity battleResultBattleData = RalvizoSingletonMonoBehaviour<BattleResultCommonModel>.Instance.BattleResultBattleData;
-                if (battleResultBattleData.matchType == 4)
+                if (battleResultBattleData.matchType == (int)BattleMatchType.Solo)
                 {
                     if (BattleResultLogic.IsSoloGuideBattle(this.battleResultViewType))
                     {
@@ -939,7 +939,7 @@ namespace Ralvizo
         {
             // Each early exit still shows tips, so tips appear whether or not the area clear popup
             // does.
-            if (BattleResultDataEntity.BattleData.matchType != 4)
+            if (BattleResultDataEntity.BattleData.matchType != (int)BattleMatchType.Solo)
             {
                 this.viewTutorialResultTips();
                 return;
