@@ -315,11 +315,11 @@ namespace Ralvizo
             {
                 PopupManager.Instance.MakePopup(string.Empty, this.objInnerGameFull, PopupManager.EnumTitle.Off, act);
             }
-            else if (errorCode == 32758)
+            else if (errorCode == ErrorCode.GameDoesNotExist)
             {
                 PopupManager.Instance.MakePopup(string.Empty, this.objInnerCannotJoinRoom, PopupManager.EnumTitle.Off, act);
             }
-            else if (errorCode == 32764)
+            else if (errorCode == ErrorCode.GameClosed)
             {
                 PopupManager.Instance.MakePopup(string.Empty, this.objInnerCannotJoinRoom, PopupManager.EnumTitle.Off, act);
             }
@@ -346,11 +346,11 @@ namespace Ralvizo
             {
                 PopupManager.Instance.MakePopup(string.Empty, this.objInnerGameFull, PopupManager.EnumTitle.Off, act);
             }
-            else if (errorCode == 32758)
+            else if (errorCode == ErrorCode.GameDoesNotExist)
             {
                 PopupManager.Instance.MakePopup(string.Empty, this.objInnerCannotJoinRoom, PopupManager.EnumTitle.Off, act);
             }
-            else if (errorCode == 32764)
+            else if (errorCode == ErrorCode.GameClosed)
             {
                 PopupManager.Instance.MakePopup(string.Empty, this.objInnerCannotJoinRoom, PopupManager.EnumTitle.Off, act);
             }
