@@ -210,7 +210,7 @@ namespace Ralvizo
 			var sprite = getFriendMeterRewardSprite(rewardMst);
 			// Meter maximum is total points divided by full-tank count in integer division: 1000
 			// over 3 gives 333. A status of 3 shows the row as disconnected.
-			setUIFriendMeter(battleResultFriendInfoEntity.friendMeterPointData.beforePoint, battleResultFriendInfoEntity.friendMeterPointData.afterPoint, rewardMst.friendMeterTotalPointCount / rewardMst.friendMeterFullTankCount, sprite, battleResultFriendInfoEntity.friendMeterPointData.status == 3);
+			setUIFriendMeter(battleResultFriendInfoEntity.friendMeterPointData.beforePoint, battleResultFriendInfoEntity.friendMeterPointData.afterPoint, rewardMst.friendMeterTotalPointCount / rewardMst.friendMeterFullTankCount, sprite, battleResultFriendInfoEntity.friendMeterPointData.status == (int)FriendConst.FriendMeterDataStatusType.Disconnect);
 		}
 
 		/// <summary>
@@ -219,22 +219,22 @@ namespace Ralvizo
 		private IEnumerator loadRewardSprite(FriendMeterRewardMstRecord rewardMst)
 		{
 			// 報酬種別｜ 1:アイテム|4:ダイヤ|5:メダル|3:ゴールド
-			if (rewardMst.rewardType == 1)
+			if (rewardMst.rewardType == (int)FriendConst.FriendMeterRewardType.Item)
 			{
 				// アイテム画像をサーバーから取得
 				yield return StartCoroutine(RalvizoSingletonMonoBehaviour<ItemIconLoader>.Instance.LoadItemSpriteFromServer(rewardMst.rewardMstId));
 			}
-			else if (rewardMst.rewardType == 4)
+			else if (rewardMst.rewardType == (int)FriendConst.FriendMeterRewardType.Dia)
 			{
 				// Currency rewards use shared resource sprites; other reward types load nothing
 				// and leave the sprite null.
 				yield return StartCoroutine(RalvizoSingletonMonoBehaviour<CommonResourceLoader>.Instance.LoadCommonResourceFromServer(CommonConst.COMMON_RESOURCE_MST_ID_DIA));
 			}
-			else if (rewardMst.rewardType == 5)
+			else if (rewardMst.rewardType == (int)FriendConst.FriendMeterRewardType.Medal)
 			{
 				yield return StartCoroutine(RalvizoSingletonMonoBehaviour<CommonResourceLoader>.Instance.LoadCommonResourceFromServer(CommonConst.COMMON_RESOURCE_MST_ID_MEDAL));
 			}
-			else if (rewardMst.rewardType == 3)
+			else if (rewardMst.rewardType == (int)FriendConst.FriendMeterRewardType.Gold)
 			{
 				yield return StartCoroutine(RalvizoSingletonMonoBehaviour<CommonResourceLoader>.Instance.LoadCommonResourceFromServer(CommonConst.COMMON_RESOURCE_MST_ID_GOLD));
 			}
@@ -247,20 +247,20 @@ namespace Ralvizo
 		{
 			Sprite sprite = null;
 			// 報酬種別｜ 1:アイテム|4:ダイヤ|5:メダル|3:ゴールド
-			if (rewardMst.rewardType == 1)
+			if (rewardMst.rewardType == (int)FriendConst.FriendMeterRewardType.Item)
 			{
 				// アイテム画像を取得
 				sprite = RalvizoSingletonMonoBehaviour<ItemIconLoader>.Instance.GetItemSprite(rewardMst.rewardMstId);
 			}
-			else if (rewardMst.rewardType == 4)
+			else if (rewardMst.rewardType == (int)FriendConst.FriendMeterRewardType.Dia)
 			{
 				sprite = RalvizoSingletonMonoBehaviour<CommonResourceLoader>.Instance.GetCommonSprite(CommonConst.COMMON_RESOURCE_MST_ID_DIA);
 			}
-			else if (rewardMst.rewardType == 5)
+			else if (rewardMst.rewardType == (int)FriendConst.FriendMeterRewardType.Medal)
 			{
 				sprite = RalvizoSingletonMonoBehaviour<CommonResourceLoader>.Instance.GetCommonSprite(CommonConst.COMMON_RESOURCE_MST_ID_MEDAL);
 			}
-			else if (rewardMst.rewardType == 3)
+			else if (rewardMst.rewardType == (int)FriendConst.FriendMeterRewardType.Gold)
 			{
 				sprite = RalvizoSingletonMonoBehaviour<CommonResourceLoader>.Instance.GetCommonSprite(CommonConst.COMMON_RESOURCE_MST_ID_GOLD);
 			}
