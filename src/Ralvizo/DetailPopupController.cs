@@ -90,7 +90,7 @@ namespace Ralvizo
             MissionMstRecord record = detailPopupView.missionMstRecord;
 
             // 挑戦する場合
-            if (record.missionStatus == 1)
+            if (record.missionStatus == (int)MissionController.eMissionStatus.notYetCleared)
             {
                 // クリック音
                 SoundManager.Instance.Play(Sound.Main.Se_Ui_Decide);
@@ -135,7 +135,7 @@ namespace Ralvizo
                 }
             }
             // クリア報酬受け取る場合
-            else if (record.missionStatus == 2)
+            else if (record.missionStatus == (int)MissionController.eMissionStatus.cleared)
             {
                 // クリック音
                 SoundManager.Instance.Play(Sound.Main.Se_Ui_Select);

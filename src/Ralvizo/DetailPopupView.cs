@@ -89,7 +89,7 @@ namespace Ralvizo
             switch (record.missionStatus)
             {
                 //★★★ 未獲得状態 ★★★ ===============
-                case 1:
+                case (int)MissionController.eMissionStatus.notYetCleared:
                     this.IconAchievement.sprite = SpriteNotAchieved;
 
                     // リンクがなければ非表示
@@ -108,14 +108,14 @@ namespace Ralvizo
 
                     break;
                 //★★★ 獲得済み状態 ★★★ ===============
-                case 2:
+                case (int)MissionController.eMissionStatus.cleared:
                     this.IconAchievement.sprite = SpriteAchievement;
                     this.ButtonArea.SetActive(true);
                     this.ButtonText.text = "受け取る";
 
                     break;
                 //★★★ 受け取る済み状態 ★★★ ===============
-                case 3:
+                case (int)MissionController.eMissionStatus.isRewardReceived:
                     this.IconAchievement.sprite = SpriteReceive;
 
                     this.ButtonArea.SetActive(false);
