@@ -132,7 +132,7 @@ namespace Ralvizo
             switch (record.objectType1)
             {
                 // コイン
-                case 1:
+                case MissionController.OBJECT_TYPE_GOLD:
                     // Each reward slot takes a cached sprite when MissionController has one and
                     // otherwise loads it asynchronously by common resource id; the same pattern
                     // repeats for all five slots.
@@ -146,7 +146,7 @@ namespace Ralvizo
                     }
                     break;
                 // メダル
-                case 2:
+                case MissionController.OBJECT_TYPE_MEDAL:
                     if (MissionController.medalIconSprite != null)
                     {
                         this.SetCommonIcon(MissionController.medalIconSprite, Reward1);
@@ -157,7 +157,7 @@ namespace Ralvizo
                     }
                     break;
                 // ダイヤ
-                case 3:
+                case MissionController.OBJECT_TYPE_COIN:
                     // Type 3 uses coinIconSprite but falls back to the DIA resource id; the two
                     // branches must stay in step if either changes.
                     if (MissionController.coinIconSprite != null)
@@ -170,7 +170,7 @@ namespace Ralvizo
                     }
                     break;
                 // ガチャアイテム
-                case 4:
+                case MissionController.OBJECT_TYPE_ITEM:
                     // Type 4 needs iconTexture to already hold the image under the item icon path;
                     // SetItemIcon throws if the key is missing.
                     SetItemIcon(record.itemRarity1, record.itemElement1, record.itemImg1, Reward1, iconTexture);
@@ -186,7 +186,7 @@ namespace Ralvizo
             switch (record.objectType2)
             {
                 // コイン
-                case 1:
+                case MissionController.OBJECT_TYPE_GOLD:
                     if (MissionController.goldIconSprite != null)
                     {
                         this.SetCommonIcon(MissionController.goldIconSprite, Reward2);
@@ -197,7 +197,7 @@ namespace Ralvizo
                     }
                     break;
                 // メダル
-                case 2:
+                case MissionController.OBJECT_TYPE_MEDAL:
                     if (MissionController.medalIconSprite != null)
                     {
                         this.SetCommonIcon(MissionController.medalIconSprite, Reward2);
@@ -208,7 +208,7 @@ namespace Ralvizo
                     }
                     break;
                 // ダイヤ
-                case 3:
+                case MissionController.OBJECT_TYPE_COIN:
                     if (MissionController.coinIconSprite != null)
                     {
                         this.SetCommonIcon(MissionController.coinIconSprite, Reward2);
@@ -219,7 +219,7 @@ namespace Ralvizo
                     }
                     break;
                 // ガチャアイテム
-                case 4:
+                case MissionController.OBJECT_TYPE_ITEM:
                     SetItemIcon(record.itemRarity2, record.itemElement2, record.itemImg2, Reward2, iconTexture);
                     break;
                 default:
@@ -231,7 +231,7 @@ namespace Ralvizo
             switch (record.objectType3)
             {
                 // コイン
-                case 1:
+                case MissionController.OBJECT_TYPE_GOLD:
                     if (MissionController.goldIconSprite != null)
                     {
                         this.SetCommonIcon(MissionController.goldIconSprite, Reward3);
@@ -242,7 +242,7 @@ namespace Ralvizo
                     }
                     break;
                 // メダル
-                case 2:
+                case MissionController.OBJECT_TYPE_MEDAL:
                     if (MissionController.medalIconSprite != null)
                     {
                         this.SetCommonIcon(MissionController.medalIconSprite, Reward3);
@@ -253,7 +253,7 @@ namespace Ralvizo
                     }
                     break;
                 // ダイヤ
-                case 3:
+                case MissionController.OBJECT_TYPE_COIN:
                     if (MissionController.coinIconSprite != null)
                     {
                         this.SetCommonIcon(MissionController.coinIconSprite, Reward3);
@@ -264,7 +264,7 @@ namespace Ralvizo
                     }
                     break;
                 // ガチャアイテム
-                case 4:
+                case MissionController.OBJECT_TYPE_ITEM:
                     SetItemIcon(record.itemRarity3, record.itemElement3, record.itemImg3, Reward3, iconTexture);
                     break;
                 default:
@@ -276,7 +276,7 @@ namespace Ralvizo
             switch (record.objectType4)
             {
                 // コイン
-                case 1:
+                case MissionController.OBJECT_TYPE_GOLD:
                     if (MissionController.goldIconSprite != null)
                     {
                         this.SetCommonIcon(MissionController.goldIconSprite, Reward4);
@@ -287,7 +287,7 @@ namespace Ralvizo
                     }
                     break;
                 // メダル
-                case 2:
+                case MissionController.OBJECT_TYPE_MEDAL:
                     if (MissionController.medalIconSprite != null)
                     {
                         this.SetCommonIcon(MissionController.medalIconSprite, Reward4);
@@ -298,7 +298,7 @@ namespace Ralvizo
                     }
                     break;
                 // ダイヤ
-                case 3:
+                case MissionController.OBJECT_TYPE_COIN:
                     if (MissionController.coinIconSprite != null)
                     {
                         this.SetCommonIcon(MissionController.coinIconSprite, Reward4);
@@ -309,7 +309,7 @@ namespace Ralvizo
                     }
                     break;
                 // ガチャアイテム
-                case 4:
+                case MissionController.OBJECT_TYPE_ITEM:
                     SetItemIcon(record.itemRarity4, record.itemElement4, record.itemImg4, Reward4, iconTexture);
                     break;
                 default:
@@ -321,7 +321,7 @@ namespace Ralvizo
             switch (record.objectType5)
             {
                 // コイン
-                case 1:
+                case MissionController.OBJECT_TYPE_GOLD:
                     if (MissionController.goldIconSprite != null)
                     {
                         this.SetCommonIcon(MissionController.goldIconSprite, Reward5);
@@ -332,7 +332,7 @@ namespace Ralvizo
                     }
                     break;
                 // メダル
-                case 2:
+                case MissionController.OBJECT_TYPE_MEDAL:
                     if (MissionController.medalIconSprite != null)
                     {
                         this.SetCommonIcon(MissionController.medalIconSprite, Reward5);
@@ -343,7 +343,7 @@ namespace Ralvizo
                     }
                     break;
                 // ダイヤ
-                case 3:
+                case MissionController.OBJECT_TYPE_COIN:
                     if (MissionController.coinIconSprite != null)
                     {
                         this.SetCommonIcon(MissionController.coinIconSprite, Reward5);
@@ -354,7 +354,7 @@ namespace Ralvizo
                     }
                     break;
                 // ガチャアイテム
-                case 4:
+                case MissionController.OBJECT_TYPE_ITEM:
                     SetItemIcon(record.itemRarity5, record.itemElement5, record.itemImg5, Reward5, iconTexture);
                     break;
                 default:
