@@ -191,13 +191,13 @@ namespace Ralvizo
             // gachaType 1 is special, 2 diamond, 3 medal, 4 ticket; any other value leaves the
             // buttons, bonus area and possession area as they were, but the unit limit flag and
             // GachaType are still updated.
-            if( resData.gachaType == 1 ) {
+            if( resData.gachaType == GachaCode.SpecialType ) {
                 specialResultDisplay( resData, modelData );
-            } else if( resData.gachaType == 2 ) {
+            } else if( resData.gachaType == GachaCode.DiamondType ) {
                 diamondResultDisplay( resData, modelData );
-            } else if( resData.gachaType == 3 ) {
+            } else if( resData.gachaType == GachaCode.MedalType ) {
                 medalResultDisplay( resData, modelData );
-            } else if( resData.gachaType == 4 ) {
+            } else if( resData.gachaType == GachaCode.TicketType ) {
                 ticketResultDisplay( resData, modelData );
             }
 

@@ -293,15 +293,15 @@ namespace Ralvizo
         {
             // Types 1, 2 and 3 map to the special, diamond and medal schedules. Any other type,
             // such as a ticket draw, leaves scheduleId as the caller set it.
-            if (reqParam.gachaType == 1)
+            if (reqParam.gachaType == GachaCode.SpecialType)
             {
                 reqParam.scheduleId = this.gachaDataModel.ServerGachaData.gachaTopSpecialInfo.scheduleId;
             }
-            else if (reqParam.gachaType == 2)
+            else if (reqParam.gachaType == GachaCode.DiamondType)
             {
                 reqParam.scheduleId = this.gachaDataModel.ServerGachaData.gachaTopDiamondInfo.scheduleId;
             }
-            else if (reqParam.gachaType == 3)
+            else if (reqParam.gachaType == GachaCode.MedalType)
             {
                 reqParam.scheduleId = this.gachaDataModel.ServerGachaData.gachaMedalInfo.scheduleId;
             }

@@ -337,19 +337,19 @@ namespace Ralvizo
         {
             //　ガチャボタン表示
             // 1:特別編成 2:ダイヤ 3:メダル　4:チケット
-            if (resData.gachaType == 1)
+            if (resData.gachaType == GachaCode.SpecialType)
             {
                 specialResultDisplay(resData, modelData);
             }
-            else if (resData.gachaType == 2)
+            else if (resData.gachaType == GachaCode.DiamondType)
             {
                 diamondResultDisplay(resData, modelData);
             }
-            else if (resData.gachaType == 3)
+            else if (resData.gachaType == GachaCode.MedalType)
             {
                 medalResultDisplay(resData, modelData);
             }
-            else if (resData.gachaType == 4)
+            else if (resData.gachaType == GachaCode.TicketType)
             {
                 ticketResultDisplay(resData, modelData);
             }
