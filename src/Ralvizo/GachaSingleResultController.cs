@@ -130,7 +130,7 @@ namespace Ralvizo
                 GetComponent<GachaCommonSpecialPopupView>().
                 SetUI(this.gachaDataModel.ServerGachaData.gachaTopSpecialInfo.gachaName,
                 this.gachaDataModel.ServerGachaData.gachaTopSpecialInfo.singleStoneNum,
-                this.gachaDataModel.ServerGachaData.gachaTopSpecialInfo.hasNum, 2);
+                this.gachaDataModel.ServerGachaData.gachaTopSpecialInfo.hasNum, GachaCode.SingleController);
             PopupManager.Instance.MakePopup(null, this.Popup.SpecialSingleConfirmation, PopupManager.EnumTitle.Off);
         }
 
@@ -141,7 +141,7 @@ namespace Ralvizo
                 GetComponent<GachaCommonSpecialPopupView>().
                 SetUI(this.gachaDataModel.ServerGachaData.gachaTopSpecialInfo.gachaName,
                 this.gachaDataModel.ServerGachaData.gachaTopSpecialInfo.multipleStoneNum,
-                this.gachaDataModel.ServerGachaData.gachaTopSpecialInfo.hasNum, 2);
+                this.gachaDataModel.ServerGachaData.gachaTopSpecialInfo.hasNum, GachaCode.SingleController);
             PopupManager.Instance.MakePopup(null, this.Popup.SpecialMultipleConfirmation, PopupManager.EnumTitle.Off);
         }
 
@@ -152,7 +152,7 @@ namespace Ralvizo
                 GetComponent<GachaCommonDiamondPopupView>().
                 SetUI(this.gachaDataModel.ServerGachaData.gachaTopDiamondInfo.gachaName,
                 this.gachaDataModel.ServerGachaData.gachaTopDiamondInfo.singleStoneNum,
-                this.gachaDataModel.ServerGachaData.gachaTopDiamondInfo.hasNum, 2);
+                this.gachaDataModel.ServerGachaData.gachaTopDiamondInfo.hasNum, GachaCode.SingleController);
             PopupManager.Instance.MakePopup(null, this.Popup.DiamondSingleConfirmation, PopupManager.EnumTitle.Off);
         }
 
@@ -163,23 +163,23 @@ namespace Ralvizo
                 GetComponent<GachaCommonDiamondPopupView>().
                 SetUI(this.gachaDataModel.ServerGachaData.gachaTopDiamondInfo.gachaName,
                 this.gachaDataModel.ServerGachaData.gachaTopDiamondInfo.multipleStoneNum,
-                this.gachaDataModel.ServerGachaData.gachaTopDiamondInfo.hasNum, 2);
+                this.gachaDataModel.ServerGachaData.gachaTopDiamondInfo.hasNum, GachaCode.SingleController);
             PopupManager.Instance.MakePopup(null, this.Popup.DiamondMultipleConfirmation, PopupManager.EnumTitle.Off);
         }
 
         // ティケットガチャシングルの確認ポップアップを表示する
         public void OpenPopUpSingleTicketConfirmation(GachaTicketInfo GachaTicketInfo)
         {
-            // The first argument selects single (1) or multiple (2). The trailing 2 is the same
-            // value passed by every popup on this page.
-            this.Popup.TicketSingleConfirmation.GetComponent<GachaCommonTicketPopupView>().SetUI(1, GachaTicketInfo, 2);
+            // The first argument selects single (1) or multiple (2). The trailing
+            // GachaCode.SingleController is the same value passed by every popup on this page.
+            this.Popup.TicketSingleConfirmation.GetComponent<GachaCommonTicketPopupView>().SetUI(1, GachaTicketInfo, GachaCode.SingleController);
             PopupManager.Instance.MakePopup(null, this.Popup.TicketSingleConfirmation, PopupManager.EnumTitle.Off);
         }
 
         // ティケットガチャマルチの確認ポップアップを表示する
         public void OpenPopUpMultipleTicketConfirmation(GachaTicketInfo GachaTicketInfo)
         {
-            this.Popup.TicketMultipleConfirmation.GetComponent<GachaCommonTicketPopupView>().SetUI(2, GachaTicketInfo, 2);
+            this.Popup.TicketMultipleConfirmation.GetComponent<GachaCommonTicketPopupView>().SetUI(2, GachaTicketInfo, GachaCode.SingleController);
             PopupManager.Instance.MakePopup(null, this.Popup.TicketMultipleConfirmation, PopupManager.EnumTitle.Off);
         }
 
@@ -190,7 +190,7 @@ namespace Ralvizo
                 GetComponent<GachaCommonMedalPopupView>().
                 SetUI(this.gachaDataModel.ServerGachaData.gachaMedalInfo.gachaName,
                 this.gachaDataModel.ServerGachaData.gachaMedalInfo.singleStoneNum,
-                this.gachaDataModel.ServerGachaData.gachaMedalInfo.hasNum, 2);
+                this.gachaDataModel.ServerGachaData.gachaMedalInfo.hasNum, GachaCode.SingleController);
             PopupManager.Instance.MakePopup(null, this.Popup.MedalSingleConfirmation, PopupManager.EnumTitle.Off);
         }
 
@@ -200,7 +200,7 @@ namespace Ralvizo
             this.Popup.MedalMultipleConfirmation.GetComponent<GachaCommonMedalPopupView>().
                 SetUI(this.gachaDataModel.ServerGachaData.gachaMedalInfo.gachaName,
                 this.gachaDataModel.ServerGachaData.gachaMedalInfo.multipleStoneNum,
-                this.gachaDataModel.ServerGachaData.gachaMedalInfo.hasNum, 2);
+                this.gachaDataModel.ServerGachaData.gachaMedalInfo.hasNum, GachaCode.SingleController);
             PopupManager.Instance.MakePopup(null, this.Popup.MedalMultipleConfirmation, PopupManager.EnumTitle.Off);
         }
 

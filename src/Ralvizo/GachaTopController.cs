@@ -422,7 +422,7 @@ namespace Ralvizo
                 gachaDataModel.ServerGachaData.gachaTopSpecialInfo.gachaName,
                 gachaDataModel.ServerGachaData.gachaTopSpecialInfo.multipleStoneNum,
                 gachaDataModel.ServerGachaData.gachaTopSpecialInfo.hasNum,
-                1);
+                GachaCode.TopController);
 
             RalvizoSingletonMonoBehaviour<PopupManager>.Instance.MakePopup(null, Popup.SpecialMultipleConfirmation, PopupManager.EnumTitle.Off);
 
@@ -458,7 +458,7 @@ namespace Ralvizo
                 gachaDataModel.ServerGachaData.gachaTopDiamondInfo.gachaName,
                 gachaDataModel.ServerGachaData.gachaTopDiamondInfo.multipleStoneNum,
                 gachaDataModel.ServerGachaData.gachaTopDiamondInfo.hasNum,
-                1);
+                GachaCode.TopController);
 
             RalvizoSingletonMonoBehaviour<PopupManager>.Instance.MakePopup(null, Popup.DiamondMultipleConfirmation, PopupManager.EnumTitle.Off);
 
@@ -471,9 +471,9 @@ namespace Ralvizo
         {
             GachaCommonTicketPopupView gachaCommonTicketPopupViewScript = Popup.TicketSingleConfirmation.GetComponent<GachaCommonTicketPopupView>();
 
-            // Both ticket popups pass the literal 1 as the last argument, and choose single or
-            // multiple through the first argument.
-            gachaCommonTicketPopupViewScript.SetUI(GachaConst.SINGLE_SLOT_TYPE, gachaTicketInfo, 1);
+            // Both ticket popups pass GachaCode.TopController as the last argument, and choose single
+            // or multiple through the first argument.
+            gachaCommonTicketPopupViewScript.SetUI(GachaConst.SINGLE_SLOT_TYPE, gachaTicketInfo, GachaCode.TopController);
             RalvizoSingletonMonoBehaviour<PopupManager>.Instance.MakePopup(null, Popup.TicketSingleConfirmation, PopupManager.EnumTitle.Off);
 
 
@@ -486,7 +486,7 @@ namespace Ralvizo
         {
             GachaCommonTicketPopupView gachaCommonTicketPopupViewScript = Popup.TicketMultipleConfirmation.GetComponent<GachaCommonTicketPopupView>();
 
-            gachaCommonTicketPopupViewScript.SetUI(GachaConst.MULTIPLE_SLOT_TYPE, gachaTicketInfo, 1);
+            gachaCommonTicketPopupViewScript.SetUI(GachaConst.MULTIPLE_SLOT_TYPE, gachaTicketInfo, GachaCode.TopController);
             RalvizoSingletonMonoBehaviour<PopupManager>.Instance.MakePopup(null, Popup.TicketMultipleConfirmation, PopupManager.EnumTitle.Off);
 
         }
@@ -521,7 +521,7 @@ namespace Ralvizo
                 gachaDataModel.ServerGachaData.gachaMedalInfo.gachaName,
                 gachaDataModel.ServerGachaData.gachaMedalInfo.multipleStoneNum,
                 gachaDataModel.ServerGachaData.gachaMedalInfo.hasNum,
-                1);
+                GachaCode.TopController);
             RalvizoSingletonMonoBehaviour<PopupManager>.Instance.MakePopup(null, Popup.MedalMultipleConfirmation, PopupManager.EnumTitle.Off);
 
         }
