@@ -172,14 +172,14 @@ namespace Ralvizo
         {
             // The first argument selects single (1) or multiple (2). The trailing
             // GachaCode.SingleController is the same value passed by every popup on this page.
-            this.Popup.TicketSingleConfirmation.GetComponent<GachaCommonTicketPopupView>().SetUI(1, GachaTicketInfo, GachaCode.SingleController);
+            this.Popup.TicketSingleConfirmation.GetComponent<GachaCommonTicketPopupView>().SetUI(GachaCode.SingleType, GachaTicketInfo, GachaCode.SingleController);
             PopupManager.Instance.MakePopup(null, this.Popup.TicketSingleConfirmation, PopupManager.EnumTitle.Off);
         }
 
         // ティケットガチャマルチの確認ポップアップを表示する
         public void OpenPopUpMultipleTicketConfirmation(GachaTicketInfo GachaTicketInfo)
         {
-            this.Popup.TicketMultipleConfirmation.GetComponent<GachaCommonTicketPopupView>().SetUI(2, GachaTicketInfo, GachaCode.SingleController);
+            this.Popup.TicketMultipleConfirmation.GetComponent<GachaCommonTicketPopupView>().SetUI(GachaCode.Multitype, GachaTicketInfo, GachaCode.SingleController);
             PopupManager.Instance.MakePopup(null, this.Popup.TicketMultipleConfirmation, PopupManager.EnumTitle.Off);
         }
 
