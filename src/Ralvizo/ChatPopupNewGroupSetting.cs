@@ -121,11 +121,11 @@ namespace Ralvizo
 
                 // Room type 2 shows a maximum of 49 and type 3 a maximum of 1; any other type
                 // leaves the previous text.
-                if (roomData.roomType == 2)
+                if (roomData.roomType == (int)EnumChatCategory.Group)
                 {
                     SetUIUserMax(49.ToString());
                 }
-                if (roomData.roomType == 3)
+                if (roomData.roomType == (int)EnumChatCategory.Private)
                 {
                     SetUIUserMax(1.ToString());
                 }

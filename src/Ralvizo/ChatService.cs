@@ -674,7 +674,7 @@ namespace Ralvizo
 			RegisterRoomReq req = new RegisterRoomReq {
 				userId = uid,
 				guildDataId = guildDataId,
-				roomType = 1
+				roomType = (short)EnumChatCategory.Guild
 			};
 
 			bool finished = false;

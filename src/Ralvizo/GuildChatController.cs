@@ -85,7 +85,7 @@ namespace Ralvizo
 				ChatRoomDataRecord room = new ChatRoomDataRecord();
 				room.chatRoomDataId = 0;
 				room.guildDataId = guildModel.MyGuildData.GuildDataId;
-				room.roomType = 1;
+				room.roomType = (short)EnumChatCategory.Guild;
 				InGameChat.Instance.RegisterRoom(room, callback);
 			}
 
