@@ -151,7 +151,7 @@ namespace Ralvizo
         public void OnInputEndEdit()
         {
             // Caps the typed text at 279 characters, matching InputMessageText.
-            textInputFieldComment.text = TextUtilty.CutString(textInputFieldComment.text, 279, null);
+            textInputFieldComment.text = TextUtilty.CutString(textInputFieldComment.text, InGameChat.MaxMessageLength, null);
         }
 
         public IEnumerator ScrollTop()
@@ -166,7 +166,7 @@ namespace Ralvizo
 
         public void InputMessageText(string txt)
         {
-            textInputFieldComment.text = TextUtilty.CutString(txt, 279, null);
+            textInputFieldComment.text = TextUtilty.CutString(txt, InGameChat.MaxMessageLength, null);
         }
     }
 }

@@ -206,7 +206,7 @@ namespace Ralvizo
         public void OnInputEndEdit()
         {
             // Limits the room name with TextUtilty.CutString at 24.
-            inputFieldRoomName.text= TextUtilty.CutString(inputFieldRoomName.text,24);
+            inputFieldRoomName.text= TextUtilty.CutString(inputFieldRoomName.text,InGameChat.MaxGroupTitleLength);
         }
     }
 }

@@ -382,7 +382,7 @@ namespace Ralvizo
         /// </summary>
         public void InputRoomeName()
         {
-            inputFieldRoomName.text = TextUtilty.CutString(inputFieldRoomName.text, 24);
+            inputFieldRoomName.text = TextUtilty.CutString(inputFieldRoomName.text, InGameChat.MaxGroupTitleLength);
             textRoomName.text = inputFieldRoomName.text;
             InGameChat.Instance.ChangeRoomName(textRoomName.text, rd =>
             {
