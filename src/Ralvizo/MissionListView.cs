@@ -92,28 +92,28 @@ namespace Ralvizo
 			// load it from the resource master. Type 4 is an item icon. Any other value hides the
 			// slot.
 			switch (record.objectType1) {
-				case 1:
+				case MissionController.OBJECT_TYPE_GOLD:
 					if (MissionController.goldIconSprite != null) {
 						SetCommonIcon(MissionController.goldIconSprite, this.Reward1);
 					} else {
 						this.SetCommonResourceIcon(CommonConst.COMMON_RESOURCE_MST_ID_GOLD, this.Reward1);
 					}
 					break;
-				case 2:
+				case MissionController.OBJECT_TYPE_MEDAL:
 					if (MissionController.medalIconSprite != null) {
 						SetCommonIcon(MissionController.medalIconSprite, this.Reward1);
 					} else {
 						this.SetCommonResourceIcon(CommonConst.COMMON_RESOURCE_MST_ID_MEDAL, this.Reward1);
 					}
 					break;
-				case 3:
+				case MissionController.OBJECT_TYPE_COIN:
 					if (MissionController.coinIconSprite != null) {
 						SetCommonIcon(MissionController.coinIconSprite, this.Reward1);
 					} else {
 						this.SetCommonResourceIcon(CommonConst.COMMON_RESOURCE_MST_ID_DIA, this.Reward1);
 					}
 					break;
-				case 4:
+				case MissionController.OBJECT_TYPE_ITEM:
 					SetItemIcon(record.itemRarity1, record.itemElement1, record.itemImg1, this.Reward1);
 					break;
 				default:
@@ -124,28 +124,28 @@ namespace Ralvizo
 					break;
 			}
 			switch (record.objectType2) {
-				case 1:
+				case MissionController.OBJECT_TYPE_GOLD:
 					if (MissionController.goldIconSprite != null) {
 						SetCommonIcon(MissionController.goldIconSprite, this.Reward2);
 					} else {
 						this.SetCommonResourceIcon(CommonConst.COMMON_RESOURCE_MST_ID_GOLD, this.Reward2);
 					}
 					break;
-				case 2:
+				case MissionController.OBJECT_TYPE_MEDAL:
 					if (MissionController.medalIconSprite != null) {
 						SetCommonIcon(MissionController.medalIconSprite, this.Reward2);
 					} else {
 						this.SetCommonResourceIcon(CommonConst.COMMON_RESOURCE_MST_ID_MEDAL, this.Reward2);
 					}
 					break;
-				case 3:
+				case MissionController.OBJECT_TYPE_COIN:
 					if (MissionController.coinIconSprite != null) {
 						SetCommonIcon(MissionController.coinIconSprite, this.Reward2);
 					} else {
 						this.SetCommonResourceIcon(CommonConst.COMMON_RESOURCE_MST_ID_DIA, this.Reward2);
 					}
 					break;
-				case 4:
+				case MissionController.OBJECT_TYPE_ITEM:
 					SetItemIcon(record.itemRarity2, record.itemElement2, record.itemImg2, this.Reward2);
 					break;
 				default:
@@ -154,28 +154,28 @@ namespace Ralvizo
 					break;
 			}
 			switch (record.objectType3) {
-				case 1:
+				case MissionController.OBJECT_TYPE_GOLD:
 					if (MissionController.goldIconSprite != null) {
 						SetCommonIcon(MissionController.goldIconSprite, this.Reward3);
 					} else {
 						this.SetCommonResourceIcon(CommonConst.COMMON_RESOURCE_MST_ID_GOLD, this.Reward3);
 					}
 					break;
-				case 2:
+				case MissionController.OBJECT_TYPE_MEDAL:
 					if (MissionController.medalIconSprite != null) {
 						SetCommonIcon(MissionController.medalIconSprite, this.Reward3);
 					} else {
 						this.SetCommonResourceIcon(CommonConst.COMMON_RESOURCE_MST_ID_MEDAL, this.Reward3);
 					}
 					break;
-				case 3:
+				case MissionController.OBJECT_TYPE_COIN:
 					if (MissionController.coinIconSprite != null) {
 						SetCommonIcon(MissionController.coinIconSprite, this.Reward3);
 					} else {
 						this.SetCommonResourceIcon(CommonConst.COMMON_RESOURCE_MST_ID_DIA, this.Reward3);
 					}
 					break;
-				case 4:
+				case MissionController.OBJECT_TYPE_ITEM:
 					SetItemIcon(record.itemRarity3, record.itemElement3, record.itemImg3, this.Reward3);
 					break;
 				default:
@@ -184,28 +184,28 @@ namespace Ralvizo
 					break;
 			}
 			switch (record.objectType4) {
-				case 1:
+				case MissionController.OBJECT_TYPE_GOLD:
 					if (MissionController.goldIconSprite != null) {
 						SetCommonIcon(MissionController.goldIconSprite, this.Reward4);
 					} else {
 						this.SetCommonResourceIcon(CommonConst.COMMON_RESOURCE_MST_ID_GOLD, this.Reward4);
 					}
 					break;
-				case 2:
+				case MissionController.OBJECT_TYPE_MEDAL:
 					if (MissionController.medalIconSprite != null) {
 						SetCommonIcon(MissionController.medalIconSprite, this.Reward4);
 					} else {
 						this.SetCommonResourceIcon(CommonConst.COMMON_RESOURCE_MST_ID_MEDAL, this.Reward4);
 					}
 					break;
-				case 3:
+				case MissionController.OBJECT_TYPE_COIN:
 					if (MissionController.coinIconSprite != null) {
 						SetCommonIcon(MissionController.coinIconSprite, this.Reward4);
 					} else {
 						this.SetCommonResourceIcon(CommonConst.COMMON_RESOURCE_MST_ID_DIA, this.Reward4);
 					}
 					break;
-				case 4:
+				case MissionController.OBJECT_TYPE_ITEM:
 					SetItemIcon(record.itemRarity4, record.itemElement4, record.itemImg4, this.Reward4);
 					break;
 				default:
@@ -214,28 +214,28 @@ namespace Ralvizo
 					break;
 			}
 			switch (record.objectType5) {
-				case 1:
+				case MissionController.OBJECT_TYPE_GOLD:
 					if (MissionController.goldIconSprite != null) {
 						SetCommonIcon(MissionController.goldIconSprite, this.Reward5);
 					} else {
 						this.SetCommonResourceIcon(CommonConst.COMMON_RESOURCE_MST_ID_GOLD, this.Reward5);
 					}
 					break;
-				case 2:
+				case MissionController.OBJECT_TYPE_MEDAL:
 					if (MissionController.medalIconSprite != null) {
 						SetCommonIcon(MissionController.medalIconSprite, this.Reward5);
 					} else {
 						this.SetCommonResourceIcon(CommonConst.COMMON_RESOURCE_MST_ID_MEDAL, this.Reward5);
 					}
 					break;
-				case 3:
+				case MissionController.OBJECT_TYPE_COIN:
 					if (MissionController.coinIconSprite != null) {
 						SetCommonIcon(MissionController.coinIconSprite, this.Reward5);
 					} else {
 						this.SetCommonResourceIcon(CommonConst.COMMON_RESOURCE_MST_ID_DIA, this.Reward5);
 					}
 					break;
-				case 4:
+				case MissionController.OBJECT_TYPE_ITEM:
 					SetItemIcon(record.itemRarity5, record.itemElement5, record.itemImg5, this.Reward5);
 					break;
 				default:
