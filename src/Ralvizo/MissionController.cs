@@ -115,7 +115,7 @@ namespace Ralvizo
 
 			// The last tab chosen is kept in PlayerPrefs, with a default of 3 (specialPage). The
 			// value must match the ePageName values 1 to 3, or no list is built.
-			int lastOpenningPage = PlayerPrefs.GetInt("MissionOpenningPage", 3);
+			int lastOpenningPage = PlayerPrefs.GetInt("MissionOpenningPage", (int)ePageName.specialPage);
 			currentPageName = (ePageName)lastOpenningPage;
 
 			// ミッションマスタ取得
@@ -1051,17 +1051,17 @@ namespace Ralvizo
 					// row was created with in that tab's dictionary.
 					switch(res.missionMstRecord.category)
 					{
-					case 1:
+					case (int)(ePageName.dailyPage):
 						DailyMissionRecordDic[listKey] = res.missionMstRecord;
 						missionView.RefreshNewBadge(ePageName.dailyPage);
 						break;
 
-					case 2:
+					case (int)(ePageName.weeklyPage):
 						WeeklyMissionRecordDic[listKey] = res.missionMstRecord;
 						missionView.RefreshNewBadge(ePageName.weeklyPage);
 						break;
 
-					case 3:
+					case (int)(ePageName.specialPage):
 						SpecialMissionRecordDic[listKey] = res.missionMstRecord;
 						missionView.RefreshNewBadge(ePageName.specialPage);
 						break;

@@ -253,17 +253,17 @@ namespace Ralvizo
 			// WhenReceiveToggleButtonClicked, so nothing reads those texts yet.
 			switch(lastOpenningPage)
 			{
-			case 1:
+			case (int)MissionController.ePageName.dailyPage:
 				// DailyPage
 				isHaveList = dailyListNum > 0 ? true : false;
 				WhenDailyButtonClicked(false , isHaveList);
 				break;
-			case 2:
+			case (int)MissionController.ePageName.weeklyPage:
 				// WeeklyPage
 				isHaveList = weeklyListNum > 0 ? true : false;
 				WhenWeeklyButtonClicked(false , isHaveList);
 				break;
-			case 3:
+			case (int)MissionController.ePageName.specialPage:
 				// SpecialPage
 				isHaveList = specialListNum > 0 ? true : false;
 				WhenSpecialButtonClicked(false , isHaveList);
