@@ -136,21 +136,21 @@ namespace Ralvizo
 				foreach (var recordTmp in commonHistoryLogList.OrderByDescending(elem => elem.createdTime)) {
 					switch (recordTmp.type) {
 						//consumption
-						case 1:
+						case (int)CommonHistoryLogType.consumption:
 							if (consumptionNum < MAX_LIST_COUNT) {
 								ConsumptionList.Add (recordTmp);
 								consumptionNum++;
 							}
 							break;
 						//acquisition
-						case 2:
+						case (int)CommonHistoryLogType.acquisition:
 							if (acquisitionNum < MAX_LIST_COUNT) {
 								AcquisitionList.Add (recordTmp);
 								acquisitionNum++;
 							}
 							break;
 						//outOfdate 
-						case 3:
+						case (int)CommonHistoryLogType.outOfdate:
 							if (consumptionNum < MAX_LIST_COUNT) {
 								ConsumptionList.Add (recordTmp);
 								consumptionNum++;

@@ -23,34 +23,34 @@ namespace Ralvizo
 		{
 			switch (record.objectType) {
 				//item
-				case 1:
+				case (int)HistoryController.CommonHistoryLogObjectType.item:
 					Title.text = record.objectName;
 					break;
 				//unit
-				case 2:
+				case (int)HistoryController.CommonHistoryLogObjectType.unit:
 					Title.text = record.objectName;
 					break;
 				//gold
-				case 3:
+				case (int)HistoryController.CommonHistoryLogObjectType.gold:
 					Title.text = "ゴールド";
 					break;
 				//coin
-				case 4:
+				case (int)HistoryController.CommonHistoryLogObjectType.coin:
 					Title.text = "ダイヤ";
 					break;
 				//medal
-				case 5:
+				case (int)HistoryController.CommonHistoryLogObjectType.medal:
 					Title.text = "メダル";
 					break;
 			}
 			// An objectType outside 1 to 5 keeps whatever title text was there before.
 			Title.text = Title.text + " × " + record.num.ToString();
 			comment.text = AppUtilty.ReplaceNewLine (record.message);
-			if (record.objectType == 4) {
+			if (record.objectType == (int)HistoryController.CommonHistoryLogObjectType.coin) {
 				Title.text = "<color=red>" + Title.text + "</color>";
 				comment.text = "<color=red>" + comment.text + "</color>";
 			}
-			if (record.category == 8) {
+			if (record.category == (int)HistoryController.CommonHistoryLogCategory.apology) {
 				comment.text = comment.text + "\n<color=red>※運営チームからのお詫びです</color>";
 			}
 			date.text = record.createdTime.ToString ("yyyy/MM/dd HH:mm:ss");
