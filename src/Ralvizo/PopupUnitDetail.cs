@@ -734,7 +734,7 @@ namespace Ralvizo
 		/// </summary>
 		public void SetUIRareEffect(int iElement, int iRare)
 		{
-			if (iElement == 1)
+			if (iElement == (int)ElementType.Fire)
 			{
 				if (iRare == 1 || iRare == 2)
 				{
@@ -757,7 +757,7 @@ namespace Ralvizo
 					this.MakeRareEffect(this.rareEffect.fire.obj6);
 				}
 			}
-			else if (iElement == 2)
+			else if (iElement == (int)ElementType.Water)
 			{
 				if (iRare == 1 || iRare == 2)
 				{
@@ -780,7 +780,7 @@ namespace Ralvizo
 					this.MakeRareEffect(this.rareEffect.water.obj6);
 				}
 			}
-			else if (iElement == 3)
+			else if (iElement == (int)ElementType.Wind)
 			{
 				if (iRare == 1 || iRare == 2)
 				{
@@ -803,7 +803,7 @@ namespace Ralvizo
 					this.MakeRareEffect(this.rareEffect.wind.obj6);
 				}
 			}
-			else if (iElement == 4)
+			else if (iElement == (int)ElementType.Light)
 			{
 				if (iRare == 1 || iRare == 2)
 				{
@@ -826,7 +826,7 @@ namespace Ralvizo
 					this.MakeRareEffect(this.rareEffect.light.obj6);
 				}
 			}
-			else if (iElement == 5)
+			else if (iElement == (int)ElementType.Dark)
 			{
 				if (iRare == 1 || iRare == 2)
 				{
