@@ -61,7 +61,7 @@ namespace Ralvizo
 		{
 			// The room name, stage and rule come from the service reply, and the Photon room is
 			// created only in its callback.
-			GroupMatchingService.PublishRoomNo((BattleFormat)1
+			GroupMatchingService.PublishRoomNo(BattleFormat.Free
 				,MatchingDataEntity.battleScheduleDataEntity.battleTopStageMstDataEntity.stageMstId
 				,MatchingDataEntity.battleScheduleDataEntity.battleTopBattleMstDataEntity.ruleType
 			                                 , delegate(BattleRoomNoRes res)

@@ -267,7 +267,7 @@ namespace Ralvizo{
 			BattleTopEntity.BattleTopOnlineDataEntity battleTopOnlineDataEntity = MatchingDataEntity.battleScheduleDataEntity;
 
 			//一対一の場合
-			if(battleTopOnlineDataEntity.battleTopBattleMstDataEntity.ruleType==2){
+			if(battleTopOnlineDataEntity.battleTopBattleMstDataEntity.ruleType==(int)BattleRuleType.BattleRoyal){
 				foreach (PhotonPlayer pp in PhotonNetwork.playerList) {
 						PhotonPlayerContext PlayerContext = new PhotonPlayerContext(pp);
 						PlayerContext.SetTeam(PlayerContext.UserId,num);
@@ -283,10 +283,10 @@ namespace Ralvizo{
 					// 3; even ones to team 2 at positions 4, 5, 6.
 					if (num%2 == 1)
 					{
-						PlayerContext.SetTeam(1, (num + 1) / 2);
+						PlayerContext.SetTeam((int)BattleTeam.LeftTeam, (num + 1) / 2);
 					}else
 					{
-						PlayerContext.SetTeam(2, num / 2 + 3);
+						PlayerContext.SetTeam((int)BattleTeam.RightTeam, num / 2 + 3);
 					}
 					num++;
 				}
