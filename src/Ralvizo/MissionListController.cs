@@ -20,12 +20,12 @@ namespace Ralvizo
 		[HideInInspector]public MissionMstRecord missionMstRecord ;
 		[HideInInspector]public int listKey = 0;
 		[HideInInspector]public IDictionary<string,Texture2D> itemIconTextureList;
-		private OnMissionListClickedDelegate ddd;
+		private OnMissionListClickedDelegate onMissionListClickedEvent;
 
 		public event OnMissionListClickedDelegate OnMissionListClickedEvent
 		{
-			add{ddd += value;}
-			remove{ddd -= value;}
+			add{onMissionListClickedEvent += value;}
+			remove{onMissionListClickedEvent -= value;}
 		}
 
 		// 表示を設定する
@@ -41,11 +41,11 @@ namespace Ralvizo
 
 		public void OnMissionListClicked() {
 			//delegateの登録があるなら処理を行う
-			if (ddd != null) {
+			if (onMissionListClickedEvent != null) {
 				// The New mark is hidden before the handler runs, so a handler that shows it again
 				// wins.
 				missionListView.SetNewIconActive (false);
-				ddd (this.missionMstRecord, this.listKey , this.itemIconTextureList , gameObject);
+				onMissionListClickedEvent (this.missionMstRecord, this.listKey , this.itemIconTextureList , gameObject);
 			}
 
 		}
