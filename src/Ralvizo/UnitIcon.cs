@@ -84,7 +84,7 @@ namespace Ralvizo {
 			{
 				SetActiveElement(false);
 			}
-			else if (iconData.iElement == 99)
+			else if (iconData.iElement == (int)ElementType.None)
 			{
 				SetUIAttrIcon(RalvizoSingletonMonoBehaviour<ViewElementEintity>.Instance.spriteListElementIcon[0]);
 			}

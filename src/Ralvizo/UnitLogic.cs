@@ -814,7 +814,7 @@ namespace Ralvizo
 
             if (element <= 0) {
                 elementSprite = null;
-            } else if (element == 99) {
+            } else if (element == (int)ElementType.None) {
                 elementSprite = RalvizoSingletonMonoBehaviour<ViewElementEintity>.Instance.spriteListElementIcon [0];
             } else {
                 elementSprite = RalvizoSingletonMonoBehaviour<ViewElementEintity>.Instance.spriteListElementIcon [element];
