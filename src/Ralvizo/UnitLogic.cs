@@ -1120,7 +1120,7 @@ namespace Ralvizo
 				List<UnitAbilitySetMstRecord> abilityRecord = eunumAbilityRecord.OrderBy(o => o.unitAbilitySetMstId).ToList();
 
 				foreach (UnitAbilitySetMstRecord ability in abilityRecord) {
-					if (ability.abilityType == 1) {
+					if (ability.abilityType == (int)AbilityType.TrapDurability) {
 						var trap = trapDic[ability.abilityMstId];
 						model.SetTrapData(counter, trap.trapType);
 					} else {

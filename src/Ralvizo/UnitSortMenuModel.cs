@@ -235,22 +235,22 @@ namespace Ralvizo
 
             // 条件復元
             foreach (UnitSortDataRecord data in record) {
-                if (data.type == 0) {
+                if (data.type == (int)UnitSortType.Group) {
                     // グループ分け
-                    if (data.category == 0) {
+                    if (data.category == (int)UnitGroupCategory.Attribute) {
                         this.elementToggleList.Where(w => (int)w.ElementType == data.value).FirstOrDefault().IsOn = true;
-                    } else if (data.category == 1) {
+                    } else if (data.category == (int)UnitGroupCategory.Skill) {
                         this.skillToggleList.Where(w => w.SkillId == data.value).FirstOrDefault().IsOn = true;
-                    } else if (data.category == 2) {
+                    } else if (data.category == (int)UnitGroupCategory.Ability) {
 						// For value 1 the stored trap id must match as well. Any other value picks
 						// the first toggle with that ability.
-						if (data.value == 1) {
+						if (data.value == (int)AbilityType.TrapDurability) {
 							this.abilityToggleList.Where(w => (int)w.AbilityType == data.value && (int)w.TrapType == data.trapId).FirstOrDefault().IsOn = true;
 						} else {
 							this.abilityToggleList.Where(w => (int)w.AbilityType == data.value).FirstOrDefault().IsOn = true;
 						}
 					}
-                } else if (data.type == 1) {
+                } else if (data.type == (int)UnitSortType.Sort) {
                     // ソート
                     this.sortToggleList.Where(w => (int)w.SortColumnTypeForUnit == data.value).FirstOrDefault().IsOn = true;
                 }
