@@ -458,7 +458,7 @@ namespace Ralvizo
 			myUnitModelList.Clear();
 			SetUITotalMoney("0");
 			// Shows the 20-unit cap and a zero count.
-			SetUISelection(20.ToString(),"0");
+			SetUISelection(UnitLogic.SelectUnitSaleMax.ToString(),"0");
 			CheckOkButton();
 			CheckResetButton();
 		}
@@ -488,7 +488,7 @@ namespace Ralvizo
 			}
 
 			//選択除外にない場合のみ
-			if(!flag && 20 > selectUnitList.Count)
+			if(!flag && UnitLogic.SelectUnitSaleMax > selectUnitList.Count)
 			{
 				selectUnitList.Add(unit.unitIconButtonModel.UserUnitData.userUnitDataId);
 			}
@@ -513,7 +513,7 @@ namespace Ralvizo
 			SetUITotalMoney(getAllGold().ToString());
 			CheckOkButton();
 			CheckResetButton();
-			SetUISelection(20.ToString(),selectUnitList.Count.ToString());
+			SetUISelection(UnitLogic.SelectUnitSaleMax.ToString(),selectUnitList.Count.ToString());
 		}
 
 		public void OnClickReset()
@@ -619,7 +619,7 @@ namespace Ralvizo
 			isPopup = true;
 
 			//レアリティチェック
-			if(checkMaterialUnitRarity(40))
+			if(checkMaterialUnitRarity(UnitLogic.UnitSellCautionRarity))
 			{
 				OpenPopUpSellCaution();
 				yield break;
