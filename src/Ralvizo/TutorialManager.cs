@@ -91,7 +91,7 @@ namespace Ralvizo
         private void invoke()
         {
             // 最終ステップを超えたらFinish
-            if ((int)currentStep >= 5)
+            if (currentStep >= TutorialConfig.Step.Finish)
             {
                 currentStep = TutorialConfig.Step.Finish;
             }
