@@ -129,12 +129,12 @@ namespace Ralvizo
 
 			// Server types 1 and 2 both map to Diamond. Any other value keeps the previous
 			// nowGachaType.
-			if( getType == 1 || getType == 2 ) {
+			if( getType == GachaCode.SpecialType || getType == GachaCode.DiamondType ) {
                 nowGachaType = GachaTypes.Daiamond;
 
-            } else if( getType == 3 ) {
+            } else if( getType == GachaCode.MedalType ) {
                 nowGachaType = GachaTypes.Medal;
-            } else if( getType == 4 ) {
+            } else if( getType == GachaCode.TicketType ) {
                 nowGachaType = GachaTypes.Ticket;
             }
 
@@ -145,7 +145,7 @@ namespace Ralvizo
             getUnitNum = MyController.gachaExecRes.objectInfo.Length;
 	
 			// 背景
-            if( getType == 3 ) {
+            if( getType == GachaCode.MedalType ) {
                 Texture2D dragBg_Red = dragBgs[1];
                 dragBg.sprite = Sprite.Create (dragBg_Red, new Rect(0,0,dragBg_Red.width,dragBg_Red.height), Vector2.zero);
             }

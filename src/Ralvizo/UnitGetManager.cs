@@ -259,7 +259,7 @@ namespace Ralvizo
 					str = "";
 					// Only type 2 entries carry a model ID; others get an empty ID so the 3D list
 					// stays index-aligned with the picture list.
-					if (getObjType [i] == 2) {
+					if (getObjType [i] == GachaCode.UnitType) {
 						str = MyController.gachaExecRes.objectInfo [i].img3d;
 						// Counts models to wait for; the animation starts only once this many
 						// loads have finished.
@@ -278,7 +278,7 @@ namespace Ralvizo
 				getCharaName = new string[getUnitNum];
 				isNew = new int[getUnitNum];
 				//本体整形
-				getObjType [0] = 2;
+				getObjType [0] = GachaCode.UnitType;
 				var rarity = MyController.unitEvolutionRes.afterUnitEvolution.rarity;
 				rareData [0] = rarity / 10;
 				var maxRarity = MyController.unitEvolutionRes.afterUnitEvolution.maxRarity;
@@ -307,9 +307,9 @@ namespace Ralvizo
 				string _fileName = string.Empty;
 				// Type 2 loads a standing picture and type 1 a big item icon; any other type gets
 				// an empty file name.
-				if (getObjType [i] == 2) {
+				if (getObjType [i] == GachaCode.UnitType) {
 					_fileName = RalvizoSingletonMonoBehaviour<ViewElementEintity>.Instance.strUnitStandImagePath + getCharaIDs [i] + ".png";
-				} else if (getObjType [i] == 1) {
+				} else if (getObjType [i] == GachaCode.ItemType) {
 					_fileName = RalvizoSingletonMonoBehaviour<ViewElementEintity>.Instance.strItemBigIconImagePath + getCharaIDs [i] + ".png";
 				}
 				_getCharaImg.Add (_fileName);
@@ -430,7 +430,7 @@ namespace Ralvizo
 			for (int i = 0; i < rareData.Length; i++) {
 				// Characters are clamped to 3..6 stars and items to 0..6; max rarity is raised to
 				// at least the rarity and capped at 6.
-				if (getObjType [i] == 2) {
+				if (getObjType [i] == GachaCode.UnitType) {
 					//キャラなら3～6
 					if (rareData [i] > 6) {
 						rareData [i] = 6;
@@ -438,7 +438,7 @@ namespace Ralvizo
 					if (rareData [i] < 3) {
 						rareData [i] = 3;
 					}
-				} else if (getObjType [i] == 1) {
+				} else if (getObjType [i] == GachaCode.ItemType) {
 					//アイテムなら0～6
 					if (rareData [i] > 6) {
 						rareData [i] = 6;
@@ -469,7 +469,7 @@ namespace Ralvizo
 				imgChara.sprite = readyGetCharaImgs [nowCnt];
 			}
 			// Only characters with 3D enabled activate their preloaded model.
-			if (getObjType [nowCnt] == 2 && is3dModelDisp) {
+			if (getObjType [nowCnt] == GachaCode.UnitType && is3dModelDisp) {
 				createCharaModel = getCharaModles [nowCnt];
 				createCharaModel.SetActive (true);
 			}
@@ -485,7 +485,7 @@ namespace Ralvizo
 			// Background effect index is rarity minus 3, so rarity 3 gives 0 and rarity 6 gives 3;
 			// items always use index 4.
 			var _setBg = rareData [nowCnt] - 3;
-			if (getObjType [nowCnt] == 1) {
+			if (getObjType [nowCnt] == GachaCode.ItemType) {
 				_setBg = 4;
 			}
 
@@ -506,7 +506,7 @@ namespace Ralvizo
 			}
 
 			int _setRareText = 0;
-			if (getObjType [nowCnt] == 2) {
+			if (getObjType [nowCnt] == GachaCode.UnitType) {
 				// Background sprite index is rarity minus 2 for characters (rarity 3 gives 1,
 				// rarity 6 gives 4); items use sprite 0.
 				_setRareText = _rareNum - 3 + 1;
@@ -514,7 +514,7 @@ namespace Ralvizo
 			//レア度毎の背景画像に変更する
 			imgBg.sprite = readyBgImgs [_setRareText];
 			aniUnitGetAll.speed = 1;
-			if (getObjType [nowCnt] == 2) {
+			if (getObjType [nowCnt] == GachaCode.UnitType) {
 				aniUnitGetAll.Play ("appear_chara", 0, 0);
 				//レア度毎のSE
 				switch (_rareNum) {
@@ -528,7 +528,7 @@ namespace Ralvizo
 					SoundManager.Instance.Play (Sound.Main.Se_Eff_GetUnit_Appear5);
 					break;
 				}
-			} else if (getObjType [nowCnt] == 1) {
+			} else if (getObjType [nowCnt] == GachaCode.ItemType) {
 				aniUnitGetAll.Play ("appear_item", 0, 0);
 				SoundManager.Instance.Play (Sound.Main.Se_Eff_GetUnit_Appear3);
 			}
@@ -664,7 +664,7 @@ namespace Ralvizo
 		{
 			//文言表示
 			//レア度　絵
-			if (getObjType [nowCnt] == 2) {
+			if (getObjType [nowCnt] == GachaCode.UnitType) {
 				var _setrareNum = rareData [nowCnt];
 				//今回は3～5点なので
 				var statusName = string.Empty;
@@ -748,7 +748,7 @@ namespace Ralvizo
 				_setRareNum = rareData.Length - 1;
 			}
 
-			if (getObjType [_setRareNum] == 1) {
+			if (getObjType [_setRareNum] == GachaCode.ItemType) {
 				var _rareNum = rareData [_setRareNum];
 				// Items with zero rarity show no stars.
 				if (_rareNum > 0) {
@@ -818,10 +818,10 @@ namespace Ralvizo
 			}
 
 			//レア度に合わせてSEを出力
-			if (getObjType [_setRareNum] == 1) {
+			if (getObjType [_setRareNum] == GachaCode.ItemType) {
 				//アイテムの場合
 				SoundManager.Instance.Play (Sound.Main.Se_Eff_GetUnit_FirstRipple3);
-			} else if (getObjType [_setRareNum] == 2) {
+			} else if (getObjType [_setRareNum] == GachaCode.UnitType) {
 				var _rareNum = rareData [_setRareNum];
 				switch (_rareNum) {
 				case 3:
