@@ -532,7 +532,7 @@ public class UnitMaterialListUnitList : RalvizoSingletonMonoBehaviour<UnitMateri
       MergeUnitExpMstRecord mergeUnitExp = mergeUnitExpMst[unitMst.gainType][unitMst.rarity];
       float attrBonus = 1f;
       if (unitMst.element == unitMstRecord.element) {
-        attrBonus = 1.5f;
+        attrBonus = UnitLogic.AttributeFactor;
       }
       addExp += Mathf.FloorToInt(mergeUnitExp.exp * attrBonus);
     }
@@ -572,7 +572,7 @@ public class UnitMaterialListUnitList : RalvizoSingletonMonoBehaviour<UnitMateri
       UnitMstRecord unitMst = mstCashModelList.UnitMstAll[userUnitData.unitMstId];
       MergeUnitExpMstRecord mergeUnitExp = mergeUnitExpMst[unitMst.gainType][unitMst.rarity];
       if (unitMstRecord.element == mstCashModelList.UnitMstAll[userUnitData.unitMstId].element) {
-        allExp += Mathf.FloorToInt(mergeUnitExp.exp * 1.5f);
+        allExp += Mathf.FloorToInt(mergeUnitExp.exp * UnitLogic.AttributeFactor);
       } else {
         allExp += mergeUnitExp.exp;
       }
@@ -707,7 +707,7 @@ public class UnitMaterialListUnitList : RalvizoSingletonMonoBehaviour<UnitMateri
       UnitIconButtonModel unitMst = cacheMap[unitId];
       MergeUnitExpMstRecord mergeUnitExp = mergeUnitExpMst[unitMst.UnitMst.gainType][unitMst.UnitMst.rarity];
       if (unitMstRecord.element == unitMst.UnitMst.element) {
-        allExp += Mathf.FloorToInt(mergeUnitExp.exp * 1.5f);
+        allExp += Mathf.FloorToInt(mergeUnitExp.exp * UnitLogic.AttributeFactor);
       } else {
         allExp += mergeUnitExp.exp;
       }

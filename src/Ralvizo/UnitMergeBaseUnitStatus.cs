@@ -372,7 +372,7 @@ namespace Ralvizo {
 
 			//アニメーションを実行したいのでキューに登録
 			UnitLogic.SliderBarAnimation skillSliderBarAnimation = new UnitLogic.SliderBarAnimation();
-			skillSliderBarAnimation.speed = 3.4f;
+			skillSliderBarAnimation.speed = UnitLogic.UnitMergeGaugeAnimTime;
 			skillSliderBarAnimation.slider = sliderSmpExp;
 
 			// The gauges animate from the ratios in the unitMergeData argument to the ratios just
@@ -395,7 +395,7 @@ namespace Ralvizo {
 			sliderAnimeList.Add(skillSliderBarAnimation);
 			
 			UnitLogic.SliderBarAnimation unitSliderBarAnimation = new UnitLogic.SliderBarAnimation();
-			unitSliderBarAnimation.speed = 3.4f;
+			unitSliderBarAnimation.speed = UnitLogic.UnitMergeGaugeAnimTime;
 			unitSliderBarAnimation.slider = sliderExp;
 
 			unitSliderBarAnimation.from = unitMergeData.beforeUnitNextExpRatio;

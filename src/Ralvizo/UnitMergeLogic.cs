@@ -793,7 +793,7 @@ namespace Ralvizo
                 // 属性が同じ場合は1.5倍
                 if(useUnitMstData.element == unitMstRecord.element)
                 {
-                    elementRatio = 1.5f;
+                    elementRatio = UnitLogic.AttributeFactor;
                 }               
                 // A material of the same element counts 1.5 times, floored for each material.
                 // Example: 15 exp becomes 22, and two such materials give 44, not 45.

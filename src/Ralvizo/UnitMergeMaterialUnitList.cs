@@ -155,7 +155,7 @@ namespace Ralvizo
 				float fElement = 1f;
 				if(unitMaterialMstRecord.element == unitMstRecord.element)
 				{
-					fElement = 1.5f;
+					fElement = UnitLogic.AttributeFactor;
 				}
 				iTmpExp += Mathf.FloorToInt(unitMergeUnitExp[unitMaterialMstRecord.gainType][unitMaterialMstRecord.rarity].exp * fElement);
 
