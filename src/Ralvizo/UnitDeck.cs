@@ -695,7 +695,7 @@ namespace Ralvizo
             {
                 // A sub passes 20% of its total stats to the leader. Example: attack 153 + 20 =
                 // 173, and 173 × 0.2 = 34.6, which rounds to 35. Power keeps the fraction.
-                float raiseValue = 0.2f;
+                float raiseValue = UnitLogic.UpStatusSubParameter;
 
                 // 攻撃力
                 unitMainData.raiseAtk1 +=
@@ -723,7 +723,7 @@ namespace Ralvizo
                 {
                     // スキル強化はデータ基礎とは異なるためここで計算
                     var lv =
-                        Mathf.FloorToInt(subUnit.userUnitDataRecord.skillLevel * 0.2f)
+                        Mathf.FloorToInt(subUnit.userUnitDataRecord.skillLevel * UnitLogic.UpSkillLvSameSubUnit)
                         + 1;
                     
                     unitMainData.strSkillLvSub += lv;
@@ -768,7 +768,7 @@ namespace Ralvizo
             {
                 // This uses the same 20% transfer as sub 1. The amount is added to raise*2, so sub
                 // 2's boost is kept apart from sub 1's.
-                float raiseValue = 0.2f;
+                float raiseValue = UnitLogic.UpStatusSubParameter;
 
                 // 攻撃力
                 unitMainData.raiseAtk2 +=
@@ -797,7 +797,7 @@ namespace Ralvizo
                 {
                     // スキル強化はデータ基礎とは異なるためここで計算
                     var lv =
-                        Mathf.FloorToInt(subUnit.userUnitDataRecord.skillLevel * 0.2f)
+                        Mathf.FloorToInt(subUnit.userUnitDataRecord.skillLevel * UnitLogic.UpSkillLvSameSubUnit)
                         + 1;
                     
                     unitMainData.strSkillLvSub += lv;

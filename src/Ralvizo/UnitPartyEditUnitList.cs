@@ -789,7 +789,7 @@ namespace Ralvizo
                 // Skill level is scaled by 0.2 and floored, then 1 is added, for example level 7
                 // gives FloorToInt(1.4) + 1 = 2 and level 0 gives 1. For any non-negative level
                 // the result is at least 1, so the White bonus is returned.
-                int multiBar = Mathf.FloorToInt(unitIconButtonModel.UserUnitData.skillLevel * 0.2f) + 1;
+                int multiBar = Mathf.FloorToInt(unitIconButtonModel.UserUnitData.skillLevel * UnitLogic.UpSkillLvSameSubUnit) + 1;
                 return multiBar > 0 ? UnitDeckSkillBonus.White : UnitDeckSkillBonus.None;
             }
 
