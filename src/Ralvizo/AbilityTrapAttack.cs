@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 
 namespace Ralvizo
@@ -20,10 +21,9 @@ namespace Ralvizo
 		/// <param name="MstList"></param>
 		public AbilityTrapAttack( List<int> idList, List<UnitAbilityTrapAttackMstRecord> abilityMstList)
 		{
-			// With any ID at all, the whole master list is kept, not a filtered subset.
 			if( idList.Count > 0 )
 			{
-				list = abilityMstList;
+				list = abilityMstList.Where( ( record ) => idList.Contains( record.abilityMstId ) ).ToList();
 			}
 			else
 			{
