@@ -73,7 +73,11 @@ namespace Lorroren.NativeInterfaces
             
             errorInfo = null;
             
+#if UNITY_EDITOR
+            var plugin = new DaldatraIdentifierPluginDefault();
+#else
             var plugin = new DaldatraIdentifierPluginAndroid();
+#endif
             plugin.Init();
             plugin.FetchUUID(this);
         }
