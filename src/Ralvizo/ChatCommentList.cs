@@ -48,8 +48,9 @@ namespace Ralvizo
                 InGameChat.Instance.onRoomMessagesChanged -= OnRoomMessagesChanged;
             }
             // Clearing with an empty list on disable means the next enable starts from an empty
-            // grid rather than stale rows.
-            StartCoroutine(MakeListSync(null, new List<ChatMessageDataRecord>(), null));
+            // grid rather than stale rows. The object is inactive by now, so no coroutine can start
+            // here; the routine is stepped directly, and clears the rows before its first yield.
+            MakeListSync(null, new List<ChatMessageDataRecord>(), null).MoveNext();
         }
 
         private void OnRoomMessagesChanged(ChatRoomDataRecord room, List<ChatMessageDataRecord> msgs)
