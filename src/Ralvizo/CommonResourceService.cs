@@ -9,11 +9,8 @@ namespace Ralvizo
     public static class CommonResourceService
     {
         private static readonly string BASE_URL = "/api/common_resource";
-        /// <summary>
-        /// This constant and the one below hold the same path.
-        /// </summary>
         private static readonly string GET_ALL_COMMON_RESOURCE_MST = BASE_URL + "/get_all_common_resource_mst";
-        private static readonly string GET_COMMON_RESOURCE_MST = BASE_URL + "/get_all_common_resource_mst";
+        private static readonly string GET_COMMON_RESOURCE_MST = BASE_URL + "/get_common_resource_mst";
         
         /// <summary>
         /// 共通リソース情報の全件取得を行います
@@ -50,9 +47,7 @@ namespace Ralvizo
                 errorCallback(error);
             };
 
-            // The call uses the single-type Post overload, so it takes no request object, and it
-            // goes to the same path as GetAllCommonResourceMst.
-            AppMsgPackDataApi.Post<CommonResourceMstRes>(GET_COMMON_RESOURCE_MST, resCallback, resError, AppErrorHandler.ErrorPopupMode.Auto, true);
+            AppMsgPackDataApi.Post<CommonResourceMstReq, CommonResourceMstRes>(GET_COMMON_RESOURCE_MST, req, resCallback, resError, AppErrorHandler.ErrorPopupMode.Auto, true);
         }
 
     }
