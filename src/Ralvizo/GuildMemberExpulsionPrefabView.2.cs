@@ -133,10 +133,12 @@ namespace Ralvizo
             if (myRoleType == GuildCode.RoleType.Master)
             {
                 guildMasterIcon.SetActive(true);
+                guildSubMasterIcon.SetActive(false);
                 expulsionButton.SetActive(false);
             }
             else if (myRoleType == GuildCode.RoleType.SubMaster)
             {
+                guildMasterIcon.SetActive(false);
                 guildSubMasterIcon.SetActive(true);
                 expulsionButton.SetActive(true);
             }

@@ -98,12 +98,14 @@ namespace Ralvizo
 
 		//ギルドランク情報をセット
 		void setRoleType(GuildCode.RoleType myRoleType){
-			// Master and SubMaster each turn on their own icon, and any other role turns both
-			// icons off. A master row never shows the expel button.
+			// Master and SubMaster each turn on their own icon and off the other, and any other
+			// role turns both icons off. A master row never shows the expel button.
 			if (myRoleType == GuildCode.RoleType.Master) {
 				guildMasterIcon.SetActive(true);
+				guildSubMasterIcon.SetActive(false);
 				banButton.SetActive(false);
 			} else if (myRoleType == GuildCode.RoleType.SubMaster) {
+				guildMasterIcon.SetActive(false);
 				guildSubMasterIcon.SetActive(true);
 				banButton.SetActive(true);
 			} else {
