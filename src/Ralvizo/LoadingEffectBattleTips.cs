@@ -96,6 +96,8 @@ namespace Ralvizo
                 });
 
                 yield return StartCoroutine(textureLoader);
+                // Textures are kept by image key so reflect can look them up per tip.
+                cacheTextureList = textureLoader.textures;
             }
        }
        
