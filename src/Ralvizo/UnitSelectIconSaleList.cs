@@ -71,7 +71,7 @@ namespace Ralvizo
 			this.clear(unitIconList);
 
 			// The query is lazy. Filter and sort only build a chain, and nothing runs until
-			// sortList is enumerated.
+			// sortList is enumerated below.
 			var sortList =
 
 				from x in myUnitModelList.AsEnumerable()
@@ -82,6 +82,12 @@ namespace Ralvizo
 
 			// 項目でソート
 			sortList = sortColumnType(sortList, model.SelectedColumnType, model.SelectedSortType);
+
+			// The icons of the units that passed come back under this list, in the sorted order.
+			foreach (var unitModel in sortList)
+			{
+				unitIconList.FindAll(view => view.unitIconButtonModel == unitModel).ForEach(view => view.transform.SetParent(this.transform));
+			}
 		}
 
 		// 属性でフィルターかける
