@@ -158,7 +158,7 @@ namespace SPC{
 
 						// The row counts down from the top of the texture, so index 0 lands in the
 						// top row.
-						mat.SetTextureOffset ("_MainTex", new Vector2 ((1 + nowIndex % yTile - 1) * xAdd, (yTile - 1 - Mathf.Floor (nowIndex / yTile)) * yAdd));
+						mat.SetTextureOffset ("_MainTex", new Vector2 ((1 + nowIndex % xTile - 1) * xAdd, (yTile - 1 - Mathf.Floor (nowIndex / xTile)) * yAdd));
 					}
 				}
 			}
@@ -250,13 +250,13 @@ namespace SPC{
 							mat.SetFloat (ParamLabel.ToString (), mat.GetFloat (ParamLabel.ToString ()) + addNum * Time.deltaTime);
 						}
 						// When the value passes a bound it is pinned to that bound and the
-						// direction flag is set.
+						// direction turns back into the range.
 						if (addNumMin > mat.GetFloat (ParamLabel.ToString ())) {
-							isParamTimeReverse = true;
+							isParamTimeReverse = false;
 							/* 行き過ぎた場合に値を無理やり変換 */
 							mat.SetFloat (ParamLabel.ToString (), addNumMin);
 						} else if (mat.GetFloat (ParamLabel.ToString ()) > addNumMax) {
-							isParamTimeReverse = false;
+							isParamTimeReverse = true;
 							/* 行き過ぎた場合に値を無理やり変換 */
 							mat.SetFloat (ParamLabel.ToString (), addNumMax);
 
@@ -273,7 +273,7 @@ namespace SPC{
 
 		void OnEnable(){
 			/* OBJアクティブ化時に値をリセット */
-			startTime=0;
+			startTime=Time.time;
 			totalTime=0;
 			colorTime=0;
 			nowIndex = -1;
