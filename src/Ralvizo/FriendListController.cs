@@ -120,7 +120,7 @@ namespace Ralvizo
 
 		/// <summary>
 		/// Loads the first page and sets the count, the pager and the rows. If fetching fails, the
-		/// count drops to 0 and the list stays null.
+		/// count drops to 0 and the list is empty.
 		/// </summary>
 		public IEnumerator MakeList ()
 		{
@@ -138,6 +138,7 @@ namespace Ralvizo
 			} catch (Exception ex) {
 				Debug.LogError ("フレンドデータ取得エラー = " + ex.Message);
 				friendDataCount = 0;
+				relationShipDataRecordList = Enumerable.Empty<RelationshipDataRecord> ();
 			}
 			// ユーザーデータを取得
 			var userDataRecord = userDataAccess.GetUserData ();
@@ -152,9 +153,11 @@ namespace Ralvizo
 			// ページングUI初期化
 			pagerUtility.Initialize (friendDataCount, true);
 			// ページングボタン押下時の処理を登録
+			// Each handler is removed before it is added, so a second MakeList on this same pager
+			// still leaves one handler per button.
+			pagerUtility.OnLeftButtonClickedEvent -= OnClickPreviousPageButton;
+			pagerUtility.OnRightButtonClickedEvent -= OnClickNextPageButton;
 			pagerUtility.OnLeftButtonClickedEvent += OnClickPreviousPageButton;
-			// These handlers are added on every MakeList call. If MakeList runs again on this same
-			// pager, a single page click fires more than once.
 			pagerUtility.OnRightButtonClickedEvent += OnClickNextPageButton;
 
 			StartCoroutine (GenerateViewSync (relationShipDataRecordList));
@@ -162,8 +165,8 @@ namespace Ralvizo
 		}
 
 		/// <summary>
-		/// Loads unit icons, then reuses existing rows for the new records in order, hides and drops
-		/// the surplus, creates rows for the rest, then loads reward sprites.
+		/// Loads unit icons and reward sprites, then reuses existing rows for the new records in
+		/// order, hides and drops the surplus, and creates rows for the rest.
 		/// </summary>
 		IEnumerator GenerateViewSync (IEnumerable<RelationshipDataRecord> relationshipDataRecordList)
 		{
@@ -190,6 +193,12 @@ namespace Ralvizo
 			yield return StartCoroutine(loader.LoadAssetsFromServer(ViewElementEintity.Instance.GetStrExistUnitIconImagePath()));
 			
 			UnitIconTexture = loader.Assets;
+			// The rows read the reward sprites as they are set, so those are loaded first.
+			foreach (RelationshipDataRecord data in relationshipDataRecordList) {
+				// Throws if a record's current reward count has no master entry.
+				FriendMeterRewardMstRecord rewardMst = rewardMstList [data.friendMeterRewardCurrentCount];
+				yield return StartCoroutine (loadRewardSprite (rewardMst));
+			}
 			ArrayList arr = new ArrayList ();
 			int iNum = 0;
 			foreach (FriendListButtonView v in this.friendCellList) {
@@ -216,11 +225,6 @@ namespace Ralvizo
 					}
 					iCount++;
 				}
-			}
-			foreach (RelationshipDataRecord data in relationshipDataRecordList) {
-				// Throws if a record's current reward count has no master entry.
-				FriendMeterRewardMstRecord rewardMst = rewardMstList [data.friendMeterRewardCurrentCount];
-				yield return StartCoroutine (loadRewardSprite (rewardMst));
 			}
 		}
 
