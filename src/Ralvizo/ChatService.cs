@@ -381,8 +381,8 @@ namespace Ralvizo
 			
 				// The first record whose userId matches is used, and any later duplicates are
 				// ignored. The matching record is taken from the existing relationship list
-				// without a second request.
-				var recs = res.relationshipDataList.Where(rec=>rec.userId==tuid).ToList();
+				// without a second request. A response with no list has no match.
+				var recs = res.relationshipDataList!=null ? res.relationshipDataList.Where(rec=>rec.userId==tuid).ToList() : new List<RelationshipDataRecord>();
 				if( recs.Count>0 ){
 					onFinish( recs[0] );
 					finished = true;
