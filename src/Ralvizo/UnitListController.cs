@@ -104,7 +104,7 @@ namespace Ralvizo
             checkParameters(parameters);
 
             // Clears the unit list and the sort and filter state, so each Show starts from the
-            // full list with no filter.
+            // full list before the saved sort is applied.
             ResetData();
 
             checkHelpButton();
@@ -171,10 +171,10 @@ namespace Ralvizo
             {
                 // ユニットの並び順ポップアップ初期化
                 unitSortMenuModel.LoadSortData();
-                // The loaded sort data is only used to label the button here. The list stays
-                // newest first until ExecSort or SortFilter runs.
+                // The loaded sort data labels the button and sorts and filters the list.
                 unitSortMenuModel = unitSortMenuModel.GetFlushData();
                 unitSortButtonView.OnChengeButtonTitle(unitSortMenuModel);
+                this.SortFilter(unitSortMenuModel);
 
                 // Started by name, so the coroutine can also be stopped by that string. A copy of
                 // the list is passed as the single argument, so a sort during loading can't change it.

@@ -126,6 +126,7 @@ public class UnitMaterialListUnitList : RalvizoSingletonMonoBehaviour<UnitMateri
       unitSortMenuModel.LoadSortData();
       unitSortMenuModel = unitSortMenuModel.GetFlushData();
       unitSortButtonView.OnChengeButtonTitle(unitSortMenuModel);
+      SortFilter(unitSortMenuModel);
       //　データ生成後に非同期でデータを取得するための処理
       //　非同期でテクスチャは取れてくるけど、取れてくるスピードはプレイヤーの所持数に比例
       //　ここで、非同期でコンポーネントを入手する時に、既に変更後のリストに更新しておかないと

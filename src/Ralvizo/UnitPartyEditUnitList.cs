@@ -196,6 +196,7 @@ namespace Ralvizo
                 unitSortMenuModel.LoadSortData();
                 unitSortMenuModel = unitSortMenuModel.GetFlushData();
                 unitSortButtonView.OnChengeButtonTitle(unitSortMenuModel);
+                SortFilter(unitSortMenuModel);
 
                 UnitDeck unitDeckClone = new UnitDeck();
                 unitDeckClone.Initialize(cMainUserUnitDataId, cSubUserUnitDataId1, cSubUserUnitDataId2);

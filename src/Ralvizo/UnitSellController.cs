@@ -137,6 +137,7 @@ namespace Ralvizo
 				unitSortMenuModel.LoadSortData();
 				unitSortMenuModel = unitSortMenuModel.GetFlushData();
 				unitSortButtonView.OnChengeButtonTitle(unitSortMenuModel);
+				SortFilter(unitSortMenuModel);
 				
 				// Started by name, so the coroutine can only be stopped by the same string.
 				StartCoroutine("GenerateViewSync", new List<UnitIconButtonModel>(myUnitModelList));
