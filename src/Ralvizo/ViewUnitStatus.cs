@@ -53,7 +53,7 @@ namespace Ralvizo
         /// <param name="unit"></param>
         public void SetUI(UnitMstRecord unit, UserUnitDataRecord userUnitDataRecord, Sprite spriteUnitIcon)
         {
-            SetUIUnitIcon(spriteUnitIcon);
+            SetUIUnitIcon(spriteUnitIcon, unit.element);
             SetUIInfo(unit, userUnitDataRecord);
             SetUISlider(userUnitDataRecord);
         }
@@ -67,10 +67,9 @@ namespace Ralvizo
             SetUISlider(userUnitDataRecord);
         }
 
-        private void SetUIUnitIcon(Sprite spriteUnitIcon)
+        private void SetUIUnitIcon(Sprite spriteUnitIcon, int element)
         {
-            // The element image gets the same sprite as the unit icon here.
-            imageUnitElement.sprite = spriteUnitIcon;
+            imageUnitElement.sprite = RalvizoSingletonMonoBehaviour<ViewElementEintity>.Instance.spriteListElementIcon[element];
             imageUnitIcon.sprite = spriteUnitIcon;
         }
 
