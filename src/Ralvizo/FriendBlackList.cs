@@ -94,8 +94,10 @@ namespace Ralvizo
             pagerUtility.SetCurrentPage(1);
             pagerUtility.Initialize(blockCount, true);
 
-            // These handlers are added on each call, so calling MakeList twice would run page
-            // loads twice.
+            // Each handler is removed before it is added, so calling MakeList again still runs one
+            // page load per click.
+            pagerUtility.OnLeftButtonClickedEvent -= OnClickPreviousPageButton;
+            pagerUtility.OnRightButtonClickedEvent -= OnClickNextPageButton;
             pagerUtility.OnLeftButtonClickedEvent += OnClickPreviousPageButton;
             pagerUtility.OnRightButtonClickedEvent += OnClickNextPageButton;
 

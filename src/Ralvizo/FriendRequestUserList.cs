@@ -69,6 +69,7 @@ namespace Ralvizo
             {
                 ValbeTec.StaticUnityLoggerT<Debug>.LogError("フレンド承認待ちリストデータ取得エラー = " + e.Message);
                 requestCount = 0;
+                relationShipDataRecordList = Enumerable.Empty<RelationshipDataRecord>();
             }
             SetUI(requestCount.ToString(), CommonConst.FRIEND_APPROVAL_REQUEST_MAX_NUM.ToString());
 
@@ -79,6 +80,10 @@ namespace Ralvizo
 
             this.pagerUtility.SetCurrentPage(1);
             this.pagerUtility.Initialize(requestCount, true);
+            // Each handler is removed before it is added, as MakeList runs again after every accept
+            // or reject on this same pager.
+            this.pagerUtility.OnLeftButtonClickedEvent -= this.OnClickPreviousPageButton;
+            this.pagerUtility.OnRightButtonClickedEvent -= this.OnClickNextPageButton;
             this.pagerUtility.OnLeftButtonClickedEvent += this.OnClickPreviousPageButton;
             this.pagerUtility.OnRightButtonClickedEvent += this.OnClickNextPageButton;
 
