@@ -14,7 +14,7 @@ namespace Ralvizo.Tests
     public class JobTestsUnits : JobTest
     {
         [Fact]
-        public void PartyPageSetsAChosenUnitIntoAnEmptySub2AndTheUnitListResortsOnASortChange()
+        public void PartyPageSetsAChosenUnitIntoAnEmptySub2AndTheUnitListResortsOnASortChangeThatItKeepsOnItsNextShow()
         {
             Job(() =>
             {
@@ -78,6 +78,12 @@ namespace Ralvizo.Tests
                 Assert.Equal(new long[] { 102, 103, 101 }, shown());
                 var cells = ((ListScrollViewLoop)SceneKit.Get(units, "scrolLoop")).GetObjList().Take(3);
                 Assert.Equal(new long[] { 102, 103, 101 }, cells.Select(c => c.GetComponent<UnitIconButtonView>().unitIconButtonModel.UserUnitData.userUnitDataId));
+
+                // The sort is saved: back on the party page and again on the unit list, it comes up by level.
+                switcher.BackPage();
+                Assert.Same(edit, switcher.currentPageController);
+                switcher.SwitchPage("UnitListPage", new object[] { (int)UnitPageCategory.ListPage });
+                Assert.Equal(new long[] { 102, 103, 101 }, shown());
             });
         }
 

@@ -1,10 +1,11 @@
+using System.Collections.Generic;
 using System.Linq;
 using Lorroren.Common;
 using Xunit;
 
 namespace Ralvizo.Tests
 {
-    // Unit growth rules (stat curves, merge previews) that the unit screens compute on the client.
+    // Unit rules (stat curves, battle abilities, merge previews) that the client computes.
     public class UnitRuleTests : GameTest
     {
         [Fact]
@@ -27,6 +28,18 @@ namespace Ralvizo.Tests
             var unit = new UnitMstRecord { rarity = 63 };
             Assert.True(UnitLogic.CheckUnitMaxSkillLevel(40, unit));
             Assert.False(UnitLogic.CheckUnitMaxSkillLevel(39, unit));
+        }
+
+        [Fact]
+        public void ABattleUnitGetsOnlyTheTrapAttackRecordsOfItsOwnAbilityIds()
+        {
+            // Unit 1 has trap-attack ability 41; the master also holds 42, another unit's.
+            var unit = new BattleUserUnitDataRecord { userId = 1, unitMstId = 1 };
+            var sets = new List<UnitAbilitySetMstRecord> { new UnitAbilitySetMstRecord { unitMstId = 1, abilityType = (int)AbilityType.TrapAttack, abilityMstId = 41 } };
+            var masters = new AbilityMstEntity();
+            masters.SetUnitAbilityTrapAttackMst(new[] { 41, 42 }.Select(id => new UnitAbilityTrapAttackMstRecord { abilityMstId = id }).ToArray());
+            var ability = AbilityFactory.Create(unit, new List<BattleUserUnitDataRecord> { unit }, sets, masters);
+            Assert.Equal(new[] { 41 }, ability.TrapAttack.List.Select(r => r.abilityMstId));
         }
 
         [Fact]
