@@ -187,6 +187,30 @@ namespace Ralvizo.Tests
             }
         }
 
+        [Fact]
+        public void AtlasEffectsPickTilesByColumnCountAndRestartTheirClockWhenReenabled()
+        {
+            // A 4 x 2 atlas whose curve starts at tile 2 and moves on one tile a second.
+            var effect = new GameObject("Effect");
+            var renderer = effect.AddComponent<MeshRenderer>();
+            renderer.material = new Material((Shader)null);
+            var spc = effect.AddComponent<SPC.ShaderParamContoroller>();
+            spc.UVLabel = SPC.ShaderUVLabelType._MainTex;
+            spc.UVAnime = SPC.ShaderUVAnimeType.Atlus;
+            spc.xTile = 4;
+            spc.yTile = 2;
+            spc.atlusAnimation = AnimationCurve.Linear(0, 2, 10, 12);
+            StandInHost.RunFrames(1);
+            // Tile 2 is the third column of the top row.
+            Assert.Equal(new Vector2(0.5f, 0.5f), renderer.material.GetTextureOffset("_MainTex"));
+            StandInHost.RunFrames(100);
+            Assert.Equal(new Vector2(0.25f, 0f), renderer.material.GetTextureOffset("_MainTex"));
+            effect.SetActive(false);
+            effect.SetActive(true);
+            StandInHost.RunFrames(1);
+            Assert.Equal(new Vector2(0.5f, 0.5f), renderer.material.GetTextureOffset("_MainTex"));
+        }
+
         // Fighters built as the battle builds them: HP 350, bomb durability 30, attack +2.7, power +0.5,
         // +25 % attack against fire, -10 % attack taken from water. With a user record, as BattleBootstrap.createPlayer.
         static PlayerModel CreatePlayer(BattleUserDataRecord user = null, List<BattleUserUnitDataRecord> units = null)

@@ -3,7 +3,9 @@ using System;
 using System.IO;
 using Lorroren.Common;
 using Lorroren.ResourceManager;
+using Ralvizo.Example;
 using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 
 namespace Ralvizo.Tests
@@ -63,6 +65,44 @@ namespace Ralvizo.Tests
 
                 Assert.Equal(ResourceEntryHelper.ResultState.Failed, helper.Result);
                 Assert.True(helper.ReserveResourcePreFetch());
+            });
+        }
+
+        [Fact]
+        public void ACommonResourceIsAskedForByItsIdAndTheServedRecordReachesTheCaller()
+        {
+            Job(() =>
+            {
+                Serve("/api/common_resource/get_common_resource_mst", new CommonResourceMstRes { commonResourceMst = new CommonResourceMstRecord { resourceMstId = 12, resourceName = "banner" } });
+                CommonResourceMstRes got = null;
+                bool failed = false;
+                CommonResourceService.GetCommonResource(12, res => got = res, error => failed = true);
+                Wait(() => got != null || failed);
+
+                Assert.Equal(12, Request("/api/common_resource/get_common_resource_mst").PayloadAs<CommonResourceMstReq>().resourceMstId);
+                Assert.Equal("banner", got.commonResourceMst.resourceName);
+            });
+        }
+
+        [Fact]
+        public void BattleTipsShowTheImageOfATipThatHasOne()
+        {
+            Job(() =>
+            {
+                LocalDBManager.Instance.LocalInsertData<BattleTipsMstRecord>(new BattleTipsMstRecord { tipsMstId = 1, title = "Jump", body = "Tap twice", img = "tips/jump.png", priority = 1 });
+                Publish(DefaultContainer.Resolve<IResourceServerConfig>().GetServerUrl(ResourceCategory.Texture, "tips/jump.png"),
+                    Convert.FromBase64String("iVBORw0KGgoAAAANSUhEUgAAAAEAAAABCAYAAAAfFcSJAAAADUlEQVR42mNkYPhfDwAChwGA60e6kgAAAABJRU5ErkJggg=="));
+                Assets.Register();
+
+                LoadingEffectBase shown = null;
+                LoadingWindow.Instance.Show(LoadingWindow.LoadEffectType.BattleTips, effect => shown = effect);
+                Wait(() => shown != null);
+
+                var tips = SceneKit.Get(shown, "tips");
+                Assert.Equal("Jump", ((Text)SceneKit.Get(tips, "title")).text);
+                var img = (RawImage)SceneKit.Get(tips, "img");
+                Assert.True(img.gameObject.activeSelf);
+                Assert.Equal(1, img.texture.width); // the served 1x1 image
             });
         }
 
