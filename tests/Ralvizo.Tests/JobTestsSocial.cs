@@ -159,11 +159,17 @@ namespace Ralvizo.Tests
         {
             Job(() =>
             {
+                Func<int, GuildCode.RoleType, GuildUserInfo> member = (userId, role) => new GuildUserInfo
+                {
+                    guildUserData = new GuildUserDataRecord { userId = userId, guildDataId = 5, guildRoleType = (int)role },
+                    userData = new UserDataRecord { userId = userId }, userUnitData = new UserUnitDataRecord { unitMstId = 501 },
+                    colosseumUserData = new ColosseumUserDataRecord(), battleUserCareerData = new BattleUserCareerDataRecord(),
+                };
                 Serve("/api/guild/create_guild_data", new GuildCreateGuildDataRes { guildDataId = 5, guildJoinStatus = GuildCode.JoinStatus.Joined });
                 Serve("/api/guild/get_my_guild_data", new GuildGetMyGuildDataRes
                 {
                     guildInfo = new GuildInfo { maxMemberNum = 30, guildData = new GuildDataRecord { guildDataId = 5, guildName = "Hawks" } },
-                    guildUserInfoList = new[] { new GuildUserInfo { guildUserData = new GuildUserDataRecord { userId = UserId, guildDataId = 5, guildRoleType = (int)GuildCode.RoleType.Master } } },
+                    guildUserInfoList = new[] { member(UserId, GuildCode.RoleType.Master), member(88, GuildCode.RoleType.SubMaster) },
                 });
                 GuildCreateGuildDataRes created = null;
                 GuildService.CreateGuildData("Hawks", "fly", GuildCode.ApprovalType.Approval, res => created = res);
@@ -176,9 +182,24 @@ namespace Ralvizo.Tests
                 GuildService.GetMyGuildData(res => mine = res);
                 Wait(() => mine != null);
                 Assert.Equal("Hawks", mine.guildInfo.guildData.guildName);
-                var member = AppUtilty.GetData<GuildUserDataRecord>(this, w => w.guildDataId == 5).Single();
-                Assert.Equal(UserId, member.userId);
-                Assert.Equal((int)GuildCode.RoleType.Master, member.guildRoleType);
+                var members = AppUtilty.GetData<GuildUserDataRecord>(this, w => w.guildDataId == 5).OrderBy(m => m.userId);
+                Assert.Equal(new[] { (UserId, (int)GuildCode.RoleType.Master), (88, (int)GuildCode.RoleType.SubMaster) }, members.Select(m => (m.userId, m.guildRoleType)));
+
+                // A member row filled for the master, then reused for the sub-master and back, shows only the current leader icon.
+                SingletonMonoBehaviour<LocalDBManager>.Instance.LocalInsertData<UnitMstRecord>(new UnitMstRecord { unitMstId = 501 });
+                var scene = new GameObject("GuildScene");
+                Page<UnitIconLoader>(scene, "UnitIconLoader");
+                Page<ColosseumIconLoader>(scene, "ColosseumIconLoader");
+                Page<UITweenEntity>(scene, "UITweenEntity");
+                var guild = new GuildModel(GuildCode.JoinStatus.Joined);
+                guild.SetMyGuildData(mine.guildInfo, mine.guildUserInfoList);
+                var row = Page<GuildMemberExpulsionPrefabView>(scene, "MemberRow");
+                Func<bool[]> icons = () => new[] { row.transform.Find("guildMasterIcon").gameObject.activeSelf, row.transform.Find("guildSubMasterIcon").gameObject.activeSelf };
+                row.Initialize(guild.MyGuildData.GuildMasterData, 0);
+                row.Initialize(guild.MyGuildData.GuildSubMasterList.Single(), 1);
+                Assert.Equal(new[] { false, true }, icons());
+                row.Initialize(guild.MyGuildData.GuildMasterData, 0);
+                Assert.Equal(new[] { true, false }, icons());
             });
         }
 
@@ -209,6 +230,27 @@ namespace Ralvizo.Tests
                 Assert.Equal(91, Request("/api/user_data/get_user_data").PayloadAs<UserDataReq>().userId);
                 Assert.Equal(new object[] { "Carol", 12, "NO_STATUS" }, new object[] { stranger.name, stranger.rank, stranger.relationship });
                 Assert.Null(new FriendDataAccess().GetRelationshipDataByUserId(91));
+
+                // A relationship answer with no list at all still falls back to the user data.
+                Serve("/api/relationship/get_relationship_data", new RelationshipDataSelectRes());
+                RelationshipDataRecord unlisted = null;
+                RunRoutine(ChatService.GetChatUserDetailRoutine(91, r => unlisted = r));
+                Assert.Equal(new object[] { "Carol", "NO_STATUS" }, new object[] { unlisted.name, unlisted.relationship });
+
+                // The room's comment list shows a sent message as a row, and hiding the list clears its rows.
+                Serve("/api/user_data/get_user_data_own", new UserDataOwnRes { userDataRecord = new UserDataRecord { userId = UserId } });
+                Serve("/api/chat/get_room_users", new GetRoomUsersRes { users = new ChatUser[0] });
+                var chat = InGameChat.Instance;
+                Wait(() => chat.IsReady);
+                chat.CurrentRoom = new ChatRoomDataRecord { chatRoomDataId = 4 };
+                var list = SceneKit.Child(null, "ChatCommentList", typeof(ChatCommentList)).GetComponent<ChatCommentList>();
+                list.objCommentPartnerPrefab = list.objCommentMyPrefab = list.objCommentSystemPrefab = SceneKit.Prefab("Prefabs/Chat/Comment", typeof(RectTransform), typeof(ChatCommentListParterView));
+                Func<int> rows = () => list.objGrid.GetComponentsInChildren<ChatCommentListParterView>(true).Length;
+                chat.SendRoomMessage("hi");
+                Wait(() => rows() == 1);
+                list.gameObject.SetActive(false);
+                RunUntil(() => false, 5);
+                Assert.Equal(0, rows());
             });
         }
     }
