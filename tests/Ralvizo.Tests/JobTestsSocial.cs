@@ -53,7 +53,11 @@ namespace Ralvizo.Tests
                 db.LocalInsertData<UserDataRecord>(new UserDataRecord { userId = UserId, maxFriend = 30 });
                 db.LocalInsertData<UnitMstRecord>(new UnitMstRecord { unitMstId = 501, image = "u501", rarity = 30, maxRarity = 50, element = 1 });
                 db.LocalInsertData<UnitMstRecord>(new UnitMstRecord { unitMstId = 502, image = "u502", rarity = 30, maxRarity = 50, element = 2 });
-                db.LocalInsertData<FriendMeterRewardMstRecord>(new FriendMeterRewardMstRecord { friendMeterRewardMstId = 1, friendMeterFullTankCount = 1, friendMeterTotalPointCount = 100 });
+                // The meter's next reward is an item, whose icon is on the resource server.
+                db.LocalInsertData<FriendMeterRewardMstRecord>(new FriendMeterRewardMstRecord { friendMeterRewardMstId = 1, friendMeterFullTankCount = 1, friendMeterTotalPointCount = 100, rewardType = (int)FriendConst.FriendMeterRewardType.Item, rewardMstId = 7001 });
+                db.LocalInsertData<ItemMstRecord>(new ItemMstRecord { itemMstId = 7001, img = "friend_reward" });
+                db.LocalInsertData<UnitEvolutionMaterialMstRecord>(new UnitEvolutionMaterialMstRecord { unitEvolutionMaterialMstId = 1 }); // the item loader reads it too
+                PublishTexture("friend_reward.png");
                 PublishTexture("unit/icon/u501.png");
                 PublishTexture("unit/icon/u502.png");
 
@@ -63,6 +67,7 @@ namespace Ralvizo.Tests
                 Scenes.PopupManager(scene);
                 Page<ColosseumIconLoader>(scene, "ColosseumIconLoader");
                 Page<UITweenEntity>(scene, "UITweenEntity");
+                Page<ItemIconLoader>(scene, "ItemIconLoader");
                 var icon = SceneKit.Prefab("Prefabs/UnitIcon", typeof(RectTransform), typeof(UnitIcon));
 
                 var requestPage = Page<FriendRequestController>(scene, "FriendRequestPage");
@@ -97,6 +102,8 @@ namespace Ralvizo.Tests
                     Assert.Empty(thrown);
                     Assert.Equal(1, shown(friendRows().Single().unitIcon).width); // the served 1x1 image
                     Assert.Same(listPage.UnitIconTexture["unit/icon/u501.png"], shown(friendRows().Single().unitIcon));
+                    // The row's meter shows the reward item's icon from the first build on.
+                    Assert.Equal(1, ((Image)SceneKit.Get(friendRows().Single(), "imageItemIcon")).sprite?.texture.width); // the served 1x1 image
 
                     requestPage.Show(new object[] { null });
                     Func<FriendRequestUserListPrefab[]> requestRows = () => requests.objGrid.GetComponentsInChildren<FriendRequestUserListPrefab>();
@@ -132,6 +139,70 @@ namespace Ralvizo.Tests
                 var rows = friendRows().OrderBy(r => r.textPlayerName.text).ToArray();
                 Assert.Equal(new[] { "u87", "u89" }, rows.Select(r => r.textPlayerName.text));
                 Assert.Equal(new[] { listPage.UnitIconTexture["unit/icon/u501.png"], listPage.UnitIconTexture["unit/icon/u502.png"] }, rows.Select(r => shown(r.unitIcon)));
+            });
+        }
+
+        [Fact]
+        public void FriendListOpenedBeforeTheFriendsAreFetchedShowsTheEmptyViewAndShownAgainANextPageTapLoadsThatPageOnce()
+        {
+            Job(() =>
+            {
+                Func<int, int, int, RelationshipDataRecord> friend = (id, target, unit) => { var r = Relation(id, target, "ACCEPT", "u" + target); r.unitMstId = unit; r.friendMeterRewardCurrentCount = 1; return r; };
+                Serve("/api/relationship/get_relationship_data", new RelationshipDataSelectRes { relationshipDataList = new[] { friend(1, 88, 601), friend(2, 89, 602) } });
+                var db = SingletonMonoBehaviour<LocalDBManager>.Instance;
+                db.LocalInsertData<UserDataRecord>(new UserDataRecord { userId = UserId, maxFriend = 30 });
+                db.LocalInsertData<UnitMstRecord>(new UnitMstRecord { unitMstId = 601, image = "u601" });
+                db.LocalInsertData<UnitMstRecord>(new UnitMstRecord { unitMstId = 602, image = "u602" });
+                db.LocalInsertData<FriendMeterRewardMstRecord>(new FriendMeterRewardMstRecord { friendMeterRewardMstId = 1, friendMeterFullTankCount = 1, friendMeterTotalPointCount = 100 });
+                // Icons no other test loads: the unit icon loader is kept for the whole process.
+                PublishTexture("unit/icon/u601.png");
+                PublishTexture("unit/icon/u602.png");
+                var scene = new GameObject("FriendScene");
+                Scenes.ViewElement(scene);
+                Scenes.PopupManager(scene);
+                Page<ColosseumIconLoader>(scene, "ColosseumIconLoader");
+                Page<UITweenEntity>(scene, "UITweenEntity");
+                var listPage = Page<FriendListController>(scene, "FriendListPage");
+                listPage.objListPrefab = SceneKit.Prefab("Prefabs/Friend/FriendRow", typeof(RectTransform), typeof(Button), typeof(FriendListButtonView));
+                listPage.objListPrefab.GetComponent<FriendListButtonView>().objUnitIconBasePrefab = SceneKit.Prefab("Prefabs/UnitIcon", typeof(RectTransform), typeof(UnitIcon));
+                var pager = (PagerUtility)SceneKit.Get(listPage, "pagerUtility");
+                SceneKit.Set(pager, "maxListNumOnePage", 1); // one friend a page
+                Func<string[]> rows = () => listPage.objGrid.GetComponentsInChildren<FriendListButtonView>().Select(r => r.textPlayerName.text).ToArray();
+                var thrown = new List<string>();
+                Application.LogCallback onLog = (message, stack, type) => { if (type == LogType.Exception) thrown.Add(message); };
+                var serverLog = new StringWriter();
+                var console = Console.Out;
+                Application.logMessageReceived += onLog;
+                try
+                {
+                    // No friend data on the device yet: the count cannot be read, and the page shows its empty view.
+                    listPage.Show(new object[] { null });
+                    RunUntil(() => false, 10);
+                    Assert.Empty(thrown);
+                    Assert.True(listPage.noDataTitle.activeSelf);
+                    Assert.Empty(rows());
+
+                    // Fetched, and the same page shown again: page 1 is the latest login.
+                    RelationshipDataSelectRes fetched = null;
+                    FriendService.GetRelationshipData(res => fetched = res, null);
+                    Wait(() => fetched != null);
+                    listPage.Show(new object[] { null });
+                    Wait(() => rows().SequenceEqual(new[] { "u89" }));
+                    RunUntil(() => false, 10);
+
+                    // One tap on next loads page 2 once: the server stand-in logs one download of its unit icon.
+                    Console.SetOut(serverLog);
+                    ((Button)SceneKit.Get(pager, "rightButton")).onClick.Invoke();
+                    Wait(() => rows().SequenceEqual(new[] { "u88" }));
+                    RunUntil(() => false, 10);
+                }
+                finally
+                {
+                    Console.SetOut(console);
+                    Application.logMessageReceived -= onLog;
+                }
+                Assert.Empty(thrown);
+                Assert.Equal(1, serverLog.ToString().Split('\n').Count(line => line.StartsWith("[server] GET") && line.Contains("/u601.png")));
             });
         }
 
