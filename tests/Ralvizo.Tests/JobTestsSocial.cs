@@ -207,6 +207,73 @@ namespace Ralvizo.Tests
         }
 
         [Fact]
+        public void BlockAndRequestListsShownAgainReadTheNextPageOncePerTap()
+        {
+            Job(() =>
+            {
+                Func<int, string, RelationshipDataRecord> relation = (target, relationship) => { var r = Relation(target - 80, target, relationship, "u" + target); r.unitMstId = 701; return r; };
+                Serve("/api/relationship/get_relationship_data", new RelationshipDataSelectRes { relationshipDataList = new[] { relation(88, "BLOCK"), relation(89, "BLOCK"), relation(90, "REQUEST"), relation(91, "REQUEST") } });
+                var db = SingletonMonoBehaviour<LocalDBManager>.Instance;
+                db.LocalInsertData<UserDataRecord>(new UserDataRecord { userId = UserId, maxFriend = 30 });
+                db.LocalInsertData<UnitMstRecord>(new UnitMstRecord { unitMstId = 701, image = "u701" });
+                PublishTexture("unit/icon/u701.png");
+                var scene = new GameObject("FriendScene");
+                Scenes.ViewElement(scene);
+                Scenes.PopupManager(scene);
+                Page<ColosseumIconLoader>(scene, "ColosseumIconLoader");
+                Page<UITweenEntity>(scene, "UITweenEntity");
+                var icon = SceneKit.Prefab("Prefabs/UnitIcon", typeof(RectTransform), typeof(UnitIcon));
+                var blockPage = Page<FriendBlackListController>(scene, "FriendBlackListPage");
+                var blocks = SceneKit.Child(blockPage.gameObject, "BlackList", typeof(FriendBlackList)).GetComponent<FriendBlackList>();
+                blockPage.objBlackList = blocks.gameObject;
+                blocks.objListPrefab = SceneKit.Prefab("Prefabs/Friend/BlockRow", typeof(RectTransform), typeof(Button), typeof(FriendBlackListPrefab));
+                blocks.objListPrefab.GetComponent<FriendBlackListPrefab>().objIconBasePrefab = icon;
+                var requestPage = Page<FriendRequestController>(scene, "FriendRequestPage");
+                var requests = SceneKit.Child(requestPage.gameObject, "UserList", typeof(FriendRequestUserList)).GetComponent<FriendRequestUserList>();
+                requestPage.objUserList = requests.gameObject;
+                requests.objListPrefab = SceneKit.Prefab("Prefabs/Friend/RequestRow", typeof(RectTransform), typeof(FriendRequestUserListPrefab));
+                requests.objListPrefab.GetComponent<FriendRequestUserListPrefab>().objUnitIconBasePrefab = icon;
+                requests.buttonAllBundle.gameObject.AddComponent<Button>();
+                SceneKit.Wire(requests.buttonAllBundle.objPopupInner.AddComponent<FriendRequestPopBundleControl>(), requests.buttonAllBundle.objPopupInner, 0);
+                SceneKit.Set(blocks.pagerUtility, "maxListNumOnePage", 1); // one player a page
+                SceneKit.Set(requests.pagerUtility, "maxListNumOnePage", 1);
+                Func<string[]> blockRows = () => blocks.objGrid.GetComponentsInChildren<FriendBlackListPrefab>().Select(r => r.textName.text).ToArray();
+                Func<string[]> requestRows = () => requests.objGrid.GetComponentsInChildren<FriendRequestUserListPrefab>().Select(r => r.textName.text).ToArray();
+                RelationshipDataSelectRes fetched = null;
+                FriendService.GetRelationshipData(res => fetched = res, null);
+                Wait(() => fetched != null);
+                // Each page opened, left and opened again: page 1 is the latest login.
+                blockPage.Show(new object[] { null });
+                blockPage.Show(new object[] { null });
+                requestPage.Show(new object[] { null });
+                requestPage.Show(new object[] { null });
+                Wait(() => blockRows().SequenceEqual(new[] { "u89" }) && requestRows().SequenceEqual(new[] { "u91" }));
+                RunUntil(() => false, 10);
+
+                // One tap on next reads that page from the device once: the resource manager logs each open of the relation store.
+                Func<PagerUtility, Func<string[]>, string, int> nextPageReads = (pager, rows, second) =>
+                {
+                    var log = new StringWriter();
+                    var console = Console.Out;
+                    Console.SetOut(log);
+                    try
+                    {
+                        ((Button)SceneKit.Get(pager, "rightButton")).onClick.Invoke();
+                        Wait(() => rows().SequenceEqual(new[] { second }));
+                        RunUntil(() => false, 10);
+                    }
+                    finally
+                    {
+                        Console.SetOut(console);
+                    }
+                    return log.ToString().Split('\n').Count(line => line.Contains("db/RelationshipData.db"));
+                };
+                Assert.Equal(1, nextPageReads(blocks.pagerUtility, blockRows, "u88"));
+                Assert.Equal(1, nextPageReads(requests.pagerUtility, requestRows, "u90"));
+            });
+        }
+
+        [Fact]
         public void FriendSearchSendsTheNameAndItsRowsReachTheCaller()
         {
             Job(() =>
