@@ -69,7 +69,6 @@ namespace Ralvizo
             {
                 ValbeTec.StaticUnityLoggerT<Debug>.LogError("フレンド承認待ちリストデータ取得エラー = " + e.Message);
                 requestCount = 0;
-                relationShipDataRecordList = Enumerable.Empty<RelationshipDataRecord>();
             }
             SetUI(requestCount.ToString(), CommonConst.FRIEND_APPROVAL_REQUEST_MAX_NUM.ToString());
 
