@@ -35,6 +35,47 @@ namespace Ralvizo.Tests
             return SceneKit.Child(scene, name, typeof(T)).GetComponent<T>();
         }
 
+        /// <summary>The friend scene as the host holds it: view settings, popups and the loaders its rows use.</summary>
+        static GameObject FriendScene()
+        {
+            var scene = new GameObject("FriendScene");
+            Scenes.ViewElement(scene);
+            Scenes.PopupManager(scene);
+            Page<ColosseumIconLoader>(scene, "ColosseumIconLoader");
+            Page<UITweenEntity>(scene, "UITweenEntity");
+            return scene;
+        }
+
+        /// <summary>The request page and its list, with the row prefab and the accept-all popup.</summary>
+        static FriendRequestUserList RequestList(GameObject scene, GameObject icon, out FriendRequestController requestPage)
+        {
+            requestPage = Page<FriendRequestController>(scene, "FriendRequestPage");
+            var requests = SceneKit.Child(requestPage.gameObject, "UserList", typeof(FriendRequestUserList)).GetComponent<FriendRequestUserList>();
+            requestPage.objUserList = requests.gameObject;
+            requests.objListPrefab = SceneKit.Prefab("Prefabs/Friend/RequestRow", typeof(RectTransform), typeof(FriendRequestUserListPrefab));
+            requests.objListPrefab.GetComponent<FriendRequestUserListPrefab>().objUnitIconBasePrefab = icon;
+            requests.buttonAllBundle.gameObject.AddComponent<Button>();
+            SceneKit.Wire(requests.buttonAllBundle.objPopupInner.AddComponent<FriendRequestPopBundleControl>(), requests.buttonAllBundle.objPopupInner, 0);
+            return requests;
+        }
+
+        /// <summary>Runs a step with the console captured, and counts the lines it wrote that match.</summary>
+        static int ConsoleLines(Action step, Func<string, bool> match)
+        {
+            var log = new StringWriter();
+            var console = Console.Out;
+            Console.SetOut(log);
+            try
+            {
+                step();
+            }
+            finally
+            {
+                Console.SetOut(console);
+            }
+            return log.ToString().Split('\n').Count(match);
+        }
+
         [Fact]
         public void FriendRequestPageShowsRequestsWithIconsAcceptsOneAndTheFriendListBuiltAgainShowsIt()
         {
@@ -61,24 +102,14 @@ namespace Ralvizo.Tests
                 PublishTexture("unit/icon/u501.png");
                 PublishTexture("unit/icon/u502.png");
 
-                // The friend scene as the host holds it: view settings, popups and the pages.
-                var scene = new GameObject("FriendScene");
-                Scenes.ViewElement(scene);
-                Scenes.PopupManager(scene);
-                Page<ColosseumIconLoader>(scene, "ColosseumIconLoader");
-                Page<UITweenEntity>(scene, "UITweenEntity");
+                var scene = FriendScene();
                 Page<ItemIconLoader>(scene, "ItemIconLoader");
                 var icon = SceneKit.Prefab("Prefabs/UnitIcon", typeof(RectTransform), typeof(UnitIcon));
 
-                var requestPage = Page<FriendRequestController>(scene, "FriendRequestPage");
-                var requests = SceneKit.Child(requestPage.gameObject, "UserList", typeof(FriendRequestUserList)).GetComponent<FriendRequestUserList>();
-                requestPage.objUserList = requests.gameObject;
-                requests.objListPrefab = SceneKit.Prefab("Prefabs/Friend/RequestRow", typeof(RectTransform), typeof(FriendRequestUserListPrefab));
-                requests.objListPrefab.GetComponent<FriendRequestUserListPrefab>().objUnitIconBasePrefab = icon;
-                requests.buttonAllBundle.gameObject.AddComponent<Button>();
+                FriendRequestController requestPage;
+                var requests = RequestList(scene, icon, out requestPage);
                 requests.popupButton.objPopupInner = SceneKit.Child(requests.gameObject, "UserDetail", typeof(RectTransform), typeof(FriendRequestUserDetail));
                 requests.popupButton.objPopupInner.GetComponent<FriendRequestUserDetail>().popupUserDetail.friendRequestUserList = requests;
-                SceneKit.Wire(requests.buttonAllBundle.objPopupInner.AddComponent<FriendRequestPopBundleControl>(), requests.buttonAllBundle.objPopupInner, 0);
 
                 var listPage = Page<FriendListController>(scene, "FriendListPage");
                 listPage.objListPrefab = SceneKit.Prefab("Prefabs/Friend/FriendRow", typeof(RectTransform), typeof(Button), typeof(FriendListButtonView));
@@ -157,12 +188,7 @@ namespace Ralvizo.Tests
                 // Icons no other test loads: the unit icon loader is kept for the whole process.
                 PublishTexture("unit/icon/u601.png");
                 PublishTexture("unit/icon/u602.png");
-                var scene = new GameObject("FriendScene");
-                Scenes.ViewElement(scene);
-                Scenes.PopupManager(scene);
-                Page<ColosseumIconLoader>(scene, "ColosseumIconLoader");
-                Page<UITweenEntity>(scene, "UITweenEntity");
-                var listPage = Page<FriendListController>(scene, "FriendListPage");
+                var listPage = Page<FriendListController>(FriendScene(), "FriendListPage");
                 listPage.objListPrefab = SceneKit.Prefab("Prefabs/Friend/FriendRow", typeof(RectTransform), typeof(Button), typeof(FriendListButtonView));
                 listPage.objListPrefab.GetComponent<FriendListButtonView>().objUnitIconBasePrefab = SceneKit.Prefab("Prefabs/UnitIcon", typeof(RectTransform), typeof(UnitIcon));
                 var pager = (PagerUtility)SceneKit.Get(listPage, "pagerUtility");
@@ -170,8 +196,7 @@ namespace Ralvizo.Tests
                 Func<string[]> rows = () => listPage.objGrid.GetComponentsInChildren<FriendListButtonView>().Select(r => r.textPlayerName.text).ToArray();
                 var thrown = new List<string>();
                 Application.LogCallback onLog = (message, stack, type) => { if (type == LogType.Exception) thrown.Add(message); };
-                var serverLog = new StringWriter();
-                var console = Console.Out;
+                int downloads;
                 Application.logMessageReceived += onLog;
                 try
                 {
@@ -191,18 +216,19 @@ namespace Ralvizo.Tests
                     RunUntil(() => false, 10);
 
                     // One tap on next loads page 2 once: the server stand-in logs one download of its unit icon.
-                    Console.SetOut(serverLog);
-                    ((Button)SceneKit.Get(pager, "rightButton")).onClick.Invoke();
-                    Wait(() => rows().SequenceEqual(new[] { "u88" }));
-                    RunUntil(() => false, 10);
+                    downloads = ConsoleLines(() =>
+                    {
+                        ((Button)SceneKit.Get(pager, "rightButton")).onClick.Invoke();
+                        Wait(() => rows().SequenceEqual(new[] { "u88" }));
+                        RunUntil(() => false, 10);
+                    }, line => line.StartsWith("[server] GET") && line.Contains("/u601.png"));
                 }
                 finally
                 {
-                    Console.SetOut(console);
                     Application.logMessageReceived -= onLog;
                 }
                 Assert.Empty(thrown);
-                Assert.Equal(1, serverLog.ToString().Split('\n').Count(line => line.StartsWith("[server] GET") && line.Contains("/u601.png")));
+                Assert.Equal(1, downloads);
             });
         }
 
@@ -217,24 +243,15 @@ namespace Ralvizo.Tests
                 db.LocalInsertData<UserDataRecord>(new UserDataRecord { userId = UserId, maxFriend = 30 });
                 db.LocalInsertData<UnitMstRecord>(new UnitMstRecord { unitMstId = 701, image = "u701" });
                 PublishTexture("unit/icon/u701.png");
-                var scene = new GameObject("FriendScene");
-                Scenes.ViewElement(scene);
-                Scenes.PopupManager(scene);
-                Page<ColosseumIconLoader>(scene, "ColosseumIconLoader");
-                Page<UITweenEntity>(scene, "UITweenEntity");
+                var scene = FriendScene();
                 var icon = SceneKit.Prefab("Prefabs/UnitIcon", typeof(RectTransform), typeof(UnitIcon));
                 var blockPage = Page<FriendBlackListController>(scene, "FriendBlackListPage");
                 var blocks = SceneKit.Child(blockPage.gameObject, "BlackList", typeof(FriendBlackList)).GetComponent<FriendBlackList>();
                 blockPage.objBlackList = blocks.gameObject;
                 blocks.objListPrefab = SceneKit.Prefab("Prefabs/Friend/BlockRow", typeof(RectTransform), typeof(Button), typeof(FriendBlackListPrefab));
                 blocks.objListPrefab.GetComponent<FriendBlackListPrefab>().objIconBasePrefab = icon;
-                var requestPage = Page<FriendRequestController>(scene, "FriendRequestPage");
-                var requests = SceneKit.Child(requestPage.gameObject, "UserList", typeof(FriendRequestUserList)).GetComponent<FriendRequestUserList>();
-                requestPage.objUserList = requests.gameObject;
-                requests.objListPrefab = SceneKit.Prefab("Prefabs/Friend/RequestRow", typeof(RectTransform), typeof(FriendRequestUserListPrefab));
-                requests.objListPrefab.GetComponent<FriendRequestUserListPrefab>().objUnitIconBasePrefab = icon;
-                requests.buttonAllBundle.gameObject.AddComponent<Button>();
-                SceneKit.Wire(requests.buttonAllBundle.objPopupInner.AddComponent<FriendRequestPopBundleControl>(), requests.buttonAllBundle.objPopupInner, 0);
+                FriendRequestController requestPage;
+                var requests = RequestList(scene, icon, out requestPage);
                 SceneKit.Set(blocks.pagerUtility, "maxListNumOnePage", 1); // one player a page
                 SceneKit.Set(requests.pagerUtility, "maxListNumOnePage", 1);
                 Func<string[]> blockRows = () => blocks.objGrid.GetComponentsInChildren<FriendBlackListPrefab>().Select(r => r.textName.text).ToArray();
@@ -251,23 +268,12 @@ namespace Ralvizo.Tests
                 RunUntil(() => false, 10);
 
                 // One tap on next reads that page from the device once: the resource manager logs each open of the relation store.
-                Func<PagerUtility, Func<string[]>, string, int> nextPageReads = (pager, rows, second) =>
+                Func<PagerUtility, Func<string[]>, string, int> nextPageReads = (pager, rows, second) => ConsoleLines(() =>
                 {
-                    var log = new StringWriter();
-                    var console = Console.Out;
-                    Console.SetOut(log);
-                    try
-                    {
-                        ((Button)SceneKit.Get(pager, "rightButton")).onClick.Invoke();
-                        Wait(() => rows().SequenceEqual(new[] { second }));
-                        RunUntil(() => false, 10);
-                    }
-                    finally
-                    {
-                        Console.SetOut(console);
-                    }
-                    return log.ToString().Split('\n').Count(line => line.Contains("db/RelationshipData.db"));
-                };
+                    ((Button)SceneKit.Get(pager, "rightButton")).onClick.Invoke();
+                    Wait(() => rows().SequenceEqual(new[] { second }));
+                    RunUntil(() => false, 10);
+                }, line => line.Contains("db/RelationshipData.db"));
                 Assert.Equal(1, nextPageReads(blocks.pagerUtility, blockRows, "u88"));
                 Assert.Equal(1, nextPageReads(requests.pagerUtility, requestRows, "u90"));
             });
