@@ -79,8 +79,8 @@ namespace Ralvizo
 
             this.pagerUtility.SetCurrentPage(1);
             this.pagerUtility.Initialize(requestCount, true);
-            // Each handler is removed before it is added, as MakeList runs again after every accept
-            // or reject on this same pager.
+            // Each handler is removed before it is added, as MakeList runs again on each Show and
+            // after accept-all or reject-all on this same pager.
             this.pagerUtility.OnLeftButtonClickedEvent -= this.OnClickPreviousPageButton;
             this.pagerUtility.OnRightButtonClickedEvent -= this.OnClickNextPageButton;
             this.pagerUtility.OnLeftButtonClickedEvent += this.OnClickPreviousPageButton;
