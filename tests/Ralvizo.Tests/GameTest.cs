@@ -1,7 +1,11 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
+using System.Linq;
+using System.Reflection;
 using System.Runtime.ExceptionServices;
 using System.Threading;
+using Lorroren.Common;
 using Lorroren.Coroutines;
 using Lorroren.Http;
 using Lorroren.ResourceManager;
@@ -91,8 +95,31 @@ namespace Ralvizo.Tests
             return StandInHost.RunUntil(() => { Thread.Sleep(1); return condition(); }, maxFrames);
         }
 
+        // An asset bundle load reads the entry database on the thread pool once it is started
+        // (LoadAssetBundleOperationFull.Prepare), and the teardown closes that database: a test that
+        // ends while a load is still preparing waits for it first. Without a resource config no load
+        // can have started, and AssetBundleManager's type initializer would fail for good.
+        static void WaitForAssetBundlesPreparing()
+        {
+            try
+            {
+                DefaultContainer.Resolve<IResourceConfig>();
+            }
+            catch (InvalidOperationException)
+            {
+                return;
+            }
+            const BindingFlags flags = BindingFlags.NonPublic | BindingFlags.Static | BindingFlags.Instance;
+            var known = (Dictionary<string, Dictionary<string, LoadAssetBundleOperation>>)typeof(AssetBundleManager).GetField("knownAssetBundles", flags).GetValue(null);
+            if (known == null) return;
+            var started = typeof(LoadAssetBundleOperationFull).GetField("downloadStarted", flags);
+            var loads = known.Values.SelectMany(group => group.Values).OfType<LoadAssetBundleOperationFull>().ToList();
+            SpinWait.SpinUntil(() => loads.All(load => load.State != OperationState.Active || load.IsDone() || (bool)started.GetValue(load)), 5000);
+        }
+
         public virtual void Dispose()
         {
+            WaitForAssetBundlesPreparing();
             StandInHost.Reset();
             StandInHost.HostMap = null;
             Server?.Dispose();

@@ -154,6 +154,9 @@ namespace Ralvizo.Tests
                 using (var fluentd = new System.Net.Sockets.UdpClient(new System.Net.IPEndPoint(System.Net.IPAddress.Loopback, 0)))
                 {
                     fluentd.Client.ReceiveTimeout = 1500;
+                    // The gateway first sends the lines queued since earlier tests turned the collector on,
+                    // up to a thousand datagrams in a burst: room for them, so the new line is not dropped.
+                    fluentd.Client.ReceiveBufferSize = 4 << 20;
                     Func<string> next = () =>
                     {
                         try { var from = new System.Net.IPEndPoint(0, 0); return System.Text.Encoding.UTF8.GetString(fluentd.Receive(ref from)); }
